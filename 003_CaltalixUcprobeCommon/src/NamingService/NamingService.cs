@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+
+namespace Caltalix.Ucprobe.Common.NamingService {
+    /// <summary>
+    /// Hands out names of the form prefix plus count, such as "Probe" followed by 1, 2 and so on,
+    /// with counts kept per registrable type.
+    /// </summary>
+    public class NamingService : INamingService {
+        #region Fields
+        private static readonly Object Locker = new Object();
+        private Dictionary<string, RegistrableStats> registrables;
+
+        #endregion
+        public NamingService() {
+            InitFields();
+        }
+
+        /// <summary>
+        /// The name lookup and AddName run outside the lock that Deregister takes.
+        /// </summary>
+        public string Register(IRegistrable value) {
+            string availableName = GetAvailableName(value);
+
+            AddName(availableName, value.GetRegistrableType(), value.GetObjectPrefix());
+
+            return availableName;
+        }
+
+        /// <summary>
+        /// Frees the name under its type. An unknown type or name is ignored.
+        /// </summary>
+        public void Deregister(IRegistrable value) {
+            lock (Locker) {
+                string registrableType = value.GetRegistrableType();
+
+                if (registrables.ContainsKey(registrableType)) {
+                    RegistrableStats registrable = registrables[registrableType];
+
+                    registrable.DeregisterName(value.GetRegisteredName());
+                }
+            }
+        }
+
+        #region Private Methods
+
+        private void InitFields() {
+            registrables = new Dictionary<string, RegistrableStats>();
+        }
+
+        private int GetRegistrablePrefixCount(IRegistrable value) {
+            string registrableType = value.GetRegistrableType();
+            bool IsRegistrableBaseAdded = registrables.ContainsKey(registrableType);
+            int prefixCount = 0;
+            if (IsRegistrableBaseAdded == true) {
+                prefixCount = registrables[registrableType].GetPrefixCount(value.GetObjectPrefix());
+            }
+
+            return prefixCount;
+        }
+
+        /// <summary>
+        /// The next number is the count of live names with this prefix plus one. For example, with
+        /// two "Ch" names live this gives "Ch3". After a name in the middle is freed, the count
+        /// drops, so the result can equal a name still in use. RegisterName then ignores it, but it
+        /// is still returned.
+        /// </summary>
+        private string GetAvailableName(IRegistrable value) {
+
+
+            int prefixCount = GetRegistrablePrefixCount(value);
+            prefixCount = prefixCount + 1;
+            return value.GetObjectPrefix() + prefixCount.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        private void AddName(string name, string registrableType, string prefix) {
+            if (registrables.ContainsKey(registrableType)) {
+                registrables[registrableType].RegisterName(name, prefix);
+            } else {
+                RegistrableStats stats = new RegistrableStats(registrableType);
+                stats.RegisterName(name, prefix);
+                registrables.Add(registrableType, stats);
+            }
+
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,40 @@
+using System.Windows;
+using System.Windows.Controls;
+using Caltalix.Ucprobe.Infrastructure.License;
+using Caltalix.Ucprobe.Infrastructure.View;
+using Caltalix.Ucprobe.Infrastructure.View.Screen;
+using Caltalix.Ucprobe.Infrastructure.ViewModel;
+using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScreen.Constants;
+
+namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Constants
+{
+    public partial class ConstantsView : UserControl, IView, ILicenseableObject
+    {
+        /// <summary>
+        /// Records whether the current license enables this view; the license check that runs on
+        /// load reads this value.
+        /// </summary>
+        public ConstantsView(bool isEnabled)
+        {
+            InitializeComponent();
+            IsEnabledWithCurrentLicense = isEnabled;
+            // The license check is deferred to Loaded so it runs once the visual tree exists, not
+            // during construction.
+            Loaded += (s, eArgs) => LicenseDefinitions.ControlView_Loaded(this, this);
+        }
+
+        public LicenseObjects LicenseObject { get; private set; }
+        public bool IsEnabledWithCurrentLicense { get; set; }
+        
+        ViewModelBase IView.ViewModelReference { get; set; }
+        /// <summary>
+        /// The getter returns null when the DataContext is anything other than a
+        /// ConstantsViewModel, although the setter accepts any IAwarenessScreenPart.
+        /// </summary>
+        public IAwarenessScreenPart ViewModelReference
+        {
+            get { return DataContext as ConstantsViewModel; }
+            set { DataContext = value; }
+        }
+    }
+}

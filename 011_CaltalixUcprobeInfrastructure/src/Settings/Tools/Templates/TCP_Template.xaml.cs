@@ -1,0 +1,64 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Media.Animation;
+using System.Windows.Media.Effects;
+using SystemAlias = System;
+using Caltalix.Ucprobe.Common.Settings;
+using Caltalix.Ucprobe.Common.Settings.Target;
+using Caltalix.Ucprobe.Infrastructure.Resources.Language;
+using Caltalix.Ucprobe.Infrastructure.Controls;
+
+namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools.Templates
+{
+    /// <summary>
+    /// Interaction logic for TCP_Template.xaml
+    /// </summary>
+    public partial class TCP_Template : UserControl
+    {
+        public TCP_Template()
+        {
+            InitializeComponent();
+        }
+
+        void TxtChanged(object sender, TextChangedEventArgs e)
+        {
+            // Both the host and port boxes share this handler, and validation runs on whichever
+            // one raised the event.
+            ManageError(sender as TextBox);
+        }
+
+		private void ManageError(TextBox txtOnHandled)
+		{
+			try
+			{
+				// Tag must hold the DashboardPanel whose data context is the SettingsManager;
+				// without it no validation state reaches the OK button.
+				if (this.Tag != null)
+				{
+					object objectDataContext = (this.Tag as ComponentArt.Win.DataVisualization.Common.DashboardPanel).DataContext;
+					if (objectDataContext != null && (objectDataContext is SettingsManager))
+					{
+						SettingsManager refSettingsManager = (objectDataContext as SettingsManager);
+						// Only the box that just changed is checked, so a valid edit in one box
+						// re-enables OK even while the other still has an error.
+						if (Validation.GetHasError(txtOnHandled))
+							refSettingsManager.btnOK.IsEnabled = false;
+						else
+							refSettingsManager.btnOK.IsEnabled = true;
+					}
+				}
+			}
+			catch
+			{ }
+		}
+
+		private void sliderSpeed_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+		{
+		}
+
+		private void chkRunningOnSafeMode_Checked(object sender, RoutedEventArgs e)
+		{
+		}
+    }
+}

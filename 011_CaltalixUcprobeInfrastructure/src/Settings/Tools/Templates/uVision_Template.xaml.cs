@@ -1,0 +1,28 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Media.Animation;
+using System.Windows.Media.Effects;
+using Caltalix.Ucprobe.Common.Settings;
+using Caltalix.Ucprobe.Common.Settings.Tools;
+using Caltalix.Ucprobe.Infrastructure.Controls;
+using SystemAlias = System;
+
+namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools.Templates
+{
+	/// <summary>
+	/// Interaction logic for uVision_Template.xaml
+	/// </summary>
+	public partial class uVision_Template : UserControl
+	{
+		public uVision_Template()
+		{
+			this.InitializeComponent();
+		}
+
+		private void UserControl_Loaded(object sender, RoutedEventArgs e)
+		{
+			IDECompiler refuVisionCompilerToolParameters = this.DataContext as IDECompiler;
+		}
+	}
+}

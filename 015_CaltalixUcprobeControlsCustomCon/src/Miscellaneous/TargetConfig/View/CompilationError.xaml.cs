@@ -1,0 +1,19 @@
+using System.Windows.Controls;
+using Caltalix.Ucprobe.Infrastructure.View.Diagram.Annotation;
+
+namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.View
+{
+    /// <summary>
+    /// Interaction logic for CompilationError.xaml
+    /// </summary>
+    public partial class CompilationError
+    {
+        /// <summary>
+        /// Dialog that shows a compile error; the labels are named so the caller can fill them in.
+        /// </summary>
+        public CompilationError()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System.Windows;
+using System.Windows.Input;
+using Caltalix.Ucprobe.ErrorReporting.ViewModel;
+using Caltalix.Ucprobe.Infrastructure.Model;
+
+namespace Caltalix.Ucprobe.ErrorReporting.View
+{
+    /// <summary>
+    /// Interaction logic for UnhandledException.xaml
+    /// </summary>
+    public partial class UnhandledException : Window
+    {
+        /// <summary>
+        /// Returns null, not an exception, when DataContext is unset or of another type.
+        /// </summary>
+        public UnhandledExceptionViewModel ViewModel
+        {
+            get
+            {
+                try
+                {
+                    if (DataContext == null) return null;
+
+                    return (UnhandledExceptionViewModel)DataContext;
+                }
+                catch
+                {
+                    return null;
+                }
+            }
+            set { DataContext = value; }
+        }
+
+        public UnhandledException()
+        {
+            InitializeComponent();
+        }
+
+        private void BtnIgnore_Click(object sender, RoutedEventArgs e)
+        {
+        }
+
+        private void BtnAbort_Click(object sender, RoutedEventArgs e)
+        {
+        }
+
+        private void BtnCopySummaryToCLipboard_Click(object sender, RoutedEventArgs e)
+        {
+            // ViewModel can be null here, in which case this call throws NullReferenceException.
+            ViewModel.CopyExcpetionToClipboard();
+        }
+
+        private void TextBlockMouseUp(object sender, MouseButtonEventArgs e)
+        {
+            // Opens the general errors help document at page 40.
+            Definitions.OpenPdf(Definitions.HelpPdfs.ClientGeneralErrors, 40);
+        }
+    }
+}
