@@ -5,7 +5,7 @@ using System.Text;
 using Caltalix.Ucprobe.Licensing.Shared.Cryptography;
 using System.IO;
 using System.Reflection;
-using Caltalix.Ucprobe.Licensing.Shared.Cryptography.Symmetric;
+using static Caltalix.Ucprobe.Licensing.Shared.Cryptography.Symmetric;
 
 namespace Caltalix.Ucprobe.Licensing.Shared {
     /// <summary>
