@@ -1,0 +1,9 @@
+// Stand-in for SciChart.Charting.AxisDragModes.
+namespace SciChart.Charting
+{
+    public enum AxisDragModes
+    {
+        Scale,
+        Pan
+    }
+}

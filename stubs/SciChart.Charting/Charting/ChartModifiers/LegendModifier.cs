@@ -1,0 +1,8 @@
+// Stand-in for SciChart.Charting.ChartModifiers.LegendModifier.
+namespace SciChart.Charting.ChartModifiers
+{
+    public class LegendModifier : ChartModifierBase
+    {
+        public bool ShowLegend { get; set; }
+    }
+}

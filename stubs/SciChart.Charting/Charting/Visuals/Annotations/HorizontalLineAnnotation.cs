@@ -1,0 +1,7 @@
+// Stand-in for SciChart.Charting.Visuals.Annotations.HorizontalLineAnnotation.
+namespace SciChart.Charting.Visuals.Annotations
+{
+    public class HorizontalLineAnnotation : LineAnnotationWithLabelsBase
+    {
+    }
+}
