@@ -1,0 +1,10 @@
+// Stand-in for Excel interop's ListObject interface.
+namespace Microsoft.Office.Interop.Excel
+{
+    public interface ListObject
+    {
+        Sort Sort { get; }
+
+        dynamic TableStyle { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Excel interop's Sort interface.
+namespace Microsoft.Office.Interop.Excel
+{
+    public interface Sort
+    {
+        SortFields SortFields { get; }
+
+        void Apply();
+    }
+}
