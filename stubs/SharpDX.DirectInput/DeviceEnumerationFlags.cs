@@ -1,0 +1,8 @@
+// Stand-in for SharpDX.DirectInput.DeviceEnumerationFlags (DirectInput's DIEDFL values).
+namespace SharpDX.DirectInput
+{
+    public enum DeviceEnumerationFlags
+    {
+        AllDevices = 0
+    }
+}
