@@ -17,6 +17,14 @@ namespace Telerik.Windows.Controls
         After
     }
 
+    /// <summary>The states of a tile view item.</summary>
+    public enum TileViewItemState
+    {
+        Restored,
+        Maximized,
+        Minimized
+    }
+
     public class RadTreeView : ItemsControl
     {
         public static readonly DependencyProperty SelectedItemProperty =

@@ -32,6 +32,14 @@ namespace Telerik.Windows.Controls
         public static void SetTheme(DependencyObject element, Theme value) => element.SetValue(ThemeProperty, value);
     }
 
+    /// <summary>The size states of a fluid content control.</summary>
+    public enum FluidContentControlState
+    {
+        Small,
+        Normal,
+        Large
+    }
+
     public class RadButton : Button
     {
     }

@@ -1,0 +1,140 @@
+// Stand-in for ComponentArt Data Visualization for WPF (ComponentArt.Win.DataVisualization.Common):
+// dashboard layout and panels, palettes and colour tables. Plain WPF bases, no drawing logic.
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using System.Windows.Media;
+using ComponentArt.Win.DataVisualization.Utils;
+
+namespace ComponentArt.Win.DataVisualization
+{
+    /// <summary>Variants of a named theme.</summary>
+    public enum ThemeVariant
+    {
+        Default,
+        Variant1,
+        Variant2,
+        Variant3
+    }
+
+    /// <summary>Colour tables for charts and gauges, looked up by palette name.</summary>
+    public class Palette
+    {
+        private static readonly Dictionary<string, Palette> Registered = new Dictionary<string, Palette>();
+
+        public string Name { get; set; }
+
+        public ColorTable GaugesStops { get; set; }
+
+        public ColorTable ChartingDataPoints1 { get; set; }
+        public ColorTable ChartingDataPoints2 { get; set; }
+        public ColorTable ChartingDataPoints3 { get; set; }
+        public ColorTable ChartingDataPoints4 { get; set; }
+        public ColorTable ChartingDataPoints5 { get; set; }
+        public ColorTable ChartingDataPoints6 { get; set; }
+        public ColorTable ChartingDataPoints7 { get; set; }
+        public ColorTable ChartingDataPoints8 { get; set; }
+        public ColorTable ChartingDataPoints9 { get; set; }
+        public ColorTable ChartingDataPoints10 { get; set; }
+        public ColorTable ChartingDataPoints11 { get; set; }
+        public ColorTable ChartingDataPoints12 { get; set; }
+
+        /// <summary>Makes a palette known by its name.</summary>
+        public static void Register(Palette palette) => Registered[palette.Name] = palette;
+
+        /// <summary>The palette registered under the name, or null; the stand-in ships no palettes.</summary>
+        public static Palette GetPalette(string name) =>
+            name != null && Registered.TryGetValue(name, out Palette palette) ? palette : null;
+    }
+}
+
+namespace ComponentArt.Win.DataVisualization.Utils
+{
+    /// <summary>An ordered list of colours.</summary>
+    public class ColorTable : List<Color>
+    {
+    }
+}
+
+namespace ComponentArt.Win.DataVisualization.Common
+{
+    public enum DashboardPanelMode
+    {
+        Normal,
+        Expanded,
+        Collapsed,
+        Maximized
+    }
+
+    public enum DashboardPanelButtons
+    {
+        None,
+        Collapse,
+        Maximize,
+        All
+    }
+
+    /// <summary>Stacks the dashboard panels it holds.</summary>
+    public class DashboardLayout : StackPanel
+    {
+    }
+
+    /// <summary>A captioned panel whose body is its content.</summary>
+    [ContentProperty("Body")]
+    public class DashboardPanel : ContentControl
+    {
+        public static readonly DependencyProperty TitleProperty =
+            DependencyProperty.Register("Title", typeof(string), typeof(DashboardPanel));
+
+        public static readonly DependencyProperty CaptionProperty =
+            DependencyProperty.Register("Caption", typeof(object), typeof(DashboardPanel));
+
+        public static readonly DependencyProperty CaptionTemplateProperty =
+            DependencyProperty.Register("CaptionTemplate", typeof(DataTemplate), typeof(DashboardPanel));
+
+        public static readonly DependencyProperty ModeProperty =
+            DependencyProperty.Register("Mode", typeof(DashboardPanelMode), typeof(DashboardPanel));
+
+        public static readonly DependencyProperty ShowButtonsProperty =
+            DependencyProperty.Register("ShowButtons", typeof(DashboardPanelButtons), typeof(DashboardPanel),
+                new PropertyMetadata(DashboardPanelButtons.All));
+
+        public string Title
+        {
+            get => (string)GetValue(TitleProperty);
+            set => SetValue(TitleProperty, value);
+        }
+
+        public object Caption
+        {
+            get => GetValue(CaptionProperty);
+            set => SetValue(CaptionProperty, value);
+        }
+
+        public DataTemplate CaptionTemplate
+        {
+            get => (DataTemplate)GetValue(CaptionTemplateProperty);
+            set => SetValue(CaptionTemplateProperty, value);
+        }
+
+        public DashboardPanelMode Mode
+        {
+            get => (DashboardPanelMode)GetValue(ModeProperty);
+            set => SetValue(ModeProperty, value);
+        }
+
+        public DashboardPanelButtons ShowButtons
+        {
+            get => (DashboardPanelButtons)GetValue(ShowButtonsProperty);
+            set => SetValue(ShowButtonsProperty, value);
+        }
+
+        /// <summary>The panel's body, shown as its content.</summary>
+        public object Body
+        {
+            get => Content;
+            set => Content = value;
+        }
+    }
+}
