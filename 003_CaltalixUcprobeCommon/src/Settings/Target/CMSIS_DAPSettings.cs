@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Common.Settings.Interfaces;
 using Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP;
-using Caltalix.Ucprobe.Common.Settings.Target.JLinkARM;
 
 namespace Caltalix.Ucprobe.Common.Settings.Target {
     public class CMSIS_DAPSettings : SettingsViewModel, ISettings {

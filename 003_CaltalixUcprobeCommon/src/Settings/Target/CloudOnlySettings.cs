@@ -1,7 +1,6 @@
 using System.IO.Ports;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Common.Settings.Interfaces;
-using Caltalix.Ucprobe.Common.Settings.Target.JLinkARM;
 
 namespace Caltalix.Ucprobe.Common.Settings.Target {
     /// <summary>

@@ -6,9 +6,7 @@ using Caltalix.Ucprobe.Common.Settings.Interfaces;
 using System.Xml.Linq;
 using System.Windows.Media.Imaging;
 using Caltalix.Ucprobe.Common.Dialogs.Resources;
-using Caltalix.Ucprobe.Common.Dialogs.Resources.Language;
-using Caltalix.Ucprobe.Common.Enums;
-using Caltalix.Ucprobe.Common.Settings.ViewModels;
+using Language = Caltalix.Ucprobe.Common.Dialogs.Resources.Language;
 
 namespace Caltalix.Ucprobe.Common.Settings.Target.AnalogDevices
 {

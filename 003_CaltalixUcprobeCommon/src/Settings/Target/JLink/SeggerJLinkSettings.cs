@@ -14,7 +14,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.JLink
     using System.Windows.Data;
     using System.Linq;
     using Caltalix.Ucprobe.Common.Settings.Target.JLink.Common;
-    using Caltalix.Ucprobe.Common.Definitions.EnumToItemsSource;
+    using static Caltalix.Ucprobe.Common.Definitions.EnumToItemsSource;
     using System.Reflection;
     using System.ComponentModel;
     using System.IO;

@@ -1181,10 +1181,10 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.JLink.API
         /// <param name="endianMode">Endianness of the target.</param>
         public void SetEndianMode(EndiannessMode endianMode)
         {
-            // Any mode other than EndiannessMode.LITTLE maps to 1, the big-endian value expected
+            // Any mode other than EndiannessMode.LittleEndian maps to 1, the big-endian value expected
             // by JLINKARM_SetEndian. The value returned by the native call, which is the previous
             // endianness, is discarded.
-            int endian = (endianMode == EndiannessMode.LITTLE) ? 0 : 1;
+            int endian = (endianMode == EndiannessMode.LittleEndian) ? 0 : 1;
             // SetEndianCommand is null until a library has been loaded and bound, so calling this
             // method before SetDllPath does nothing instead of throwing.
             if (SetEndianCommand != null)

@@ -1,12 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Windows.Forms;
 using System.Windows;
 using System.IO;
 using System.Reflection;
-using Microsoft.Practices.Prism.Events;
-using Caltalix.Ucprobe.Common.Settings.Target.uVision.Interface;
-using Caltalix.Ucprobe.Common.Settings.Target.uVision.Logs;
 
 namespace Caltalix.Ucprobe.Common.Settings.Target.uVision.API
 {
