@@ -337,7 +337,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target
                 catch { }
                 finally
                 {
-                    CommonInterfacesObjects.Cypress_Interface.ClosePort(ref errorMessage);
+                    CommonInterfacesObjects.Cypress_Interface.ClosePort(out errorMessage);
                 }
             }
         }

@@ -222,7 +222,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.uVision
                 Multiselect = false,
             };
 
-            var result = fileDialog.ShowDialog(Application.Current.MainWindow);
+            var result = fileDialog.ShowDialog(System.Windows.Application.Current.MainWindow);
             if (result == true && File.Exists(fileDialog.FileName))
             {
                 var file = Path.GetFileName(fileDialog.FileName);
@@ -245,7 +245,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.uVision
         {
             var alert = new AlertWindow();
             alert.Message = message;
-            alert.Owner = Application.Current.MainWindow;
+            alert.Owner = System.Windows.Application.Current.MainWindow;
             alert.ShowDialog();
         }
         #endregion
