@@ -63,7 +63,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
                 return result.ToString();
             }
 
-            catch (Exception) { return string.Empty; }
+            catch (System.Exception) { return string.Empty; }
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
 
                 return result;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return 0;
             }
@@ -140,7 +140,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
 
                 return result;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return 0;
             }
@@ -172,7 +172,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
 
                 return result;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 // On failure, or for any unsupported size, 0 is returned, so a real zero cannot be
                 // told apart from an error.
