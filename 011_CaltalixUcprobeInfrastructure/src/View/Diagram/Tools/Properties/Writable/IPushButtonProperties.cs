@@ -1,0 +1,27 @@
+namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Writable
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Windows;
+    using System.Windows.Media;
+    using System.Windows.Media.Imaging;
+
+    /// <summary>
+    /// The properties a push button shows in its properties panel.
+    /// </summary>
+    public interface IPushButtonProperties
+    {
+        string ButtonLabel { get; set; }
+        Brush FontColor { get; set; }
+        FontFamily FontFamily { get; set; }
+        double FontSize { get; set; }
+        string LabelOffValue { get; set; }
+        string LabelOnValue { get; set; }
+        Brush OffColor { get; set; }
+        Brush OnColor { get; set; }
+        bool ShowButtonTypeLabel { get; set; }
+        double ToggleOffValue { get; set; }
+        double ToggleOnValue { get; set; }
+    }
+}
