@@ -11,7 +11,6 @@ using uPLibrary.Networking.M2Mqtt.Messages;
 
 using Caltalix.Ucprobe.Communication.Common;
 using Caltalix.Ucprobe.Communication.Common.Requests;
-using Caltalix.Ucprobe.Communication.Common.SpecificRequests;
 using Caltalix.Ucprobe.Communication.PhysicalTarget;
 using Caltalix.Ucprobe.Infrastructure.Exception.Communication;
 using Caltalix.Ucprobe.Symbols.Common.Definition;

@@ -1,4 +1,4 @@
-using Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
+using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using System;
 using System.Collections.Generic;

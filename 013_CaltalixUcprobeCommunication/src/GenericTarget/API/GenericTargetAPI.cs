@@ -10,7 +10,6 @@ using Caltalix.Ucprobe.Communication.PhysicalTarget.AnalogDevices;
 using Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS;
 using Caltalix.Ucprobe.Communication.PhysicalTarget.Cypress;
 using Caltalix.Ucprobe.Communication.PhysicalTarget.JLink;
-using Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.Com_PP;
 using Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232;
 using Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.TCP_IP;
 using Caltalix.Ucprobe.Communication.PhysicalTarget.uVision;

@@ -4,7 +4,6 @@ using Caltalix.Ucprobe.Common.Settings.Target.uVision;
 using Caltalix.Ucprobe.Common.Settings.Target.uVision.API;
 using Caltalix.Ucprobe.Communication.Common;
 using Caltalix.Ucprobe.Communication.Common.Requests;
-using Caltalix.Ucprobe.Communication.Interfaces.Common;
 using Caltalix.Ucprobe.Infrastructure.Exception.Communication;
 using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Common;
