@@ -171,12 +171,12 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget
         {
             if (value == ProbeProtocol.ProbeProtocol.BIG_ENDIAN)
             {
-                EndianMode = EndiannessMode.Big;
+                EndianMode = EndiannessMode.BigEndian;
                 return true;
             }
             if (value == ProbeProtocol.ProbeProtocol.LITTLE_ENDIAN)
             {
-                EndianMode = EndiannessMode.Little;
+                EndianMode = EndiannessMode.LittleEndian;
                 return true;
             }
             return false;
@@ -239,13 +239,13 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget
             // Any other mode leaves newStat empty, so the status bar is cleared on each tick.
             switch (StatisticsMode)
             {
-                case StatisticsMode.Speed:
+                case StatisticsMode.BytesPerSecond:
                     var sendingSpeedMessage = TargetSendingSpeedUserMessage + @": " + numTxPackets + " @" + numKbSent + " " + SpeedMeasureUnit_Bytes;
                     var receivingSpeedMessage = TargetReceivingSpeedUserMessage + @": " + numRxPackets + " @" + numKbReceived + " " + SpeedMeasureUnit_Bytes;
                     newStat = sendingSpeedMessage + " - " + receivingSpeedMessage;
                     break;
 
-                case StatisticsMode.SymbolsSpeed:
+                case StatisticsMode.SymbolsPerSecond:
                     // In this mode the Tx side shows symbols sent, not kilobytes; the Rx side
                     // still shows kilobytes.
                     var sendingSpeedMessagesPerSec = TargetSendingSpeedUserMessage + @": " + numTxPackets + " @" + NumSymbolsSent + " " + SpeedMeasureUnit_Symbols;

@@ -99,31 +99,31 @@ namespace Caltalix.Ucprobe.Communication.GenericTarget.API
                 // is then reinitialized and given the new settings.
                 switch (settings.SelectedInterface.GetSettingsType())
                 {
-                    case SettingsType.TcpIp:
+                    case SettingsType.TCPIPSettings:
                         _target = new TCP_IPTarget();
                         break;
-                    case SettingsType.Jtag:
+                    case SettingsType.SeggerJLinkSettings:
                         _target = new JLinkTarget();
                         break;
-                    case SettingsType.Serial:
+                    case SettingsType.RS232Settings:
                         _target = new RS232Target();
                         break;
-                    case SettingsType.Usb:
+                    case SettingsType.USBSettings:
                         _target = new USBTarget();
                         break;
-                    case SettingsType.CmsisDap:
+                    case SettingsType.CMSISDAPSettings:
                         _target = new CMSIS_DAPTarget();
                         break;
-                    case SettingsType.Cypress:
+                    case SettingsType.CypressSettings:
                         _target = new CypressTarget();
                         break;
-                    case SettingsType.uVision:
+                    case SettingsType.uVisionSettings:
                         _target = new uVision_Target();
                         break;
-                    case SettingsType.AnalogDevices:
+                    case SettingsType.AnalogDevices_Settings:
                         _target = new AnalogDevices_Target();
                         break;
-                    case SettingsType.Mqtt:
+                    case SettingsType.CloudOnlySettings:
                         _target = new MQTT_Target();
                         break;
                 }           
@@ -216,7 +216,7 @@ namespace Caltalix.Ucprobe.Communication.GenericTarget.API
                     // Bytes are reversed for big-endian targets because BitConverter reads in host
                     // order; for example 0x20 0x00 0x10 0x00 becomes address 0x00100020 on a
                     // little-endian host.
-                    if (EndianMode == EndiannessMode.Big)
+                    if (EndianMode == EndiannessMode.BigEndian)
                         Array.Reverse(adressFromHC);
                     // Only 2 and 4 byte pointers are followed; any other PointerSize ends with a
                     // null update and false.

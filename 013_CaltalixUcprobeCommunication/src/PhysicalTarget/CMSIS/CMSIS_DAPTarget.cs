@@ -136,7 +136,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS
 
             // Reverses the caller's WritableValue array in place before it is spliced into the
             // word.
-            if (EndianMode == EndiannessMode.Big)
+            if (EndianMode == EndiannessMode.BigEndian)
                 Array.Reverse(bytesToWrite, 0, bytesToWrite.Length);
 
             TX_Count++;

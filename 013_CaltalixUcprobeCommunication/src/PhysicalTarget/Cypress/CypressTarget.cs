@@ -221,7 +221,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.Cypress
         int symbolSize = symbol.SizeInBytes2;
 
         // if using least significant byte first, the bytes must be stored in the inverse order
-        if (EndianMode == EndiannessMode.LeastSignificantFirst)
+        if (EndianMode == EndiannessMode.LittleEndian)
         {
           Array.Reverse(contents, 0, contents.Length);
         }

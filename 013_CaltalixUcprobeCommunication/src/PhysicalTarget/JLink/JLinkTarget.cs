@@ -176,7 +176,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.JLink
         uint address = symbol.MemoryAddress;
 
         // if using least significant byte first, the bytes must be stored in the inverse order
-        if (EndianMode == EndiannessMode.LeastSignificantFirst)
+        if (EndianMode == EndiannessMode.LittleEndian)
         {
           Array.Reverse(buffer, 0, buffer.Length);
         }

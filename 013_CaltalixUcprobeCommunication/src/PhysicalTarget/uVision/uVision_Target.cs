@@ -125,7 +125,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.uVision
 
                 // Reverses the caller's WritableValue array in place rather than a copy, so the
                 // symbol keeps the reversed bytes afterwards.
-                if (EndianMode == EndiannessMode.Big)
+                if (EndianMode == EndiannessMode.BigEndian)
                 {
                     Array.Reverse(writableValue, 0, writableValue.Length);
                 }

@@ -337,16 +337,16 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
         }
 
         /// <summary>
-        /// Chooses how long errors stay suppressed. The Minutes unit turns safe mode off at once,
+        /// Chooses how long errors stay suppressed. The Disabled unit turns safe mode off at once,
         /// and every other unit turns it on.
         /// </summary>
         private void InitTimer(Caltalix.Ucprobe.Common.Settings.ErrorTime error)
         {
             switch (error.Units)
             {
-                case Caltalix.Ucprobe.Common.Settings.ErrorTime.ErrorTimeUnits.Minutes:
+                case Caltalix.Ucprobe.Common.Settings.ErrorTime.ErrorTimeUnits.Disabled:
                     IsRunningInSafeMode = false;
-                    // For Minutes the interval is always one minute, whatever error.Value holds.
+                    // For Disabled the interval is always one minute, whatever error.Value holds.
                     timer = new DispatcherTimer
                     {                     
                         Interval = new TimeSpan(0,0, 1, 0, 0)
@@ -359,18 +359,16 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
                         Interval = new TimeSpan(0, 0, 0, error.Value, 0)
                     };
                 break;
-                case Caltalix.Ucprobe.Common.Settings.ErrorTime.ErrorTimeUnits.Hours:
+                case Caltalix.Ucprobe.Common.Settings.ErrorTime.ErrorTimeUnits.Minutes:
                     IsRunningInSafeMode = true;
-                    // For Hours, error.Value is placed in the minutes field of TimeSpan, so a
-                    // value of 2 gives a 2-minute interval.
                     timer = new DispatcherTimer
                     {
                         Interval = new TimeSpan(0, 0, error.Value, 0, 0)
                     };
                 break;
-                case Caltalix.Ucprobe.Common.Settings.ErrorTime.ErrorTimeUnits.Days:
+                case Caltalix.Ucprobe.Common.Settings.ErrorTime.ErrorTimeUnits.Forever:
                     IsRunningInSafeMode = true;
-                    // For Days the interval is always one day, whatever error.Value holds.
+                    // For Forever the interval is always one day, whatever error.Value holds.
                     timer = new DispatcherTimer
                     {
                         Interval = new TimeSpan(1,0,0,0,0)
@@ -422,7 +420,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
 
             // This reverses the caller's WritableValue array in place, so a second Write of the
             // same symbol would send the bytes in the original order.
-            if (EndianMode == EndiannessMode.Little) { Array.Reverse(data, 0, data.Length); }
+            if (EndianMode == EndiannessMode.LittleEndian) { Array.Reverse(data, 0, data.Length); }
 
             try
             {

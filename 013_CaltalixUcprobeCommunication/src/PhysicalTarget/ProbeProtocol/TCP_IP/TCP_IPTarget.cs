@@ -399,29 +399,26 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.TCP_IP
         #region Private Methods
 
         /// <summary>
-        /// Hours and the default case use a fixed one-minute interval, and Days uses one day; for
-        /// these, error.Value is ignored. Hours is the only unit that turns safe mode off.
+        /// Disabled and the default case use a fixed one-minute interval, and Forever uses one day;
+        /// for these, error.Value is ignored. Disabled is the only unit that turns safe mode off.
         /// </summary>
         private void InitTimer(ErrorTime error)
         {
             switch (error.Units)
             {
-                case ErrorTime.ErrorTimeUnits.Hours:
+                case ErrorTime.ErrorTimeUnits.Disabled:
                     IsRunningInSafeMode = false;
                     timer = new DispatcherTimer() { Interval = new TimeSpan(0, 0, 1, 0, 0) };
                     break;
-                case ErrorTime.ErrorTimeUnits.Minutes:
+                case ErrorTime.ErrorTimeUnits.Seconds:
                     IsRunningInSafeMode = true;
-                    // The TimeSpan arguments are days, hours, minutes, seconds, milliseconds. So
-                    // error.Value lands in the seconds slot for Minutes and in the minutes slot
-                    // for Seconds.
                     timer = new DispatcherTimer() { Interval = new TimeSpan(0, 0, 0, error.Value, 0) };
                     break;
-                case ErrorTime.ErrorTimeUnits.Seconds:
+                case ErrorTime.ErrorTimeUnits.Minutes:
                     IsRunningInSafeMode = true;
                     timer = new DispatcherTimer() { Interval = new TimeSpan(0, 0, error.Value, 0, 0) };
                     break;
-                case ErrorTime.ErrorTimeUnits.Days:
+                case ErrorTime.ErrorTimeUnits.Forever:
                     IsRunningInSafeMode = true;
                     timer = new DispatcherTimer() { Interval = new TimeSpan(1, 0, 0, 0, 0) };
                     break;
