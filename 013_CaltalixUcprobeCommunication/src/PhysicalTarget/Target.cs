@@ -8,13 +8,13 @@ using Caltalix.Ucprobe.Communication.Common;
 using Caltalix.Ucprobe.Communication.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.Exception.Communication;
 using Caltalix.Ucprobe.Infrastructure.Model.Common.Interfaces;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.StatusBar;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Symbols.Common.Update;
 using System.Collections.Generic;
-using Caltalix.Ucprobe.Common.Settings.AppSettings;
+using static Caltalix.Ucprobe.Common.Settings.AppSettings;
 using Timer = System.Timers.Timer;
 
 namespace Caltalix.Ucprobe.Communication.PhysicalTarget

@@ -14,7 +14,7 @@ using Caltalix.Ucprobe.Communication.Common;
 using Caltalix.Ucprobe.Infrastructure.Controls.MessageBox;
 using Caltalix.Ucprobe.Infrastructure.Exception.Communication;
 using Caltalix.Ucprobe.Infrastructure.Factory;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Symbols.Common.Update;
 

@@ -10,7 +10,7 @@ using Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP;
 using Caltalix.Ucprobe.Communication.Common;
 using Caltalix.Ucprobe.Infrastructure.Exception.Communication;
 using Caltalix.Ucprobe.Infrastructure.Factory;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Symbols.Common.Update;
 using static Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API.API_Definitions;

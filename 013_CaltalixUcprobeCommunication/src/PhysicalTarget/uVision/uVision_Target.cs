@@ -5,7 +5,7 @@ using Caltalix.Ucprobe.Common.Settings.Target.uVision.API;
 using Caltalix.Ucprobe.Communication.Common;
 using Caltalix.Ucprobe.Communication.Common.Requests;
 using Caltalix.Ucprobe.Infrastructure.Exception.Communication;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Settings.Interfaces;
 using Caltalix.Ucprobe.Symbols.Common.Definition;

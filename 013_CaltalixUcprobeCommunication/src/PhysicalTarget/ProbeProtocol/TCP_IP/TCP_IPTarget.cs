@@ -6,13 +6,13 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Settings;
-using Caltalix.Ucprobe.Common.Settings.AppSettings;
+using static Caltalix.Ucprobe.Common.Settings.AppSettings;
 using Caltalix.Ucprobe.Common.Settings.Application;
 using Caltalix.Ucprobe.Common.Settings.Interfaces;
 using Caltalix.Ucprobe.Common.Settings.Target;
 using Caltalix.Ucprobe.Communication.Common;
 using Caltalix.Ucprobe.Infrastructure.Exception.Communication;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Symbols.Common.Update;
 

@@ -1,6 +1,6 @@
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Settings.Application;
-using Caltalix.Ucprobe.Common.Settings.AppSettings;
+using static Caltalix.Ucprobe.Common.Settings.AppSettings;
 using Caltalix.Ucprobe.Common.Settings.Interfaces;
 using Caltalix.Ucprobe.Common.Settings.Target;
 using Caltalix.Ucprobe.Common.Target.USB.Library;
