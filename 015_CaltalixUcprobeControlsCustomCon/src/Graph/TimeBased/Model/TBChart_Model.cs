@@ -6,7 +6,7 @@ using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Objects;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
-using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Objects.GraphDefinitions;
+using static Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Objects.GraphDefinitions;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.ViewModel;
 

@@ -32,7 +32,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.ViewModel
         private const int Default_XAxis_To = 10;
         private const int Default_XAxis_From = 0;
         private const int Default_XAxis_Step = 1;
-        private const UpdateFrequency Default_UpdateFreq = UpdateFrequency.Fastest;
+        private const UpdateFrequency Default_UpdateFreq = UpdateFrequency.Ms50;
         private const int Default_UpdateFreqInMS = 50;
         private const int Default_MaxNumSamples = 100;
 
@@ -434,69 +434,69 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.ViewModel
 
         private int GetUpdateRateInMs(UpdateFrequency updateRateInMs)
         {
-            // Any value without a case falls back to 50 ms, the same interval as Fastest.
+            // Any value without a case falls back to 50 ms, the same interval as Ms50.
             int updRateInMs = Default_UpdateFreqInMS;
             switch (updateRateInMs)
             {
-                case UpdateFrequency.Fastest:
+                case UpdateFrequency.Ms50:
                     updRateInMs = Default_UpdateFreqInMS;
                     break;
 
-                case UpdateFrequency.OnData:
-                    // OnData reuses the default sample count, 100, as the interval in
+                case UpdateFrequency.Ms100:
+                    // Ms100 reuses the default sample count, 100, as the interval in
                     // milliseconds.
                     updRateInMs = Default_MaxNumSamples;
                     break;
 
-                case UpdateFrequency._200ms:
+                case UpdateFrequency.Ms200:
                     updRateInMs = 200;
                     break;
 
-                case UpdateFrequency._500ms:
+                case UpdateFrequency.Ms500:
                     updRateInMs = 500;
                     break;
 
-                case UpdateFrequency._1s:
+                case UpdateFrequency.S1:
                     updRateInMs = 1000;
                     break;
 
-                case UpdateFrequency._2s:
+                case UpdateFrequency.S2:
                     updRateInMs = 2000;
                     break;
 
-                case UpdateFrequency._5s:
+                case UpdateFrequency.S5:
                     updRateInMs = 5000;
                     break;
 
-                case UpdateFrequency._10s:
+                case UpdateFrequency.S10:
                     updRateInMs = 10000;
                     break;
 
-                case UpdateFrequency._10sec:
-                    updRateInMs = 10000;
+                case UpdateFrequency.S20:
+                    updRateInMs = 20000;
                     break;
 
-                case UpdateFrequency._30sec:
+                case UpdateFrequency.S30:
                     updRateInMs = 30000;
                     break;
 
-                case UpdateFrequency._1min:
+                case UpdateFrequency.S60:
                     updRateInMs = 60000;
                     break;
 
-                case UpdateFrequency._2min:
+                case UpdateFrequency.M2:
                     updRateInMs = 120000;
                     break;
 
-                case UpdateFrequency._5min:
+                case UpdateFrequency.M5:
                     updRateInMs = 300000;
                     break;
 
-                case UpdateFrequency._10min:
+                case UpdateFrequency.M10:
                     updRateInMs = 600000;
                     break;
 
-                case UpdateFrequency._30min:
+                case UpdateFrequency.M30:
                     updRateInMs = 1800000;
                     break;
             }

@@ -14,7 +14,7 @@ using System.Collections.ObjectModel;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Infrastructure.Model.StreamCommunications;
-using Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
+using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using System.IO;

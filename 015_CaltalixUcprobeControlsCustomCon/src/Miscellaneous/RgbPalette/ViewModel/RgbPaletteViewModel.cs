@@ -16,7 +16,7 @@ using Caltalix.Ucprobe.Common.Settings;
 using System.Threading.Tasks;
 using System.Threading;
 using System.Collections.Concurrent;
-using Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
+using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
 using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.StreamCommunications;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;

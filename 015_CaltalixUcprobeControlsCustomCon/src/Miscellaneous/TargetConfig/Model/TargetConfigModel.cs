@@ -5,9 +5,7 @@ using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Model;
 using System.Windows;
 using System.Windows.Controls;
-using Caltalix.Ucprobe.Common.Definitions.TargetTaskType.StreamCommunication.TargetControl;
 using Caltalix.Ucprobe.Infrastructure.Events;
-using Caltalix.Ucprobe.Common.StreamCommunication.TargetControl;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Model
 {

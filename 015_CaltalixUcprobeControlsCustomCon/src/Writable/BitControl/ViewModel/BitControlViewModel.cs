@@ -386,7 +386,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.ViewModel
         /// NodeView ancestor, stopping at the node's view. Layout errors are swallowed so a partly
         /// built tree does not throw.
         /// </summary>
-        public void UpdateControlLayout(ref BitControl control, double width, double height)
+        public void UpdateControlLayout(ref Views.BitControl control, double width, double height)
         {
             try
             {

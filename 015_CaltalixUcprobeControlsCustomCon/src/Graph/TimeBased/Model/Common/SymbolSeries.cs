@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Interfaces;
-using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Objects.GraphDefinitions;
+using static Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Objects.GraphDefinitions;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
