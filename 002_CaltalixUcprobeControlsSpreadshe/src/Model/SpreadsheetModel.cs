@@ -1,6 +1,6 @@
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Syncfusion.UI.Xaml.Diagram;
 

@@ -1,4 +1,4 @@
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls;
 using gauge = ComponentArt.Win.DataVisualization.Gauges;

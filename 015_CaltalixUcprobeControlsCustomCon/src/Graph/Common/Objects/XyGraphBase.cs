@@ -3,7 +3,7 @@ using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Interfaces;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Infrastructure.Common;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Objects

@@ -16,7 +16,7 @@ using Caltalix.Ucprobe.Controls.CustomControls.Graph.CommonCharts.Model;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.CommonCharts.Model.Common;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.CommonCharts.Views;
 using Caltalix.Ucprobe.Infrastructure.Model;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Resources;
 using Caltalix.Ucprobe.Infrastructure.Resources.Language;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;

@@ -14,7 +14,7 @@ using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.ChartModifiers;
 using Caltalix.Ucprobe.Infrastructure.DataSupervisor.Common;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Symbols.Common.Enums;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using System.Linq;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Infrastructure.Common;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.Cube3D.Model;
 using Caltalix.Ucprobe.Symbols.Common.Definition;

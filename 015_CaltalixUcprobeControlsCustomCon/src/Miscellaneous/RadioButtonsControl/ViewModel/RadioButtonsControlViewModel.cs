@@ -16,7 +16,7 @@ using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Infrastructure.Model.StreamCommunications;
 using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 

@@ -7,7 +7,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows.Threading;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.StopWatch.Model;
 using Caltalix.Ucprobe.Symbols.Common.Definition;

@@ -9,7 +9,7 @@ using Caltalix.Ucprobe.Common.Utility;
 using Caltalix.Ucprobe.Controls.Common.Controls;
 using Caltalix.Ucprobe.Controls.Common.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.Model.Common.Interfaces;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.Controls;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.Settings.Common;

@@ -3,7 +3,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls {
     using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
     using Caltalix.Ucprobe.Controls.CustomControls.Views.Numeric;
     using Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
-    using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
     using System.Windows.Controls;
@@ -113,7 +113,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls {
     using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
     using Caltalix.Ucprobe.Controls.CustomControls.Views.Quadrant;
     using Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
-    using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
     using System.Windows.Controls;
@@ -216,7 +216,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
     using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
     using Caltalix.Ucprobe.Controls.CustomControls.Views.Radial;
     using Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
-    using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
     using System.Windows.Controls;
@@ -317,7 +317,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
     using CustomControls.Common.ViewModel;
     using CustomControls.Views.Semicircle;
     using Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
-    using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
     using System.Windows.Controls;
@@ -420,7 +420,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
     using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
     using Caltalix.Ucprobe.Controls.CustomControls.Views.Thermometer;
     using Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
-    using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
     using System.Windows.Controls;

@@ -13,7 +13,7 @@ using Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.Model;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.ViewModel;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.Views;
 using Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools;

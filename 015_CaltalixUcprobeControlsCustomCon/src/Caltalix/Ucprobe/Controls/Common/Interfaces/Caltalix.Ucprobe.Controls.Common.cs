@@ -1,6 +1,6 @@
 namespace Caltalix.Ucprobe.Controls.Common.Interfaces {
     using Caltalix.Ucprobe.Infrastructure.Model.Common.Interfaces;
-    using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Screen;
     using System.Collections.Generic;
