@@ -47,6 +47,14 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TreeView.View
             }
         }
 
+        /// <summary>
+        /// A right click selects the row first, so the context menu's commands act on that symbol.
+        /// </summary>
+        private void Row_MouseRightButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            this.rdvSymbols.SelectedItem = ((Telerik.Windows.Controls.GridView.GridViewRowItem)sender).Item;
+        }
+
         private void rdvSymbols_Sorting(object sender, Telerik.Windows.Controls.GridViewSortingEventArgs e)
         {
             // This turns the sort cycle into ascending, then none, then ascending again. A click
