@@ -11,9 +11,9 @@ using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Infrastructure.Commands;
 using System.Runtime.InteropServices;
 using System.Xml.Linq;
-using Caltalix.Ucprobe.Common.Definitions.FileExtensions;
+using static Caltalix.Ucprobe.Common.Definitions.FileExtensions;
 using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using System.Globalization;
 using Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.ViewModel;
 

@@ -15,7 +15,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.ViewModel
     using Infrastructure.Model.SymbolBrowser;
     using Infrastructure.ViewModel;
     using Caltalix.Ucprobe.Common;
-    using Caltalix.Ucprobe.Common.Definitions.FileExtensions;
+    using static Caltalix.Ucprobe.Common.Definitions.FileExtensions;
     using Caltalix.Ucprobe.Common.Settings;
     using Caltalix.Ucprobe.Symbols.Common.Definition;
     using Model;

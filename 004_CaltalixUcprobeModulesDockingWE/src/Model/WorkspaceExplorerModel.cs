@@ -8,7 +8,7 @@ using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules; //Using Module 
 using System;
 using Caltalix.Ucprobe.Infrastructure.Model.Stats;
 using System.Collections.ObjectModel;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Settings;
 using System.Globalization;
 using System.Xml.Linq;

@@ -12,7 +12,7 @@ using Caltalix.Ucprobe.Infrastructure.Resources.String;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.DragDrop;
 using Caltalix.Ucprobe.Infrastructure.Model.WE.Interfaces;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 
 namespace Caltalix.Ucprobe.Modules.Docking.WE.View
 {

@@ -4,7 +4,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
     using System.Windows;
     using Definitions;
     using Microsoft.Practices.Prism.Commands;
-    using Infrastructure.Model.AppServices.Modules.WorkspaceExplorerServices;
+    using static Infrastructure.Model.AppServices.Modules.WorkspaceExplorerServices;
     using Infrastructure.Model.Common.Interfaces;
     using Infrastructure.Model.WE;
     using Infrastructure.Model.WE.Interfaces;
@@ -12,7 +12,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
     using Infrastructure.Model.RequestDispatcher.Commands.General;
     using Infrastructure.Resources.Language;
     using Infrastructure.View;
-    using Infrastructure.Model.Definitions;
+    using static Infrastructure.Model.Definitions;
     using Common;
     using Model;
     using System.Xml.Linq;

@@ -4,7 +4,7 @@ using System.Globalization;
 using Microsoft.Practices.Prism.Commands;
 using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules;
 using Caltalix.Ucprobe.Modules.Docking.Toolbox.ViewModel;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.Model
 {

@@ -12,7 +12,7 @@ using Microsoft.Practices.Prism.Modularity;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using Caltalix.Ucprobe.Modules.Docking.Toolbox.Model;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Resources;
 using Caltalix.Ucprobe.Modules.Docking.Toolbox.View;
 

@@ -10,7 +10,7 @@ namespace Caltalix.Ucprobe.Modules.Statusbar.ViewModel
     using Infrastructure.Resources;
     using Infrastructure.ViewModel;
     using Licensing.Shared.Data;
-    using Licensing.Shared.Definitions;
+    using static Licensing.Shared.Definitions;
     using Caltalix.Ucprobe.Modules.Statusbar.Model;
     using Caltalix.Ucprobe.Modules.Statusbar.View;
 

@@ -2,7 +2,7 @@ using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules;
 using Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram;
 using Caltalix.Ucprobe.Modules.Menu.View;
 using Caltalix.Ucprobe.Modules.Menu.ViewModel;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
