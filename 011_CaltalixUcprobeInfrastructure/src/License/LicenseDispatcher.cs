@@ -9,7 +9,7 @@ using Caltalix.Ucprobe.Infrastructure.License.View;
 using Definitions = Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Internet;
 using Caltalix.Ucprobe.Licensing.Shared;
-using Caltalix.Ucprobe.Licensing.Shared.Cryptography.Symmetric;
+using static Caltalix.Ucprobe.Licensing.Shared.Cryptography.Symmetric;
 using Caltalix.Ucprobe.Licensing.Shared.Data;
 
 namespace Caltalix.Ucprobe.Infrastructure.License
@@ -314,7 +314,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License
                     {
                         licensesEncrypted = AesEncryptor.Binary.Encrypt(licensesOnDisk.Select(x => x.Id).ToArray().Serialize(), Licensing.Shared.Definitions.AppKey.Symmetric.Key, Licensing.Shared.Definitions.AppKey.Symmetric.IV);
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw ex;
                     }
@@ -326,7 +326,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License
                     {
                         licensesDownloadedFromServerCompressedAndEncrypted = InternetManager.UploadData(Licensing.Shared.Definitions.Urls.UpdateLicenses, licensesEncrypted);
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw ex;
                     }
@@ -334,7 +334,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License
                     // Update licenses on disk
                     try
                     {
-                        License[] licensesDownloadedFromServer = (Licensing.Shared.ExtensionMethods.Deserialize(AesEncryptor.Binary.Decrypt(licensesDownloadedFromServerCompressedAndEncrypted, Licensing.Shared.Definitions.AppKey.Symmetric.Key, Licensing.Shared.Definitions.AppKey.Symmetric.IV).Reverse().ToArray())) as License[];
+                        License[] licensesDownloadedFromServer = (Licensing.Shared.ExtensionMethods.Deserialize(AesEncryptor.Binary.Decrypt(licensesDownloadedFromServerCompressedAndEncrypted, Licensing.Shared.Definitions.AppKey.Symmetric.Key, Licensing.Shared.Definitions.AppKey.Symmetric.IV).AsEnumerable().Reverse().ToArray())) as License[];
 
                         if (licensesDownloadedFromServer != null)
                         {
@@ -353,7 +353,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License
                             }
                         }
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw ex;
                     }
@@ -371,10 +371,10 @@ namespace Caltalix.Ucprobe.Infrastructure.License
 
                             if (licenseIdsEncrypted == null || licenseIdsEncrypted.Length == 0)
                             {
-                                throw new Exception("unable to encrypt license ids!");
+                                throw new System.Exception("unable to encrypt license ids!");
                             }
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             throw ex;
                         }
@@ -388,10 +388,10 @@ namespace Caltalix.Ucprobe.Infrastructure.License
 
                             if (featuresEncrypted == null || featuresEncrypted.Length == 0)
                             {
-                                throw new Exception("Could not download features!");
+                                throw new System.Exception("Could not download features!");
                             }
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             throw ex;
                         }
@@ -404,12 +404,12 @@ namespace Caltalix.Ucprobe.Infrastructure.License
                             featuresDecrypted = AesEncryptor.Binary.Decrypt(featuresEncrypted, Licensing.Shared.Definitions.AppKey.Symmetric.Key,
                                                                           Licensing.Shared.Definitions.AppKey.Symmetric.IV);
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             throw ex;
                         }
 
-                        Licensing.Shared.Definitions.FeaturesSavedToDisk = (KeyValuePair<int, int>[]) Licensing.Shared.ExtensionMethods.Deserialize(featuresDecrypted.Reverse().ToArray());
+                        Licensing.Shared.Definitions.FeaturesSavedToDisk = (KeyValuePair<int, int>[]) Licensing.Shared.ExtensionMethods.Deserialize(featuresDecrypted.AsEnumerable().Reverse().ToArray());
                     }
                     else
                     {
@@ -417,7 +417,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License
                         {
                             Licensing.Shared.Definitions.FeaturesSavedToDisk = null;
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             throw ex;
                         }
@@ -663,7 +663,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License
             try
             {
                 var timeFromInternetInUniversalTime =
-                    (DateTime) AesEncryptor.Binary.Decrypt(InternetManager.DownloadData(Licensing.Shared.Definitions.Urls.GetTimeEncryptedUrl).Reverse().ToArray(), Licensing.Shared.Definitions.AppKey.Symmetric.Key, Licensing.Shared.Definitions.AppKey.Symmetric.IV).Deserialize();
+                    (DateTime) AesEncryptor.Binary.Decrypt(InternetManager.DownloadData(Licensing.Shared.Definitions.Urls.GetTimeEncryptedUrl).AsEnumerable().Reverse().ToArray(), Licensing.Shared.Definitions.AppKey.Symmetric.Key, Licensing.Shared.Definitions.AppKey.Symmetric.IV).Deserialize();
                 
                 Licensing.Shared.Definitions.TimeFromInternetInUniversalTime = timeFromInternetInUniversalTime;
                 Licensing.Shared.Definitions.TimeLastTimeProbeRanInUniversalTime = timeFromInternetInUniversalTime;

@@ -16,10 +16,10 @@ namespace Caltalix.Ucprobe.Infrastructure.Model.Internet
         {
             switch (settings.Mode)
             {
-                case ProxyMode.Automatic:
+                case ProxyMode.Auto:
                     SetAuto_Settings();
                     break;
-                case ProxyMode.Manually:
+                case ProxyMode.Manual:
                     SetManual_Settings(settings);
                     break;
                 default:
@@ -53,7 +53,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model.Internet
         /// <summary>
         /// Only reacts to an HTTP 407 from the proxy. All other errors are ignored here.
         /// </summary>
-        public void HandleConnectionException(Exception error)
+        public void HandleConnectionException(System.Exception error)
         {
             if (error is WebException)
             {
