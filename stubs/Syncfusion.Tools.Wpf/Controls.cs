@@ -1,0 +1,214 @@
+// Stand-in for Syncfusion Essential Studio for WPF (Syncfusion.Tools.Wpf): tab controls, tool bars,
+// ribbon parts, the ribbon window, the busy indicator and the tree view. Plain WPF bases, no
+// drawing logic.
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Markup;
+using System.Windows.Media;
+
+namespace Syncfusion.Windows.Tools
+{
+    /// <summary>How the ribbon is shown.</summary>
+    public enum RibbonState
+    {
+        Normal,
+        Adorner,
+        Hide
+    }
+}
+
+namespace Syncfusion.Windows.Tools.Controls
+{
+    public class SelectedItemChangedEventArgs : EventArgs
+    {
+        public SelectedItemChangedEventArgs(TabItemExt oldSelectedItem, TabItemExt newSelectedItem)
+        {
+            OldSelectedItem = oldSelectedItem;
+            NewSelectedItem = newSelectedItem;
+        }
+
+        public TabItemExt OldSelectedItem { get; }
+
+        public TabItemExt NewSelectedItem { get; }
+    }
+
+    public delegate void SelectedItemChangedEventHandler(object sender, SelectedItemChangedEventArgs e);
+
+    /// <summary>A tab control that reports the tab item selected.</summary>
+    public class TabControlExt : TabControl
+    {
+        public event SelectedItemChangedEventHandler SelectedItemChangedEvent;
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            TabItemExt oldItem = e.RemovedItems.Count > 0 ? ContainerFor(e.RemovedItems[0]) : null;
+            TabItemExt newItem = e.AddedItems.Count > 0 ? ContainerFor(e.AddedItems[0]) : null;
+            SelectedItemChangedEvent?.Invoke(this, new SelectedItemChangedEventArgs(oldItem, newItem));
+        }
+
+        protected override DependencyObject GetContainerForItemOverride() => new TabItemExt();
+
+        protected override bool IsItemItsOwnContainerOverride(object item) => item is TabItemExt;
+
+        private TabItemExt ContainerFor(object item) => item as TabItemExt ?? ItemContainerGenerator.ContainerFromItem(item) as TabItemExt;
+    }
+
+    public class TabItemExt : TabItem
+    {
+    }
+
+    /// <summary>Holds tool bar trays around its content.</summary>
+    public class ToolBarManager : ContentControl
+    {
+        public static readonly DependencyProperty TopToolBarTrayProperty =
+            DependencyProperty.Register("TopToolBarTray", typeof(ToolBarTrayAdv), typeof(ToolBarManager));
+
+        public ToolBarTrayAdv TopToolBarTray
+        {
+            get => (ToolBarTrayAdv)GetValue(TopToolBarTrayProperty);
+            set => SetValue(TopToolBarTrayProperty, value);
+        }
+    }
+
+    [ContentProperty("ToolBars")]
+    public class ToolBarTrayAdv : ItemsControl
+    {
+        /// <summary>The tool bars of the tray.</summary>
+        public ItemCollection ToolBars => Items;
+    }
+
+    public class ToolBarAdv : ToolBar
+    {
+    }
+
+    public class RibbonMenuItem : MenuItem
+    {
+    }
+
+    /// <summary>A button of a ribbon bar, known by its label.</summary>
+    public class RibbonButton : Button
+    {
+        public static readonly DependencyProperty LabelProperty =
+            DependencyProperty.Register("Label", typeof(string), typeof(RibbonButton));
+
+        public string Label
+        {
+            get => (string)GetValue(LabelProperty);
+            set => SetValue(LabelProperty, value);
+        }
+    }
+
+    /// <summary>A button that drops down a menu, known by its label.</summary>
+    public class DropDownButton : ItemsControl
+    {
+        public static readonly DependencyProperty LabelProperty =
+            DependencyProperty.Register("Label", typeof(string), typeof(DropDownButton));
+
+        public string Label
+        {
+            get => (string)GetValue(LabelProperty);
+            set => SetValue(LabelProperty, value);
+        }
+    }
+
+    public class RibbonCheckBox : CheckBox
+    {
+    }
+
+    /// <summary>A gallery of items; SelectedItemChanged follows the selected item.</summary>
+    public class RibbonGallery : Selector
+    {
+        public event PropertyChangedCallback SelectedItemChanged;
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            object oldItem = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
+            SelectedItemChanged?.Invoke(this, new DependencyPropertyChangedEventArgs(SelectedItemProperty, oldItem, SelectedItem));
+        }
+    }
+
+    /// <summary>Picks a brush, known by its label.</summary>
+    public class BrushPicker : Control
+    {
+        public static readonly DependencyProperty LabelProperty =
+            DependencyProperty.Register("Label", typeof(string), typeof(BrushPicker));
+
+        public string Label
+        {
+            get => (string)GetValue(LabelProperty);
+            set => SetValue(LabelProperty, value);
+        }
+    }
+
+    /// <summary>The ribbon: tabs of ribbon bars and a back stage opened by its button.</summary>
+    public class Ribbon : ItemsControl
+    {
+        public Button BackStageButton { get; } = new Button();
+
+        public bool IsBackStageVisible { get; private set; }
+
+        /// <summary>Closes the back stage.</summary>
+        public void HideBackStage() => IsBackStageVisible = false;
+    }
+
+    /// <summary>The main window that hosts a ribbon.</summary>
+    public class RibbonWindow : Window
+    {
+        public static readonly DependencyProperty Office2010IconProperty =
+            DependencyProperty.Register("Office2010Icon", typeof(ImageSource), typeof(RibbonWindow));
+
+        public ImageSource Office2010Icon
+        {
+            get => (ImageSource)GetValue(Office2010IconProperty);
+            set => SetValue(Office2010IconProperty, value);
+        }
+    }
+
+    /// <summary>Covers its content with a busy message and progress while IsBusy.</summary>
+    public class BusyIndicator : HeaderedContentControl
+    {
+        public static readonly DependencyProperty IsBusyProperty =
+            DependencyProperty.Register("IsBusy", typeof(bool), typeof(BusyIndicator));
+
+        public static readonly DependencyProperty IsIndeterminateProperty =
+            DependencyProperty.Register("IsIndeterminate", typeof(bool), typeof(BusyIndicator), new PropertyMetadata(true));
+
+        public static readonly DependencyProperty LoadingDescriptionProperty =
+            DependencyProperty.Register("LoadingDescription", typeof(string), typeof(BusyIndicator));
+
+        public static readonly DependencyProperty ProgressValueProperty =
+            DependencyProperty.Register("ProgressValue", typeof(double), typeof(BusyIndicator));
+
+        public bool IsBusy
+        {
+            get => (bool)GetValue(IsBusyProperty);
+            set => SetValue(IsBusyProperty, value);
+        }
+
+        public bool IsIndeterminate
+        {
+            get => (bool)GetValue(IsIndeterminateProperty);
+            set => SetValue(IsIndeterminateProperty, value);
+        }
+
+        public string LoadingDescription
+        {
+            get => (string)GetValue(LoadingDescriptionProperty);
+            set => SetValue(LoadingDescriptionProperty, value);
+        }
+
+        public double ProgressValue
+        {
+            get => (double)GetValue(ProgressValueProperty);
+            set => SetValue(ProgressValueProperty, value);
+        }
+    }
+
+    public class TreeViewAdv : TreeView
+    {
+    }
+}
