@@ -8,13 +8,13 @@ using Caltalix.Ucprobe.Communication.Common;
 using Caltalix.Ucprobe.Communication.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.Exception.Communication;
 using Caltalix.Ucprobe.Infrastructure.Model.Common.Interfaces;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.StatusBar;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Symbols.Common.Update;
 using System.Collections.Generic;
-using Caltalix.Ucprobe.Common.Settings.AppSettings;
+using static Caltalix.Ucprobe.Common.Settings.AppSettings;
 using Timer = System.Timers.Timer;
 
 namespace Caltalix.Ucprobe.Communication.PhysicalTarget
@@ -171,12 +171,12 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget
         {
             if (value == ProbeProtocol.ProbeProtocol.BIG_ENDIAN)
             {
-                EndianMode = EndiannessMode.Big;
+                EndianMode = EndiannessMode.BigEndian;
                 return true;
             }
             if (value == ProbeProtocol.ProbeProtocol.LITTLE_ENDIAN)
             {
-                EndianMode = EndiannessMode.Little;
+                EndianMode = EndiannessMode.LittleEndian;
                 return true;
             }
             return false;
@@ -239,13 +239,13 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget
             // Any other mode leaves newStat empty, so the status bar is cleared on each tick.
             switch (StatisticsMode)
             {
-                case StatisticsMode.Speed:
+                case StatisticsMode.BytesPerSecond:
                     var sendingSpeedMessage = TargetSendingSpeedUserMessage + @": " + numTxPackets + " @" + numKbSent + " " + SpeedMeasureUnit_Bytes;
                     var receivingSpeedMessage = TargetReceivingSpeedUserMessage + @": " + numRxPackets + " @" + numKbReceived + " " + SpeedMeasureUnit_Bytes;
                     newStat = sendingSpeedMessage + " - " + receivingSpeedMessage;
                     break;
 
-                case StatisticsMode.SymbolsSpeed:
+                case StatisticsMode.SymbolsPerSecond:
                     // In this mode the Tx side shows symbols sent, not kilobytes; the Rx side
                     // still shows kilobytes.
                     var sendingSpeedMessagesPerSec = TargetSendingSpeedUserMessage + @": " + numTxPackets + " @" + NumSymbolsSent + " " + SpeedMeasureUnit_Symbols;
