@@ -37,7 +37,7 @@ namespace Caltalix.Ucprobe
 
         private const bool BETA_VERSION = false;
 
-        private const LicenseDefinitions.SpecialProbeVersion CUSTOM_PROBE_VERSION = LicenseDefinitions.SpecialProbeVersion.NONE;
+        private const LicenseDefinitions.SpecialProbeVersion CUSTOM_PROBE_VERSION = LicenseDefinitions.SpecialProbeVersion.None;
 
         private const double SPLASH_SCREEN_CLOSING_TIMEOUT = 2;
 

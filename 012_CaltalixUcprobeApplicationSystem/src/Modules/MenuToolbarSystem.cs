@@ -17,7 +17,7 @@ using Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram;
 using Caltalix.Ucprobe.Modules.Menu.Model;
 using Microsoft.Win32;
 using Application = System.Windows.Application;
-using Caltalix.Ucprobe.Common.Definitions.FileExtensions;
+using static Caltalix.Ucprobe.Common.Definitions.FileExtensions;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Infrastructure.License.View;
 

@@ -8,7 +8,7 @@ using Caltalix.Ucprobe.ApplicationSystem.Application;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens;

@@ -1,9 +1,9 @@
 using System.Globalization;
 using System.Windows;
 using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.StatusBar;
-using Caltalix.Ucprobe.Common.Settings.AppSettings;
+using static Caltalix.Ucprobe.Common.Settings.AppSettings;
 using Caltalix.Ucprobe.Modules.Statusbar.Model;
 using System.Threading.Tasks;
 

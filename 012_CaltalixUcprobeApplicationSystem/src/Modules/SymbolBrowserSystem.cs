@@ -181,7 +181,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                     {
                         if (!String.IsNullOrEmpty(cdf_SelectedFile))
                         {
-                            Add_SymbolFile(type, filePath, useWorker, false, CCES_Processor_Id.CORE0, true, true, cdf_SelectedFile);
+                            Add_SymbolFile(type, filePath, useWorker, false, CCES_Processor_Id.Core0, true, true, cdf_SelectedFile);
                         }
                     }
                 }
@@ -255,7 +255,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                     }
                 }
 
-                Add_SymbolFile(type, dialog.FileName, useWorker, false, CCES_Processor_Id.CORE0, true, true);
+                Add_SymbolFile(type, dialog.FileName, useWorker, false, CCES_Processor_Id.Core0, true, true);
             }
 
             #endregion
@@ -334,7 +334,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
                 if ((!String.IsNullOrEmpty(filePath)) && (File.Exists(filePath)) && (!String.IsNullOrEmpty(cdf_SelectedFile)))
                 {
-                    Add_SymbolFile(FileType.CDF, filePath, false, false, CCES_Processor_Id.CORE0, true, true, cdf_SelectedFile);
+                    Add_SymbolFile(FileType.CDF, filePath, false, false, CCES_Processor_Id.Core0, true, true, cdf_SelectedFile);
                 }
             }
             else
@@ -559,11 +559,11 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         /// calling thread.
         /// </summary>
         internal void Add_SymbolFile(FileType type, String path, bool useWorker, bool isRefreshCall,
-                                     CCES_Processor_Id coreId = CCES_Processor_Id.CORE0,
+                                     CCES_Processor_Id coreId = CCES_Processor_Id.Core0,
                                      bool configureWatcher = true,
                                      bool automaticCoreName = false,
                                      String cdf_SelectedFile = "",
-                                     CCES_Device_Id device_Id = CCES_Device_Id.DEVICE0)
+                                     CCES_Device_Id device_Id = CCES_Device_Id.Device0)
         {
             ApplicationSystem.SetStatusBarMessage(AppSettings.MessagePosition.LEFT, String.Empty, false);
 
@@ -1386,7 +1386,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         /// </summary>
         private void Set_Automatic_CoreName(SymbolFile symbolFile)
         {
-            var core = CCES_Processor_Id.CORE0;
+            var core = CCES_Processor_Id.Core0;
 
             if (_current_Selected_Interface == SettingsType.ANALOG)
             {
@@ -1394,7 +1394,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
                 if (name.Contains("_Core0"))
                 {
-                    core = CCES_Processor_Id.CORE0;
+                    core = CCES_Processor_Id.Core0;
                 }
                 else if (name.Contains("_Core1"))
                 {
@@ -1408,7 +1408,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                 {
                     symbolFile.Root.OnRootPropertiesChanged -= OnRootPropertiesChanged;
 
-                    core = Get_Available_Processor_Id(CCES_Device_Id.DEVICE0);
+                    core = Get_Available_Processor_Id(CCES_Device_Id.Device0);
 
                     symbolFile.Root.OnRootPropertiesChanged += OnRootPropertiesChanged;
                 }
@@ -1436,7 +1436,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         /// </summary>
         private CCES_Processor_Id Get_Available_Processor_Id(CCES_Device_Id device_Id)
         {
-            var selected = CCES_Processor_Id.CORE0;
+            var selected = CCES_Processor_Id.Core0;
 
             var processorIds = Enum.GetNames(typeof(CCES_Processor_Id));
 
@@ -1501,7 +1501,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                 return symbolFile.FileType;
             }
 
-            coreId = CCES_Processor_Id.CORE0;
+            coreId = CCES_Processor_Id.Core0;
             return FileType.ANY;
         }
 
@@ -1514,7 +1514,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         {
             lock (_locker)
             {
-                coreId = CCES_Processor_Id.CORE0;
+                coreId = CCES_Processor_Id.Core0;
 
                 if (File.Exists(filepath))
                 {
@@ -2007,7 +2007,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                     FileType fileType;
                     if (Check_FileType(extension, out fileType))
                     {
-                        Add_SymbolFile(fileType, filePath, true, false, CCES_Processor_Id.CORE0, true, true);
+                        Add_SymbolFile(fileType, filePath, true, false, CCES_Processor_Id.Core0, true, true);
                     }
                 }
             }

@@ -2,7 +2,7 @@ using System.Globalization;
 using System.Windows;
 using Caltalix.Ucprobe.ApplicationSystem.Application;
 using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Modules.Docking.Toolbox.Model;
 
 namespace Caltalix.Ucprobe.ApplicationSystem.Modules

@@ -11,7 +11,7 @@ using System.Windows;
 using Caltalix.Ucprobe.ApplicationSystem.Application;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Definitions;
-using Caltalix.Ucprobe.Common.Settings.AppSettings;
+using static Caltalix.Ucprobe.Common.Settings.AppSettings;
 using Caltalix.Ucprobe.Common.Settings.Application;
 using Caltalix.Ucprobe.Communication.Common;
 using Caltalix.Ucprobe.Communication.Common.ErrorHandling;

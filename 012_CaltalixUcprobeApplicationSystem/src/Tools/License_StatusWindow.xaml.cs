@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Caltalix.Ucprobe.Infrastructure.Security.Licensing.SignVerify;
 
 namespace Caltalix.Ucprobe.ApplicationSystem.Tools
 {

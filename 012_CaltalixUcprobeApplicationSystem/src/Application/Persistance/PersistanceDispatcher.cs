@@ -26,9 +26,9 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Globalization;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.General; 
-using Caltalix.Ucprobe.Common.Definitions.FileExtensions;
+using static Caltalix.Ucprobe.Common.Definitions.FileExtensions;
 using System.ComponentModel;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions; 
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions; 
 namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
 {
     /// <summary>

@@ -3,7 +3,7 @@
 using Caltalix.Ucprobe.ApplicationSystem.Shell.View;
 using Caltalix.Ucprobe.Common.PathManager;
 using Caltalix.Ucprobe.Common.Settings;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.General;
 using Caltalix.Ucprobe.Infrastructure.Resources.Language;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;

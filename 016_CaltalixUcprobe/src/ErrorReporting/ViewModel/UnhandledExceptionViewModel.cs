@@ -7,7 +7,6 @@ using Caltalix.Ucprobe.ApplicationSystem.Application;
 using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Licensing.Shared.Data;
 using Caltalix.Ucprobe.Licensing.Shared;
-using Caltalix.Ucprobe.Licensing.Shared.Generator;
 using Caltalix.Ucprobe.Infrastructure.License;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography;
