@@ -215,7 +215,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget
             NumSymbolsSent = 0;
         }
 
-        protected void SetStatusBarMessage(MessagePosition position, string message, bool status)
+        protected void SetStatusBarMessage(MessagePosition position, string message, bool status = false)
         {
             var statusBarRequest = new StatusBarRequestCommand(DispatcherInvokerId) { Position = position, Message = message, Status = status };
             Ucprobe.Infrastructure.Model.Definitions.EventAggregator.SendMessage(statusBarRequest);

@@ -177,7 +177,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS
             }
             else
             {
-                cmsisError = RDDI_DAP_ERROR_CODE.CMSIS_DAP_CONFIG_ERROR;
+                cmsisError = RDDI_DAP_ERROR_CODE.RDDI_DAP_NOT_CONFIGURED;
             }
             // This throws, so the return false below runs only if error handling stops throwing.
             ManageCMSIS_DAP_Error(cmsisError);
@@ -237,7 +237,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS
                 else
                 {
 
-                    errorCode = RDDI_DAP_ERROR_CODE.COMMUNICATION_ERROR;
+                    errorCode = RDDI_DAP_ERROR_CODE.RDDI_FAILED;
                     return false;
                 }
             }
@@ -246,7 +246,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS
             // trims them to exactly count bytes, starting at the offset.
             data = PreparaResponseData(data, count, memoryOffset);
 
-            errorCode = RDDI_DAP_ERROR_CODE.NORMAL;
+            errorCode = RDDI_DAP_ERROR_CODE.RDDI_SUCCESS;
 
             // Status is the result of the last word read. A failed read has already returned
             // false, so here it is true whenever at least one word was read.
@@ -272,14 +272,14 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS
                         readContents.AddRange(data32);
                     else
                     {
-                        errorCode = RDDI_DAP_ERROR_CODE.COMMUNICATION_ERROR;
+                        errorCode = RDDI_DAP_ERROR_CODE.RDDI_FAILED;
                         return false;
                     }
                     alignmedMemoryAddress += 4;
                 }
                 else
                 {
-                    errorCode = RDDI_DAP_ERROR_CODE.COMMUNICATION_ERROR;
+                    errorCode = RDDI_DAP_ERROR_CODE.RDDI_FAILED;
                     return false;
                 }
             }
@@ -303,7 +303,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS
                 return false;
             }
 
-            errorCode = RDDI_DAP_ERROR_CODE.NORMAL;
+            errorCode = RDDI_DAP_ERROR_CODE.RDDI_SUCCESS;
             return true;
         }
 
@@ -340,7 +340,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS
             // Never returns. Every error becomes a ProbeCommunicationException whose message
             // depends on whether it is a configuration error.
             string message = errorCode.ToString();
-            if (errorCode == RDDI_DAP_ERROR_CODE.CMSIS_DAP_CONFIG_ERROR)
+            if (errorCode == RDDI_DAP_ERROR_CODE.RDDI_DAP_NOT_CONFIGURED)
             {
                 message = "CMSIS-DAP Configuration Error : Please check the CMSIS-DAP in settings.";
             }

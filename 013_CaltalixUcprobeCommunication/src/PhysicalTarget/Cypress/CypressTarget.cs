@@ -85,7 +85,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.Cypress
       {
         this.Settings = settings;
         // Family is always PSoC5LP regardless of the settings.
-        TargetFamily = PSoCFamily.PSoC5LP;
+        TargetFamily = PSoCFamily.PSoC5_LP;
         SelectedPort = settings.SelectedPort;
         SelectedFrequency = settings.SelectedFrequency;
         SelectedInterface = settings.SelectedInterface;
@@ -101,57 +101,48 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.Cypress
         // These switches have no default, so an unlisted value keeps the previous mapping.
         switch (SelectedConnector)
         {
-          case MiniProg_Connector.FIVE_PIN:
+          case MiniProg_Connector.Pin_5:
             SelectedConnectorIX = FIVE_PIN_CONNECTOR_Ix;
             break;
-          case MiniProg_Connector.TEN_PIN:
+          case MiniProg_Connector.Pin_10:
             SelectedConnectorIX = TEN_PIN_CONNECTOR_Ix;
             break;
         }
 
         switch (SelectedVoltage)
         {
-          case MiniProg_Voltage.VOLTAGE_5_0:
+          case MiniProg_Voltage.Voltage_5:
             SelectedVoltage_Value = Voltage_5_Value;
             break;
-          case MiniProg_Voltage.VOLTAGE_3_3:
+          case MiniProg_Voltage.Voltage_3_3:
             SelectedVoltage_Value = Voltage_3_3_Value;
             break;
-          case MiniProg_Voltage.VOLTAGE_2_5:
+          case MiniProg_Voltage.Voltage_2_5:
             SelectedVoltage_Value = Voltage_2_5_Value;
             break;
-          case MiniProg_Voltage.VOLTAGE_1_8:
+          case MiniProg_Voltage.Voltage_1_8:
             SelectedVoltage_Value = Voltage_1_8_Value;
             break;
         }
 
         switch (SelectedFrequency)
         {
-          case MiniProg_Frequency.MHz_1:
+          case MiniProg_Frequency.Mhz_1_5:
             SelectedFrequencyValue = enumFrequencies.kHz_FREQUENCY_1M;
             break;
-          case MiniProg_Frequency.MHz_3:
+          case MiniProg_Frequency.Mhz_3_0:
             SelectedFrequencyValue = enumFrequencies.kHz_FREQUENCY_3M;
             break;
-          case MiniProg_Frequency.MHz_6:
+          case MiniProg_Frequency.Mhz_6:
             SelectedFrequencyValue = enumFrequencies.kHz_FREQUENCY_6M;
             break;
-          case MiniProg_Frequency.MHz_12:
+          case MiniProg_Frequency.Mhz_12:
             SelectedFrequencyValue = enumFrequencies.kHz_FREQUENCY_12M;
             break;
-          case MiniProg_Frequency.KHz_100:
-            SelectedFrequencyValue = enumFrequencies.kHz_FREQUENCY_100k;
-            break;
-          case MiniProg_Frequency.KHz_400:
-            SelectedFrequencyValue = enumFrequencies.kHz_FREQUENCY_400k;
-            break;
-          case MiniProg_Frequency.MHz_24:
+          case MiniProg_Frequency.Mhz_24:
             SelectedFrequencyValue = enumFrequencies.kHz_FREQUENCY_24M;
             break;
-          case MiniProg_Frequency.MHz_48:
-            SelectedFrequencyValue = enumFrequencies.kHz_FREQUENCY_48M;
-            break;
-          case MiniProg_Frequency.MHz_8:
+          case MiniProg_Frequency.Mhz_8:
             SelectedFrequencyValue = enumFrequencies.kHz_FREQUENCY_8M;
             break;
         }

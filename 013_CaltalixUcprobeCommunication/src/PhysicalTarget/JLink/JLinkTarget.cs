@@ -232,22 +232,22 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.JLink
           // stand.
           switch (JLinkType)
           {
-            case JLinkType.JLINK:
+            case JLinkType.JTAG:
               JlinkAPI.SelectJLinkCommand(0);
               break;
-            case JLinkType.JLINKARM:
+            case JLinkType.SWD:
               JlinkAPI.SelectJLinkCommand(1);
               break;
-            case JLinkType.JLINKEDU:
+            case JLinkType.FINE:
               JlinkAPI.SelectJLinkCommand(3);
               break;
-            case JLinkType.JLINKEDUMINI:
+            case JLinkType.ICSP:
               JlinkAPI.SelectJLinkCommand(4);
               break;
-            case JLinkType.JLINKPROFLUS:
+            case JLinkType.SPI:
               JlinkAPI.SelectJLinkCommand(5);
               break;
-            case JLinkType.JLINKPLUS:
+            case JLinkType.C2:
               JlinkAPI.SelectJLinkCommand(6);
               break;
           }

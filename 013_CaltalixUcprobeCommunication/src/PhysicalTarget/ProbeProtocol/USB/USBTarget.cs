@@ -1,4 +1,5 @@
 using Caltalix.Ucprobe.Common;
+using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Common.Settings.Application;
 using static Caltalix.Ucprobe.Common.Settings.AppSettings;
 using Caltalix.Ucprobe.Common.Settings.Interfaces;
