@@ -9,7 +9,6 @@ using Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API;
 using Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP;
 using Caltalix.Ucprobe.Communication.Common;
 using Caltalix.Ucprobe.Infrastructure.Exception.Communication;
-using Caltalix.Ucprobe.Infrastructure.Factory;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Symbols.Common.Update;
