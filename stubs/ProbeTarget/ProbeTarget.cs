@@ -11,11 +11,12 @@ namespace ProbeTarget
     /// Answers probe-protocol frames on 127.0.0.1 from Memory, a little-endian image starting at
     /// BaseAddress. Frames: "uCPr", 2-byte data-section length, 2 padding bytes, 2-byte format,
     /// payload, checksum byte (low 8 bits of the sum of bytes 4.. before the footer) and '/'.
+    /// A read whose reply would pass MaxTxSize is refused, as the target's buffer is that size.
     /// </summary>
     public sealed class ProbeTarget : IDisposable
     {
         private const ushort FmtQuery = 0x0001, FmtRead = 0x0002, FmtWrite = 0x0003, FmtResponse = 0x8000;
-        private const byte StatusOk = 0x01, StatusUnknownRequest = 0xF9, StatusQueryNotSupported = 0xFC, StatusFail = 0xFF;
+        private const byte StatusOk = 0x01, StatusUnknownRequest = 0xF9, StatusQueryNotSupported = 0xFC, StatusTxPacketTooLarge = 0xFD, StatusFail = 0xFF;
         private const ushort QueryMaxRx = 0x0101, QueryMaxTx = 0x0102, QueryEndianness = 0x0201, QueryVersion = 0x1002;
 
         private readonly UdpClient _socket;
@@ -98,6 +99,10 @@ namespace ProbeTarget
                     {
                         Array.Copy(rq, 16, Memory, offset, count);
                         return Frame(format, StatusOk, new byte[0]);
+                    }
+                    if (14 + count > MaxTxSize)
+                    {
+                        return Frame(format, StatusTxPacketTooLarge, new byte[0]);
                     }
                     var data = new byte[count];
                     Array.Copy(Memory, offset, data, 0, count);
