@@ -2,8 +2,10 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
 {
     using System;
     using System.Diagnostics;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
+    using System.Net.NetworkInformation;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media;
@@ -11,13 +13,17 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
 
     using Caltalix.Ucprobe.Common.Definitions;
     using Caltalix.Ucprobe.Common;
+    using ComponentArt.Win.DataVisualization.Gauges;
+    using Caltalix.Ucprobe.Infrastructure.License;
+    using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Interfaces;
+    using Caltalix.Ucprobe.Licensing.Shared.Data;
 
     /// <summary>
     /// Application-wide definitions: the states, screen, control and part kinds, the delegates the
     /// modules hand each other, and the shared services and helpers every part reads.
     /// </summary>
     [CLSCompliant(false)]
-    public partial class Definitions
+    public static partial class Definitions
     {
         #region Delegates
 
@@ -316,6 +322,11 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
         public static INamingService NamingService { get; set; }
 
         /// <summary>
+        /// Carries the messages between the modules.
+        /// </summary>
+        public static IDispatcherEventAggregator EventAggregator { get; set; }
+
+        /// <summary>
         /// The version number read from the target's OS debug symbol (0 while unknown).
         /// </summary>
         public static double OSDbg_VersionNumber { get; set; }
@@ -404,6 +415,207 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
 
             fileToLook = candidate;
             return true;
+        }
+
+        #endregion
+
+        #region Value formatting
+
+        /// <summary>
+        /// Decodes the raw bytes of a target value (little-endian) by its C data type and size:
+        /// float and double as IEEE numbers, types whose name says "unsigned" (and pointers or
+        /// unknown types) as unsigned integers, other integer types as signed ones. The text is
+        /// invariant, so callers can parse it back; hexadecimal gives "0x" and upper-case digits.
+        /// </summary>
+        public static object GetFormattedValue(this string dataType, int size, byte[] value, bool hexadecimal = false)
+        {
+            if (value == null || value.Length == 0 || size <= 0)
+            {
+                return string.Empty;
+            }
+
+            string type = (dataType ?? string.Empty).ToLowerInvariant();
+            var bytes = new byte[8];
+            Array.Copy(value, bytes, Math.Min(Math.Min(size, value.Length), 8));
+
+            if (!hexadecimal && type.Contains("float") && size == 4)
+            {
+                return BitConverter.ToSingle(bytes, 0).ToString(CultureInfo.InvariantCulture);
+            }
+
+            if (!hexadecimal && type.Contains("double") && size == 8)
+            {
+                return BitConverter.ToDouble(bytes, 0).ToString(CultureInfo.InvariantCulture);
+            }
+
+            ulong raw = BitConverter.ToUInt64(bytes, 0);
+            if (hexadecimal)
+            {
+                return "0x" + raw.ToString("X" + (Math.Min(size, 8) * 2), CultureInfo.InvariantCulture);
+            }
+
+            bool signed = !type.Contains("unsigned") && !type.Contains("*") &&
+                          (type.Contains("int") || type.Contains("short") || type.Contains("long") ||
+                           type.Contains("char") || type.Contains("signed"));
+            if (signed && size < 8)
+            {
+                int shift = 64 - size * 8;
+                return ((long)(raw << shift) >> shift).ToString(CultureInfo.InvariantCulture);
+            }
+
+            return signed ? ((long)raw).ToString(CultureInfo.InvariantCulture) : raw.ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Formats a number (or its text) in the given format; text that is not a number comes
+        /// back as it is.
+        /// </summary>
+        public static object GetFormattedValue(Format format, object value)
+        {
+            if (value == null)
+            {
+                return string.Empty;
+            }
+
+            var inv = CultureInfo.InvariantCulture;
+            if (format == Format.String || format == Format.DEBUG)
+            {
+                return Convert.ToString(value, inv);
+            }
+
+            double number;
+            if (!double.TryParse(Convert.ToString(value, inv), NumberStyles.Any, inv, out number))
+            {
+                return Convert.ToString(value, inv);
+            }
+
+            long integer = number < 0 ? (long)number : (long)(ulong)number;
+            switch (format)
+            {
+                case Format.DEC:
+                case Format.Decimal:
+                    return number == Math.Truncate(number) ? integer.ToString(inv) : number.ToString(inv);
+                case Format.UInt:
+                case Format.Unsigned_Integer:
+                    return unchecked((ulong)integer).ToString(inv);
+                case Format.FOUR_DIGITS_DEC:
+                    return integer.ToString("D4", inv);
+                case Format.THREE_DECIMAL:
+                    return number.ToString("F3", inv);
+                case Format.Hex:
+                case Format.Radix16:
+                    return integer.ToString("X", inv);
+                case Format.Hexadecimal:
+                    return "0x" + integer.ToString("x", inv);
+                case Format.HexadecimalUpperCase0X:
+                    return "0x" + integer.ToString("X", inv);
+                case Format.BIN:
+                    return Convert.ToString(integer, 2);
+                case Format.BOOL:
+                    return (number != 0).ToString(inv);
+                case Format.FormattedFloat:
+                    return number.ToString("0.######", inv);
+                case Format.TIME_STAMP:
+                    return integer.ToString("N0", inv);
+                default:
+                    return number.ToString(inv);
+            }
+        }
+
+        /// <summary>
+        /// Formats the number in the text with a composite format such as "{0:#,##0.00}"; text that
+        /// is not a number comes back as it is.
+        /// </summary>
+        public static string GetFormattedDoubleValue(string format, string value)
+        {
+            double number;
+            if (!double.TryParse(value, NumberStyles.Any, CultureInfo.CurrentCulture, out number))
+            {
+                return value;
+            }
+
+            return string.Format(CultureInfo.CurrentCulture, format, number);
+        }
+
+        /// <summary>
+        /// Two upper-case hexadecimal digits of the byte.
+        /// </summary>
+        public static string ConvertToHex(byte value)
+        {
+            return value.ToString("X2", CultureInfo.InvariantCulture);
+        }
+
+        #endregion
+
+        #region Saved settings to values
+
+        public static UpdateStyle GetTypeOfUpdateStyle(string value)
+        {
+            return StrToEnum<UpdateStyle>(value);
+        }
+
+        public static ColorStopTransition GetTransitionMode(string value)
+        {
+            return StrToEnum<ColorStopTransition>(value);
+        }
+
+        public static ColorStopMappingMode GetMappingMode(string value)
+        {
+            return StrToEnum<ColorStopMappingMode>(value);
+        }
+
+        public static ComparisonType GetComparison(string value)
+        {
+            return StrToEnum<ComparisonType>(value);
+        }
+
+        public static ChartType GetChartType(string value)
+        {
+            return StrToEnum<ChartType>(value);
+        }
+
+        public static HorizontalAlignment GetHorizontalAlignment(string value)
+        {
+            return StrToEnum<HorizontalAlignment>(value);
+        }
+
+        public static VerticalAlignment GetVerticalAlignment(string value)
+        {
+            return StrToEnum<VerticalAlignment>(value);
+        }
+
+        public static TextAlignment GetTextAlignment(string value)
+        {
+            return StrToEnum<TextAlignment>(value);
+        }
+
+        #endregion
+
+        #region Machine and edition
+
+        /// <summary>
+        /// What the error reports tell about this machine.
+        /// </summary>
+        public static Computer GetComputerInfo()
+        {
+            return new Computer
+            {
+                ComputerName = Environment.MachineName,
+                WindowsVersion = Environment.OSVersion.VersionString,
+                Culture = CultureInfo.CurrentCulture.Name,
+                TimeZone = TimeZoneInfo.Local.Id,
+                HasInternet = NetworkInterface.GetIsNetworkAvailable(),
+                DateComputer = DateTime.Now
+            };
+        }
+
+        /// <summary>
+        /// The edition's name as the messages show it (Evaluation_Educational as
+        /// "Evaluation/Educational").
+        /// </summary>
+        public static string GetVersion(this LicenseDefinitions.Version version)
+        {
+            return version.ToString().Replace('_', '/');
         }
 
         #endregion
