@@ -289,6 +289,45 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             Delete
         }
 
+
+        public enum ApplicationVersion
+        {
+            Full
+        }
+
+        /// <summary>
+        /// The drawing tool a diagram shape was made with.
+        /// </summary>
+        public enum DrawingRibbonTool
+        {
+            None,
+            NONE = None,
+            Text,
+            TEXT = Text,
+            Image,
+            IMAGE = Image,
+            Rectangle,
+            RECTANGLE = Rectangle,
+            Ellipse,
+            ELLIPSE = Ellipse
+        }
+
+        public enum DrawingShapeType
+        {
+            None
+        }
+
+        /// <summary>
+        /// The brush of the selected objects a picked colour goes to.
+        /// </summary>
+        public enum CurrentBrush
+        {
+            None,
+            Fill,
+            Stroke,
+            LabelForeground,
+            LabelBackground
+        }
         #endregion
 
         #region Shared services and state

@@ -5,7 +5,7 @@ using Caltalix.Ucprobe.Infrastructure.Model.WE.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.Resources.Language;
 using Caltalix.Ucprobe.Infrastructure.Resources;
 using Caltalix.Ucprobe.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules.WorkspaceExplorerServices;
+using static Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules.WorkspaceExplorerServices;
 using ResourceFile = Caltalix.Ucprobe.Infrastructure.Resources.Language.Infrastructure;
 
 namespace Caltalix.Ucprobe.Infrastructure.Model.WE

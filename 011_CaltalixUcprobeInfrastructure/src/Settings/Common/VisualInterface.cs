@@ -5,7 +5,7 @@ using System.Windows.Media.Imaging;
 using System.Globalization;
 using Caltalix.Ucprobe.Infrastructure.Resources;
 using Caltalix.Ucprobe.Common.Settings.Target.JLink;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Common.Settings.Target.uVision;
 
 namespace Caltalix.Ucprobe.Infrastructure.Settings.Common

@@ -20,7 +20,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools
     //Infrastructure Common Namespaces
     using Caltalix.Ucprobe.Infrastructure.License;
     using Caltalix.Ucprobe.Infrastructure.Model;
-    using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.Settings;
     using Caltalix.Ucprobe.Infrastructure.Resources;
     using Caltalix.Ucprobe.Infrastructure.Settings;

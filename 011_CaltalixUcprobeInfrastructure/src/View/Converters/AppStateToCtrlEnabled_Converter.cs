@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Data;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using System.Globalization;
 
 namespace Caltalix.Ucprobe.Infrastructure.View.Converters

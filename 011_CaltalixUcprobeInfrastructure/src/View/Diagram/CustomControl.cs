@@ -2,7 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Caltalix.Ucprobe.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Symbols.Common;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using System.Xml.Linq;

@@ -4,7 +4,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Screen
     using System.Xml.Linq;
 
     using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules;
-    using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 
     /// <summary>
     /// Defines the <see cref="IWindowDispatcher" />.

@@ -9,7 +9,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Screen
     using Caltalix.Ucprobe.Common;
     using Caltalix.Ucprobe.Common.Settings;
     using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules;
-    using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.General;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 

@@ -9,7 +9,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules
     using Caltalix.Ucprobe.Common.Definitions;
     using Caltalix.Ucprobe.Common.Definitions.FileExtensions;
     using Caltalix.Ucprobe.Common.Settings;
-    using Caltalix.Ucprobe.Infrastructure.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Interfaces;
     using Caltalix.Ucprobe.Symbols.Common.Definition;
 

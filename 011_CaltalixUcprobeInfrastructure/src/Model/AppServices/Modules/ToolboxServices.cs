@@ -3,7 +3,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules
     using System.Globalization;
     using System.Windows;
 
-    using Caltalix.Ucprobe.Infrastructure.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 
     /// <summary>
     /// Toolbox contract. Its only host-supplied delegate is the application version query.

@@ -7,7 +7,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules
     using System.Xml.Linq;
 
     using Caltalix.Ucprobe.Common.Definitions;
-    using Caltalix.Ucprobe.Infrastructure.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Interfaces;
     using Caltalix.Ucprobe.Infrastructure.Model.WE.Interfaces;
 

@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Windows.Media.Imaging;
 using Caltalix.Ucprobe.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules.WorkspaceExplorerServices;
+using static Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules.WorkspaceExplorerServices;
 
 namespace Caltalix.Ucprobe.Infrastructure.Model.WE.Interfaces
 {

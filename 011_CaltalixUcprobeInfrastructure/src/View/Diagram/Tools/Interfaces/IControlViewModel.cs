@@ -24,7 +24,7 @@ using SciChart.Charting.Visuals.RenderableSeries;
 using Mouse = System.Windows.Input.Mouse;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs.Common;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using System.Collections.Generic;

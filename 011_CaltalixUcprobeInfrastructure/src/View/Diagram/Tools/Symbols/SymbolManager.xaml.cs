@@ -1,6 +1,6 @@
 using Microsoft.Practices.Prism.Commands;
 using Caltalix.Ucprobe.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Resources;
 using Caltalix.Ucprobe.Infrastructure.Resources.Language;
 using Caltalix.Ucprobe.Symbols.Common.Definition;

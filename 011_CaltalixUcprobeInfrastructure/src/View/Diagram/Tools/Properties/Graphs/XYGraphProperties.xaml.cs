@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 
 namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs
 {

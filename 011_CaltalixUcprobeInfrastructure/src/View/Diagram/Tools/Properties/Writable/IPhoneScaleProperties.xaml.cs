@@ -13,7 +13,7 @@ using Caltalix.Ucprobe.Common.Mutual;
 using Caltalix.Ucprobe.Common.PathManager;
 using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Infrastructure.Diagram.Elements.Display.Controls.Containers;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.General;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Writable;

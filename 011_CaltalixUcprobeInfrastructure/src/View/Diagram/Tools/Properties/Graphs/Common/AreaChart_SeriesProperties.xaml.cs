@@ -1,6 +1,6 @@
 using System;
 using Caltalix.Ucprobe.Infrastructure.Model;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
