@@ -544,7 +544,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
 
         private void ExecuteAddDataNodeCommand(object arg)
         {
-            INode dataNode = new Node { IsEnable = true, NodeType = NodeType.Data };
+            INode dataNode = new Node { IsEnable = true, NodeType = NodeType.DataNode };
             dataNode.UniqueID = NamingService.Register(dataNode);
             dataNode.Name = dataNode.UniqueID;
             dataNode.ChangeScreenHeader = this.ChangeScreenHeader;
@@ -565,7 +565,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
             {
                 NodeType selectedType = this.SelectedNode.NodeType;
 
-                selectionValidity = selectedType == NodeType.Data ||
+                selectionValidity = selectedType == NodeType.DataNode ||
                                     selectedType == NodeType.Project;
             }
             
@@ -845,7 +845,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
 
             switch (this.SelectedNode.NodeType)
             {
-                case NodeType.Data: 
+                case NodeType.DataNode: 
                     nodeType = Resource.WE_tltDataNode;
                     break;
 
@@ -968,7 +968,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
             {
                 // Parent is dereferenced without a null check, so a selected Data node is expected
                 // always to have a parent.
-                selectionValidity = this.SelectedNode.NodeType == NodeType.Data &&
+                selectionValidity = this.SelectedNode.NodeType == NodeType.DataNode &&
                                     this.SelectedNode.Parent.NodeType == NodeType.Project;
             }
 
@@ -991,7 +991,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
 
             INode dataNode = this.SelectedNode;
             
-            dataNode.NodeType = NodeType.Data;
+            dataNode.NodeType = NodeType.DataNode;
             dataNode.Parent = projectNode;
 
             // The index is read before removal so the new project takes the old node's place
@@ -1033,7 +1033,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
         {
             return this.SelectedNode != null &&
                    (this.SelectedNode.NodeType == NodeType.Project ||
-                    this.SelectedNode.NodeType == NodeType.Data);
+                    this.SelectedNode.NodeType == NodeType.DataNode);
         }
 
         private void ExecuteExportScreenCommand(object obj)
