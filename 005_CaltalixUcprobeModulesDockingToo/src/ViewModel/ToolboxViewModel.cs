@@ -8,7 +8,6 @@ using System.Xml.Linq;
 using System.Diagnostics;
 using System.Drawing;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Modularity;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using Caltalix.Ucprobe.Modules.Docking.Toolbox.Model;
