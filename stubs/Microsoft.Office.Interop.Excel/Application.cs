@@ -7,5 +7,15 @@ namespace Microsoft.Office.Interop.Excel
         /// False blocks keyboard and mouse input to Excel while the program writes to it.
         /// </summary>
         bool Interactive { get; set; }
+
+        bool DisplayAlerts { get; set; }
+
+        bool Visible { get; set; }
+
+        bool ShowWindowsInTaskbar { get; set; }
+
+        bool ShowStartupDialog { get; set; }
+
+        Workbooks Workbooks { get; }
     }
 }

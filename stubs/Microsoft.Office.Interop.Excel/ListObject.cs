@@ -3,6 +3,8 @@ namespace Microsoft.Office.Interop.Excel
 {
     public interface ListObject
     {
+        string Name { get; set; }
+
         Sort Sort { get; }
 
         dynamic TableStyle { get; set; }

@@ -40,6 +40,18 @@ namespace Microsoft.Office.Interop.Excel
 
         dynamic MergeCells { get; set; }
 
+        dynamic WrapText { get; set; }
+
+        dynamic Orientation { get; set; }
+
+        dynamic AddIndent { get; set; }
+
+        dynamic IndentLevel { get; set; }
+
+        dynamic ShrinkToFit { get; set; }
+
+        dynamic ReadingOrder { get; set; }
+
         void set_Value(object RangeValueDataType, object value);
 
         string get_Address(object RowAbsolute, object ColumnAbsolute, XlReferenceStyle ReferenceStyle, object External, object RelativeTo);

@@ -28,6 +28,8 @@ namespace SciChart.Charting.Visuals.Annotations
 
         public HorizontalAnchorPoint HorizontalAnchorPoint { get; set; }
 
+        public VerticalAnchorPoint VerticalAnchorPoint { get; set; }
+
         public bool IsEditable { get; set; }
 
         public bool IsHidden { get; set; }

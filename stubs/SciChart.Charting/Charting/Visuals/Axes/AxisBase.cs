@@ -37,5 +37,12 @@ namespace SciChart.Charting.Visuals.Axes
         public bool DrawMinorGridLines { get; set; }
 
         public bool DrawMajorBands { get; set; }
+
+        /// <summary>
+        /// Asks for the axis to be redrawn; the stand-in draws nothing.
+        /// </summary>
+        public void InvalidateElement()
+        {
+        }
     }
 }

@@ -17,5 +17,7 @@ namespace SciChart.Charting.Visuals.Axes
         ILabelProvider LabelProvider { get; set; }
 
         string AxisTitle { get; set; }
+
+        void InvalidateElement();
     }
 }
