@@ -16,6 +16,19 @@ namespace Microsoft.Office.Interop.Excel
 
         bool ShowStartupDialog { get; set; }
 
+        /// <summary>
+        /// The handle of Excel's main window.
+        /// </summary>
+        int Hwnd { get; }
+
         Workbooks Workbooks { get; }
+
+        Workbook ActiveWorkbook { get; }
+
+        dynamic ActiveSheet { get; }
+
+        Range ActiveCell { get; }
+
+        void Quit();
     }
 }

@@ -3,8 +3,18 @@ namespace Microsoft.Office.Interop.Excel
 {
     public interface Workbook
     {
+        string FullName { get; }
+
         Names Names { get; }
 
         Sheets Sheets { get; }
+
+        void Save();
+
+        void SaveAs(object Filename);
+
+        void SaveCopyAs(object Filename);
+
+        void Close(object SaveChanges);
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for Excel interop's Workbooks interface.
+using System.Collections;
+
 namespace Microsoft.Office.Interop.Excel
 {
-    public interface Workbooks
+    public interface Workbooks : IEnumerable
     {
-        Workbook Open(string Filename, object UpdateLinks, object ReadOnly, object Format, object Password,
-            object WriteResPassword, object IgnoreReadOnlyRecommended, object Origin, object Delimiter,
-            object Editable, object Notify, object Converter, object AddToMru, object Local, object CorruptLoad);
+        Workbook Open(string Filename, object UpdateLinks = null, object ReadOnly = null, object Format = null,
+            object Password = null, object WriteResPassword = null, object IgnoreReadOnlyRecommended = null,
+            object Origin = null, object Delimiter = null, object Editable = null, object Notify = null,
+            object Converter = null, object AddToMru = null, object Local = null, object CorruptLoad = null);
     }
 }

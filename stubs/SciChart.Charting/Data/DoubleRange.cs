@@ -12,6 +12,14 @@ namespace SciChart.Data.Model
         {
         }
 
+        /// <summary>
+        /// The span of the range, Max - Min.
+        /// </summary>
+        public double Diff
+        {
+            get { return Max - Min; }
+        }
+
         public override DoubleRange AsDoubleRange()
         {
             return this;

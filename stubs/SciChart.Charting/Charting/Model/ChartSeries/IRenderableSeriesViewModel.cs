@@ -9,5 +9,7 @@ namespace SciChart.Charting.Model.ChartSeries
     public interface IRenderableSeriesViewModel
     {
         IDataSeries DataSeries { get; set; }
+
+        bool IsVisible { get; set; }
     }
 }

@@ -89,10 +89,26 @@ namespace SciChart.Charting.Model.DataSeries
         }
 
         /// <summary>
+        /// Groups changes until the returned scope is disposed; the stand-in redraws nothing, so
+        /// the scope only marks the batch.
+        /// </summary>
+        public IDisposable SuspendUpdates()
+        {
+            return new UpdateScope();
+        }
+
+        /// <summary>
         /// Asks the chart showing this series to redraw; the stand-in draws nothing.
         /// </summary>
         public void InvalidateParentSurface(RangeMode rangeMode)
         {
+        }
+
+        private sealed class UpdateScope : IDisposable
+        {
+            public void Dispose()
+            {
+            }
         }
 
         private void TrimToCapacity()

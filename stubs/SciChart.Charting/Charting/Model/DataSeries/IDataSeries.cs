@@ -1,4 +1,5 @@
 // Stand-in for SciChart.Charting.Model.DataSeries.IDataSeries.
+using System;
 using System.Collections;
 
 namespace SciChart.Charting.Model.DataSeries
@@ -24,6 +25,11 @@ namespace SciChart.Charting.Model.DataSeries
         IList YValues { get; }
 
         void Clear();
+
+        /// <summary>
+        /// Groups changes until the returned scope is disposed.
+        /// </summary>
+        IDisposable SuspendUpdates();
 
         void InvalidateParentSurface(RangeMode rangeMode);
     }

@@ -1,5 +1,7 @@
 // Stand-in for SciChart.Charting.Visuals.Axes.AxisBase.
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using SciChart.Charting.Visuals.Axes.LabelProviders;
 using SciChart.Data.Model;
 
@@ -37,6 +39,12 @@ namespace SciChart.Charting.Visuals.Axes
         public bool DrawMinorGridLines { get; set; }
 
         public bool DrawMajorBands { get; set; }
+
+        public Brush TickTextBrush { get; set; }
+
+        public Style MajorGridLineStyle { get; set; }
+
+        public Style MinorGridLineStyle { get; set; }
 
         /// <summary>
         /// Asks for the axis to be redrawn; the stand-in draws nothing.
