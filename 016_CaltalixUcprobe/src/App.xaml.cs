@@ -114,9 +114,9 @@ namespace Caltalix.Ucprobe
                 // with no parent console just loses the output.
                 AttachConsole(-1);
 
-                // A true result (invalid input, or -v/-h) detaches the console but still forces
-                // ShowMainWindow back to true. Because of that, AppOnStartup's error-exit branch
-                // is never reached through this path.
+                // A false result (valid arguments) detaches the console and opens the main
+                // window. A true result (invalid input, or -v/-h) keeps the console, so that
+                // AppOnStartup's error exit prints there.
                 if (!Set_CommandLineArgs_Options(args, ref arguments))
                 {
                     FreeConsole();
@@ -201,10 +201,9 @@ namespace Caltalix.Ucprobe
                     // Every '-' is removed, not just a leading one, so "--s" and "-s" both become
                     // "s".
                     string Command = args[Command_Pair].Replace("-", "");
-                    // Arguments are read as flag/value pairs, so an odd count of two or more reads
-                    // one past the end of the array; for example "-s a.elf -d" reads args[3] when
-                    // Length is 4.
-                    string Arg = args[Command_Pair + 1];
+                    // Arguments are read as flag/value pairs; a last flag without its value has
+                    // none, and the command line is then invalid.
+                    string Arg = Command_Pair + 1 < args.Length ? args[Command_Pair + 1] : null;
 
                     if (Command.Equals("v") || Command.Equals("h"))
                     {
@@ -222,7 +221,7 @@ namespace Caltalix.Ucprobe
 
                         break;
                     }
-                    else if (!string.IsNullOrEmpty(Command) && IsValid_StartCommand(Command))
+                    else if (!string.IsNullOrEmpty(Command) && IsValid_StartCommand(Command) && Arg != null)
                     {
                         // A repeated flag stops parsing rather than overwriting the earlier value.
                         if (!Available_Commands.ContainsKey(Command))

@@ -215,7 +215,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application
                     // A symbol file argument is ignored when a workspace argument is given.
                     if(arguments.SymbolFile_Configured && !arguments.Workspace_Configured)
                     {
-                        SymbolBrowserSystem.Add_SymbolFile(FileType.Elf, arguments.SymbolFile_Path);
+                        SymbolBrowserSystem.Add_SymbolFile(FileType.ELF_File, arguments.SymbolFile_Path, false, false);
                     }
                     if(arguments.DeviceName_Configured)
                     {

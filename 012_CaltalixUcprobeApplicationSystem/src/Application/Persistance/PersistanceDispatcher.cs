@@ -421,7 +421,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
                     
                     CCES_Processor_Id coreId = CCES_Processor_Id.c28x;
                     CCES_Device_Id deviceIdEnum = CCES_Device_Id.Unknown; 
-                    FileExtensions.FileType storedFileType = FileExtensions.FileType.SYMBOL_ELFFILE;
+                    FileExtensions.FileType storedFileType = FileExtensions.FileType.ELF_File;
                     bool externallyAdded = false; 
 
                     if (isExternallyAdded != null)
@@ -444,8 +444,8 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
 
                     if (fileType != null && !string.IsNullOrEmpty(fileType.Value))
                     {
-                        // TryParse sets the out value to default(FileType) when it fails, so an
-                        // unparsable value does not keep SYMBOL_ELFFILE.
+                        // TryParse sets the out value to default(FileType), the first type, when it
+                        // fails.
                         Enum.TryParse<FileExtensions.FileType>(fileType.Value, out storedFileType); 
                     }
 
@@ -578,9 +578,9 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
 
                 if(!String.IsNullOrEmpty(fileToImport))
                 {                    
-                    // A file the user picks is always added as an ELF symbol file with the c28x
+                    // A file the user picks is always added as an ELF symbol file with the first
                     // core. The core and device stored in the workspace are not applied.
-                    ApplicationSystem.SymbolBrowserSystem.Add_SymbolFile(FileExtensions.FileType.SYMBOL_ELFFILE, fileToImport ,false, false, CCES_Processor_Id.c28x, true);
+                    ApplicationSystem.SymbolBrowserSystem.Add_SymbolFile(FileExtensions.FileType.ELF_File, fileToImport ,false, false, CCES_Processor_Id.Core0, true);
                 }
             }
         }
