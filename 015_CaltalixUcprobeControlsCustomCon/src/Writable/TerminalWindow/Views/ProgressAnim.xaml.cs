@@ -92,7 +92,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TerminalWindow.Views
             {
                 // If no such property exists, o is null and the next line throws, which lands in
                 // the catch like a missing bitmap does.
-                var o = typeof(Resources.Language.Infrastructure).GetProperty(imageName, BindingFlags.Static | BindingFlags.Public);
+                var o = typeof(Infrastructure.Resources.Language.Infrastructure).GetProperty(imageName, BindingFlags.Static | BindingFlags.Public);
 
                 System.Drawing.Bitmap b 
                     = (System.Drawing.Bitmap)(o.GetValue(null, null));
