@@ -6,10 +6,8 @@ using System.Windows.Input; //Using System.Windows.Input Library
 using Caltalix.Ucprobe.Infrastructure.Model.WE.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules; //Using Module Data Library
 using System;
-using Caltalix.Ucprobe.Infrastructure.Model.Stats;
 using System.Collections.ObjectModel;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Infrastructure.Model.Settings;
 using System.Globalization;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Modules.Docking.WE.ViewModel;

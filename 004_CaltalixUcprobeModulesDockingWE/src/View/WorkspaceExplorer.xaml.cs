@@ -8,7 +8,6 @@ using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using Caltalix.Ucprobe.Modules.Docking.WE.ViewModel;
 using System.Windows.Threading;
-using Caltalix.Ucprobe.Infrastructure.Resources.String;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.DragDrop;
 using Caltalix.Ucprobe.Infrastructure.Model.WE.Interfaces;

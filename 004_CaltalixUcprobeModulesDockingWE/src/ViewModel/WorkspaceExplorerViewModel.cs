@@ -2,7 +2,6 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
 {
     using System.Collections.Generic;
     using System.Windows;
-    using Definitions;
     using Microsoft.Practices.Prism.Commands;
     using static Infrastructure.Model.AppServices.Modules.WorkspaceExplorerServices;
     using Infrastructure.Model.Common.Interfaces;
