@@ -113,6 +113,29 @@ namespace ComponentArt.Win.DataVisualization.Gauges
     {
     }
 
+    /// <summary>Shows the value as digits, formatted by FormatString, each digit styled from DigitStyle.</summary>
+    public class NumericGauge : ScaledGauge
+    {
+        public static readonly DependencyProperty DigitStyleProperty =
+            DependencyProperty.Register("DigitStyle", typeof(ResourceDictionary), typeof(NumericGauge));
+
+        public static readonly DependencyProperty FormatStringProperty =
+            DependencyProperty.Register("FormatString", typeof(string), typeof(NumericGauge));
+
+        /// <summary>The style of each digit, keyed by the digit.</summary>
+        public ResourceDictionary DigitStyle
+        {
+            get => (ResourceDictionary)GetValue(DigitStyleProperty);
+            set => SetValue(DigitStyleProperty, value);
+        }
+
+        public string FormatString
+        {
+            get => (string)GetValue(FormatStringProperty);
+            set => SetValue(FormatStringProperty, value);
+        }
+    }
+
     /// <summary>A half ring filled up to the value, with value and percentage labels.</summary>
     public class HalfDonut : ScaledGauge
     {

@@ -118,7 +118,11 @@ namespace Syncfusion.Windows.Shared
     {
         public static readonly DependencyProperty ColorProperty =
             DependencyProperty.Register("Color", typeof(Color), typeof(ColorEdit),
-                new FrameworkPropertyMetadata(Colors.Black, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+                new FrameworkPropertyMetadata(Colors.Black, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                    (d, e) => ((ColorEdit)d).ColorChanged?.Invoke(d, e)));
+
+        /// <summary>Raised after Color changes.</summary>
+        public event PropertyChangedCallback ColorChanged;
 
         public Color Color
         {

@@ -2,6 +2,7 @@
 // ribbon parts, the ribbon window, the busy indicator and the tree view. Plain WPF bases, no
 // drawing logic.
 using System;
+using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -144,15 +145,129 @@ namespace Syncfusion.Windows.Tools.Controls
         }
     }
 
-    /// <summary>The ribbon: tabs of ribbon bars and a back stage opened by its button.</summary>
+    /// <summary>The ribbon: tabs of ribbon bars, context tab groups and a back stage opened by its button.</summary>
     public class Ribbon : ItemsControl
     {
+        public static readonly DependencyProperty RibbonStateProperty =
+            DependencyProperty.Register("RibbonState", typeof(RibbonState), typeof(Ribbon),
+                new PropertyMetadata(RibbonState.Normal, (d, e) => ((Ribbon)d).RibbonStateChanged?.Invoke(d, e)));
+
+        public static readonly DependencyProperty BackStageProperty =
+            DependencyProperty.Register("BackStage", typeof(Backstage), typeof(Ribbon));
+
+        public event PropertyChangedCallback RibbonStateChanged;
+
+        public RibbonState RibbonState
+        {
+            get => (RibbonState)GetValue(RibbonStateProperty);
+            set => SetValue(RibbonStateProperty, value);
+        }
+
+        public Backstage BackStage
+        {
+            get => (Backstage)GetValue(BackStageProperty);
+            set => SetValue(BackStageProperty, value);
+        }
+
+        public ObservableCollection<ContextTabGroup> ContextTabGroups { get; } = new ObservableCollection<ContextTabGroup>();
+
         public Button BackStageButton { get; } = new Button();
 
         public bool IsBackStageVisible { get; private set; }
 
         /// <summary>Closes the back stage.</summary>
         public void HideBackStage() => IsBackStageVisible = false;
+    }
+
+    /// <summary>A tab of the ribbon holding ribbon bars.</summary>
+    public class RibbonTab : ItemsControl
+    {
+        public static readonly DependencyProperty CaptionProperty =
+            DependencyProperty.Register("Caption", typeof(string), typeof(RibbonTab));
+
+        public string Caption
+        {
+            get => (string)GetValue(CaptionProperty);
+            set => SetValue(CaptionProperty, value);
+        }
+    }
+
+    /// <summary>A group of ribbon controls under a header, with an optional launcher button.</summary>
+    public class RibbonBar : ItemsControl
+    {
+        public static readonly DependencyProperty HeaderProperty =
+            DependencyProperty.Register("Header", typeof(string), typeof(RibbonBar));
+
+        public static readonly DependencyProperty IsLauncherButtonVisibleProperty =
+            DependencyProperty.Register("IsLauncherButtonVisible", typeof(bool), typeof(RibbonBar));
+
+        public static readonly RoutedEvent LauncherClickEvent = EventManager.RegisterRoutedEvent(
+            "LauncherClick", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(RibbonBar));
+
+        public string Header
+        {
+            get => (string)GetValue(HeaderProperty);
+            set => SetValue(HeaderProperty, value);
+        }
+
+        public bool IsLauncherButtonVisible
+        {
+            get => (bool)GetValue(IsLauncherButtonVisibleProperty);
+            set => SetValue(IsLauncherButtonVisibleProperty, value);
+        }
+
+        public event RoutedEventHandler LauncherClick
+        {
+            add => AddHandler(LauncherClickEvent, value);
+            remove => RemoveHandler(LauncherClickEvent, value);
+        }
+    }
+
+    /// <summary>Ribbon tabs shown only while the group is visible.</summary>
+    public class ContextTabGroup : FrameworkElement
+    {
+        public static readonly DependencyProperty LabelProperty =
+            DependencyProperty.Register("Label", typeof(string), typeof(ContextTabGroup));
+
+        public static readonly DependencyProperty IsGroupVisibleProperty =
+            DependencyProperty.Register("IsGroupVisible", typeof(bool), typeof(ContextTabGroup));
+
+        public string Label
+        {
+            get => (string)GetValue(LabelProperty);
+            set => SetValue(LabelProperty, value);
+        }
+
+        public bool IsGroupVisible
+        {
+            get => (bool)GetValue(IsGroupVisibleProperty);
+            set => SetValue(IsGroupVisibleProperty, value);
+        }
+
+        public ObservableCollection<RibbonTab> ContextTabItems { get; } = new ObservableCollection<RibbonTab>();
+    }
+
+    /// <summary>The back stage: command buttons and tabs shown over the window.</summary>
+    public class Backstage : ItemsControl
+    {
+    }
+
+    /// <summary>A back stage entry that runs a command.</summary>
+    public class BackStageCommandButton : Button
+    {
+        public static readonly DependencyProperty HeaderProperty =
+            DependencyProperty.Register("Header", typeof(string), typeof(BackStageCommandButton));
+
+        public string Header
+        {
+            get => (string)GetValue(HeaderProperty);
+            set => SetValue(HeaderProperty, value);
+        }
+    }
+
+    /// <summary>A back stage entry that shows a page.</summary>
+    public class BackstageTabItem : TabItem
+    {
     }
 
     /// <summary>The main window that hosts a ribbon.</summary>

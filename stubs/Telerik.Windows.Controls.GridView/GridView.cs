@@ -189,6 +189,9 @@ namespace Telerik.Windows.Controls
 
         public event EventHandler<ColumnWidthChangingEventArgs> ColumnWidthChanging;
 
+        /// <summary>Ends the edit of the current row, keeping the values entered; the stand-in edits nothing, so it reports true.</summary>
+        public bool CommitEdit() => true;
+
         /// <summary>Brings the row of the item into view.</summary>
         public void ScrollIntoView(object dataItem)
         {
