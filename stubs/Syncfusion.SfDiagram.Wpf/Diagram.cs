@@ -150,28 +150,64 @@ namespace Syncfusion.UI.Xaml.Diagram
         event DiagramEventHandler<ChangeEventArgs<object, NodeChangedEventArgs>> NodeChangedEvent;
     }
 
-    /// <summary>Holds the diagram's commands; none does anything until the application sets it.</summary>
+    /// <summary>
+    /// Holds the diagram's commands. The stand-in lays nothing out, so its built-in commands do
+    /// nothing; the application may set its own.
+    /// </summary>
     public class GraphCommands : IGraphCommands
     {
-        public ICommand AlignLeft { get; set; }
-        public ICommand AlignCenter { get; set; }
-        public ICommand AlignRight { get; set; }
-        public ICommand AlignTop { get; set; }
-        public ICommand AlignMiddle { get; set; }
-        public ICommand AlignBottom { get; set; }
-        public ICommand BringForward { get; set; }
-        public ICommand BringToFront { get; set; }
-        public ICommand SendBackward { get; set; }
-        public ICommand SendToBack { get; set; }
-        public ICommand Cut { get; set; }
-        public ICommand Copy { get; set; }
-        public ICommand Paste { get; set; }
-        public ICommand Duplicate { get; set; }
-        public ICommand Delete { get; set; }
-        public ICommand Undo { get; set; }
-        public ICommand Redo { get; set; }
-        public ICommand FitToPage { get; set; }
-        public ICommand Zoom { get; set; }
+        public ICommand AlignLeft { get; set; } = new InertCommand();
+        public ICommand AlignCenter { get; set; } = new InertCommand();
+        public ICommand AlignRight { get; set; } = new InertCommand();
+        public ICommand AlignTop { get; set; } = new InertCommand();
+        public ICommand AlignMiddle { get; set; } = new InertCommand();
+        public ICommand AlignBottom { get; set; } = new InertCommand();
+        public ICommand BringForward { get; set; } = new InertCommand();
+        public ICommand BringToFront { get; set; } = new InertCommand();
+        public ICommand SendBackward { get; set; } = new InertCommand();
+        public ICommand SendToBack { get; set; } = new InertCommand();
+        public ICommand Cut { get; set; } = new InertCommand();
+        public ICommand Copy { get; set; } = new InertCommand();
+        public ICommand Paste { get; set; } = new InertCommand();
+        public ICommand Duplicate { get; set; } = new InertCommand();
+        public ICommand Delete { get; set; } = new InertCommand();
+        public ICommand Undo { get; set; } = new InertCommand();
+        public ICommand Redo { get; set; } = new InertCommand();
+        public ICommand FitToPage { get; set; } = new InertCommand();
+        public ICommand Zoom { get; set; } = new InertCommand();
+
+        private sealed class InertCommand : ICommand
+        {
+            public event EventHandler CanExecuteChanged
+            {
+                add { }
+                remove { }
+            }
+
+            public bool CanExecute(object parameter) => true;
+
+            public void Execute(object parameter)
+            {
+            }
+        }
+    }
+
+    /// <summary>The diagram's commands and item events, as handed to its view model.</summary>
+    public class GraphInfo : IGraphInfo
+    {
+        public IGraphCommands Commands { get; } = new GraphCommands();
+
+        public event DiagramEventHandler<ItemAddedEventArgs> ItemAdded;
+        public event DiagramEventHandler<ItemDeletedEventArgs> ItemDeleted;
+        public event DiagramEventHandler<ItemDeletingEventArgs> ItemDeletingEvent;
+        public event DiagramEventHandler<ItemDropEventArgs> ItemDropEvent;
+        public event DiagramEventHandler<SymbolDroppingEventArgs> SymbolDroppingEvent;
+        public event DiagramEventHandler<DrawTypeEventArgs> GetDrawType;
+        public event DiagramEventHandler<DiagramEventArgs> ItemSelectedEvent;
+        public event DiagramEventHandler<DiagramEventArgs> ItemUnSelectedEvent;
+        public event DiagramEventHandler<DiagramEventArgs> ItemDoubleTappedEvent;
+        public event DiagramEventHandler<ChangeEventArgs<object, ScrollChanged>> ViewPortChangedEvent;
+        public event DiagramEventHandler<ChangeEventArgs<object, NodeChangedEventArgs>> NodeChangedEvent;
     }
 
     /// <summary>Everything a diagram shows, as a bindable view model.</summary>
@@ -319,7 +355,19 @@ namespace Syncfusion.UI.Xaml.Diagram
         public static readonly DependencyProperty ConstraintsProperty = Register("Constraints", typeof(GraphConstraints), GraphConstraints.Default);
         public static readonly DependencyProperty MenuProperty = Register("Menu", typeof(DiagramMenu), null);
 
+        public SfDiagram()
+        {
+            DataContextChanged += (s, e) =>
+            {
+                if (e.NewValue is DiagramViewModel viewModel)
+                    viewModel.Info = Info;
+            };
+        }
+
         public DiagramPage Page { get; } = new DiagramPage();
+
+        /// <summary>The diagram's commands and events; given to a DiagramViewModel set as DataContext.</summary>
+        public IGraphInfo Info { get; } = new GraphInfo();
 
         public DiagramCommandManager CommandManager { get; } = new DiagramCommandManager();
 
