@@ -1,4 +1,4 @@
-using Caltalix.Ucprobe.Common.Definitions.FileExtensions;
+using static Caltalix.Ucprobe.Common.Definitions.FileExtensions;
 using Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.CDF;
 using Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.CSF;
 using Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.ELF;
@@ -27,17 +27,17 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model
         {
             switch (fileType)
             {
-                case FileType.ELF:
+                case FileType.ELF_File:
                     return Parse_ELF_File(filePath, out _symbolFileParsed, out all_Symbols, out unparsedContent, worker);
-                case FileType.CDF:
+                case FileType.CDF_File:
                     return Parse_CDF_File(filePath, out _symbolFileParsed, out all_Symbols, out unparsedContent, worker);
-                case FileType.CSF:
+                case FileType.CSF_File:
                     return Parse_CSF_File(filePath, out _symbolFileParsed, out all_Symbols, out unparsedContent, worker);
-                case FileType.MQTT:
+                case FileType.MQTT_File:
                     return Parse_MQTT_File(filePath, out _symbolFileParsed, out all_Symbols, out unparsedContent, worker);
-                case FileType.SFR:
+                case FileType.SFR_File:
                     return Parse_SFR_File(filePath, out _symbolFileParsed, out all_Symbols, out unparsedContent, worker);
-                case FileType.SVD:
+                case FileType.SVD_File:
                     return Parse_SVD_File(filePath, out _symbolFileParsed, out all_Symbols, out unparsedContent, worker);
                 // Unknown formats return null with parsed set to false and both dictionaries null,
                 // so callers must check before using them.

@@ -1421,7 +1421,7 @@ namespace Caltalix.Ucprobe.Symbols.Common.Definition
                 if (!IsCompileUnit && !IsSymbolFile)
                 {
                     //If CCES Swichable
-                    if (this.SelectedInterface == SettingsType.CCES_Switchable)
+                    if (this.SelectedInterface == SettingsType.AnalogDevices_Settings)
                     {
                         //Prefix device and proc ids as a combined path
                         string procString = Get_ProcessorId_Name();
@@ -1443,15 +1443,15 @@ namespace Caltalix.Ucprobe.Symbols.Common.Definition
 
             switch (this.Device_Id)
             {
-                case (CCES_Device_Id.Device_0):
+                case (CCES_Device_Id.Device0):
                     deviceAsString = "Device0" + ".";
                     break;
 
-                case (CCES_Device_Id.Device_1):
+                case (CCES_Device_Id.Device1):
                     deviceAsString = "Device1" + ".";
                     break;
 
-                case (CCES_Device_Id.Device_2):
+                case (CCES_Device_Id.Device2):
                     deviceAsString = "Device2" + ".";
                     break;
             }
@@ -1465,15 +1465,15 @@ namespace Caltalix.Ucprobe.Symbols.Common.Definition
 
             switch (this.Processor_Id)
             {
-                case (CCES_Processor_Id.Core_0):
+                case (CCES_Processor_Id.Core0):
                     procAsString = "Core0" + ".";
                     break;
 
-                case (CCES_Processor_Id.Core_1):
+                case (CCES_Processor_Id.Core1):
                     procAsString = "Core1" + ".";
                     break;
 
-                case (CCES_Processor_Id.Core_2):
+                case (CCES_Processor_Id.Core2):
                     procAsString = "Core2" + ".";
                     break;
             }
@@ -2039,8 +2039,8 @@ namespace Caltalix.Ucprobe.Symbols.Common.Definition
             IsChecked = false;
             // These property setters propagate to children, but the lists are still null at this
             // point, so nothing cascades.
-            Processor_Id = CCES_Processor_Id.Core_0;
-            Device_Id = CCES_Device_Id.Device_0;
+            Processor_Id = CCES_Processor_Id.Core0;
+            Device_Id = CCES_Device_Id.Device0;
             Is_Processor_Selection_Enabled = false;
             Mask_Enabled = false;
             Mask_End_Bit = 0;
@@ -2170,9 +2170,9 @@ namespace Caltalix.Ucprobe.Symbols.Common.Definition
             this.Mask_End_Bit = symbol.Mask_End_Bit;
             this.Processor_Id = symbol.Processor_Id;
             this.SelectedInterface = symbol.SelectedInterface;
-            // Processor selection is enabled exactly when the source uses the CCES_Switchable
+            // Processor selection is enabled exactly when the source uses the AnalogDevices_Settings
             // interface.
-            this.Is_Processor_Selection_Enabled = (symbol.SelectedInterface == SettingsType.CCES_Switchable) ? true : false;
+            this.Is_Processor_Selection_Enabled = (symbol.SelectedInterface == SettingsType.AnalogDevices_Settings) ? true : false;
             this.OriginalPath = symbol.Path;
             this.Device_Id = symbol.Device_Id;
         }

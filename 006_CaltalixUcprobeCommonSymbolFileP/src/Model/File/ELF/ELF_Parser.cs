@@ -11,7 +11,7 @@ using System.Text.RegularExpressions;
 using Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.ELF.Auxiliary;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Symbols.Common.Definition.Auxiliary;
-using Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
+using static Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
 
 namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.ELF
 {
@@ -128,9 +128,10 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.ELF
         {
             if (System.IO.File.Exists(Get_Read_Elf_ExecutablePath(read_elf_executable)) && System.IO.File.Exists(filePath))
             {
-                // Both paths are quoted so that spaces in folder names do not split the command
-                // line.
-                string executable = String.Format("\"{0}\"", Get_Read_Elf_ExecutablePath(read_elf_executable));
+                // The ELF path is quoted so that spaces in folder names do not split the command
+                // line. The tool path is passed bare: Process quotes it itself, and Mono does not
+                // find a file name given in quotes.
+                string executable = Get_Read_Elf_ExecutablePath(read_elf_executable);
                 string parameters = String.Format("\"{0}\"", filePath);
                 string result = String.Empty;
 
@@ -518,9 +519,9 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.ELF
             pointerSize = Get_PointerSize(fileContent.First(), out pointerSizeConfigured);
             dwarfVersion = Get_DWARF_Version(fileContent.First(), out dwarfVersionConfigured);
 
-            // A header version of 4 makes this return false, and the caller turns that into an
-            // exception. Every other version, including one that could not be read (0), is parsed.
-            if (dwarfVersion != 4)
+            // A header version of 5 or later makes this return false, and the caller turns that
+            // into an exception. Older versions, and one that could not be read (0), are parsed.
+            if (dwarfVersion < 5)
             {
                 int i = 0;
                 do

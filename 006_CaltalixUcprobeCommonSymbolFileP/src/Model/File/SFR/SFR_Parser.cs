@@ -14,7 +14,7 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.SFR
     /// SFR Implementation of SymbolFileParser.
     ///     _Parse -> filePath
     /// </summary>
-    internal class SFR_Parser : Common.Template.SymbolFile_Template, ISymbolFileParser
+    internal class SFR_Parser : Common.Template.SymbolFile_Template
     {
         #region Private Members
 
