@@ -8,11 +8,10 @@ using System.Xml.Linq;
 using System.Diagnostics;
 using System.Drawing;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Modularity;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using Caltalix.Ucprobe.Modules.Docking.Toolbox.Model;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Resources;
 using Caltalix.Ucprobe.Modules.Docking.Toolbox.View;
 

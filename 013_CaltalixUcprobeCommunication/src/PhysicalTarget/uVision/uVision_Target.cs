@@ -4,9 +4,8 @@ using Caltalix.Ucprobe.Common.Settings.Target.uVision;
 using Caltalix.Ucprobe.Common.Settings.Target.uVision.API;
 using Caltalix.Ucprobe.Communication.Common;
 using Caltalix.Ucprobe.Communication.Common.Requests;
-using Caltalix.Ucprobe.Communication.Interfaces.Common;
 using Caltalix.Ucprobe.Infrastructure.Exception.Communication;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Settings.Interfaces;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
@@ -126,7 +125,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.uVision
 
                 // Reverses the caller's WritableValue array in place rather than a copy, so the
                 // symbol keeps the reversed bytes afterwards.
-                if (EndianMode == EndiannessMode.Big)
+                if (EndianMode == EndiannessMode.BigEndian)
                 {
                     Array.Reverse(writableValue, 0, writableValue.Length);
                 }

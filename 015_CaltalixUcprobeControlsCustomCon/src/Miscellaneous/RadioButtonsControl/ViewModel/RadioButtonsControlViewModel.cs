@@ -14,9 +14,9 @@ using System.Collections.ObjectModel;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Infrastructure.Model.StreamCommunications;
-using Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
+using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 

@@ -1,0 +1,662 @@
+namespace Caltalix.Ucprobe.Infrastructure.Model
+{
+    using System;
+    using System.Diagnostics;
+    using System.Globalization;
+    using System.IO;
+    using System.Linq;
+    using System.Net.NetworkInformation;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Media;
+    using System.Xml.Linq;
+
+    using Caltalix.Ucprobe.Common.Definitions;
+    using Caltalix.Ucprobe.Common;
+    using ComponentArt.Win.DataVisualization.Gauges;
+    using Caltalix.Ucprobe.Infrastructure.License;
+    using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Interfaces;
+    using Caltalix.Ucprobe.Licensing.Shared.Data;
+
+    /// <summary>
+    /// Application-wide definitions: the states, screen, control and part kinds, the delegates the
+    /// modules hand each other, and the shared services and helpers every part reads.
+    /// </summary>
+    [CLSCompliant(false)]
+    public static partial class Definitions
+    {
+        #region Delegates
+
+        /// <summary>
+        /// Pastes the serialized objects of a screen at the location.
+        /// </summary>
+        public delegate void Paste_ScreenObjectsDelegate(XElement root, PersistanceOperation operation, Point location);
+
+        /// <summary>
+        /// Applies an action (add, activate, delete...) to a screen.
+        /// </summary>
+        public delegate void Set_ScreenActionDelegate(UserControl screen, ScreenAction action);
+
+        /// <summary>
+        /// Returns the unique id of the first screen.
+        /// </summary>
+        public delegate string GetFirstScreenUniqueIdDelegate();
+
+        #endregion
+
+        #region Enums
+
+        public enum ApplicationState
+        {
+            NotValid,
+            Starting,
+            Started,
+            Ready,
+            Running,
+            Stopped,
+            STOP,
+            DEBUG,
+            DESIGN,
+            EDIT,
+            System,
+            Presenting,
+            FullScreenMode,
+            WithControls,
+            ConnectedAndClient,
+            ConnectedToTarget,
+            TargetNotConnected
+        }
+
+        public enum ScreenType
+        {
+            None,
+            NONE = None,
+            Undefined,
+            DataScreen,
+            DataInspector,
+            GridView,
+            LiveSpreadsheet,
+            ObjectExplorer,
+            MemoryDumpScreen,
+            MemoryDump,
+            MemDump,
+            KernelAwarenssScreen,
+            KernelAwarenessScreen,
+            KernelAwareness,
+            KernelAwarenessScreen_Simple,
+            KernelAwarenessScreen_OS_V,
+            Kernel_Awareness_II,
+            KA_Awareness,
+            ATOMIC_Awareness,
+            OS2_KernelAwareness,
+            OS2KernelAwareness,
+            OS2KernelAwarenessScreen,
+            OS2_KA_Awareness,
+            OS3KernelAwareness,
+            OS3TCP_IP_Awareness,
+            OS_V_KernelScreen,
+            OS_V_KernelAwareness,
+            OSV_KernelAwareness,
+            OSV_Full,
+            OS_V_TCP_IP_Awareness,
+            OSV_TCP_IP_Awareness,
+            OSV_TCPIPStack,
+            TCP_IP_Awareness,
+            TCP_IP_AwarenessScreen,
+            TCP_IP_AwarenessScreen_Simple,
+            TCP_IP_Awareness_LPC24XX,
+            TCP_IP_Awareness_STR9,
+            TCP_IP_V5,
+            TCPIPStack,
+            Lib_Awareness,
+            Lib_AwarenessScreen,
+            USB_Awareness,
+            USB_AwarenessScreen,
+            USB,
+            Oscilloscope_Screen,
+            OscilloscopeScreen,
+            OsciloscopeScreen,
+            Oscilloscope
+        }
+
+        public enum ControlType
+        {
+            BitControl, Bitmap, BitmapCtrl, ButtonMatrix, CheckBoxControl, CheckboxCtrl, CommandTriggerCtrl,
+            Compass, CompassControl, Cube3D, Cube3DControl, CustomGraph, CustomXYChart, CustomXyGraph, Cylinder,
+            DataBoolean, DataDecimal, DataFillPalette, DataHex, DataLEDs, DataLogger, DataLoggerCtrl, DataLogging,
+            DataMultipleLEDs, DataMultipleLEDsExt, DataMultipleProgressBar, DataNumericalIndicator, DataProgressBar,
+            DataScale, DataText, Graph, HidControl, HIDControl = HidControl, HLinear, HalfDonut, Histogram,
+            IPhoneScale, IPhoneSwitch, LEDs, LEDsControl, Linear, Numeric, NumericUpDownControl, NumericUpDownCtrl,
+            Oscilloscope, PushButton, PushButtonCtrl, Quadrant, RgbPalette, RGBPalette = RgbPalette, Radial,
+            RadioButtons, RadioButtonsControl, RepeatButtonCtrl, Semicircle, SliderCtrl, SliderHCtrl, Sparkline,
+            Spreadsheet, SpreadsheetCtrl, TBChart, TBCharts, TargetConfig, TbGraph, TerminalWindow, TerminalWindowCtrl,
+            TextButtonCtrl, TextTool, TextboxControl, Thermometer, ToggleButton, ToggleButtonCtrl, TreeView,
+            TreeViewControl, TreeViewCtrl, Trigger, TriggerCtrl, XYGraph, iPhoneSliderCtrl, iPhoneSwitchCtrl
+        }
+
+        public enum ChartType
+        {
+            LINECHART,
+            AREACHART,
+            MARKERCHART,
+            ChartLine,
+            ChartMountain,
+            Lines,
+            Scatter,
+            Steps
+        }
+
+        public enum PersistanceOperation
+        {
+            Load,
+            LOAD = Load,
+            ONLOADING,
+            Duplicate,
+            DUPLICATE = Duplicate,
+            PASTE,
+            Import
+        }
+
+        public enum InterfaceType
+        {
+            APPLICATION_INTERFACE,
+            Analog_Devices,
+            CCES,
+            CMSIS_DAP,
+            Cypress,
+            CYPRESS = Cypress,
+            CloudOnly,
+            HEWTargetServer,
+            JLINK,
+            SeggerJLink,
+            JtagUART,
+            RS232,
+            Serial,
+            TCPIP,
+            TcpIp = TCPIP,
+            USB,
+            uVision
+        }
+
+        public enum AwarenessType
+        {
+            Kernel,
+            KernelAwarenessScreen,
+            TCP_IP,
+            Lib_Awareness,
+            Analysis
+        }
+
+        public enum KernelAwarenessPart
+        {
+            None,
+            NONE = None,
+            Part_0,
+            Tasks, Task, TasksAwareness,
+            Queues, MessageQueue, MessageQueues, Message_Queues,
+            Mailbox, Mailboxes,
+            Semaphore, Semaphores, Semaphones,
+            Mutex, Mutexes,
+            EventFlag, EventFlags, Eventflags = EventFlags,
+            MemoryPartition, MemoryPartitions, MEMORY_PARTITIONS,
+            Timer, Timers, TIMERS = Timers,
+            Tick, TickLists,
+            Constant, Constants, Os_II_Constants,
+            OS2_KA_EventFlags, OS2_KA_Mutexes, OS2_KA_Timers,
+            Miscellaneous, Tools, DEBUG
+        }
+
+        public enum TCP_IP_Awareness_Part
+        {
+            None,
+            NONE = None,
+            KA_NONE,
+            Unknown,
+            Main,
+            Overview, Tcp_Ip_Overview,
+            Constants,
+            TCP_IP_Task,
+            InterfaceStatistics, Interface_Statistics,
+            IP, IP_NBR,
+            ARP, NetArpCache,
+            TCP, UDP,
+            AllSockets, BSD_Sockets,
+            Connections, CONNECTIONS = Connections,
+            Timers, TIMERS = Timers,
+            DHCP_Reporter,
+            HTTPServer,
+            CreateFrame,
+            P5
+        }
+
+        public enum NodeType
+        {
+            Project,
+            Screen,
+            OSVScreen,
+            DataNode,
+            Data
+        }
+
+        /// <summary>
+        /// The formats GetFormattedValue turns a value into.
+        /// </summary>
+        public enum Format
+        {
+            DEC,
+            Decimal,
+            FOUR_DIGITS_DEC,
+            THREE_DECIMAL,
+            UInt,
+            Unsigned_Integer,
+            Hex,
+            HEX = Hex,
+            Hexadecimal,
+            HexadecimalUpperCase0X,
+            Radix16,
+            BIN,
+            BOOL,
+            FormattedFloat,
+            String,
+            TIME_STAMP,
+            DEBUG
+        }
+
+        public enum ObjectEvent
+        {
+            Selected,
+            UnSelected
+        }
+
+        /// <summary>
+        /// The help documents shipped in the Help folder beside the program.
+        /// </summary>
+        public enum HelpPdfs
+        {
+            USERS_MANUAL,
+            Users = USERS_MANUAL,
+            TARGET_SETUP,
+            TargetManual = TARGET_SETUP,
+            ClientGeneralErrors
+        }
+
+        public enum ScreenAction
+        {
+            Add,
+            Create,
+            Activate,
+            SetActive,
+            Delete
+        }
+
+
+        public enum ApplicationVersion
+        {
+            Full
+        }
+
+        /// <summary>
+        /// The drawing tool a diagram shape was made with.
+        /// </summary>
+        public enum DrawingRibbonTool
+        {
+            None,
+            NONE = None,
+            Text,
+            TEXT = Text,
+            Image,
+            IMAGE = Image,
+            Rectangle,
+            RECTANGLE = Rectangle,
+            Ellipse,
+            ELLIPSE = Ellipse
+        }
+
+        public enum DrawingShapeType
+        {
+            None
+        }
+
+        /// <summary>
+        /// The brush of the selected objects a picked colour goes to.
+        /// </summary>
+        public enum CurrentBrush
+        {
+            None,
+            Fill,
+            Stroke,
+            LabelForeground,
+            LabelBackground
+        }
+        #endregion
+
+        #region Shared services and state
+
+        private static Window _mainWindow;
+
+        /// <summary>
+        /// Raised once the main window is known.
+        /// </summary>
+        public static event Action<Window> OnMainWindowDefined;
+
+        /// <summary>
+        /// The application's main window, owner of the dialogs.
+        /// </summary>
+        public static Window MainWindow
+        {
+            get { return _mainWindow; }
+            set
+            {
+                _mainWindow = value;
+                if (value != null)
+                {
+                    OnMainWindowDefined?.Invoke(value);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gives every registrable object its unique name.
+        /// </summary>
+        public static INamingService NamingService { get; set; }
+
+        /// <summary>
+        /// Carries the messages between the modules.
+        /// </summary>
+        public static IDispatcherEventAggregator EventAggregator { get; set; }
+
+        /// <summary>
+        /// The version number read from the target's OS debug symbol (0 while unknown).
+        /// </summary>
+        public static double OSDbg_VersionNumber { get; set; }
+
+        public static Color GreenSolidColor = Colors.Green;
+        public static Color YellowSolidColor = Colors.Yellow;
+        public static Color RedSolidColor = Colors.Red;
+
+        #endregion
+
+        #region Helpers
+
+        /// <summary>
+        /// Parses an enum member from its name (case ignored).
+        /// </summary>
+        public static T StrToEnum<T>(string value)
+        {
+            return (T)Enum.Parse(typeof(T), value, true);
+        }
+
+        /// <summary>
+        /// The font families installed on the machine, sorted by name.
+        /// </summary>
+        public static RegisteredFonts GetRegisteredFonts()
+        {
+            var result = new RegisteredFonts();
+            result.AddRange(Fonts.SystemFontFamilies.OrderBy(f => f.Source));
+            return result;
+        }
+
+        /// <summary>
+        /// Opens a help document at the page.
+        /// </summary>
+        public static void OpenPdf(HelpPdfs pdf, int page)
+        {
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Help", pdf + ".pdf");
+            Process.Start(new Uri(path).AbsoluteUri + "#page=" + page);
+        }
+
+        /// <summary>
+        /// Makes the path relative to the folder of the reference file.
+        /// </summary>
+        public static string ToRelativePath(string referenceFile, string path)
+        {
+            if (string.IsNullOrEmpty(path) || string.IsNullOrEmpty(referenceFile) || !Path.IsPathRooted(path))
+            {
+                return path;
+            }
+
+            var baseUri = new Uri(Path.GetFullPath(referenceFile));
+            var relative = baseUri.MakeRelativeUri(new Uri(Path.GetFullPath(path)));
+            return Uri.UnescapeDataString(relative.ToString()).Replace('/', Path.DirectorySeparatorChar);
+        }
+
+        /// <summary>
+        /// Resolves a path relative to the folder of the reference file.
+        /// </summary>
+        public static string ToAbsolutePath(string referenceFile, string path)
+        {
+            if (string.IsNullOrEmpty(path) || Path.IsPathRooted(path))
+            {
+                return path;
+            }
+
+            string folder = Path.GetDirectoryName(Path.GetFullPath(referenceFile)) ?? string.Empty;
+            return Path.GetFullPath(Path.Combine(folder, path));
+        }
+
+        /// <summary>
+        /// When the file is missing where the path says, looks for it by name beside the workspace
+        /// file; true with the path found there.
+        /// </summary>
+        public static bool GetRelativePathToLookAt(string path, string workspaceFilePath, out string fileToLook)
+        {
+            fileToLook = path;
+            if (string.IsNullOrEmpty(path) || string.IsNullOrEmpty(workspaceFilePath) || File.Exists(path))
+            {
+                return false;
+            }
+
+            string candidate = ToAbsolutePath(workspaceFilePath, Path.GetFileName(path));
+            if (!File.Exists(candidate))
+            {
+                return false;
+            }
+
+            fileToLook = candidate;
+            return true;
+        }
+
+        #endregion
+
+        #region Value formatting
+
+        /// <summary>
+        /// Decodes the raw bytes of a target value (little-endian) by its C data type and size:
+        /// float and double as IEEE numbers, types whose name says "unsigned" (and pointers or
+        /// unknown types) as unsigned integers, other integer types as signed ones. The text is
+        /// invariant, so callers can parse it back; hexadecimal gives "0x" and upper-case digits.
+        /// </summary>
+        public static object GetFormattedValue(this string dataType, int size, byte[] value, bool hexadecimal = false)
+        {
+            if (value == null || value.Length == 0 || size <= 0)
+            {
+                return string.Empty;
+            }
+
+            string type = (dataType ?? string.Empty).ToLowerInvariant();
+            var bytes = new byte[8];
+            Array.Copy(value, bytes, Math.Min(Math.Min(size, value.Length), 8));
+
+            if (!hexadecimal && type.Contains("float") && size == 4)
+            {
+                return BitConverter.ToSingle(bytes, 0).ToString(CultureInfo.InvariantCulture);
+            }
+
+            if (!hexadecimal && type.Contains("double") && size == 8)
+            {
+                return BitConverter.ToDouble(bytes, 0).ToString(CultureInfo.InvariantCulture);
+            }
+
+            ulong raw = BitConverter.ToUInt64(bytes, 0);
+            if (hexadecimal)
+            {
+                return "0x" + raw.ToString("X" + (Math.Min(size, 8) * 2), CultureInfo.InvariantCulture);
+            }
+
+            bool signed = !type.Contains("unsigned") && !type.Contains("*") &&
+                          (type.Contains("int") || type.Contains("short") || type.Contains("long") ||
+                           type.Contains("char") || type.Contains("signed"));
+            if (signed && size < 8)
+            {
+                int shift = 64 - size * 8;
+                return ((long)(raw << shift) >> shift).ToString(CultureInfo.InvariantCulture);
+            }
+
+            return signed ? ((long)raw).ToString(CultureInfo.InvariantCulture) : raw.ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Formats a number (or its text) in the given format; text that is not a number comes
+        /// back as it is.
+        /// </summary>
+        public static object GetFormattedValue(Format format, object value)
+        {
+            if (value == null)
+            {
+                return string.Empty;
+            }
+
+            var inv = CultureInfo.InvariantCulture;
+            if (format == Format.String || format == Format.DEBUG)
+            {
+                return Convert.ToString(value, inv);
+            }
+
+            double number;
+            if (!double.TryParse(Convert.ToString(value, inv), NumberStyles.Any, inv, out number))
+            {
+                return Convert.ToString(value, inv);
+            }
+
+            long integer = number < 0 ? (long)number : (long)(ulong)number;
+            switch (format)
+            {
+                case Format.DEC:
+                case Format.Decimal:
+                    return number == Math.Truncate(number) ? integer.ToString(inv) : number.ToString(inv);
+                case Format.UInt:
+                case Format.Unsigned_Integer:
+                    return unchecked((ulong)integer).ToString(inv);
+                case Format.FOUR_DIGITS_DEC:
+                    return integer.ToString("D4", inv);
+                case Format.THREE_DECIMAL:
+                    return number.ToString("F3", inv);
+                case Format.Hex:
+                case Format.Radix16:
+                    return integer.ToString("X", inv);
+                case Format.Hexadecimal:
+                    return "0x" + integer.ToString("x", inv);
+                case Format.HexadecimalUpperCase0X:
+                    return "0x" + integer.ToString("X", inv);
+                case Format.BIN:
+                    return Convert.ToString(integer, 2);
+                case Format.BOOL:
+                    return (number != 0).ToString(inv);
+                case Format.FormattedFloat:
+                    return number.ToString("0.######", inv);
+                case Format.TIME_STAMP:
+                    return integer.ToString("N0", inv);
+                default:
+                    return number.ToString(inv);
+            }
+        }
+
+        /// <summary>
+        /// Formats the number in the text with a composite format such as "{0:#,##0.00}"; text that
+        /// is not a number comes back as it is.
+        /// </summary>
+        public static string GetFormattedDoubleValue(string format, string value)
+        {
+            double number;
+            if (!double.TryParse(value, NumberStyles.Any, CultureInfo.CurrentCulture, out number))
+            {
+                return value;
+            }
+
+            return string.Format(CultureInfo.CurrentCulture, format, number);
+        }
+
+        /// <summary>
+        /// Two upper-case hexadecimal digits of the byte.
+        /// </summary>
+        public static string ConvertToHex(byte value)
+        {
+            return value.ToString("X2", CultureInfo.InvariantCulture);
+        }
+
+        #endregion
+
+        #region Saved settings to values
+
+        public static UpdateStyle GetTypeOfUpdateStyle(string value)
+        {
+            return StrToEnum<UpdateStyle>(value);
+        }
+
+        public static ColorStopTransition GetTransitionMode(string value)
+        {
+            return StrToEnum<ColorStopTransition>(value);
+        }
+
+        public static ColorStopMappingMode GetMappingMode(string value)
+        {
+            return StrToEnum<ColorStopMappingMode>(value);
+        }
+
+        public static ComparisonType GetComparison(string value)
+        {
+            return StrToEnum<ComparisonType>(value);
+        }
+
+        public static ChartType GetChartType(string value)
+        {
+            return StrToEnum<ChartType>(value);
+        }
+
+        public static HorizontalAlignment GetHorizontalAlignment(string value)
+        {
+            return StrToEnum<HorizontalAlignment>(value);
+        }
+
+        public static VerticalAlignment GetVerticalAlignment(string value)
+        {
+            return StrToEnum<VerticalAlignment>(value);
+        }
+
+        public static TextAlignment GetTextAlignment(string value)
+        {
+            return StrToEnum<TextAlignment>(value);
+        }
+
+        #endregion
+
+        #region Machine and edition
+
+        /// <summary>
+        /// What the error reports tell about this machine.
+        /// </summary>
+        public static Computer GetComputerInfo()
+        {
+            return new Computer
+            {
+                ComputerName = Environment.MachineName,
+                WindowsVersion = Environment.OSVersion.VersionString,
+                Culture = CultureInfo.CurrentCulture.Name,
+                TimeZone = TimeZoneInfo.Local.Id,
+                HasInternet = NetworkInterface.GetIsNetworkAvailable(),
+                DateComputer = DateTime.Now
+            };
+        }
+
+        /// <summary>
+        /// The edition's name as the messages show it (Evaluation_Educational as
+        /// "Evaluation/Educational").
+        /// </summary>
+        public static string GetVersion(this LicenseDefinitions.Version version)
+        {
+            return version.ToString().Replace('_', '/');
+        }
+
+        #endregion
+    }
+}
