@@ -77,7 +77,12 @@ namespace Caltalix.Ucprobe.Symbols.Common.Definition
             Reference = TargetSymbol,
             Global = TargetSymbol,
             SingleVariable = TargetSymbol,
-            GlobalOrFunctionStatic = TargetSymbol
+            GlobalOrFunctionStatic = TargetSymbol,
+            GENERAL = TargetSymbol,
+            Native = TargetSymbol,
+            Other = TargetSymbol,
+            TYPE_LOCAL_SYMBOL = TargetSymbol,
+            VIRTUAL = TargetSymbol
         }
 
         /// <summary>
