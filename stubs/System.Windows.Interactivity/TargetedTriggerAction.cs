@@ -1,0 +1,16 @@
+// Stand-in for System.Windows.Interactivity.TargetedTriggerAction<T>: an action run on a target
+// object of type T.
+namespace System.Windows.Interactivity
+{
+    public abstract class TargetedTriggerAction<T> : DependencyObject where T : class
+    {
+        public object Target { get; set; }
+
+        protected T TargetObject
+        {
+            get { return Target as T; }
+        }
+
+        protected abstract void Invoke(object parameter);
+    }
+}
