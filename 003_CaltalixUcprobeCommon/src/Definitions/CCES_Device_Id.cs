@@ -22,5 +22,11 @@ namespace Caltalix.Ucprobe.Common.Definitions {
         /// </summary>
         [Description("Device 2")]
         Device2 = 0x2,
+
+        /// <summary>
+        /// No device selected.
+        /// </summary>
+        [Description("No Device")]
+        No_Device = -1,
     }
 }

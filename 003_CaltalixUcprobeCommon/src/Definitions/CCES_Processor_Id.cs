@@ -22,5 +22,11 @@ namespace Caltalix.Ucprobe.Common.Definitions {
         /// </summary>
         [Description("Core 2")]
         Core2 = 0x2,
+
+        /// <summary>
+        /// No core or processor selected.
+        /// </summary>
+        [Description("No Core")]
+        NoCore_NoProcessor = -1,
     }
 }
