@@ -36,7 +36,7 @@ using Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.ELF.Auxiliary;
 using Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.View.Common;
 using Caltalix.Ucprobe.Symbols;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
+using static Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
 using Caltalix.Ucprobe.Symbols.Resources;
 using Caltalix.Ucprobe.Infrastructure;
 using FileType = Caltalix.Ucprobe.Common.Definitions.FileExtensions.FileType;

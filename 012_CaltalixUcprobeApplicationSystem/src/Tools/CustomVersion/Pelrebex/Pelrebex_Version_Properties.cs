@@ -11,7 +11,6 @@ using System.Windows.Media.Imaging;
 using Caltalix.Ucprobe.ApplicationSystem.Application;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 
-using Caltalix.Ucprobe.Symbols.Parsers.ELF.ELF32;
 using Caltalix.Ucprobe.Infrastructure.Resources;
 
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
