@@ -18,7 +18,6 @@ using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
-using Caltalix.Ucprobe.Controls.Extensions;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.Spreadsheet;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Win32;

@@ -8,7 +8,6 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel {
     using System.Text.RegularExpressions;
     using System.Windows;
     using Caltalix.Ucprobe.Controls.Spreadsheet.Model.Common;
-    using Caltalix.Ucprobe.Controls.Spreadsheet.Model.Helpers;
     using Caltalix.Ucprobe.Infrastructure.Model;
     using Caltalix.Ucprobe.Infrastructure.Model.Common;
     using Caltalix.Ucprobe.Infrastructure.Model.Controls;

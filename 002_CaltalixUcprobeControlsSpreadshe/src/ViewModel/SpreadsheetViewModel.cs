@@ -15,7 +15,6 @@ using Caltalix.Ucprobe.Common.Logging;
 using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Controls.Spreadsheet.Model;
 using Caltalix.Ucprobe.Controls.Spreadsheet.Model.Common;
-using Caltalix.Ucprobe.Controls.Spreadsheet.Properties.Language;
 using Caltalix.Ucprobe.Controls.Spreadsheet.View;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Media;
 using System.Xml.Linq;
 using ComponentArt.Win.DataVisualization.Gauges;
-using Caltalix.Ucprobe.Controls.CustomControls.Common.View;
 using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
 using Caltalix.Ucprobe.Infrastructure.Logging;
 using Caltalix.Ucprobe.Infrastructure.Model;

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows.Media;
 using System.Xml.Linq;
-using Caltalix.Ucprobe.Controls.CustomControls.Common.View;
 using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
 using Caltalix.Ucprobe.Controls.CustomControls.Views.Numeric;
 using Caltalix.Ucprobe.Infrastructure.Logging;

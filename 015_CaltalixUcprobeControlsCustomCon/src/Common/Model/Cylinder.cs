@@ -11,9 +11,6 @@ using System.Collections.ObjectModel;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 
-using Caltalix.Ucprobe.Services.Logging;
-using Caltalix.Ucprobe.Services.Threading;
-using Infrastructure.Services.Logging;
 using ComponentArt.Win.DataVisualization.Gauges;
 using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
 #endregion

@@ -14,9 +14,6 @@ using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls;
 using Caltalix.Ucprobe.Infrastructure.View.DiagramHyperLink;
-using Caltalix.Ucprobe.Model;
-using Caltalix.Ucprobe.Services.Model.Settings;
-using Caltalix.Ucprobe.Services.Threading;
 #endregion
 
 // ReSharper disable once CheckNamespace

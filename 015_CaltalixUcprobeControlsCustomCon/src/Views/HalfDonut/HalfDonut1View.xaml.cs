@@ -4,7 +4,6 @@ using Caltalix.Ucprobe.Infrastructure.View ;
 using Caltalix.Ucprobe.Infrastructure.ViewModel ;
 using Caltalix.Ucprobe.Infrastructure.Styles;
 using Caltalix.Ucprobe.Infrastructure.Utility;
-using Caltalix.Ucprobe.Extensions;
 using Caltalix.Ucprobe.Infrastructure.License;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Views.HalfDonut

@@ -10,7 +10,6 @@ using System.Windows.Media.Imaging;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Interfaces;
-using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Model;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Objects;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.CommonCharts.Model;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.CommonCharts.Model.Common;

@@ -15,7 +15,6 @@ using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Binding;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Panel;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs.Custom;
-using Caltalix.Ucprobe.Resources;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 
 using Microsoft.Practices.Prism.Commands;

@@ -1,5 +1,4 @@
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel;
-using Caltalix.Ucprobe.Controls.CustomControls.RTGraph.ViewModel;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.Model

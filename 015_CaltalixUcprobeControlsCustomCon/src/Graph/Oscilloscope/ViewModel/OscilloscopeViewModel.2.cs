@@ -13,10 +13,8 @@ using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.Rela
 using System.Windows.Input;
 
 using SciChart.Charting.Visuals.Annotations;
-using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.SciChart;
 using System.Linq;
 using System.Windows.Threading;
-using Caltalix.Ucprobe.Controls.Utilities;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 {

@@ -21,7 +21,6 @@ using System.Linq;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.Related;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
-using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.CustomViews;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Objects;
 using Caltalix.Ucprobe.Infrastructure.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;

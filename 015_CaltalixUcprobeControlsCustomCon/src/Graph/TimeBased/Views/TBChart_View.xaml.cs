@@ -7,7 +7,6 @@ using Caltalix.Ucprobe.Infrastructure.Resources;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Enums;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Interfaces;
-using Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.Enums;
 using Caltalix.Ucprobe.Controls.CustomControls.Common;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 

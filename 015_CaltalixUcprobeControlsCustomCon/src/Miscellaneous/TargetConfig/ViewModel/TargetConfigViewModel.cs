@@ -12,7 +12,6 @@ using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.StopWatch.Model;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.View;
-using Caltalix.Ucprobe.Control.ViewModelConvention.CommandClass;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
@@ -28,7 +27,6 @@ using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneou
 using System.Threading.Tasks;
 using System.Threading;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.TargetConfig;
-using Caltalix.Ucprobe.Controls.ItemsHandlers;
 using Caltalix.Ucprobe.Infrastructure.Model.Diagram.PropertiesHandlerModel;
 using System.Text.RegularExpressions;
 using System.Windows.Controls;

@@ -4,7 +4,6 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using System.Xml.Linq;
 using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
-using Caltalix.Ucprobe.Controls.Properties;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;

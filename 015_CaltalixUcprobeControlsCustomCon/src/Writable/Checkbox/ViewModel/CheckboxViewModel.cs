@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Xml.Linq;
 using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
-using Caltalix.Ucprobe.Controls.Properties;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;

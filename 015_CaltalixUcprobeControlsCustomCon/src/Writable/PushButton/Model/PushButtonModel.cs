@@ -1,4 +1,3 @@
-using Caltalix.Ucprobe.Controls.CustomControls.Writable.PushButton.View.Converter;
 using Caltalix.Ucprobe.Controls.CustomControls.Writable.PushButton.ViewModel;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using System;

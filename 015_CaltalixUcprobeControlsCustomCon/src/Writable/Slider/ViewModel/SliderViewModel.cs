@@ -2,7 +2,6 @@ using ComponentArt.Win.DataVisualization.Gauges;
 using Caltalix.Ucprobe.Infrastructure;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
-using Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.HidControl.Model;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using System;

@@ -31,9 +31,9 @@ using ComponentArt.Win.DataVisualization.Gauges;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using Caltalix.Ucprobe.Infrastructure.Resources;
 
-using Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.HidControl.Model;
 
 using InfrastructureResources = Caltalix.Ucprobe.Infrastructure.Resources.Language.Infrastructure;
+using Caltalix.Ucprobe.Controls.CustomControls.Writable.Slider.Model;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.iPhoneSlider.ViewModel
 {

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Common.Definitions;
-using Caltalix.Ucprobe.Controls.Resources;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
