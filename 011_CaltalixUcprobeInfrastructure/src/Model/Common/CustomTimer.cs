@@ -54,13 +54,13 @@ namespace Caltalix.Ucprobe.Infrastructure.Model.Common
 	}
 
 
-    public class QueueTimerException : Exception
+    public class QueueTimerException : System.Exception
     {
         public QueueTimerException(String message)
             : base(message)
         { }
 
-        public QueueTimerException(String message, Exception innerException)
+        public QueueTimerException(String message, System.Exception innerException)
             : base(message, innerException)
         { }
     }

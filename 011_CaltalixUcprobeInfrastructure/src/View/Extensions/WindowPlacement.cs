@@ -162,7 +162,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Extensions
             catch (ArgumentException)
             {
             }
-            catch (Exception)
+            catch (System.Exception)
             {
             }
         }
@@ -199,7 +199,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Extensions
             catch (ArgumentException)
             {
             }
-            catch (Exception)
+            catch (System.Exception)
             {
             }
 

@@ -100,7 +100,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
                 // The track list is built once on first use and cached in a static for all rows.
                 if (allTracks == null)
                 {
-                    allTracks = (from x in typeof(Language.Infrastructure).GetProperties()
+                    allTracks = (from x in typeof(Resources.Language.Infrastructure).GetProperties()
                                  where x.Name.Contains("Audio_CommandTrigger")
                                  select x).ToArray();
                 }

@@ -5,7 +5,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
     /// <summary>
     /// Carries no message or inner exception; only the type itself tells what went wrong.
     /// </summary>
-    public sealed class InvalidConfigurationFileException : Exception
+    public sealed class InvalidConfigurationFileException : System.Exception
     {
 
         public InvalidConfigurationFileException()
