@@ -328,6 +328,16 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             LabelForeground,
             LabelBackground
         }
+
+        /// <summary>
+        /// How a connector is routed.
+        /// </summary>
+        public enum ConnectType
+        {
+            Straight,
+            Orthogonal,
+            Bezier
+        }
         #endregion
 
         #region Shared services and state

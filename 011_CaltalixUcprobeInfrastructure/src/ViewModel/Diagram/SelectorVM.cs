@@ -2,7 +2,6 @@ using Caltalix.Ucprobe.Infrastructure.Model;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using ProBE.Diagrams.Definitions;
 using System.Linq;
 using SharpDX;
 using Syncfusion.UI.Xaml.Diagram;
@@ -15,8 +14,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using Caltalix.Ucprobe.Infrastructure.Common;
 using Syncfusion.Data.Extensions;
+using DiagramObject = Syncfusion.UI.Xaml.Diagram.DiagramNotifier;
 
 namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram {
     public sealed partial class SelectorVM : SelectorViewModel, INotifyPropertyChanged {

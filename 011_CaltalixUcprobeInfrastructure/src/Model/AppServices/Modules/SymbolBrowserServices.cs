@@ -7,7 +7,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model.AppServices.Modules
     using System.Xml.Linq;
 
     using Caltalix.Ucprobe.Common.Definitions;
-    using Caltalix.Ucprobe.Common.Definitions.FileExtensions;
+    using static Caltalix.Ucprobe.Common.Definitions.FileExtensions;
     using Caltalix.Ucprobe.Common.Settings;
     using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.Model.AppServices.Interfaces;
