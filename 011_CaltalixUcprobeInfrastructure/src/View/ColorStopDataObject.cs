@@ -45,6 +45,6 @@ namespace Caltalix.Ucprobe.Infrastructure.View
         /// <summary>
         /// Gets the Image.
         /// </summary>
-        public System.Windows.Media.Imaging.BitmapSource Image { get { return ResourceLocator.GetBitmapSource(Language.Infrastructure.DownLeft); } }
+        public System.Windows.Media.Imaging.BitmapSource Image { get { return ResourceLocator.GetBitmapSource(Resources.Language.Infrastructure.DownLeft); } }
     }
 }

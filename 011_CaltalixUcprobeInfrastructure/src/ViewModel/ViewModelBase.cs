@@ -93,7 +93,7 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel
                 // subclass overrides the getter. Until then, invalid names are only detected, not
                 // reported.
                 if (this.ThrowOnInvalidPropertyName)
-                    throw new Exception(msg);
+                    throw new System.Exception(msg);
             }
         }
 
@@ -131,7 +131,7 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel
                     handler(this, e);
                 }
             }
-            catch (Exception)
+            catch (System.Exception)
             {
             }
         }

@@ -1,23 +1,12 @@
 using System;
 using Caltalix.Ucprobe.Symbols.Common;
-using Caltalix.Ucprobe.Symbols.ELF;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Symbols.Manager;
-using Caltalix.Ucprobe.Symbols.MAP;
-using Caltalix.Ucprobe.Symbols.Browser.DataAccessLayer;
-using Caltalix.Ucprobe.Symbols.Browser.Definitions;
-using Caltalix.Ucprobe.Symbols.Browser.Events;
-using Caltalix.Ucprobe.Symbols.CCES;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.General;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher;
-using Caltalix.Ucprobe.Infrastructure.ViewModel.SymbolBrowser;
 using System.Windows;
 using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Common;
-using Caltalix.Ucprobe.Symbols.Browser.Settings;
-using Caltalix.Ucprobe.Symbols.Browser.DataAccessLayer.Symbols;
-using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser.CommunicationLayer;
 
 namespace Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser
 {

@@ -202,7 +202,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram
                 Color color = (Color)ColorConverter.ConvertFromString(attrValue);
                 return new SolidColorBrush(color);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 try
                 {
@@ -268,7 +268,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram
                     return gradientBrush;
 
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     //nothing to do
                 }
@@ -1619,7 +1619,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram
             {
                 var symbolToAdd = window.Tag as ProbeSymbol;
 
-                if (window.Result != ConfirmWindow.WindowResult.Ok)
+                if (window.Result != ConfirmWindow.WindowResult.Yes)
                 {
                     return;
                 }

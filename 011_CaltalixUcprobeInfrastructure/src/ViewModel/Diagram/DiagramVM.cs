@@ -14,7 +14,6 @@ using Syncfusion.UI.Xaml.Diagram;
 using Syncfusion.UI.Xaml.Diagram.Controls;
 using System.Linq;
 using Visibility = System.Windows.Visibility;
-using DiagramObject = Syncfusion.UI.Xaml.Diagram.DiagramNotifier;
 
 namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
 {

@@ -15,7 +15,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Syncfusion.Data.Extensions;
-using DiagramObject = Syncfusion.UI.Xaml.Diagram.DiagramNotifier;
 
 namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram {
     public sealed partial class SelectorVM : SelectorViewModel, INotifyPropertyChanged {

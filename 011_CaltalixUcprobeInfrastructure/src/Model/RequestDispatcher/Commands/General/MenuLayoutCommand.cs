@@ -1,7 +1,6 @@
 using System;
 using Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
-using DiagramObject = Syncfusion.UI.Xaml.Diagram.DiagramNotifier;
 namespace Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.General
 {
     /// <summary>

@@ -7,18 +7,14 @@ using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Toolchain.EABI.Infrastructure.Definitions;
 using SciChart.Charting.Visuals;
 using System.Collections.Generic;
 using SciChart.Charting.Visuals.Axes;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Manager;
 using SciChartView = SciChart.Charting.Visuals.SciChartSurface;
 using System.Windows.Controls;
-using Caltalix.Ucprobe.Infrastructure.Model.Extentions;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Controls;
 using Caltalix.Ucprobe.Licensing.Shared;
 using SciChart.Charting.Visuals.RenderableSeries;
 using Mouse = System.Windows.Input.Mouse;
@@ -35,9 +31,7 @@ using System.Windows.Input;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using System.Collections.ObjectModel;
 using System.Windows;
-using Caltalix.Ucprobe.Infrastructure.Model.Extentions;
 using Caltalix.Ucprobe.Common.Settings;
-using Caltalix.Ucprobe.Infrastructure.Commanding;
 
 namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces
 {
