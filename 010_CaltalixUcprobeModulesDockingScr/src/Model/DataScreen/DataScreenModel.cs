@@ -4,28 +4,13 @@ using System.Windows;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen;
-using Caltalix.Ucprobe.Infrastructure.ViewModel.Connection;
 using System.Windows.Controls;
-using Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram.ArtObjects;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Infrastructure.Model;
-using Caltalix.Ucprobe.Infrastructure.ViewModel.Shapes;
-using Caltalix.Ucprobe.Infrastructure.Common;
 using Caltalix.Ucprobe.Common.Mutual.ObjProperties;
-using Caltalix.Ucprobe.Common.Mutual.Ribbon;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using System.Windows.Media.Imaging;
-using Caltalix.Ucprobe.Common.Mutual;
-using Caltalix.Ucprobe.Infrastructure.ViewModel;
-using Caltalix.Ucprobe.Infrastructure.Model.Commands.Symbols;
-using Caltalix.Ucprobe.Infrastructure.Model.Commands.Communication;
-using Caltalix.Ucprobe.Infrastructure.Model.Commands.Symbols.AutomaticUpdate;
-using Caltalix.Ucprobe.Infrastructure.Model.Commands.Symbols.Common;
-using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Symbols.Model;
-using Caltalix.Ucprobe.Symbols.Common;
 using Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram;
-using Caltalix.Ucprobe.Symbols.ViewModel;
 using System.Collections;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.DataScreen

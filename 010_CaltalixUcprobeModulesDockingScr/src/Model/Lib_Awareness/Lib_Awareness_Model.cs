@@ -1,11 +1,8 @@
 using System.Windows.Controls;
 using System.Xml.Linq;
-using Caltalix.Ucprobe.Controls.CustomControls.MultiProblemCard;
 using Caltalix.Ucprobe.Infrastructure.Model;
-using Caltalix.Ucprobe.Infrastructure.Model.APN;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.Lib_Awareness;
-using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Lib_Awareness
 {

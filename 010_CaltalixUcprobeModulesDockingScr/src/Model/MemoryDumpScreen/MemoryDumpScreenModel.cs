@@ -1,7 +1,5 @@
 using System.Windows.Controls;
 using System.Xml.Linq;
-using Caltalix.Ucprobe.Controls.CustomControls.MemoryDumpControl;
-using Caltalix.Ucprobe.Infrastructure.Model.APN;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.MemoryDumpScreen;
 using Caltalix.Ucprobe.Symbols.Common.Definition;

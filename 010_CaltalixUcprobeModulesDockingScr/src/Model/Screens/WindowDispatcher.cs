@@ -10,7 +10,7 @@ using System.Xml.Linq;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Common.Settings;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.Controls;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.General;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;

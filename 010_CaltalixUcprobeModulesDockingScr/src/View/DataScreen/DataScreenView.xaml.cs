@@ -1,9 +1,6 @@
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.Model;
-using Caltalix.Ucprobe.Infrastructure.Model.Gateway;
 using Caltalix.Ucprobe.Infrastructure.Model.WE;
-using Caltalix.Ucprobe.Infrastructure.Services.EventAggregator;
-using Caltalix.Ucprobe.Infrastructure.Services.Manager;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen;
 using Syncfusion.UI.Xaml.Diagram;

@@ -10,7 +10,6 @@ using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.Oscilloscope;
 using Telerik.Windows.Controls.DragDrop;
 using Telerik.Windows.Controls.TreeView;
-using Telerik.Windows.DragDrop;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.Oscilloscope
 {

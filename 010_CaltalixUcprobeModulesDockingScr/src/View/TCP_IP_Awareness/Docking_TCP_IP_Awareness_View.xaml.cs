@@ -2,29 +2,15 @@ using System;
 using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Controls;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Infrastructure.Model.MessageBox;
-using Caltalix.Ucprobe.Infrastructure.Model.Property;
-using Caltalix.Ucprobe.Infrastructure.Model.ProfileApplication;
-using Caltalix.Ucprobe.Infrastructure.Model.Screen;
-using Caltalix.Ucprobe.Infrastructure.Navigation;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Resources;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using Microsoft.Practices.Prism.Events;
-using Syncfusion.Windows.TreeGrid;
-using Caltalix.Ucprobe.Infrastructure.Controller;
-using UCProbe.Symbols;
 using Caltalix.Ucprobe.Infrastructure.License;
-using Caltalix.Ucprobe.Infrastructure.Events;
-using Syncfusion.Windows.Controls.Carousel;
 using System.Windows.Controls.Primitives;
-using Caltalix.Ucprobe.Infrastructure.Localization;
-using Caltalix.Ucprobe.Infrastructure.Events.ApplicationEvents;
-using Caltalix.Ucprobe.Infrastructure.Events.ProfileChangedEvents;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness;
-using Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.MemoryPartition;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness
 {

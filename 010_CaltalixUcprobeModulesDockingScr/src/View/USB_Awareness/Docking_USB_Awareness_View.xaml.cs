@@ -1,22 +1,12 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Infrastructure.Model.MessageBox;
-using Caltalix.Ucprobe.Infrastructure.Model.Property;
-using Caltalix.Ucprobe.Infrastructure.Model.ProfileApplication;
-using Caltalix.Ucprobe.Infrastructure.Model.Screen;
-using Caltalix.Ucprobe.Infrastructure.Navigation;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using Microsoft.Practices.Prism.Events;
-using Syncfusion.Windows.TreeGrid;
-using Caltalix.Ucprobe.Infrastructure.Controller;
-using UCProbe.Symbols;
 using Caltalix.Ucprobe.Infrastructure.License;
-using Caltalix.Ucprobe.Infrastructure.Events;
-using Syncfusion.Windows.Controls.Carousel;
 using System.Windows.Controls.Primitives;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.USB_Awareness

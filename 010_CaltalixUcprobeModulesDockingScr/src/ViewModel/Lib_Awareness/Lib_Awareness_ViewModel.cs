@@ -3,30 +3,17 @@ using System.Windows;
 using System.Windows.Controls;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Settings.Application;
-using Caltalix.Ucprobe.Controls.Clocks;
-using Caltalix.Ucprobe.Infrastructure.Diagrams.Common.Probe;
-using Caltalix.Ucprobe.Infrastructure.Messages;
-using Caltalix.Ucprobe.Infrastructure.Messages.Common;
-using Caltalix.Ucprobe.Infrastructure.Messages.Common.Events;
-using Caltalix.Ucprobe.Infrastructure.Messages.Common.UserEvents;
-using Caltalix.Ucprobe.Infrastructure.Messages.Events;
-using Caltalix.Ucprobe.Infrastructure.Messages.Events.Screen;
-using Caltalix.Ucprobe.Infrastructure.Messages.UserEvents;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Infrastructure.Model.Dialogs;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View;
-using Caltalix.Ucprobe.Infrastructure.View.Dialogs;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using Caltalix.Ucprobe.Modules.Docking.Screens.Model.Lib_Awareness;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.Lib_Awareness;
-using Caltalix.Ucprobe.Symbols.Common.Definition.Hierarchical;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Symbols.Common.DotNet;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.Lib_Awareness
 {

@@ -22,7 +22,6 @@ using Caltalix.Ucprobe.Modules.Docking.Screens.Model.MemoryDumpScreen;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.MemoryDumpScreen;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.MemoryDumpScreen.Common;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
 using Microsoft.Practices.Prism.Commands;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.MemoryDumpScreen

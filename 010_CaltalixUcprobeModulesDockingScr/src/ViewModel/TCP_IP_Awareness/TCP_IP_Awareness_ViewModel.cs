@@ -27,11 +27,10 @@ using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.TCP;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Timers;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.UDP;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Symbols.Common.Definition.Model.Types;
 using Microsoft.Practices.Prism.Commands;
 using AwarenessType = Caltalix.Ucprobe.Infrastructure.Model.Definitions.AwarenessType;
 using TCP_IP_Awareness_Part = Caltalix.Ucprobe.Infrastructure.Model.Definitions.TCP_IP_Awareness_Part;
-using EventAggregator = Caltalix.Ucprobe.Infrastructure.Model.Definitions.EventAggregator;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness
 {

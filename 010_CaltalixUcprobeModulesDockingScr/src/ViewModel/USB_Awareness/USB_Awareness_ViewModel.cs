@@ -2,27 +2,14 @@
 using System.Windows;
 using System.Windows.Controls;
 using Caltalix.Ucprobe.Common.Settings.Application;
-using Caltalix.Ucprobe.Complementary.Commands;
-using Caltalix.Ucprobe.Infrastructure.Commands;
-using Caltalix.Ucprobe.Infrastructure.Events.ProbeCommunication;
-using Caltalix.Ucprobe.Infrastructure.Events.Screen;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Infrastructure.Model.Verbose;
 using Caltalix.Ucprobe.Infrastructure.View;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Controls;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
-using Caltalix.Ucprobe.Infrastructure.View.Tools;
-using Caltalix.Ucprobe.Infrastructure.Waveforms;
-using Caltalix.Ucprobe.Modules.Docking.Screens.Commands;
-using Caltalix.Ucprobe.Modules.Docking.Screens.Events;
 using Caltalix.Ucprobe.Modules.Docking.Screens.Model.USB_Awareness;
-using Caltalix.Ucprobe.Modules.Docking.Screens.View.Graph;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.USB_Awareness;
-using Caltalix.Ucprobe.Modules.Docking.Screens.View.USB_Awareness.Dialogs;
-using Caltalix.Ucprobe.Modules.Docking.Screens.View.USB_Awareness.Shapes;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Infrastructure = Caltalix.Ucprobe.Infrastructure;
 #endregion

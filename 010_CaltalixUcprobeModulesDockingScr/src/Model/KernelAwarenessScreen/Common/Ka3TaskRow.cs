@@ -12,7 +12,6 @@ using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Resources;
 using Caltalix.Ucprobe.Infrastructure.Resources.Language;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
-using Caltalix.Ucprobe.Symbols.Common.Definition;
 
 #endregion
 

@@ -1,6 +1,5 @@
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
-using Caltalix.Ucprobe.Symbols.Common.Definition;
 using System;
 using System.Globalization;
 using System.Linq;

@@ -10,18 +10,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
     using System.Windows.Controls;
 
     using Caltalix.Ucprobe.Common.Definitions;
-    using Caltalix.Ucprobe.Common.Mutual.ReadySignal;
-    using Caltalix.Ucprobe.Common.Mutual.SymbolsTree;
     using Caltalix.Ucprobe.Common.Settings.Application;
     using Caltalix.Ucprobe.Infrastructure.Model;
     using Caltalix.Ucprobe.Infrastructure.Model.Common;
     using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
-    using Caltalix.Ucprobe.Infrastructure.OperatingSystem.Tracing;
-    using Caltalix.Ucprobe.Infrastructure.OperatingSystem.Tracing.Interfaces;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
     using Caltalix.Ucprobe.Modules.Docking.Screens.Model.Common;
     using Caltalix.Ucprobe.Symbols.Common.Definition;
-    using Caltalix.Ucprobe.Symbols.OS;
 
     /// <summary>
     ///   Interaction logic for Heap_UsageChart.xaml.

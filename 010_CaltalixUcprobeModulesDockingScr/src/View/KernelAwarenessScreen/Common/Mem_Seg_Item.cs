@@ -12,12 +12,9 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
     using ComponentArt.Win.DataVisualization;
     using ComponentArt.Win.DataVisualization.Gauges;
 
-    using Caltalix.Ucprobe.Common.Mutual.SymbolsTree;
     using Caltalix.Ucprobe.Infrastructure.Model;
     using Caltalix.Ucprobe.Infrastructure.Model.Common;
     using Caltalix.Ucprobe.Infrastructure.ViewModel;
-    using Caltalix.Ucprobe.Symbols.Common.Definition;
-    using Caltalix.Ucprobe.Symbols.OS;
     #endregion
 
     /// <summary>

@@ -1,37 +1,17 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Caltalix.Ucprobe.Infrastructure.Events;
 using Caltalix.Ucprobe.Infrastructure.License;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Infrastructure.Model.MessageBox;
-using Caltalix.Ucprobe.Infrastructure.Model.Property;
-using Caltalix.Ucprobe.Infrastructure.Model.ProfileApplication;
-using Caltalix.Ucprobe.Infrastructure.Model.Screen;
-using Caltalix.Ucprobe.Infrastructure.Navigation;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using Microsoft.Practices.Prism.Events;
-using Syncfusion.Windows.TreeGrid;
-using Caltalix.Ucprobe.Infrastructure.Controller;
-using UCProbe.Symbols;
 using System.Windows.Controls.Primitives;
 using Caltalix.Ucprobe.Infrastructure.View;
-using Caltalix.Ucprobe.Infrastructure.View.Header;
-using Caltalix.Ucprobe.Infrastructure.Style;
 using Telerik.Windows.Controls;
-using Caltalix.Ucprobe.Infrastructure.Mutual.FullScreen;
-using Caltalix.Ucprobe.Infrastructure.Events.ProfileChangedEvents;
-using Caltalix.Ucprobe.Infrastructure.Events.ApplicationEvents;
-using Caltalix.Ucprobe.Infrastructure.ViewModel.Header;
-using Caltalix.Ucprobe.Infrastructure.ViewModel.Screen;
 using Caltalix.Ucprobe.Infrastructure.Resources;
-using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScreen.Semaphores;
-using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScreen.Tasks;
 using ComponentArt.Win.DataVisualization.Gauges;
-using Caltalix.Ucprobe.Infrastructure.Resources.Language.GraphTooltip;
 using Caltalix.Ucprobe.Infrastructure.Resources.Language;
-using Caltalix.Ucprobe.Infrastructure.ViewModel.Header.TCP;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.TCP
 {

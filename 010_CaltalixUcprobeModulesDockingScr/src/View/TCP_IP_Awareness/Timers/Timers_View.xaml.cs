@@ -3,7 +3,6 @@ using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
-using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.Common;
 using UserControl = System.Windows.Controls.UserControl;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.Timers

@@ -9,23 +9,16 @@ using System.Windows.Controls;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Common.Settings.Application;
-using Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
-using Caltalix.Ucprobe.Infrastructure.Model.Advisor;
+using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Infrastructure.Model.GenericOSAwareness;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Actions.Definitions;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Enums;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Utilities;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
-using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
 using Caltalix.Ucprobe.Modules.Docking.Screens.Model.Common;
 using Caltalix.Ucprobe.Modules.Docking.Screens.Model.KernelAwarenessScreen.Common;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.MemoryPartitions;
-using Caltalix.Ucprobe.Remoting.Remoting.DataManager;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScreen.MemoryPartitions

@@ -21,7 +21,6 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
     using Caltalix.Ucprobe.Infrastructure.View.Screen;
-    using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
 
     using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScreen.Common;
     using Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Miscellaneous;

@@ -12,18 +12,14 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
     using Caltalix.Ucprobe.Common.Definitions;
     using Caltalix.Ucprobe.Common.Settings;
     using Caltalix.Ucprobe.Common.Settings.Application;
-    using Caltalix.Ucprobe.Controls;
     using Caltalix.Ucprobe.Controls.Common.Controls;
-    using Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+    using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
     using Caltalix.Ucprobe.Infrastructure.Model.Common;
-    using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-    using Caltalix.Ucprobe.Infrastructure.Model.Security.Licensing;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
-    using Caltalix.Ucprobe.Infrastructure.View.Definitions;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
     using Caltalix.Ucprobe.Infrastructure.View.Screen;
-    using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
     using Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.TickLists;
     using Caltalix.Ucprobe.Symbols.Common.Definition;
 

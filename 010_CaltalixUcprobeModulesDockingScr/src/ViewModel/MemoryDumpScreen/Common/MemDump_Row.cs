@@ -3,13 +3,7 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 
-using Caltalix.Ucprobe.Infrastructure;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
-using Caltalix.Ucprobe.Infrastructure.Events;
-using Caltalix.Ucprobe.Infrastructure.CommandLine;
-using Caltalix.Ucprobe.Infrastructure.Host;
-using Caltalix.Ucprobe.Infrastructure.Service;
-using Caltalix.Ucprobe.Common.Mutual;
 
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.MemoryDumpScreen;
 

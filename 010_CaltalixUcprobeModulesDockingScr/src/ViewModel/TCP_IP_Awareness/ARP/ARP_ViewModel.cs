@@ -7,8 +7,6 @@ using System.Linq;
 using System.Windows.Controls;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Common.Settings.Application;
-using Caltalix.Ucprobe.Infrastructure.Annotations;
-using Caltalix.Ucprobe.Infrastructure.Extensions;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
@@ -17,7 +15,6 @@ using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
-using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.ARP;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.Common;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScreen.Common;
@@ -36,7 +33,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.AR
 
 		#region Static fields and constants definitions
 
-		private const LicenseDefinitions.TCP_AW_Features ProductAwareness = LicenseDefinitions.TCP_AW_Features.ARP;
+		private const LicenseDefinitions.TCP_AW_Features ProductAwareness = LicenseDefinitions.TCP_AW_Features.uC_TCP_ARP;
 		private const TCP_IP_Awareness_Part CurrentAwarenessPart = TCP_IP_Awareness_Part.ARP;
 
 		private const string AwarenessPart_PostFix = "_ARP";

@@ -17,7 +17,6 @@ using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
-using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.AllSockets;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.Common;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScreen.Common;
@@ -31,7 +30,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Al
     {
         #region Declarations
         #region Private
-        private const Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.TCP_AW_Features ProductAwareness = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.TCP_AW_Features.All_sockets;
+        private const Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.TCP_AW_Features ProductAwareness = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.TCP_AW_Features.uC_TCP_AllSockets;
         private const Caltalix.Ucprobe.Infrastructure.Model.Definitions.TCP_IP_Awareness_Part CurrentAwarenessPart = Caltalix.Ucprobe.Infrastructure.Model.Definitions.TCP_IP_Awareness_Part.AllSockets;
 
         private const string AwarenessPart_PostFix = "_AllSockets";
@@ -284,7 +283,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Al
         /// </summary>
         public void Init()
         {
-            if (!(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.TCP_AW_FEATURES.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.TCP_AW_Features.All_sockets)))
+            if (!(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.TCP_AW_FEATURES.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.TCP_AW_Features.uC_TCP_AllSockets)))
             {
                 var view = new AllSockets_View(false);
                 view.ViewModelReference = this;

@@ -6,14 +6,13 @@ using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Common.Settings.Application;
 using Caltalix.Ucprobe.Infrastructure.License;
-using Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
-using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.Common;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.Connections;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScreen.Common;
@@ -29,7 +28,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Co
     {
         #region Constants
 
-        const TCP_AW_Features ProductAwareness = TCP_AW_Features.CONNECTIONS;
+        const TCP_AW_Features ProductAwareness = TCP_AW_Features.uC_TCP_Connections;
         const TCP_IP_Awareness_Part CurrentAwarenessPart = TCP_IP_Awareness_Part.CONNECTIONS;
 
         const string AwarenessPart_PostFix = "_Connection";

@@ -4,14 +4,10 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
-using Client.Common.Definition;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Common.Settings.Application;
-using Caltalix.Ucprobe.Diagram.CustomControl;
-using Caltalix.Ucprobe.Common.Extensions;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.IP;
 using Caltalix.Ucprobe.Infrastructure.License;
-using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScreen.Common;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
@@ -19,10 +15,7 @@ using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using System.Windows.Controls;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Client.Common;
-using Caltalix.Ucprobe.Controls.UserControls.SymbolBrowser;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Infrastructure;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 
 using ErrorSymbol = System.String;
@@ -44,7 +37,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.IP
         /// This value is used when downloading a new API in the target and it is necessary to make
         /// sure what kind of awareness feature it is. For the IP part it is set to "64"
         /// </summary>
-        private const LicenseDefinitions.TCP_AW_Features ProductAwareness = LicenseDefinitions.TCP_AW_Features.IP;
+        private const LicenseDefinitions.TCP_AW_Features ProductAwareness = LicenseDefinitions.TCP_AW_Features.uC_TCP_IP;
 
         /// <summary>
         /// This value is used to verify if a symbol is "zero" in the API   

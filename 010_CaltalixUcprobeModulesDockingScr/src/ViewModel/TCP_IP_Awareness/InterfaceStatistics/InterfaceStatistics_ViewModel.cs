@@ -9,23 +9,18 @@ using System.Linq;
 using System.Windows.Controls;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Definitions;
-using Caltalix.Ucprobe.Common.Mutual;
 using Caltalix.Ucprobe.Common.Settings.Application;
-using Caltalix.Ucprobe.Infrastructure;
-using Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+using Caltalix.Ucprobe.Infrastructure.License;
+using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Infrastructure.Model.KernelAwareness.OS_CPU.OS2;
-using Caltalix.Ucprobe.Infrastructure.Model.KernelAwareness.OS_CPU.OS2.Functions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
-using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.InterfaceStatistics;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
 using System.ComponentModel;
 
 #endregion
@@ -38,7 +33,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.In
      {
           #region Constants
 
-          private const LicenseDefinitions.TCP_AW_Features ProductAwareness = LicenseDefinitions.TCP_AW_Features.TCP_AW_INTERFACES_STATISTICS_AVAILABLE;
+          private const LicenseDefinitions.TCP_AW_Features ProductAwareness = LicenseDefinitions.TCP_AW_Features.uC_TCP_InterfaceStatistics;
 
           private const TCP_IP_Awareness_Part CurrentAwarenessPart = TCP_IP_Awareness_Part.P5;
 

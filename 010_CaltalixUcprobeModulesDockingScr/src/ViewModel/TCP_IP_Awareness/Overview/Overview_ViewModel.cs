@@ -8,12 +8,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Ov
     using System.Windows.Controls;
     using Infrastructure.License;
     using Infrastructure.Model.Common;
-    using Infrastructure.Model.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Infrastructure.Model.SymbolBrowser;
     using Infrastructure.View.Diagram;
     using Infrastructure.View.Diagram.Tools.Interfaces;
     using Infrastructure.View.Screen;
-    using Infrastructure.View.Screen.Models;
     using Modules.Docking.Screens.View.TCP_IP_Awareness.Overview;
     using Common.Definitions;
     using Common.Settings.Application;
@@ -27,7 +26,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Ov
         /// This names the licence feature behind the full view. Init tests the same flag value
         /// directly.
         /// </summary>
-        private const LicenseDefinitions.TCP_AW_Features ProductAwareness = LicenseDefinitions.TCP_AW_Features.TCP_Modules;
+        private const LicenseDefinitions.TCP_AW_Features ProductAwareness = LicenseDefinitions.TCP_AW_Features.uC_TCP_Overview;
         private const TCP_IP_Awareness_Part CurrentAwarenessPart = TCP_IP_Awareness_Part.Tcp_Ip_Overview;
         /// <summary>
         /// MemoryAddressInHex holds this text when a symbol has no address, and InitSymbols
@@ -657,9 +656,9 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Ov
         {
             Overview_View tempView;
 
-            // The view gets false when the licence lacks the TCP_Modules flag and true when it has
+            // The view gets false when the licence lacks the uC_TCP_Overview flag and true when it has
             // it. That boolean is what separates the limited view from the full one.
-            if (!LicenseDefinitions.LicenseObjects.TCP_AW_FEATURES.HasFlag(LicenseDefinitions.TCP_AW_Features.TCP_Modules))
+            if (!LicenseDefinitions.LicenseObjects.TCP_AW_FEATURES.HasFlag(LicenseDefinitions.TCP_AW_Features.uC_TCP_Overview))
             {
                 // ViewModelReference is set here so the view can bind back to this instance.
                 tempView = new Overview_View(false) { ViewModelReference = this };

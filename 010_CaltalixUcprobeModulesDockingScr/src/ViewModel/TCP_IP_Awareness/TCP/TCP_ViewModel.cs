@@ -8,13 +8,10 @@ using System.Windows;
 using System.Windows.Controls;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.CourierTask;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Zoom;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
-using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.Common;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.TCP;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScreen.Common;
@@ -34,7 +31,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.TC
         /// <summary>
         /// License feature bit that Init tests to decide which form of the view to build.
         /// </summary>
-        private const Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.TCP_AW_Features ProductAwareness = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.TCP_AW_Features.TCP_AW_DISPLAY;
+        private const Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.TCP_AW_Features ProductAwareness = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.TCP_AW_Features.uC_TCP_TCP;
         private const Caltalix.Ucprobe.Infrastructure.Model.Definitions.TCP_IP_Awareness_Part CurrentAwarenessPart = Definitions.TCP_IP_Awareness_Part.TCP;
         /// <summary>
         /// Last current-usage value parsed from an update. Reset writes it to the peak counter; it

@@ -10,29 +10,18 @@ using System.Windows.Shapes;
 using System.ComponentModel;
 using System.Diagnostics;
 
-using Caltalix.Ucprobe.Infrastructure;
 using Caltalix.Ucprobe.Infrastructure.Model;
-using Caltalix.Ucprobe.Infrastructure.PresentationModel;
 using Caltalix.Ucprobe.Common;
-using Caltalix.Ucprobe.Common.Mutual;
-using Caltalix.Ucprobe.Common.Mutual.Values;
-using Caltalix.Ucprobe.Common.Commands;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
-using Caltalix.Ucprobe.Common.Definitions.Evaluator;
-using Caltalix.Ucprobe.Utilities;
 using Caltalix.Ucprobe.Common.Settings.Application;
-using Caltalix.Ucprobe.Infrastructure.Model.Common.DTO;
-using Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
+using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
 
-using SciChart;
 using SciChart.Charting;
-using SciChart.Charting.ViewportManagers;
 using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.ChartModifiers;
-using SciChart.Charting.Numerics.TickProviders;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.RenderableSeries;
 using SciChart.Data.Model;
@@ -41,21 +30,12 @@ using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScreen.C
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.Common;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.Timers;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
-using Caltalix.Ucprobe.Common.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.License;
-using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
-using Caltalix.Ucprobe.Common.Settings.Application.Value_Statistics;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions.CommonConstants;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
-using Caltalix.Ucprobe.Symbols.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.KernelAwarenessScreen.Tasks;
-using Caltalix.Ucprobe.Infrastructure.Model.Common.StatisticsInformation;
-using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScreen;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness;
-using Caltalix.Ucprobe.Common.Enumerations;
 
 using Definitions = Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 
@@ -64,7 +44,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Ti
 	public class Timers_ViewModel : CustomControl, IAwarenessScreenPart, INotifyPropertyChanged, IUpdate, IRunnableScreen, ITCPAwarenessScreenPart, IKernelAwarenessScreenPart
 	{
 		#region Constant Name Variable Definitions
-		private const TCP_AW_Features ProductAwareness = TCP_AW_Features.TCP_TIMERS;
+		private const TCP_AW_Features ProductAwareness = TCP_AW_Features.uC_TCP_Buffers_Timers;
 		private const TCP_IP_Awareness_Part CurrentAwarenessPart = TCP_IP_Awareness_Part.TIMERS;
 		
 		private const string AwarenessPart_PostFix = "_Timers";

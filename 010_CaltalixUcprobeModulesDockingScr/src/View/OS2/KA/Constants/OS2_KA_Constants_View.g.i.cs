@@ -28,10 +28,7 @@ using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Constants;
 using System.ComponentModel;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.ChartView;
-using Telerik.Windows.Controls.DataVisualization;
 using Telerik.Windows.Controls.GridView;
-using Telerik.Windows.Controls.Navigation;
 using Telerik.Windows.Data;
 
 

@@ -3,12 +3,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 using Caltalix.Ucprobe.Infrastructure.View;
-using Caltalix.Ucprobe.Modules.Docking.Screens.Tools.ExtensionMethods;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mutexes;
-using Caltalix.Ucprobe.Modules.Docking.Screens.Tools;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using System.Windows.Threading;
-using Caltalix.Ucprobe.ViewModel;
 using SciChart.Charting.Visuals.Axes;
 using System.Windows.Media.Animation;
 using System.Xml.Serialization;
@@ -18,18 +15,13 @@ using SciChart.Charting;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Visuals.RenderableSeries;
-using SciChart.Charting.ViewportManagers;
-using SciChart.Charting.Modifiers;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Charting.Model.ChartSeries;
-using SciChart.Charting.Model;
 
 using Telerik.Windows.Controls;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Telerik.Windows.Data;
-using Telerik.Windows.Controls.Navigation;
-using Caltalix.Ucprobe.Infrastructure.Mutual.Objects;
 
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.OS2.KA.Mutexes

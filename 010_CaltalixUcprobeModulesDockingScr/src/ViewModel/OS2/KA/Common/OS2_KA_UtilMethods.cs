@@ -7,7 +7,6 @@ using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common.Interfaces;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using System.Globalization;

@@ -9,15 +9,13 @@ using System.Windows.Controls;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Common.Settings.Application;
-using Caltalix.Ucprobe.Infrastructure.Communication.Common;
 using Caltalix.Ucprobe.Infrastructure.License;
-using Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
-using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScreen.Common;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 

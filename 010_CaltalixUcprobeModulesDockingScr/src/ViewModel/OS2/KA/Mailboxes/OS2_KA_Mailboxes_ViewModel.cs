@@ -8,17 +8,16 @@ using System.Linq;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
-using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using System.Windows.Controls;
 using Caltalix.Ucprobe.Common.Settings.Application;
-using Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.OS2.KA.Mailboxes;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mailboxes

@@ -1,12 +1,10 @@
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Infrastructure.Model.GlobalState;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
-using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.OS2.KA.MemoryPartitions;
 using Caltalix.Ucprobe.Common.Definitions;

@@ -9,21 +9,18 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Controls;
 using Caltalix.Ucprobe.Common;
-using Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
+using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
 using Caltalix.Ucprobe.Common.Settings.Application;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Infrastructure.Model.LogFileManagement;
+using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
-using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.OS2.KA.Semaphores;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
 
 #endregion
 

@@ -6,23 +6,19 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Tasks {
     using System.ComponentModel;
     using System.Linq;
     using System.Windows.Controls;
-    using Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
+    using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
     using Caltalix.Ucprobe.Common.Settings.Application;
     using Caltalix.Ucprobe.Infrastructure.License;
     using Caltalix.Ucprobe.Infrastructure.Model.Common;
-    using Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+    using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
     using Caltalix.Ucprobe.Infrastructure.View.Screen;
-    using Caltalix.Ucprobe.Infrastructure.View.Screen.Models;
     using Caltalix.Ucprobe.Modules.Docking.Screens.View.OS2.KA.Tasks;
     using Caltalix.Ucprobe.Symbols.Common.Definition;
     using System.Collections.ObjectModel;
-    using Caltalix.Ucprobe.Infrastructure.View.Dialog;
-    using Caltalix.Ucprobe.DockingScreens;
     using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common;
-    using Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
     #endregion USINGS
     
     public class OS2_KA_Tasks_ViewModel : CustomControl, IAwarenessScreenPart, INotifyPropertyChanged, IUpdate,
