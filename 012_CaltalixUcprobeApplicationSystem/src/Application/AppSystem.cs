@@ -13,10 +13,10 @@ using Caltalix.Ucprobe.ApplicationSystem.Tools;
 using Caltalix.Ucprobe.ApplicationSystem.Tools.CustomVersion.Pelrebex;
 using Caltalix.Ucprobe.ApplicationSystem.Tools.JlinkNotFountError;
 using Caltalix.Ucprobe.Common;
-using Caltalix.Ucprobe.Common.Definitions.FileExtensions;
+using static Caltalix.Ucprobe.Common.Definitions.FileExtensions;
 using Caltalix.Ucprobe.Common.NamingService;
 using Caltalix.Ucprobe.Common.Settings;
-using Caltalix.Ucprobe.Common.Settings.AppSettings;
+using static Caltalix.Ucprobe.Common.Settings.AppSettings;
 using Caltalix.Ucprobe.Common.Settings.Interfaces;
 using Caltalix.Ucprobe.Common.Settings.Target;
 using Caltalix.Ucprobe.Common.Settings.Target.JLink;
@@ -215,7 +215,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application
                     // A symbol file argument is ignored when a workspace argument is given.
                     if(arguments.SymbolFile_Configured && !arguments.Workspace_Configured)
                     {
-                        SymbolBrowserSystem.Add_SymbolFile(FileType.Elf, arguments.SymbolFile_Path);
+                        SymbolBrowserSystem.Add_SymbolFile(FileType.ELF_File, arguments.SymbolFile_Path, false, false);
                     }
                     if(arguments.DeviceName_Configured)
                     {
