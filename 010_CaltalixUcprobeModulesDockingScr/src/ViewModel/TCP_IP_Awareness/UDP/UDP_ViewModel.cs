@@ -18,7 +18,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Controls;
-using SymbolDataType = Caltalix.Ucprobe.Symbols.Common.Definition.DataType;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.UDP
 {
