@@ -18,7 +18,6 @@ using System.Windows;
 
 using Caltalix.Ucprobe.Common;
 
-using Caltalix.Ucprobe.Infrastructure.Model.Communication;
 
 
 using Caltalix.Ucprobe.ApplicationSystem.Tools;
