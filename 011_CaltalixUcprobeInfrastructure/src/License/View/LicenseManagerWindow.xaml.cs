@@ -390,7 +390,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License.View
                 Log_Message(" RESTART " );
                     ShowSuccessAndRestartMessage(true);
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 Handle_ProcessException(exception);
             }
@@ -620,14 +620,14 @@ namespace Caltalix.Ucprobe.Infrastructure.License.View
                     }
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 Handle_ProcessException(e);
                 return;
             }
         }
 
-        private void Handle_ProcessException(Exception exception)
+        private void Handle_ProcessException(System.Exception exception)
         {
             var alert = new AlertWindow();
             alert.Owner = Model.Definitions.MainWindow;
@@ -639,7 +639,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License.View
         private void lnkPurchaseLicenses_MouseUp_1(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             try { System.Diagnostics.Process.Start("http://vendor.example/tools/ucprobe/buy"); }
-            catch (Exception) { }
+            catch (System.Exception) { }
         }
 
         private void Init_Logging()

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Caltalix.Ucprobe.Infrastructure.Model;
 
-using Telerik.Windows.Documents.Layout;
 
 namespace Caltalix.Ucprobe.Infrastructure.View.CustomControls
 {

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using System.Windows.Media;
 using System.Windows.Input;
-using Caltalix.Ucprobe.Infrastructure.Manager.Events;
 using Syncfusion.Windows.Tools.Controls;
 using System.Text.RegularExpressions;
 

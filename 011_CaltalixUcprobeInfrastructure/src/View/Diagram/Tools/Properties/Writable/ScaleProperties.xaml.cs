@@ -10,7 +10,6 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Writable
     using System.Windows.Media;
     using System.Windows.Media.Imaging;
     using ComponentArt.Win.DataVisualization.Gauges;
-    using Caltalix.Ucprobe.Infrastructure.Common.Helpers;
     using Caltalix.Ucprobe.Infrastructure.View.CustomControls;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls;
     #endregion

@@ -6,6 +6,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
     using System.Windows;
     using System.Windows.Media;
     using System.Windows.Media.Imaging;
+    using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.DataLogging.Common;
 
     /// <summary>
     /// The properties a data logger shows in its properties panel.

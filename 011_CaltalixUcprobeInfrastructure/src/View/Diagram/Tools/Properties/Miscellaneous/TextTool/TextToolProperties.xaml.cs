@@ -5,7 +5,6 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
     using System.Windows;
     using System.Windows.Media;
     using Caltalix.Ucprobe.Infrastructure.View.CustomControls;
-    using Caltalix.Ucprobe.Infrastructure.Common.Helpers;
     #endregion
     public partial class TextToolProperties : UserControl, ITextToolProperties, ICloseableControl
     {
