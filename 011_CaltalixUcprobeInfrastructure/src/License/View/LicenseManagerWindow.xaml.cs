@@ -180,7 +180,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License.View
 
                 var result = confirmWindow.Result;
 
-                if (result != ConfirmWindow.WindowResult.CONFIRM) return;
+                if (result != ConfirmWindow.WindowResult.Yes) return;
 
                 ActivateLicenseRequest(key);
 
@@ -415,7 +415,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License.View
             if (confirmWindow != null)
             {
                 var result = confirmWindow.Result;
-                if (result != ConfirmWindow.WindowResult.CONFIRM) return;
+                if (result != ConfirmWindow.WindowResult.Yes) return;
 
                 System.Diagnostics.Process.Start(Assembly.GetEntryAssembly().Location);
                 Application.Current.Shutdown();
@@ -566,7 +566,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License.View
                 if (licenseToDelete != null)
                 {
                     var result = confirmWindow.Result;
-                    if (result != ConfirmWindow.WindowResult.CONFIRM) return;
+                    if (result != ConfirmWindow.WindowResult.Yes) return;
 
                     PerformDeactivateLicense(licenseToDelete);
 
