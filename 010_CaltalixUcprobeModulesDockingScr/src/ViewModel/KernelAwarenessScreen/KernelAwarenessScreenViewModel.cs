@@ -1058,7 +1058,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
     {
       // A single write of the given bytes, sent under this screen's id.
       SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ScreenId,
-        TargetTaskType.TaskType.WriteSymbols, 0, valueToWrite, false, false, true);
+        TargetTaskType.TaskType.Write, 0, valueToWrite, false, false, true);
     }
 
     private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol, int count, TargetTaskType.TaskType task)
@@ -1074,7 +1074,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
       foreach (var symbol in AddedSymbols)
       {
         SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, "AUX",
-          TargetTaskType.TaskType.AddFixExpression, 0, null, false, false, true);
+          TargetTaskType.TaskType.Read, 0, null, false, false, true);
       }
     }
 
@@ -1116,7 +1116,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
     private void AskForStatisticsCheck()
     {
       var checkForStatSym = GetSymbolInformation(OSDbg_StatTaskEn_SymbolName, true, false);
-      SendSymbolsToDataSupervisor(checkForStatSym, 1, TargetTaskType.TaskType.ReadSymbols);
+      SendSymbolsToDataSupervisor(checkForStatSym, 1, TargetTaskType.TaskType.ReadWithCounter);
     }
 
     private void UpdateToolbarSymbols(ControlUpdate update)

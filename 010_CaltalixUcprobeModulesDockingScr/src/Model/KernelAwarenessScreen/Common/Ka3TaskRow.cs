@@ -12,6 +12,7 @@ using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Resources;
 using Caltalix.Ucprobe.Infrastructure.Resources.Language;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
+using Caltalix.Ucprobe.Symbols.Common.Definition;
 
 #endregion
 

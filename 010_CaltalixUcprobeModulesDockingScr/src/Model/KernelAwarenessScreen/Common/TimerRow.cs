@@ -1,5 +1,6 @@
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
+using Caltalix.Ucprobe.Symbols.Common.Definition;
 using System;
 using System.Globalization;
 using System.Linq;

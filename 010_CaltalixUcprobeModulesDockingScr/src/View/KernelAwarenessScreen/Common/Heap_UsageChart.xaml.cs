@@ -271,7 +271,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
             this.SendSymbolsToDataSupervisor(
                 this._genericLinkedList.InitialPointerSymbol, 
                 SymbolSchedulingNumber, 
-                TargetTaskType.TaskType.Polling);
+                TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>
@@ -333,7 +333,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
                     this.Mem_Segments.Add(new_item);
                 }
 
-                this.SendSymbolsToDataSupervisor(clone, SymbolSchedulingNumber, TargetTaskType.TaskType.Polling);
+                this.SendSymbolsToDataSupervisor(clone, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
             }
         }
 
@@ -404,7 +404,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
                                 Device_Id = this._genericLinkedList.BaseSymbol.Device_Id, 
                                 SelectedInterface = this._genericLinkedList.BaseSymbol.SelectedInterface
                             };
-            this.SendSymbolsToDataSupervisor(clone, SymbolSchedulingNumber, TargetTaskType.TaskType.Polling);
+            this.SendSymbolsToDataSupervisor(clone, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>

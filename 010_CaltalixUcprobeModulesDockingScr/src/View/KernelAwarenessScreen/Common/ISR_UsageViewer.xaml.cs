@@ -427,7 +427,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
         {
             // The control passes itself as the receiver, which is how sampled values come back
             // through Update.
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, "AUX", TargetTaskType.TaskType.MainLoop, 0, null, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, "AUX", TargetTaskType.TaskType.Read, 0, null, false, false, true);
         }
 
         private void Set_ColoredBarGraph()

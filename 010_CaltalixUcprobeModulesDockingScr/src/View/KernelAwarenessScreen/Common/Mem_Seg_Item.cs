@@ -15,6 +15,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
     using Caltalix.Ucprobe.Infrastructure.Model;
     using Caltalix.Ucprobe.Infrastructure.Model.Common;
     using Caltalix.Ucprobe.Infrastructure.ViewModel;
+    using Caltalix.Ucprobe.Symbols.Common.Definition;
     #endregion
 
     /// <summary>

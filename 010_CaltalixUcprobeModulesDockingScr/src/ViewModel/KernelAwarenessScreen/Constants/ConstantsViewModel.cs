@@ -277,7 +277,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 		private void AddExpressionsToDataSupervisor() {
 			foreach (ProbeSymbol symbol in AddedSymbols) {
 				SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, AwarenessModel.ScreenId + "_Constants",
-				                                                                    TaskType.NONE, 0, null, false, false, true);
+				                                                                    TaskType.Read, 0, null, false, false, true);
 			}
 		}
 

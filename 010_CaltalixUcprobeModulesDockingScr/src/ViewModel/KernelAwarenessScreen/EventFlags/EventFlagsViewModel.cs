@@ -646,7 +646,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 
         private void AskForInitialPointer()
         {
-            SendSymbolsToDataSupervisor(_genericLinkedList.InitialPointerSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.Manual);
+            SendSymbolsToDataSupervisor(_genericLinkedList.InitialPointerSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
 
@@ -713,7 +713,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     nextSymbol.StructureMembers.Add(symbol);
                 }
 
-                SendSymbolsToDataSupervisor(nextSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.Manual);
+                SendSymbolsToDataSupervisor(nextSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
             }
         }
 
@@ -795,7 +795,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 SelectedInterface = update.Symbol.SelectedInterface,
             };
 
-            SendSymbolsToDataSupervisor(nextSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.Manual);
+            SendSymbolsToDataSupervisor(nextSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>
@@ -821,7 +821,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 SelectedInterface = update.Symbol.SelectedInterface,
             };
 
-            SendSymbolsToDataSupervisor(nextSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.Manual);
+            SendSymbolsToDataSupervisor(nextSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
 
@@ -891,7 +891,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
             //Request the event flag group count:
             ProbeSymbol assignedSymbol = AwarenessModel.GetSymbolInformation(AwarenessCount_SymbolName, true, false);
 
-            SendSymbolsToDataSupervisor(assignedSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.Manual);
+            SendSymbolsToDataSupervisor(assignedSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>
@@ -902,7 +902,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
             //Request the size of the object:
             ProbeSymbol assignedSymbol = AwarenessModel.GetSymbolInformation(AwarenessStructureSize_SymbolName, true,false);
 
-            SendSymbolsToDataSupervisor(assignedSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.Manual);
+            SendSymbolsToDataSupervisor(assignedSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         #endregion

@@ -415,7 +415,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 
         private void AskForInitialPointer()
         {
-            SendSymbolsToDataSupervisor(_genericLinkedList.InitialPointerSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.InRuntime);
+            SendSymbolsToDataSupervisor(_genericLinkedList.InitialPointerSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         //Routines to iterate through the linked list
@@ -470,7 +470,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     symbolUpdate.SelectedInterface = _genericLinkedList.BaseSymbol.SelectedInterface;
                     symbol.StructureMembers.Add(symbolUpdate);
                 }
-                SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.InRuntime);
+                SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
             }
         }
         /// <summary>
@@ -528,7 +528,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 Device_Id = deviceId,
                 SelectedInterface = update.Symbol.SelectedInterface
             };
-            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.InRuntime);
+            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
         private void SetUpdateForStructureMembers(ControlUpdate update, CCES_Device_Id deviceId, CCES_Processor_Id processorId)
         {
@@ -586,13 +586,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private void AskForAwarenessFeatureCount()
         {
             var symb = AwarenessModel.GetSymbolInformation(AwarenessCount_SymbolName, true, false);
-            SendSymbolsToDataSupervisor(symb, SymbolSchedulingNumber, TargetTaskType.TaskType.InRuntime);
+            SendSymbolsToDataSupervisor(symb, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessStructureSize()
         {
             var symb = AwarenessModel.GetSymbolInformation(AwarenessStructureSize_SymbolName, true, false);
-            SendSymbolsToDataSupervisor(symb, SymbolSchedulingNumber, TargetTaskType.TaskType.InRuntime);
+            SendSymbolsToDataSupervisor(symb, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
 
         }
 

@@ -587,7 +587,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 // All symbols of this panel share one channel id, built from the screen id plus
                 // the "_Miscellaneous" suffix, at low priority.
                 SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(
-                    symbol, this, this.AwarenessModel.ScreenId + "_Miscellaneous", TargetTaskType.TaskType.LowPriorityTask);
+                    symbol, this, this.AwarenessModel.ScreenId + "_Miscellaneous", TargetTaskType.TaskType.Read);
             }
         }
 

@@ -577,7 +577,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 SelectedInterface = update.Symbol.SelectedInterface
             };
 
-            SendSymbolsToDataSupervisor(nameSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.WritingTargetTaskType);
+            SendSymbolsToDataSupervisor(nameSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>

@@ -400,7 +400,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 
         private void AskForInitialPointer()
         {
-            SendSymbolsToDataSupervisor(_genericLinkedList.InitialPointerSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.Symbol_Scheduling);
+            SendSymbolsToDataSupervisor(_genericLinkedList.InitialPointerSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForNextTCBTask(uint memoryAddress, CCES_Device_Id deviceId, CCES_Processor_Id processorId)
@@ -452,7 +452,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 nextTcb.StructureMembers.Add(originalSymbol);
             }
 
-            SendSymbolsToDataSupervisor(nextTcb, SymbolSchedulingNumber, TargetTaskType.TaskType.Symbol_Scheduling);
+            SendSymbolsToDataSupervisor(nextTcb, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void UpdateReceivedTCB(byte[] structure, CCES_Device_Id deviceId, CCES_Processor_Id processorId)
@@ -509,7 +509,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 SelectedInterface = update.Symbol.SelectedInterface,
             };
                                             
-            SendSymbolsToDataSupervisor(name, SymbolSchedulingNumber, TargetTaskType.TaskType.Symbol_Scheduling);            
+            SendSymbolsToDataSupervisor(name, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);            
         }
 
         /// <summary>
@@ -531,7 +531,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 SelectedInterface = update.Symbol.SelectedInterface,
             };
 
-            SendSymbolsToDataSupervisor(name, SymbolSchedulingNumber, TargetTaskType.TaskType.Symbol_Scheduling);
+            SendSymbolsToDataSupervisor(name, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetUpdateForStructureMembers(ControlUpdate update, CCES_Device_Id deviceId, CCES_Processor_Id processorId)
@@ -592,13 +592,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private void AskForAwarenessFeatureCount()
         {
             var countSymbol = AwarenessModel.GetSymbolInformation(AwarenessCount_SymbolName);            
-            SendSymbolsToDataSupervisor(countSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.Symbol_Scheduling);
+            SendSymbolsToDataSupervisor(countSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessStructureSize()
         {
             var structSymbol = AwarenessModel.GetSymbolInformation(AwarenessStructureSize_SymbolName);            
-            SendSymbolsToDataSupervisor(structSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.Symbol_Scheduling);
+            SendSymbolsToDataSupervisor(structSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol, int count, TargetTaskType.TaskType task)

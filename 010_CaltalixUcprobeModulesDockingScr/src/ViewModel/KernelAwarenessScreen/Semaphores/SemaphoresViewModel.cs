@@ -569,7 +569,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 
         private void AskForInitialPointer()
         {
-            SendSymbolsToDataSupervisor(_genericLinkedList.InitialPointerSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.SchedulerVariable);
+            SendSymbolsToDataSupervisor(_genericLinkedList.InitialPointerSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForNextTCBTask(uint memoryAddress, CCES_Device_Id deviceId, CCES_Processor_Id processorId)
@@ -626,7 +626,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 structureSymbol.StructureMembers.Add(structureMemberSymbol);
             }
 
-            SendSymbolsToDataSupervisor(structureSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.SchedulerVariable);
+            SendSymbolsToDataSupervisor(structureSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void UpdateReceivedTCB(byte[] structure, CCES_Device_Id deviceId, CCES_Processor_Id processorId)
@@ -689,7 +689,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 SelectedInterface = update.Symbol.SelectedInterface
             };
 
-            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.SchedulerVariable);
+            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForDbgName(ControlUpdate update, CCES_Device_Id deviceId, CCES_Processor_Id processorId)
@@ -709,7 +709,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 SelectedInterface = update.Symbol.SelectedInterface
             };
 
-            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.SchedulerVariable);
+            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetUpdateForStructureMembers(ControlUpdate update, CCES_Device_Id deviceId, CCES_Processor_Id processorId)
@@ -764,13 +764,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private void AskForAwarenessFeatureCount()
         {
             ProbeSymbol assignedSymbol = AwarenessModel.GetSymbolInformation(AwarenessCount_SymbolName, true);
-            SendSymbolsToDataSupervisor(assignedSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.SchedulerVariable);
+            SendSymbolsToDataSupervisor(assignedSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessStructureSize()
         {
             ProbeSymbol assignedSymbol = AwarenessModel.GetSymbolInformation(AwarenessStructureSize_SymbolName, true);
-            SendSymbolsToDataSupervisor(assignedSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.SchedulerVariable);
+            SendSymbolsToDataSupervisor(assignedSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol, int count, TargetTaskType.TaskType task)

@@ -608,7 +608,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private void AskForInitialPointer()
         {
             SendSymbolsToDataSupervisor(_genericLinkedList.InitialPointerSymbol, SymbolSchedulingNumber,
-                TargetTaskType.TaskType.CommunicationTask);
+                TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>
@@ -676,7 +676,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
             {
                 Rows[currentRowIx].CurrentElementMemoryAddress = swapInformationTask.MemoryAddressInHex;
                 SendSymbolsToDataSupervisor(swapInformationTask, SymbolSchedulingNumber,
-                   TargetTaskType.TaskType.CommunicationTask);
+                   TargetTaskType.TaskType.ReadWithCounter);
             }
         }
 
@@ -781,7 +781,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     SelectedInterface = update.Symbol.SelectedInterface
                 };
             SendSymbolsToDataSupervisor(ptrSymbol, SymbolSchedulingNumber,
-                TargetTaskType.TaskType.CommunicationTask);
+                TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>
@@ -805,7 +805,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     SelectedInterface = update.Symbol.SelectedInterface
                 };
             SendSymbolsToDataSupervisor(ptrSymbol, SymbolSchedulingNumber,
-                TargetTaskType.TaskType.CommunicationTask);
+                TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>
@@ -960,7 +960,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private void AskForStatisticsCheck()
         {
             ProbeSymbol deviceStatistics = AwarenessModel.GetSymbolInformation(OSDbg_StatTaskEn_SymbolName);
-            SendSymbolsToDataSupervisor(deviceStatistics, SymbolSchedulingNumber,TargetTaskType.TaskType.CommunicationTask);
+            SendSymbolsToDataSupervisor(deviceStatistics, SymbolSchedulingNumber,TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForCpuFrequency()
@@ -972,7 +972,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
             if (deviceCpuFrequency != null)
             {
                 SendSymbolsToDataSupervisor(deviceCpuFrequency, SymbolSchedulingNumber,
-                    TargetTaskType.TaskType.CommunicationTask);
+                    TargetTaskType.TaskType.ReadWithCounter);
             }
             else
             {
@@ -983,7 +983,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private void AskForOSTCBCurPtr_Symbol()
         {
             ProbeSymbol device = AwarenessModel.GetSymbolInformation(OSTCBCurPtr_SymbolName);
-            SendSymbolsToDataSupervisor(device, SymbolSchedulingNumber,TargetTaskType.TaskType.CommunicationTask);
+            SendSymbolsToDataSupervisor(device, SymbolSchedulingNumber,TargetTaskType.TaskType.ReadWithCounter);
         }
         /// <summary>
         /// Uses CPU_TS_TmrFreq_Hz unless its address resolves to "N/A", in which case
@@ -1005,14 +1005,14 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         {
             ProbeSymbol deviceCount = AwarenessModel.GetSymbolInformation(AwarenessCount_SymbolName);
             SendSymbolsToDataSupervisor(deviceCount, SymbolSchedulingNumber,
-                TargetTaskType.TaskType.CommunicationTask);
+                TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessStructureSize()
         {
             ProbeSymbol deviceStructureSize = AwarenessModel.GetSymbolInformation(AwarenessStructureSize_SymbolName);
             SendSymbolsToDataSupervisor(deviceStructureSize, SymbolSchedulingNumber,
-                TargetTaskType.TaskType.CommunicationTask);
+                TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>

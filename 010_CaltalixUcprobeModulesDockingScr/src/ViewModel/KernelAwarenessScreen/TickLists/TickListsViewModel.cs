@@ -582,7 +582,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         /// </summary>
         private void AskForFrequencySymbol()
         {
-            this.SendSymbolsToDataSupervisor(this.cPuFrequencySymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.AddSymbol);
+            this.SendSymbolsToDataSupervisor(this.cPuFrequencySymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>
@@ -620,7 +620,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     symbol, 
                     this, 
                     this.AwarenessModel.ScreenId + "_TickLists", //// Maintenance. This code is repeated in all View Models
-                    TargetTaskType.TaskType.AddExpression,
+                    TargetTaskType.TaskType.Read,
                     0,
                     null,
                     false,

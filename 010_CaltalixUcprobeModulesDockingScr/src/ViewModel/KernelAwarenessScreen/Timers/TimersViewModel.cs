@@ -607,7 +607,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 
         private void AskForInitialPointer()
         {
-            SendSymbolsToDataSupervisor(_genericLinkedList.InitialPointerSymbol, 1, TargetTaskType.TaskType.KERNEL_AWARENESS);
+            SendSymbolsToDataSupervisor(_genericLinkedList.InitialPointerSymbol, 1, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>
@@ -667,7 +667,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 nextTCB.StructureMembers.Add(aux);
             }
 
-            SendSymbolsToDataSupervisor(nextTCB, SymbolSchedulingNumber, TargetTaskType.TaskType.KERNEL_AWARENESS);
+            SendSymbolsToDataSupervisor(nextTCB, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void UpdateReceivedTCB(byte[] structure, CCES_Device_Id deviceId, CCES_Processor_Id processorId)
@@ -717,7 +717,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 Device_Id = deviceId,
                 SelectedInterface = update.Symbol.SelectedInterface,
             };
-            SendSymbolsToDataSupervisor(nameSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.KERNEL_AWARENESS);
+            SendSymbolsToDataSupervisor(nameSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetUpdateForStructureMembers(ControlUpdate update, CCES_Device_Id deviceId, CCES_Processor_Id processorId)
@@ -786,37 +786,37 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 
         private void AskForFrequencySymbol()
         {
-            SendSymbolsToDataSupervisor(cPuFrequencySymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.KERNEL_AWARENESS);
+            SendSymbolsToDataSupervisor(cPuFrequencySymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForAuxSymbols_OSTmrTickCtr()
         {
             ProbeSymbol symbol = AwarenessModel.GetSymbolInformation(AUX_Symbol_OSTmrTickCtr);
-            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.KERNEL_AWARENESS);
+            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForAuxSymbols_OSTmrTaskTimeMax()
         {
             ProbeSymbol symbol = AwarenessModel.GetSymbolInformation(AUX_Symbol_OSTmrTaskTimeMax);
-            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.KERNEL_AWARENESS);
+            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForAuxSymbols_OSTmrListEntries()
         {
             ProbeSymbol symbol = AwarenessModel.GetSymbolInformation(AUX_Symbol_OSTmrListEntries);
-            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.KERNEL_AWARENESS);
+            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessFeatureCount()
         {
             ProbeSymbol symbol = AwarenessModel.GetSymbolInformation(AwarenessCount_SymbolName);
-            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.KERNEL_AWARENESS);
+            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessStructureSize()
         {
             var symbol = AwarenessModel.GetSymbolInformation(AwarenessStructureSize_SymbolName);
-            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.KERNEL_AWARENESS);
+            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>

@@ -762,7 +762,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA
             foreach (var addedSymbol in AddedSymbols)
             {
                 SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(addedSymbol, this,
-                    "AUX", TargetTaskType.TaskType.NoTask,
+                    "AUX", TargetTaskType.TaskType.Read,
                     0, null, false,false, true);
             }
         }

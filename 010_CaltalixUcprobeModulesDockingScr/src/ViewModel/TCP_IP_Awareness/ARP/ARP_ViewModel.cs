@@ -344,7 +344,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.AR
 
 			// The write goes through the ReadWrite task type in this screen's own symbol group,
 			// unlike the chart reads, which use "AUX".
-			SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(aux, this, SymbolsGroup, TargetTaskType.TaskType.ReadWrite, 0, data, false, false, true);
+			SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(aux, this, SymbolsGroup, TargetTaskType.TaskType.Write, 0, data, false, false, true);
 		}
 
 		public UserControl GetView()
@@ -1154,11 +1154,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.AR
 					path == NetCache_AddrARP_PoolStat_EntriesAvail_Name ||
 					path == NetCache_AddrARP_PoolStat_EntriesUsedMax_Name)
 				{
-					SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, "AUX", TargetTaskType.TaskType.ReadOperation, 0, null, false, false, true);
+					SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, "AUX", TargetTaskType.TaskType.Read, 0, null, false, false, true);
 				}
 				else
 				{
-					SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, SymbolsGroup, TargetTaskType.TaskType.ReadOperation, 0, null, false, false, true);
+					SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, SymbolsGroup, TargetTaskType.TaskType.Read, 0, null, false, false, true);
 				}
 			}
 		}

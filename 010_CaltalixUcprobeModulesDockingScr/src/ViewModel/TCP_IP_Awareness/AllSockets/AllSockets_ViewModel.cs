@@ -316,7 +316,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Al
             // before that writes 0.
             var bytes_entriesUsed = Caltalix.Ucprobe.Infrastructure.Model.Definitions.GetByteInformation(entriesUsed_Symbol, lastEntriesUsed_Value);
             SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(entriesUsed_Symbol, this, SymbolsGroup,
-                                                                                TargetTaskType.TaskType.WriteSymbolOperation_OnlyOnce, 0, bytes_entriesUsed, false, false, true);
+                                                                                TargetTaskType.TaskType.Write, 0, bytes_entriesUsed, false, false, true);
             return;
         }
         public UserControl GetView()
@@ -721,10 +721,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Al
                     case NetSock_PoolStat_EntriesUsed_Name:
                     case NetSock_PoolStat_EntriesAvail_Name:
                     case NetSock_PoolStat_EntriesUsedMax_Name:
-                        SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, "AUX", TargetTaskType.TaskType.ContinuousSymbol, 0, null, false, false, true);
+                        SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, "AUX", TargetTaskType.TaskType.Read, 0, null, false, false, true);
                         break;
                     default:
-                        SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, SymbolsGroup, TargetTaskType.TaskType.ContinuousSymbol, 0, null, false, false, true);
+                        SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, SymbolsGroup, TargetTaskType.TaskType.Read, 0, null, false, false, true);
                         break;
                 }
             }
@@ -1258,7 +1258,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Al
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol)
         {
             SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications
-                (assignedSymbol, this, SymbolsGroup, TargetTaskType.TaskType.MemoryDump, 1, null, false, false, true);
+                (assignedSymbol, this, SymbolsGroup, TargetTaskType.TaskType.ReadWithCounter, 1, null, false, false, true);
         }
 
         /// <summary>
@@ -1269,7 +1269,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Al
         {
             if (!NetSock_Tbl_Symbol.MemoryAddressInHex.Equals(MemoryAddressZero))
             {
-                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(NetSock_Tbl_Symbol, this, SymbolsGroup, TargetTaskType.TaskType.MemoryDump, 0, null, false, false, true);
+                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(NetSock_Tbl_Symbol, this, SymbolsGroup, TargetTaskType.TaskType.Read, 0, null, false, false, true);
             }
         }
 
@@ -1278,7 +1278,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Al
 
             if (!NetConn_Tbl_Symbol.MemoryAddressInHex.Equals(MemoryAddressZero))
             {
-                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(NetConn_Tbl_Symbol, this, SymbolsGroup, TargetTaskType.TaskType.MemoryDump, 0, null, false, false, true);
+                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(NetConn_Tbl_Symbol, this, SymbolsGroup, TargetTaskType.TaskType.Read, 0, null, false, false, true);
             }
         }        
         #endregion

@@ -305,7 +305,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Co
             // screen's own group. The polling reads in AddExpressionsToDataSupervisor use the fast
             // task and a null value.
             SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications
-                (symbol, this, SymbolsGroup, TargetTaskType.TaskType.Slow, 0, value, false, false, true);
+                (symbol, this, SymbolsGroup, TargetTaskType.TaskType.Write, 0, value, false, false, true);
         }
 
         public System.Windows.Controls.UserControl GetView()
@@ -832,12 +832,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Co
                     || symbolPath == NetConn_PoolStat_EntriesUsedMax_Name)
                 {
                     SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications
-                        (symbol, this, "AUX", TargetTaskType.TaskType.Fast, 0, null, false, false, true);
+                        (symbol, this, "AUX", TargetTaskType.TaskType.Read, 0, null, false, false, true);
                 }
                 else
                 {
                     SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications
-                        (symbol, this, SymbolsGroup, TargetTaskType.TaskType.Fast, 0, null, false, false, true);
+                        (symbol, this, SymbolsGroup, TargetTaskType.TaskType.Read, 0, null, false, false, true);
                 }
             }
         }

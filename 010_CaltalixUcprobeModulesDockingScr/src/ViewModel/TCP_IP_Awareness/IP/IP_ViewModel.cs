@@ -1411,7 +1411,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.IP
             foreach (ProbeSymbol symbol in AddedSymbols)
             {
                 SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, SymbolsGroup,
-                                                                      TaskType.BackgroundTask, 0, null, false, false, true);
+                                                                      TaskType.Read, 0, null, false, false, true);
             }
         }
 

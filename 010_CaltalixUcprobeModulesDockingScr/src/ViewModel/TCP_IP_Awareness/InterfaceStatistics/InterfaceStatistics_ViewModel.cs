@@ -424,7 +424,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.In
                          // the maxima on the target.
                          byte[] freqData = Definitions.GetByteInformation(symbol, 0);
                          SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this,
-                              SymbolsGroup, TargetTaskType.TaskType.COMMAND,
+                              SymbolsGroup, TargetTaskType.TaskType.Write,
                               0, freqData, false, false, true);
                     }
                }
@@ -1882,12 +1882,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.In
                     if (symbol.Path.Equals(Net_StatCtrs_IFs_IF_Name) || symbol.Path.Equals(NetBuf_PoolsTbl_Name))
                     {
                         SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this,
-                            "AUX", TargetTaskType.TaskType.PROCESS);
+                            "AUX", TargetTaskType.TaskType.Read);
                     }
                     else
                     {
                         SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this,
-                            SymbolsGroup, TargetTaskType.TaskType.PROCESS);
+                            SymbolsGroup, TargetTaskType.TaskType.Read);
                     }
                }
           }

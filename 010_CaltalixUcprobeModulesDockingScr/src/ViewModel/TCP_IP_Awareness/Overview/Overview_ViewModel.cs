@@ -718,7 +718,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Ov
             // this screen's group and to this object as the update receiver.
             foreach (ProbeSymbol symbol in _addedSymbols)
             {
-                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, SymbolsGroup, TargetTaskType.TaskType.ModuleClient);
+                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, SymbolsGroup, TargetTaskType.TaskType.Read);
             }
         }
 

@@ -365,7 +365,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.TC
                     byte[] dataWrite = Caltalix.Ucprobe.Infrastructure.Model.Definitions.GetByteInformation(symb, val);
                     // The write goes through the SpyTable task with the data bytes attached,
                     // unlike the read subscriptions, which go through the TCPIP task with no data.
-                    SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symb, this, SymbolsGroup, TargetTaskType.TaskType.SpyTable, 0, dataWrite, false, false, true);
+                    SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symb, this, SymbolsGroup, TargetTaskType.TaskType.Write, 0, dataWrite, false, false, true);
                 }
             }
         }
@@ -922,10 +922,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.TC
                     case NetTCP_ConnPoolStat_EntriesUsed_Name:
                     case NetTCP_ConnPoolStat_EntriesAvail_Name:
                     case NetTCP_ConnPoolStat_EntriesUsedMax_Name:
-                        SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, "AUX", TargetTaskType.TaskType.TCPIP, 0, null, false, false, true);
+                        SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, "AUX", TargetTaskType.TaskType.Read, 0, null, false, false, true);
                         break;
                     default:
-                        SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, SymbolsGroup, TargetTaskType.TaskType.TCPIP, 0, null, false, false, true);
+                        SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, SymbolsGroup, TargetTaskType.TaskType.Read, 0, null, false, false, true);
                         break;
                 }
             }

@@ -319,7 +319,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Ti
 				// The write goes out under this screen's symbol group as an OS diagnostics task,
 				// carrying the bytes built above. Reads, by contrast, are sent as user application
 				// tasks in AddExpressionsToDataSupervisor.
-				SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(Symbol, this, SymbolsGroup, TaskType.OS_DIAGNOSTICS_TASK, 0, Bytes, false, false, true);
+				SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(Symbol, this, SymbolsGroup, TaskType.Write, 0, Bytes, false, false, true);
 			}
 		}
 		/**********************************************************//**
@@ -710,11 +710,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Ti
 				    symbolPath == NetTmr_PoolStat_EntriesAvail_Name ||
 				    symbolPath == NetTmr_PoolStat_EntriesUsedMax_Name)
 				{
-					SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, "AUX", TaskType.USER_APP_TASK, 0, null, false, false, true);
+					SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, "AUX", TaskType.Read, 0, null, false, false, true);
 				}
 				else
 				{
-					SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, SymbolsGroup, TaskType.USER_APP_TASK, 0, null, false, false, true);
+					SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, SymbolsGroup, TaskType.Read, 0, null, false, false, true);
 				}
 			}
 		}

@@ -394,7 +394,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
                     ///
                     /// Send symbols to target with a variation on path to distinguish where the answer is coming from...
                     /// 
-                    SendSymbolsToDataSupervisor(assignedSymbol, 1, TargetTaskType.TaskType.Both, index);
+                    SendSymbolsToDataSupervisor(assignedSymbol, 1, TargetTaskType.TaskType.ReadWithCounter, index);
                 }
                 else
                 {
@@ -448,7 +448,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
                     ///
                     /// Send symbols to target with a variation on path to distinguish where the answer is coming from...
                     /// 
-                    this.SendSymbolsToDataSupervisor(_awareness_Queues_Table_Symbol, 1, TargetTaskType.TaskType.Both, index);
+                    this.SendSymbolsToDataSupervisor(_awareness_Queues_Table_Symbol, 1, TargetTaskType.TaskType.ReadWithCounter, index);
                 }
             }
         }
@@ -756,7 +756,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
             /// Send the symbol to target...
             /// 
             ProbeSymbol symbolToSend = symbolForMemory;
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbolToSend, this, ActiveSymbolsGroup, TargetTaskType.TaskType.Both, 1, null, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbolToSend, this, ActiveSymbolsGroup, TargetTaskType.TaskType.ReadWithCounter, 1, null, false, false, true);
         }
 
         /// <summary>
@@ -780,7 +780,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
             /// Send the symbol to target...
             /// 
             ProbeSymbol symbolToSend                    = symbolForMemory;
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbolToSend, this, ActiveSymbolsGroup, TargetTaskType.TaskType.Both, 1, null, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbolToSend, this, ActiveSymbolsGroup, TargetTaskType.TaskType.ReadWithCounter, 1, null, false, false, true);
         }
 
         #endregion

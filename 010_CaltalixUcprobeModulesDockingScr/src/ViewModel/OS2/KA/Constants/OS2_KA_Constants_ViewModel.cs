@@ -1285,7 +1285,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Constants
         {
             foreach (ProbeSymbol addedSymbol in AddedSymbols)
             {
-                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(addedSymbol, this, AwarenessModel.ScreenId + "_Constants", TargetTaskType.TaskType.ApplicationTask, 0, null, false, false, true);
+                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(addedSymbol, this, AwarenessModel.ScreenId + "_Constants", TargetTaskType.TaskType.Read, 0, null, false, false, true);
             }
         }
 

@@ -535,7 +535,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.EventFlags
         {
             // The record size is read once, as an init task, while the count and table are read
             // continuously.
-            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TargetTaskType.TaskType.TaskType_INIT);
+            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessObjectTable()
@@ -573,7 +573,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.EventFlags
                 SelectedInterface = symbol.SelectedInterface
             };
 
-            SendSymbolsToDataSupervisor(symbolNamePointer, 1, TargetTaskType.TaskType.TaskType_INIT);
+            SendSymbolsToDataSupervisor(symbolNamePointer, 1, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         //-------------------------------------------------------------
@@ -674,7 +674,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.EventFlags
 
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol)
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, SymbolsGroup, TargetTaskType.TaskType.TaskType_CONTINUOUS, 0, null, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, SymbolsGroup, TargetTaskType.TaskType.Read, 0, null, false, false, true);
         }
 
         #endregion

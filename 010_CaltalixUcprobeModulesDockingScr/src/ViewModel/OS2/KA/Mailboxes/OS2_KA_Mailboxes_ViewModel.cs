@@ -516,7 +516,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mailboxes
 
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol)
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, SymbolsGroup, TargetTaskType.TaskType.VariablesMonitoring, 0, null, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, SymbolsGroup, TargetTaskType.TaskType.Read, 0, null, false, false, true);
         }
 
         /// <summary>
@@ -545,7 +545,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mailboxes
         {
             // The size is read once as configuration info rather than being monitored
             // continuously.
-            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TargetTaskType.TaskType.ConfigurationInfo);
+            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessObjectTable()
@@ -577,7 +577,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mailboxes
                     Device_Id = symbol.Device_Id,
                     SelectedInterface = symbol.SelectedInterface
                 };
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbolToSend, this, SymbolsGroup, TargetTaskType.TaskType.ConfigurationInfo, 1, null, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbolToSend, this, SymbolsGroup, TargetTaskType.TaskType.ReadWithCounter, 1, null, false, false, true);
         }
         #endregion
 

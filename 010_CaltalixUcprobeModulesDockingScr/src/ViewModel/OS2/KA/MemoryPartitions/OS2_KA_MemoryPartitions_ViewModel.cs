@@ -567,7 +567,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.MemoryPartit
                                     assignedSymbol,
                                     this,
                                     SymbolsGroup,
-                                    TargetTaskType.TaskType.AWARENESS_SINGLE ,
+                                    TargetTaskType.TaskType.Read ,
                                     0,
                                     null,
                                     false,
@@ -582,7 +582,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.MemoryPartit
 
         private void AskForAwarenessObjectSize()
         {
-            this.SendSymbolsToDataSupervisor( _awareness_Size_Symbol, 1, TargetTaskType.TaskType.AWARENESS_MULTIPLE );
+            this.SendSymbolsToDataSupervisor( _awareness_Size_Symbol, 1, TargetTaskType.TaskType.ReadWithCounter );
 		}
 
         private void AskForAwarenessObjectTable()
@@ -619,7 +619,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.MemoryPartit
                                     pointerSymbol,
                                     this,
                                     SymbolsGroup,
-                                    TargetTaskType.TaskType.AWARENESS_MULTIPLE,
+                                    TargetTaskType.TaskType.ReadWithCounter,
                                     1,
                                     null,
                                     false,

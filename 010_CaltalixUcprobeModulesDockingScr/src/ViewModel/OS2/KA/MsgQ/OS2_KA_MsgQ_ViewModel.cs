@@ -555,7 +555,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.MsgQ
 
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol)
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, SymbolsGroup, TaskType.Normal, 0);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, SymbolsGroup, TaskType.Read, 0);
         }
 
         private void AskForTaskCount()
@@ -574,7 +574,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.MsgQ
         /// </summary>
         private void AskForAwarenessObjectSize()
         {
-            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TaskType.Static);
+            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessObjectTable()
@@ -610,7 +610,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.MsgQ
                 SelectedInterface = symbol.SelectedInterface
             };
 
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(probeSymbol, this, SymbolsGroup, TaskType.Static, 1);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(probeSymbol, this, SymbolsGroup, TaskType.ReadWithCounter, 1);
             }
         #endregion
 

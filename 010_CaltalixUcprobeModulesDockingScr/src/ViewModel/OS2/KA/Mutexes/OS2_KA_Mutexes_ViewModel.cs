@@ -621,7 +621,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mutexes
         {
             // The element size is read once per request. The other symbols are sent with the
             // default task type and a count of 0.
-            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TaskType.OneTime);
+            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessObjectTable()
@@ -655,7 +655,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mutexes
 
             // A one-time read; a name that changes later on the target is not refreshed while
             // IsNameConfigured stays set.
-            SendSymbolsToDataSupervisor(newProbeSymbol, 1, TaskType.OneTime);
+            SendSymbolsToDataSupervisor(newProbeSymbol, 1, TaskType.ReadWithCounter);
         }
 
         private void InitAwarenessRelatedSymbolsOffsets()

@@ -519,7 +519,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Semaphores
 
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol)
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, SymbolsGroup, TaskType.GENERAL, 0);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, SymbolsGroup, TaskType.Read, 0);
         }
 
         private void AskForTaskCount()
@@ -535,7 +535,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Semaphores
         private void AskForAwarenessObjectSize()
         {
             // The object size is read once, not polled.
-            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TaskType.ONE_SHOT);
+            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessObjectTable()
@@ -566,7 +566,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Semaphores
                     Device_Id = symbol.Device_Id,
                     SelectedInterface = symbol.SelectedInterface
                 };
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symToSend, this, SymbolsGroup, TaskType.ONE_SHOT, 1);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symToSend, this, SymbolsGroup, TaskType.ReadWithCounter, 1);
         }
 
         private void InitAwarenessRelatedSymbolsOffsets()

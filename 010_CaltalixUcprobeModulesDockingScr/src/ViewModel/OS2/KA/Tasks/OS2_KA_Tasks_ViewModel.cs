@@ -584,7 +584,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Tasks {
         }
 
         private void AskForAwarenessObjectSize() {
-            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TaskType.TASK_TYPE_USER);
+            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessObjectTable() {
@@ -592,7 +592,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Tasks {
         }
 
         private void AskForTaskStkWidht() {
-            SendSymbolsToDataSupervisor(_tasks_StkWidth_Symbol, 1, TaskType.TASK_TYPE_USER);
+            SendSymbolsToDataSupervisor(_tasks_StkWidth_Symbol, 1, TaskType.ReadWithCounter);
         }
 
         private void AskForOSPtrSize() {
@@ -614,7 +614,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Tasks {
             };
 
             SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications
-                (requestSingleFormattedSymbolService, this, SymbolsGroup, TaskType.TASK_TYPE_USER, 1);
+                (requestSingleFormattedSymbolService, this, SymbolsGroup, TaskType.ReadWithCounter, 1);
         }
         #endregion
 

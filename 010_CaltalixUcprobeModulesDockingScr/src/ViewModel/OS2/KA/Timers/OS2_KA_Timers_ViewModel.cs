@@ -566,7 +566,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Timers
 
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol)
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, SymbolsGroup, TargetTaskType.TaskType.RealTime, 0, null, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, SymbolsGroup, TargetTaskType.TaskType.Read, 0, null, false, false, true);
         }
 
         private void AskForAwarenessObjectCount()
@@ -580,7 +580,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Timers
         /// </summary>
         private void AskForAwarenessObjectSize()
         {
-            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TargetTaskType.TaskType.RealTime_Internal);
+            SendSymbolsToDataSupervisor(_awareness_Size_Symbol, 1, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessObjectTable()
@@ -618,7 +618,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Timers
             symbolForAddress.Device_Id = symbol.Device_Id;
             symbolForAddress.SelectedInterface = symbol.SelectedInterface;
 
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbolForAddress, this, SymbolsGroup, TargetTaskType.TaskType.RealTime_Internal, 1, null, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbolForAddress, this, SymbolsGroup, TargetTaskType.TaskType.ReadWithCounter, 1, null, false, false, true);
         }
 
         /// <summary>
