@@ -342,25 +342,33 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
 
         #region Shared services and state
 
-        private static Window _mainWindow;
+        // The main window and its event are held untyped so that this class loads where WPF's
+        // types are not at hand (the tests under Mono); they are typed where they are read.
+        private static object _mainWindow;
+
+        private static Delegate _onMainWindowDefined;
 
         /// <summary>
         /// Raised once the main window is known.
         /// </summary>
-        public static event Action<Window> OnMainWindowDefined;
+        public static event Action<Window> OnMainWindowDefined
+        {
+            add { _onMainWindowDefined = Delegate.Combine(_onMainWindowDefined, value); }
+            remove { _onMainWindowDefined = Delegate.Remove(_onMainWindowDefined, value); }
+        }
 
         /// <summary>
         /// The application's main window, owner of the dialogs.
         /// </summary>
         public static Window MainWindow
         {
-            get { return _mainWindow; }
+            get { return (Window)_mainWindow; }
             set
             {
                 _mainWindow = value;
                 if (value != null)
                 {
-                    OnMainWindowDefined?.Invoke(value);
+                    (_onMainWindowDefined as Action<Window>)?.Invoke(value);
                 }
             }
         }
@@ -380,9 +388,9 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
         /// </summary>
         public static double OSDbg_VersionNumber { get; set; }
 
-        public static Color GreenSolidColor = Colors.Green;
-        public static Color YellowSolidColor = Colors.Yellow;
-        public static Color RedSolidColor = Colors.Red;
+        public static Color GreenSolidColor => Colors.Green;
+        public static Color YellowSolidColor => Colors.Yellow;
+        public static Color RedSolidColor => Colors.Red;
 
         #endregion
 

@@ -3,9 +3,10 @@ using System.Globalization;
 using System.Linq;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Settings.Application;
+using Caltalix.Ucprobe.Common.Settings.Interfaces;
 using Caltalix.Ucprobe.Common.Settings.Target;
 using Caltalix.Ucprobe.Communication.Common;
-using Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.TCP_IP;
+using Caltalix.Ucprobe.Communication.GenericTarget.API;
 using Caltalix.Ucprobe.Infrastructure.Exception.Communication;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.EventAggregator;
@@ -21,9 +22,6 @@ namespace Caltalix.Ucprobe.Tests.Communication
     /// </summary>
     public class TcpIpLinkTests : IDisposable
     {
-        // Under Mono, Definitions (part 011) cannot load while it has static fields typed Window and
-        // Color (PresentationFramework/Core); the link's status-bar messages go through it.
-        const string NeedsDefinitions = "Definitions does not load under Mono yet (WPF-typed static fields)";
         const uint Ram = 0x20000000;
         readonly ProbeTarget.ProbeTarget board = new ProbeTarget.ProbeTarget(Ram, 64);
 
@@ -34,15 +32,20 @@ namespace Caltalix.Ucprobe.Tests.Communication
         }
 
         /// <summary>
-        /// The TCP/IP target set up as GenericTargetAPI.ConfigureTargetFromSettings does for a
-        /// selected TCP/IP interface: initialised, then given its settings.
+        /// The link the program makes for a workspace whose selected interface is TCP/IP.
         /// </summary>
-        static TCP_IPTarget Link(int port)
+        static GenericTargetAPI Link(int port)
         {
             var tcp = new TCPIPSettings { RemoteHost = "127.0.0.1", RemotePort = port.ToString(CultureInfo.InvariantCulture) };
-            var link = new TCP_IPTarget();
-            link.InitTarget();
-            link.SetSettings(tcp, EndiannessMode.LittleEndian, StatisticsMode.BytesPerSecond);
+            var settings = new CommunicationSettings(null)
+            {
+                Interfaces = new System.Collections.Generic.List<ISettings> { tcp },
+                EndianMode = EndiannessMode.LittleEndian,
+                StatisticsMode = StatisticsMode.BytesPerSecond
+            };
+            settings.SelectedInterface = tcp;
+            var link = new GenericTargetAPI();
+            link.ConfigureTargetFromSettings(settings);
             return link;
         }
 
@@ -51,7 +54,7 @@ namespace Caltalix.Ucprobe.Tests.Communication
             return new ProbeSymbol(size, address.ToString("X"), "unsigned int", SymbolsDefinitions.SymbolType.TargetSymbol);
         }
 
-        [Fact(Skip = NeedsDefinitions)]
+        [Fact]
         public void ReadsTwoSymbolsAndWritesOne()
         {
             BitConverter.GetBytes(0xCAFEF00Du).CopyTo(board.Memory, 0);
@@ -73,7 +76,7 @@ namespace Caltalix.Ucprobe.Tests.Communication
             link.CloseTarget();
         }
 
-        [Fact(Skip = NeedsDefinitions)]
+        [Fact]
         public void ASymbolLargerThanTheTargetsReplyIsReadInPieces()
         {
             // 24-byte replies leave 10 data bytes each: 25 bytes come as 10 + 10 + 5.
@@ -89,7 +92,7 @@ namespace Caltalix.Ucprobe.Tests.Communication
             link.CloseTarget();
         }
 
-        [Fact(Skip = NeedsDefinitions)]
+        [Fact]
         public void RefusedConnectionRaisesAProbeCommunicationError()
         {
             var port = board.Port;

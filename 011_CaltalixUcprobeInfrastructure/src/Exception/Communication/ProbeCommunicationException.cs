@@ -68,6 +68,15 @@ namespace Caltalix.Ucprobe.Infrastructure.Exception.Communication
             ERROR_SEM_TIMEOUT = 121
         }
 
+        /// <summary>
+        /// What went wrong on the serial port.
+        /// </summary>
+        public enum RS232_ErrorCodes
+        {
+            NO_ERROR,
+            CONNECTION_TIMED_OUT
+        }
+
         public Definitions.InterfaceType InterfaceType { get; set; }
 
         public string ExceptionErrorHint { get; set; }
@@ -79,5 +88,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Exception.Communication
         public SocketErrorCodes ErrorCode { get; set; }
 
         public USB_ErrorCodes ErrorCodeForUsbInterface { get; set; }
+
+        public RS232_ErrorCodes ErrorCodeForRS232Interface { get; set; }
     }
 }
