@@ -16,7 +16,6 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools
     using Caltalix.Ucprobe.Common.Settings.Application;
     using Caltalix.Ucprobe.Common.Settings.Interfaces;
     //Converter Namespaces
-    using Caltalix.Ucprobe.Infrastructure.Converter;
     //Infrastructure Common Namespaces
     using Caltalix.Ucprobe.Infrastructure.License;
     using Caltalix.Ucprobe.Infrastructure.Model;

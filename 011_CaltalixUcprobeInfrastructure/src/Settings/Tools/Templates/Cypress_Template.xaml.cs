@@ -3,10 +3,8 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
-using Caltalix.Ucprobe.Common.Extensions;
 using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Common.Settings.Target;
-using Caltalix.Ucprobe.Infrastructure.Controls;
 using Caltalix.Ucprobe.Infrastructure.Resources.Language;
 using SystemAlias = System;
 

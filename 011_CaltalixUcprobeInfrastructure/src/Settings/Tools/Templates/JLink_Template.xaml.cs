@@ -4,11 +4,8 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using Caltalix.Ucprobe.Common.Settings;
-using Caltalix.Ucprobe.Common.Settings.Tools;
-using Caltalix.Ucprobe.Infrastructure.Controls;
 using SystemAlias = System;
 using Caltalix.Ucprobe.Infrastructure.License;
-using Caltalix.Ucprobe.Infrastructure.Devices;
 using System.IO.Ports;
 using Caltalix.Ucprobe.Infrastructure.Resources.Language;
 

@@ -7,7 +7,6 @@ using SystemAlias = System;
 using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Common.Settings.Target;
 using Caltalix.Ucprobe.Infrastructure.Resources.Language;
-using Caltalix.Ucprobe.Infrastructure.Controls;
 
 namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools.Templates
 {

@@ -4,8 +4,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using Caltalix.Ucprobe.Common.Settings;
-using Caltalix.Ucprobe.Common.Settings.Tools;
-using Caltalix.Ucprobe.Infrastructure.Controls;
 using SystemAlias = System;
 
 namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools.Templates

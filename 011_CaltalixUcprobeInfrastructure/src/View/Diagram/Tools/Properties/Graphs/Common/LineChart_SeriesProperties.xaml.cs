@@ -4,11 +4,9 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Practices.Prism.Events;
-using Caltalix.Ucprobe.Infrastructure.Manager.Events;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using System.Diagnostics;
-using SciChart.Charting.Numerics.TickProviders;
 using SciChart.Charting.Visuals.RenderableSeries;
 using System.Collections.ObjectModel;
 
@@ -18,7 +16,6 @@ using SciChart.Charting.Visuals;
 using SciChart.Charting.ChartModifiers;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.Model.DataSeries;
-using Caltalix.Ucprobe.Infrastructure.Manager;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Common.Definitions;
 
