@@ -39,7 +39,7 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel
                     {
                         // casting manually in double conversion above 0x7f is crashing
                         return unchecked((sbyte)value[0]);
-                    } catch (Exception)
+                    } catch (System.Exception)
                     {
                         // we want this value to be scaled on chart, so return 127 for boundary condition
                         return (double)SByte.MaxValue;
@@ -59,7 +59,7 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel
                         // {0x34, 0x12} gives 0x1234 = 4660.
                         return BitConverter.ToUInt16(value, 0);
                     }
-                    catch (Exception)
+                    catch (System.Exception)
                     {
                         // we want this value to be scaled on chart, so return 65535 for boundary condition
                         return UInt16.MaxValue;
@@ -71,7 +71,7 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel
                 {
                     return BitConverter.ToInt16(value, 0);
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     // we want this value to be scaled on chart, so return 32767 for boundary condition
                     return Int16.MaxValue;
@@ -92,7 +92,7 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel
                             {
                                 return BitConverter.ToUInt32(value, 0);
                             }
-                            catch (Exception)
+                            catch (System.Exception)
                             {
                                 // we want this value to be scaled on chart, so return 4294967295 for boundary condition
                                 return UInt32.MaxValue;
@@ -103,7 +103,7 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel
                         {
                             return BitConverter.ToInt32(value, 0);
                         }
-                        catch (Exception)
+                        catch (System.Exception)
                         {
                             // we want this value to be scaled on chart, so return 2147483647 for boundary condition
                             return Int32.MaxValue;
@@ -125,7 +125,7 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel
                                 // Values above 2^53 lose precision when widened to double.
                                 return BitConverter.ToUInt64(value, 0);
                             }
-                            catch (Exception)
+                            catch (System.Exception)
                             {
                                 // we want this value to be scaled on chart, so return 18446744073709551615 for boundary condition
                                 return UInt64.MaxValue;
@@ -136,7 +136,7 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel
                         {
                             return BitConverter.ToInt64(value, 0);
                         }
-                        catch (Exception)
+                        catch (System.Exception)
                         {
                             // we want this value to be scaled on chart, so return 9223372036854775807 for boundary condition
                             return Int64.MaxValue;
@@ -155,7 +155,7 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel
                     {
                         return BitConverter.ToSingle(value, 0);
                     }
-                    catch (Exception)
+                    catch (System.Exception)
                     {
                         // we want this value to be scaled on chart, so return 3.4e38 for boundary condition
                         return Single.MaxValue;
@@ -170,7 +170,7 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel
                     {
                         return BitConverter.ToDouble(value, 0);
                     }
-                    catch (Exception)
+                    catch (System.Exception)
                     {
                         // we want this value to be scaled on chart, so return 1.7e308 for boundary condition
                         return Double.MaxValue;

@@ -102,7 +102,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Registry.View
                 // The base getter returns false, so a bad name only builds the message; a subclass
                 // must override the getter for it to throw.
                 if (ThrowOnInvalidPropertyName)
-                    throw new Exception(msg);
+                    throw new System.Exception(msg);
             }
         }
 

@@ -128,11 +128,11 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Common
                 switch (InterfaceType)
                 {
                     case Model.Definitions.InterfaceType.CloudOnly:
-                        image = ResourceLocator.GetBitmapSource(Language.Infrastructure.Cloud_Blue_16);
+                        image = ResourceLocator.GetBitmapSource(Resources.Language.Infrastructure.Cloud_Blue_16);
                         break;
 
                     default:
-                        image = ResourceLocator.GetBitmapSource(Language.Infrastructure.Settings_Interface);
+                        image = ResourceLocator.GetBitmapSource(Resources.Language.Infrastructure.Settings_Interface);
                         break;
                 }
                 

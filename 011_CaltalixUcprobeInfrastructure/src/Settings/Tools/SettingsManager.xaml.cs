@@ -453,37 +453,37 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools
                 VisualInterface visL;
                 switch (interfaces.GetSettingsType())
                 {
-                    case SettingsType.SerialJtagUart:
+                    case SettingsType.JTAGUARTSettings:
                         visL = new VisualInterface(InterfaceType.JtagUART, interfaces);
                         visL.AllowEndiannessSelection = true;
                         CurrentInterfaces.Add(visL);
                         TargetResidentCodeInterfaces.Add(visL);
                         break;
-                    case SettingsType.RS232:
+                    case SettingsType.RS232Settings:
                         visL = new VisualInterface(InterfaceType.RS232, interfaces);
                         visL.AllowEndiannessSelection = false;
                         CurrentInterfaces.Add(visL);
                         TargetResidentCodeInterfaces.Add(visL);
                         break;
-                    case SettingsType.SeggerJlink:
+                    case SettingsType.SeggerJLinkSettings:
                         visL = new VisualInterface(InterfaceType.SeggerJLink, interfaces);
                         visL.AllowEndiannessSelection = true;
                         CurrentInterfaces.Add(visL);
                         OtherInterfaces.Add(visL);
                         break;
-                    case SettingsType.TCPIP:
+                    case SettingsType.TCPIPSettings:
                         visL = new VisualInterface(InterfaceType.TCPIP, interfaces);
                         visL.AllowEndiannessSelection = true;
                         CurrentInterfaces.Add(visL);
                         TargetResidentCodeInterfaces.Add(visL);
                         break;
-                    case SettingsType.USB:
+                    case SettingsType.USBSettings:
                         visL = new VisualInterface(InterfaceType.USB, interfaces);
                         visL.AllowEndiannessSelection = false;
                         CurrentInterfaces.Add(visL);
                         TargetResidentCodeInterfaces.Add(visL);
                         break;
-                    case SettingsType.Cypress:
+                    case SettingsType.CypressSettings:
                         visL = new VisualInterface(InterfaceType.Cypress, interfaces);
                         visL.AllowEndiannessSelection = true;
                         CurrentInterfaces.Add(visL);
@@ -494,13 +494,13 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools
                             OtherInterfaces.Add(visL);
                         }
                         break;
-                    case SettingsType.uVision:
+                    case SettingsType.uVisionSettings:
                         visL = new VisualInterface(InterfaceType.uVision, interfaces);
                         visL.AllowEndiannessSelection = true;
                         CurrentInterfaces.Add(visL);
                         OtherInterfaces.Add(visL);
                         break;
-                    case SettingsType.AnalogDevices:
+                    case SettingsType.AnalogDevices_Settings:
                         visL = new VisualInterface(InterfaceType.Analog_Devices, interfaces);
                         visL.AllowEndiannessSelection = true;
                         CurrentInterfaces.Add(visL);
@@ -509,13 +509,13 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools
                             OtherInterfaces.Add(visL);
                         }
                         break;
-                    case SettingsType.CMSIS_DAP:
+                    case SettingsType.CMSISDAPSettings:
                         visL = new VisualInterface(InterfaceType.CMSIS_DAP, interfaces);
                         visL.AllowEndiannessSelection = true;
                         CurrentInterfaces.Add(visL);
                         OtherInterfaces.Add(visL);
                         break;
-                    case SettingsType.CloudOnly:
+                    case SettingsType.CloudOnlySettings:
                         visL = new VisualInterface(InterfaceType.CloudOnly, interfaces);
                         visL.AllowEndiannessSelection = true;
                         CurrentInterfaces.Add(visL);
@@ -616,11 +616,11 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools
             // Only these connection types offer a refresh, so the button is shown only for them.
             switch (this.SelectedInterface.GetSettingsType())
             {
-                case SettingsType.RS232:
-                case SettingsType.USB:
-                case SettingsType.CMSIS_DAP:
-                case SettingsType.Cypress:
-                case SettingsType.AnalogDevices:
+                case SettingsType.RS232Settings:
+                case SettingsType.USBSettings:
+                case SettingsType.CMSISDAPSettings:
+                case SettingsType.CypressSettings:
+                case SettingsType.AnalogDevices_Settings:
                     RefreshButton_Visibility = Visibility.Visible;
                     break;
                 default:

@@ -30,9 +30,9 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools.Templates
 
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
-			// The data context is read as JLINKSettings but never used, and a different type just
+			// The data context is read as SeggerJLinkSettings but never used, and a different type just
 			// yields null.
-			JLINKSettings refSettings = this.DataContext as JLINKSettings;
+			SeggerJLinkSettings refSettings = this.DataContext as SeggerJLinkSettings;
 		}
 
 		private void grid_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -230,7 +230,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.CustomControls.SymbolSettings
                 var msg = "Invalid property name: " + propertyName;
                 if (ThrowOnInvalidPropertyName)
                 {
-                    throw new Exception(msg);
+                    throw new System.Exception(msg);
                 }
             }
         }
@@ -372,7 +372,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.CustomControls.SymbolSettings
                     var msg = "Invalid property name: " + propertyName;
                     if (ThrowOnInvalidPropertyName)
                     {
-                        throw new Exception(msg);
+                        throw new System.Exception(msg);
                     }
                 }
             }

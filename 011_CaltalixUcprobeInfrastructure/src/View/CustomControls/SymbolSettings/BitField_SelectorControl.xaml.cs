@@ -266,7 +266,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.CustomControls.SymbolSettings
                 String msg = "Invalid property name: " + propertyName;
                 if (ThrowOnInvalidPropertyName)
                 {
-                    throw new Exception(msg);
+                    throw new System.Exception(msg);
                 }
             }
         }
@@ -378,7 +378,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.CustomControls.SymbolSettings
                     var msg = "Invalid property name: " + propertyName;
                     if (ThrowOnInvalidPropertyName)
                     {
-                        throw new Exception(msg);
+                        throw new System.Exception(msg);
                     }
                 }
             }

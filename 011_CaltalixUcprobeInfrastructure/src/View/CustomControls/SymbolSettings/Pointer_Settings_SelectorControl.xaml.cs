@@ -104,7 +104,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.CustomControls.SymbolSettings
                 String msg = "Invalid property name: " + propertyName;
                 if (ThrowOnInvalidPropertyName)
                 {
-                    throw new Exception(msg);
+                    throw new System.Exception(msg);
                 }
             }
         }

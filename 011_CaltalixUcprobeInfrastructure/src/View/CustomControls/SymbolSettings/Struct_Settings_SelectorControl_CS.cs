@@ -197,7 +197,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.CustomControls.SymbolSettings
                 string msg = "Invalid property name: " + propertyName;
 
                 if (this.ThrowOnInvalidPropertyName)
-                    throw new Exception(msg);
+                    throw new System.Exception(msg);
             }
         }
 

@@ -499,7 +499,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.RangeColors
                 string msg = "Invalid property name: " + propertyName;
 
                 if (ThrowOnInvalidPropertyName)
-                    throw new Exception(msg);
+                    throw new System.Exception(msg);
             }
         }
 

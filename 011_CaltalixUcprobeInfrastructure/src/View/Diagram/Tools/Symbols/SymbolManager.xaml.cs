@@ -203,7 +203,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Symbols
             if (window != null)
             {
                 ConfirmWindow.WindowResult result = window.Result;
-                if (result == Common.ConfirmWindow.WindowResult.Cancel)
+                if (result == Common.ConfirmWindow.WindowResult.No)
                 {
                     return;
                 }
@@ -256,7 +256,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Symbols
             if (window != null)
             {
                 ConfirmWindow.WindowResult result = window.Result;
-                if (result == Common.ConfirmWindow.WindowResult.Cancel)
+                if (result == Common.ConfirmWindow.WindowResult.No)
                 {
                     return;
                 }

@@ -333,7 +333,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Writable
         private void BtnAddImage1_Click(object sender, RoutedEventArgs e)
         {
             // Get ucprobe images path
-            ApplicationPath usersImagesPath = PathManager.ApplicationPathManager.Instance.GetPath(AppSettings.PathType.Images);
+            ApplicationPath usersImagesPath = ApplicationPathManager.Instance.GetPath(AppSettings.PathType.Images);
 
             // Create file dialog
             OpenFileDialog fileDialog = new OpenFileDialog
@@ -396,7 +396,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Writable
         private void BtnAddImage2_Click(object sender, RoutedEventArgs e)
         {
             // Get ucprobe images path
-            ApplicationPath usersImagesPath = PathManager.ApplicationPathManager.Instance.GetPath(AppSettings.PathType.Images);
+            ApplicationPath usersImagesPath = ApplicationPathManager.Instance.GetPath(AppSettings.PathType.Images);
 
             // Create file dialog
             OpenFileDialog fileDialog = new OpenFileDialog
@@ -491,7 +491,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Writable
                 string msg = "Invalid property name: " + propertyName;
 
                 if (ThrowOnInvalidPropertyName)
-                    throw new Exception(msg);
+                    throw new System.Exception(msg);
             }
         }
         #endregion // PropertyChanged Code

@@ -410,7 +410,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs.C
                 string msg = "Invalid property name: " + propertyName;
 
                 if (ThrowOnInvalidPropertyName)
-                    throw new Exception(msg);
+                    throw new System.Exception(msg);
             }
         }
 

@@ -42,7 +42,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs.T
             this.ScaleProperties = scaleProperties;
             // Maps the stored sample count onto the selector value. Setting CurrentPointsCount
             // also writes MaxNumSamples back and reloads the chart. Any count outside the six
-            // listed values is therefore replaced: 750 becomes PointsCnt_100, so 100 is stored.
+            // listed values is therefore replaced: 750 becomes P100, so 100 is stored.
             this.CurrentPointsCount = this.GetPointsCount(properties.MaxNumSamples);
         }
 
@@ -267,22 +267,22 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs.T
             int result = 100;
             switch (_currentPointsCount)
             {
-                case TBCharts_PointsCount.PointsCnt_100:
+                case TBCharts_PointsCount.P100:
                     result = 100;
                     break;
-                case TBCharts_PointsCount.PointsCnt_200:
+                case TBCharts_PointsCount.P200:
                     result = 200;
                     break;
-                case TBCharts_PointsCount.PointsCnt_500:
+                case TBCharts_PointsCount.P500:
                     result = 500;
                     break;
-                case TBCharts_PointsCount.PointsCnt_1k:
+                case TBCharts_PointsCount.P1000:
                     result = 1000;
                     break;
-                case TBCharts_PointsCount.PointsCnt_2k:
+                case TBCharts_PointsCount.P2000:
                     result = 2000;
                     break;
-                case TBCharts_PointsCount.PointsCnt_5k:
+                case TBCharts_PointsCount.P5000:
                     result = 5000;
                     break;
                 default:
@@ -293,30 +293,30 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs.T
 
         /// <summary>
         /// Inverse of GetNumPoints. Only exact matches are recognised, and anything else maps to
-        /// PointsCnt_100 rather than the nearest size.
+        /// P100 rather than the nearest size.
         /// </summary>
         private TBCharts_PointsCount GetPointsCount(int maxValue)
         {
-            TBCharts_PointsCount result = TBCharts_PointsCount.PointsCnt_100;
+            TBCharts_PointsCount result = TBCharts_PointsCount.P100;
             switch (maxValue)
             {
                 case 100:
-                    result = TBCharts_PointsCount.PointsCnt_100;
+                    result = TBCharts_PointsCount.P100;
                     break;
                 case 200:
-                    result = TBCharts_PointsCount.PointsCnt_200;
+                    result = TBCharts_PointsCount.P200;
                     break;
                 case 500:
-                    result = TBCharts_PointsCount.PointsCnt_500;
+                    result = TBCharts_PointsCount.P500;
                     break;
                 case 1000:
-                    result = TBCharts_PointsCount.PointsCnt_1k;
+                    result = TBCharts_PointsCount.P1000;
                     break;
                 case 2000:
-                    result = TBCharts_PointsCount.PointsCnt_2k;
+                    result = TBCharts_PointsCount.P2000;
                     break;
                 case 5000:
-                    result = TBCharts_PointsCount.PointsCnt_5k;
+                    result = TBCharts_PointsCount.P5000;
                     break;
                 default:
                     break;
@@ -442,7 +442,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs.T
                 string msg = "Invalid property name: " + propertyName;
 
                 if (this.ThrowOnInvalidPropertyName)
-                    throw new Exception(msg);
+                    throw new System.Exception(msg);
             }
         }
 	}

@@ -148,7 +148,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
         {
             get
             {
-                return ResourceLocator.GetBitmapSource(Language.Infrastructure.Controls_DefaultImage1);
+                return ResourceLocator.GetBitmapSource(Resources.Language.Infrastructure.Controls_DefaultImage1);
             }
         }
 

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.CommandTrigger.Models;
 using System.Media;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.CommandTrigger.StaticControler;
+using Caltalix.Ucprobe.Infrastructure.ErrorHandling;
 using System.IO;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
@@ -307,7 +308,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
             {
                 ComboBox tester = sender as ComboBox;
 
-                foreach (var item in CommandTriggerControls.GetControls().Reverse())
+                foreach (var item in CommandTriggerControls.GetControls().AsEnumerable().Reverse())
                 {
                     if (commandTriggerProperties == item)
                     {

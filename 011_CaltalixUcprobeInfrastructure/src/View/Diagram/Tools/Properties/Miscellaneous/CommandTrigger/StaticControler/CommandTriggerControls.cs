@@ -74,7 +74,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
 
                 return true;
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return false;
             }
