@@ -527,7 +527,8 @@ namespace Caltalix.Ucprobe.Infrastructure.License
         {
             None = 0,
             Pelrebex = 1,
-            SiLabs = 2
+            SiLabs = 2,
+            ValmeRix = 3
         }
 
         /// <summary>

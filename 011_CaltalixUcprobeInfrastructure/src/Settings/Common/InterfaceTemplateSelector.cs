@@ -38,34 +38,34 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Common
                 // connection type needs its own case and template property.
                 switch (settings.GetSettingsType())
                 {
-                    case SettingsType.UART:
+                    case SettingsType.JTAGUARTSettings:
                         templateToReturn = UARTTemplate;
                         break;
-                    case SettingsType.RS232:
+                    case SettingsType.RS232Settings:
                         templateToReturn = RS232Template;
                         break;
-                    case SettingsType.SEGGER_JTAG:
+                    case SettingsType.SeggerJLinkSettings:
                         templateToReturn = SeggerJLinkTemplate;
                         break;
-                    case SettingsType.TCPIP:
+                    case SettingsType.TCPIPSettings:
                         templateToReturn = TCPIPTemplate;
                         break;
-                    case SettingsType.USB:
+                    case SettingsType.USBSettings:
                         templateToReturn = USBTemplate;
                         break;
-                    case SettingsType.Cypress:
+                    case SettingsType.CypressSettings:
                         templateToReturn = CypressTemplate;
                         break;
-                    case SettingsType.CMSIS_DAP:
+                    case SettingsType.CMSISDAPSettings:
                         templateToReturn = CMSIS_DAP_Template;
                         break;
-                    case SettingsType.CloudOnly:
+                    case SettingsType.CloudOnlySettings:
                         templateToReturn = CloudOnly_Template;
                         break;
-                    case SettingsType.uVision:
+                    case SettingsType.uVisionSettings:
                         templateToReturn = uVision_Template;
                         break;
-                    case SettingsType.AnalogDevices:
+                    case SettingsType.AnalogDevices_Settings:
                         templateToReturn = AnalogDevices_Template;
                         break;
                 }

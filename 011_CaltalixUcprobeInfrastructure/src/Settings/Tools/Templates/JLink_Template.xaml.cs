@@ -4,6 +4,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using Caltalix.Ucprobe.Common.Settings;
+using Caltalix.Ucprobe.Common.Settings.Target.JLink;
 using SystemAlias = System;
 using Caltalix.Ucprobe.Infrastructure.License;
 using System.IO.Ports;

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using Caltalix.Ucprobe.Infrastructure.View.CustomControls;
 
 namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls
 {
