@@ -4,11 +4,9 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using Caltalix.Ucprobe.Common.Settings;
-using Caltalix.Ucprobe.Common.Settings.Tools;
-using Caltalix.Ucprobe.Infrastructure.Controls;
+using Caltalix.Ucprobe.Common.Settings.Target.JLink;
 using SystemAlias = System;
 using Caltalix.Ucprobe.Infrastructure.License;
-using Caltalix.Ucprobe.Infrastructure.Devices;
 using System.IO.Ports;
 using Caltalix.Ucprobe.Infrastructure.Resources.Language;
 
@@ -33,9 +31,9 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools.Templates
 
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
-			// The data context is read as JLINKSettings but never used, and a different type just
+			// The data context is read as SeggerJLinkSettings but never used, and a different type just
 			// yields null.
-			JLINKSettings refSettings = this.DataContext as JLINKSettings;
+			SeggerJLinkSettings refSettings = this.DataContext as SeggerJLinkSettings;
 		}
 
 		private void grid_SelectionChanged(object sender, SelectionChangedEventArgs e)
