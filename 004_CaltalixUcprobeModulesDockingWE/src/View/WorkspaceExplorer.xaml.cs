@@ -34,22 +34,22 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.View
 
             // Visibility and enablement are read from the licence only once, here. A licence
             // change after construction is not reflected.
-            if (LicenseObject.OtherFeatures.HasFlag(LicenseDefinitions.OtherFeatures.ImportData))//Import data flag
+            if (LicenseObject.OtherFeatures.HasFlag(LicenseDefinitions.OtherFeatures.ImportScreen))//Import data flag
                 lblImportScreen.Visibility = Visibility.Visible;
             else
                 lblImportScreen.Visibility = Visibility.Collapsed;
 
-            if (LicenseObject.OtherFeatures.HasFlag(LicenseDefinitions.OtherFeatures.ExportData))//Export data flag
+            if (LicenseObject.OtherFeatures.HasFlag(LicenseDefinitions.OtherFeatures.ExportScreen))//Export data flag
                 lblExportScreen.Visibility = Visibility.Visible;
             else
                 lblExportScreen.Visibility = Visibility.Collapsed;
 
-            if (LicenseObject.OtherFeatures.HasFlag(LicenseDefinitions.OtherFeatures.ImportData))//Context menu, import screen
+            if (LicenseObject.OtherFeatures.HasFlag(LicenseDefinitions.OtherFeatures.ImportScreen))//Context menu, import screen
                 lblContextImport.Visibility = Visibility.Visible;
             else
                 lblContextImport.Visibility = Visibility.Collapsed;
 
-            if (LicenseObject.OtherFeatures.HasFlag(LicenseDefinitions.OtherFeatures.ExportData))//Context menu, export screen
+            if (LicenseObject.OtherFeatures.HasFlag(LicenseDefinitions.OtherFeatures.ExportScreen))//Context menu, export screen
                 lblContextExport.Visibility = Visibility.Visible;
             else
                 lblContextExport.Visibility = Visibility.Collapsed;

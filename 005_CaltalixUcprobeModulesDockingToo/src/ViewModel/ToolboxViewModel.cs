@@ -476,15 +476,15 @@ namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.ViewModel
             bool enabled;
             if (type.Equals("Numeric1"))
             {
-                enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.NumericIndicators.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.NumericIndicators.Numeric);
+                enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.NumericIndicators.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.NumericIndicators.Numeric1);
             }
             else if (type.Equals("Numeric2"))
             {
-                enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.NumericIndicators.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.NumericIndicators.Numerical2);
+                enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.NumericIndicators.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.NumericIndicators.Numeric2);
             }
             else if (type.Equals("Numeric3"))
             {
-                enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.NumericIndicators.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.NumericIndicators.Numerical3);
+                enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.NumericIndicators.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.NumericIndicators.Numeric3);
             }
             else if (type.Equals("NumericUpDown"))
             {
@@ -508,21 +508,21 @@ namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.ViewModel
             switch (type)
             {
                 case "Graph2":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.Charts.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.Charts.StripChart);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.Charts.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.Charts.Line);
                     break;
                 case "Graph3":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.Charts.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.Charts.ShiftingChart);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.Charts.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.Charts.Marker);
                     break;
                 case "Graph4":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.Charts.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.Charts.MultiplotChart);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.Charts.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.Charts.Area);
                     break;
                 case "CustomXYGraph":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.Charts.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.Charts.CustomXYGraph);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.Charts.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.Charts.XYChart);
                     break;
                 // Added TB graph.
                 case "TBGraph":
-                    // TBGraph has no flag of its own and follows the CustomXYGraph licence bit.
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.Charts.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.Charts.CustomXYGraph);
+                    // TBGraph follows the custom XY graph's licence bit, XYChart.
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.Charts.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.Charts.XYChart);
                     break;
             }
 
@@ -541,25 +541,25 @@ namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.ViewModel
             switch (type)
             {
                 case "TextTool":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.Text);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.TextTool);
                     break;
                 case "Bitmap":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.Bitmap);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.BitmapAnimation);
                     break;
                 case "Spreadsheet":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.Spreadsheet);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.Spreadsheets);
                     break;
                 case "TerminalWindow":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.UcosIiiInformation);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.TerminalWindow);
                     break;
                 case "Trigger":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.ActionButton);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.uCTraceTrigger);
                     break;
                 case "TargetConfig":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.TargetConfig);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.TargetCfg);
                     break;
                 case "DataLogger":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.DataLogging);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.DataLogger);
                     break;
                 case "HidControl":
                     enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.HidControl);
@@ -568,20 +568,20 @@ namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.ViewModel
                     enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.TLEDsControl);
                     break;
                 case "RgbPalette":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.RGBPalette);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.RgbPalette);
                     break;
                 case "RadioButtonsControl":
                     enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.WritableControl.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.WritableControl.RadioButtons);
                     break;
                 case "CompassControl":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.Compass);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.CompassControl);
                     break;
                 // Added TreeView.
                 case "TreeViewControl":
-                // TreeView and 3D cube share one case, so both follow the ExperimentalFeatures
-                // licence flag.
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.TreeViewControl);
+                    break;
                 case "Cube3DControl":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.ExperimentalFeatures);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.Cube3D);
                     break;
 
                 default:
@@ -622,21 +622,21 @@ namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.ViewModel
                     enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.WritableControl.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.WritableControl.CustomSwitch);
                     break;
                 case "CustomCheckbox":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.WritableControl.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.WritableControl.CustomCheckbox);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.WritableControl.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.WritableControl.Checkbox);
                     break;
                 case "BitControl":
                     enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.WritableControl.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.WritableControl.BitControl);
                     break;
                 // Moved terminal window to miscellaneous category.
                 case "TerminalWindow":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.UcosIiiInformation);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.TerminalWindow);
                     break;
                 case "NumericUpDown":
                     enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.WritableControl.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.WritableControl.NumericUpDown);
                     break;
                 // Added TextBox.
                 case "TextboxControl":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.WritableControl.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.WritableControl.Textbox);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.WritableControl.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.WritableControl.TextboxControl);
                     break;
 
                 default:

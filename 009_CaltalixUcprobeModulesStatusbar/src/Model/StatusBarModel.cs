@@ -5,6 +5,7 @@ namespace Caltalix.Ucprobe.Modules.Statusbar.Model
     using Infrastructure.License;
     using Infrastructure.Model.AppServices.Modules;
     using Infrastructure.Resources;
+    using Language = Infrastructure.Resources.Language;
     using Caltalix.Ucprobe.Modules.Statusbar.ViewModel;
     using System.Globalization;
     using System.Windows.Media.Imaging;

@@ -359,7 +359,7 @@ namespace Caltalix.Ucprobe.Modules.Statusbar.ViewModel
             {
                 // The licence text is only built for this probe variant. For any other variant the
                 // message stays empty.
-                if (LicenseDefinitions.CustomProbeVersion == LicenseDefinitions.SpecialProbeVersion.Caltalix)
+                if (LicenseDefinitions.CustomProbeVersion == LicenseDefinitions.SpecialProbeVersion.None)
                 {
                     License[] licenses = AppLicenses.GetLicenses();
                     if (licenses != null && licenses.Any())
