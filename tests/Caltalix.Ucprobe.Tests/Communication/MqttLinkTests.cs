@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Caltalix.Ucprobe.Common;
+using Caltalix.Ucprobe.Common.Settings.Application;
+using Caltalix.Ucprobe.Common.Settings.Interfaces;
+using Caltalix.Ucprobe.Common.Settings.Target;
+using Caltalix.Ucprobe.Communication.Common;
+using Caltalix.Ucprobe.Communication.Common.Requests;
+using Caltalix.Ucprobe.Communication.GenericTarget.API;
+using Caltalix.Ucprobe.Infrastructure.Exception.Communication;
+using Caltalix.Ucprobe.Infrastructure.Model;
+using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.EventAggregator;
+using Caltalix.Ucprobe.Symbols.Common.Definition;
+using uPLibrary.Networking.M2Mqtt;
+using Xunit;
+
+namespace Caltalix.Ucprobe.Tests.Communication
+{
+    /// <summary>
+    /// A cloud workspace's link, the MQTT target the settings select, talking through a mosquitto
+    /// broker started on 127.0.0.1 to a board played by a second MQTT client.
+    /// </summary>
+    public class MqttLinkTests : IDisposable
+    {
+        readonly int port = FreePort();
+        readonly string folder = Path.Combine(Path.GetTempPath(), "mqtt-" + Guid.NewGuid().ToString("N"));
+        readonly StringBuilder brokerLog = new StringBuilder();
+        readonly Process broker;
+
+        public MqttLinkTests()
+        {
+            Definitions.EventAggregator = new DispatcherEventAggregator(new Microsoft.Practices.Prism.Events.EventAggregator());
+            Directory.CreateDirectory(folder);
+            var config = Path.Combine(folder, "mosquitto.conf");
+            File.WriteAllText(config, "listener " + port + " 127.0.0.1\nallow_anonymous true\nlog_dest stderr\nlog_type subscribe\n");
+            broker = new Process { StartInfo = new ProcessStartInfo("mosquitto", "-c " + config) { UseShellExecute = false, RedirectStandardError = true } };
+            broker.ErrorDataReceived += (s, e) => { lock (brokerLog) brokerLog.AppendLine(e.Data); };
+            broker.Start();
+            broker.BeginErrorReadLine();
+            if (!Until(() => { try { using (new TcpClient("127.0.0.1", port)) return true; } catch (SocketException) { return false; } }))
+            {
+                Dispose();
+                throw new InvalidOperationException("mosquitto did not start");
+            }
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var free = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return free;
+        }
+
+        static bool Until(Func<bool> condition)
+        {
+            for (var deadline = DateTime.UtcNow.AddSeconds(10); DateTime.UtcNow < deadline; Thread.Sleep(50))
+                if (condition()) return true;
+            return false;
+        }
+
+        /// <summary>
+        /// The link the program makes for a workspace whose selected interface is Cloud Only.
+        /// </summary>
+        static GenericTargetAPI Link()
+        {
+            var cloud = new CloudOnlySettings();
+            var settings = new CommunicationSettings(null)
+            {
+                Interfaces = new List<ISettings> { cloud },
+                EndianMode = EndiannessMode.LittleEndian,
+                StatisticsMode = StatisticsMode.BytesPerSecond
+            };
+            settings.SelectedInterface = cloud;
+            var link = new GenericTargetAPI();
+            link.ConfigureTargetFromSettings(settings);
+            return link;
+        }
+
+        /// <summary>
+        /// A payload variable as the MQTT symbol file gives it: it carries its broker and topic.
+        /// </summary>
+        ProbeSymbol Variable(string topic, string name, string dataType)
+        {
+            return new ProbeSymbol(SymbolsDefinitions.SymbolType.NormalVar)
+            {
+                Name = name, DataType = dataType, TopicName = topic,
+                HostName = "127.0.0.1", Port = port, ClientID = "ucprobe", KeepAlive = 60
+            };
+        }
+
+        static ReadRequest Request(ProbeSymbol symbol)
+        {
+            var request = new ReadRequest(symbol);
+            request.UpdatesRequest.Add(new UpdateControlRequest { Symbol = symbol });
+            return request;
+        }
+
+        [Fact]
+        public void ReadsTwoSymbolsAndWritesOne()
+        {
+            // The board keeps its variables by name and takes the JSON the program publishes.
+            var memory = new Dictionary<string, string> { { "Setpoint", "0" } };
+            var board = new MqttClient("127.0.0.1", port, false, MqttSslProtocols.None, null, null);
+            board.MqttMsgPublishReceived += (s, e) =>
+            {
+                var pair = Regex.Match(Encoding.UTF8.GetString(e.Message), "\"(\\w+)\":\"([^\"]*)\"");
+                lock (memory) memory[pair.Groups[1].Value] = pair.Groups[2].Value;
+            };
+            board.Connect("board", null, null, false, 0, false, null, null, true, 60);
+            board.Subscribe(new[] { "board/setpoint" }, new byte[] { 1 });
+            Assert.True(Until(() => { lock (brokerLog) return brokerLog.ToString().Contains("board 1 board/setpoint"); }));
+
+            var link = Link();
+            CommCapabilities capabilities;
+            Assert.True(link.OpenTarget(out capabilities));
+
+            // A read subscribes the program to the variable's topic; the board's values arrive later
+            // as publications on it, so Read itself returns false.
+            Assert.False(link.Read(Request(Variable("board/temperature", "Temperature", "int"))));
+            Assert.False(link.Read(Request(Variable("board/speed", "Speed", "unsigned short"))));
+            Assert.True(Until(() => { lock (brokerLog) return brokerLog.ToString().Contains("ucprobe 1 board/temperature") && brokerLog.ToString().Contains("ucprobe 1 board/speed"); }));
+            Assert.True(link.IsTargetOpened());
+
+            // The screens hand the value most significant byte first.
+            var setpoint = Variable("board/setpoint", "Setpoint", "unsigned int");
+            setpoint.WritableValue = new byte[] { 0, 0, 1, 44 };
+            Assert.True(link.Write(setpoint));
+            Assert.True(Until(() => { lock (memory) return memory["Setpoint"] == "300"; }));
+
+            link.CloseTarget();
+            board.Disconnect();
+        }
+
+        [Fact]
+        public void UnreachableBrokerRaisesAProbeCommunicationError()
+        {
+            broker.Kill();
+            broker.WaitForExit(5000);
+            var link = Link();
+            CommCapabilities capabilities;
+            Assert.True(link.OpenTarget(out capabilities));
+            var error = Assert.Throws<ProbeCommunicationException>(() => link.Read(Request(Variable("board/temperature", "Temperature", "int"))));
+            Assert.Equal("MQTT ERROR", error.ExceptionErrorHint);
+            Assert.False(link.IsTargetOpened());
+        }
+
+        public void Dispose()
+        {
+            if (!broker.HasExited) broker.Kill();
+            broker.WaitForExit(5000);
+            broker.Dispose();
+            Directory.Delete(folder, true);
+        }
+    }
+}
