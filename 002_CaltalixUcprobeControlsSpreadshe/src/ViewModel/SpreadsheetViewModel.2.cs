@@ -11,7 +11,6 @@ using System.Xml.Linq;
 using Microsoft.Office.Interop.Excel;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Definitions;
-using Caltalix.Ucprobe.Common.Misc;
 using Caltalix.Ucprobe.Controls.Spreadsheet.Model.Common;
 using Caltalix.Ucprobe.Controls.Spreadsheet.View;
 using Caltalix.Ucprobe.Infrastructure.Model;

@@ -1,16 +1,10 @@
 using System;
 using System.Linq;
 using System.Text;
-using Caltalix.Ucprobe.Common.Mutual.Manager;
 using Caltalix.Ucprobe.Controls.Spreadsheet.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.BaseClasses.Tools;
-using Caltalix.Ucprobe.Infrastructure.Command;
-using Caltalix.Ucprobe.Infrastructure.Common.Utilities;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Enums;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.Spreadsheet;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Update.Spreadsheet;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Microsoft.Office.Interop.Excel;
 using Microsoft.Win32;

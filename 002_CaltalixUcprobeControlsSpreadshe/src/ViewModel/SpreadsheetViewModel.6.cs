@@ -10,9 +10,6 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel {
     using Caltalix.Ucprobe.Controls.Spreadsheet.Model.Common;
     using Caltalix.Ucprobe.Infrastructure.Model;
     using Caltalix.Ucprobe.Infrastructure.Model.Common;
-    using Caltalix.Ucprobe.Infrastructure.Model.Controls;
-    using Caltalix.Ucprobe.Infrastructure.Model.CustomEventsArgs.Diagram;
-    using Caltalix.Ucprobe.Infrastructure.View.Diagram.Settings;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.Spreadsheet;

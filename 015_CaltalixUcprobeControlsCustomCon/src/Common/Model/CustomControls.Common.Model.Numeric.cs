@@ -4,9 +4,7 @@ using System.Windows.Media;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
 using Caltalix.Ucprobe.Controls.CustomControls.Views.Numeric;
-using Caltalix.Ucprobe.Infrastructure.Logging;
 using Caltalix.Ucprobe.Infrastructure.Model;
-using Caltalix.Ucprobe.Infrastructure.PanelItems;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 

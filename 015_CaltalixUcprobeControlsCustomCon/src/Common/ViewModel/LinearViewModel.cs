@@ -9,8 +9,6 @@ using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls.Gauges;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls.Gauges.Agreements;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel

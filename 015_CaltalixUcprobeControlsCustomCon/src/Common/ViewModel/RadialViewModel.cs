@@ -7,7 +7,6 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel
     using System.Globalization;
     using System.Xml.Linq;
     using ComponentArt.Win.DataVisualization.Gauges;
-    using Infrastructure.Events;
     using Infrastructure.Model;
     using Infrastructure.Model.Common;
     using Infrastructure.View;

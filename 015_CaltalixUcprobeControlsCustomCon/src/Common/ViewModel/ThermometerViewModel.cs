@@ -13,7 +13,6 @@ using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls;
-using Caltalix.Ucprobe.Infrastructure.View.DiagramHyperLink;
 #endregion
 
 // ReSharper disable once CheckNamespace

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Caltalix.Ucprobe.Infrastructure.View ;
 using Caltalix.Ucprobe.Infrastructure.ViewModel ;
 using Caltalix.Ucprobe.Infrastructure.Styles;
-using Caltalix.Ucprobe.Infrastructure.Utility;
 using Caltalix.Ucprobe.Infrastructure.License;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Views.Cylinder

@@ -1,5 +1,4 @@
 using System;
-using Caltalix.Ucprobe.Common.Mutual;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;

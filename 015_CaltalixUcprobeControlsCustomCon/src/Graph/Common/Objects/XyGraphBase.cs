@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Interfaces;
 using Caltalix.Ucprobe.Common;
-using Caltalix.Ucprobe.Infrastructure.Common;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 

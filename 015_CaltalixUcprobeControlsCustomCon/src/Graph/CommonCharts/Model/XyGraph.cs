@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
-using Caltalix.Ucprobe.Common.Mutual;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.CommonCharts.ViewModel;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Interfaces;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Objects;

@@ -5,7 +5,6 @@ using SciChart.Charting.Visuals;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.CustomXYGraph.ViewModel;
-using Caltalix.Ucprobe.Infrastructure.Utilities;
 using Caltalix.Ucprobe.Infrastructure.License;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.CustomXYGraph.View

@@ -10,10 +10,7 @@ using Caltalix.Ucprobe.Controls.CustomControls.Graph.CustomXYGraph.Model.Common;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.CustomXYGraph.View;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Common.Logging;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Binding;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Panel;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs.Custom;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 

@@ -9,7 +9,6 @@ using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Extensions;
-using Caltalix.Ucprobe.Infrastructure.View.Extensions.Behaviours;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Axes;

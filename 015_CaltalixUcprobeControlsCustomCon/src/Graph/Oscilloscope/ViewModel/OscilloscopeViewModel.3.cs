@@ -12,20 +12,15 @@ using SciChart.Charting.Visuals.RenderableSeries;
 using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.ChartModifiers;
-using Caltalix.Ucprobe.Infrastructure.DataSupervisor.Common;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Symbols.Common.Enums;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using System.Linq;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.Related;
 using System.Windows.Input;
 using Microsoft.Practices.Prism.Commands;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Objects;
-using Caltalix.Ucprobe.Infrastructure.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
-using Caltalix.Ucprobe.Infrastructure.Helpers;
-using Caltalix.Ucprobe.Symbols.Common.Definition.Expressions;
 using Caltalix.Ucprobe.Common.Settings;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel

@@ -16,8 +16,6 @@ using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.Rela
 using Caltalix.Ucprobe.Infrastructure;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Console;
-using Caltalix.Ucprobe.Infrastructure.Model.Console.Response;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools;
@@ -32,7 +30,6 @@ using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Visuals.RenderableSeries;
-using CursorValueManipulationType = Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.Related.CursorValueManipulationType;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 {

@@ -5,14 +5,10 @@ using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.View;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.Related;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
-using Caltalix.Ucprobe.Infrastructure.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
-using Caltalix.Ucprobe.Infrastructure.View.Symbols;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using System.Timers;
 using Caltalix.Ucprobe.Infrastructure.Model;
-using Caltalix.Ucprobe.Common.Definitions.Debugger.MessagingAndDataChannels;
-using Caltalix.Ucprobe.Symbols.Common.Collections;
 using Caltalix.Ucprobe.Common.Definitions;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel

@@ -4,7 +4,6 @@ using System.Windows.Media.Animation;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Extensions;
 using Caltalix.Ucprobe.Infrastructure.Resources;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Enums;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Common.Interfaces;
 using Caltalix.Ucprobe.Controls.CustomControls.Common;

@@ -2,8 +2,6 @@ using System.Windows.Controls;
 using System.Xml.Linq;
 using System.Windows;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
-using Caltalix.Ucprobe.Infrastructure.Model.Progress;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 

@@ -10,14 +10,11 @@ using System.Windows;
 
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.Bitmap;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Enums;
 using Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces.ValueObject;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties;
 using Caltalix.Ucprobe.Common.PathManager;
 using Caltalix.Ucprobe.Controls.CustomControls.Common;

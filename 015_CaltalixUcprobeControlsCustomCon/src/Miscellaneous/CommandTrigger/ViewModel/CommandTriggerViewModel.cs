@@ -12,7 +12,7 @@ using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
-using Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
+using static Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
 using System.Diagnostics;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;

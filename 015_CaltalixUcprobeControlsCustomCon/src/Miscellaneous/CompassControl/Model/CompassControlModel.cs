@@ -5,7 +5,6 @@ using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CompassControl.View;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram;
-using Caltalix.Ucprobe.Infrastructure.ViewModel.Communication;
 
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CompassControl.Model

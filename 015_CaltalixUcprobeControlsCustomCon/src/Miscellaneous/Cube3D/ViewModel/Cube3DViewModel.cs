@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using Caltalix.Ucprobe.Infrastructure.Common;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.Cube3D.Model;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Infrastructure.ViewModel.Communication;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Common.Settings;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Windows;
-using Caltalix.Ucprobe.Infrastructure.Commands;
-using Caltalix.Ucprobe.Infrastructure.Events;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using System.Collections.Generic;
@@ -13,7 +11,6 @@ using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneou
 using System.Collections.ObjectModel;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Common.Settings;
-using Caltalix.Ucprobe.Infrastructure.Model.StreamCommunications;
 using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;

@@ -5,7 +5,6 @@ using Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.RgbPalette.ViewMode
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using System.Xml.Linq;
-using Caltalix.Ucprobe.Infrastructure.Events;
 using System.Windows.Media;
 using System.Windows;
 using Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram;

@@ -1,7 +1,5 @@
 using System;
 using System.Windows;
-using Caltalix.Ucprobe.Infrastructure.Commands;
-using Caltalix.Ucprobe.Infrastructure.Events;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.RgbPalette;
@@ -18,9 +16,7 @@ using System.Threading;
 using System.Collections.Concurrent;
 using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
-using Caltalix.Ucprobe.Infrastructure.Model.StreamCommunications;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
-using Caltalix.Ucprobe.Infrastructure.Profiler_Workspace;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.RgbPalette.ViewModel

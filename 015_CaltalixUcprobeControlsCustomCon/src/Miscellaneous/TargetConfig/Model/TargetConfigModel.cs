@@ -5,7 +5,6 @@ using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Model;
 using System.Windows;
 using System.Windows.Controls;
-using Caltalix.Ucprobe.Infrastructure.Events;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Model
 {

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Annotation;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.View
 {

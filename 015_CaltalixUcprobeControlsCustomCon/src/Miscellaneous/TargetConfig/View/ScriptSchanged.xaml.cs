@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Annotation;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.View
 {

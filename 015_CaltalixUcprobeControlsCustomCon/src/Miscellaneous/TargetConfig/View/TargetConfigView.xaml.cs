@@ -1,7 +1,6 @@
 using Caltalix.Ucprobe.Common.Dialogs.Resources;
 using Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Model;
 using Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.ViewModel;
-using Caltalix.Ucprobe.Infrastructure.Extensions;
 using Caltalix.Ucprobe.Infrastructure.Resources.Language;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.TargetConfig.Models;

@@ -545,7 +545,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TextTool.ViewMo
         /// While running, the text box is read-only so typed text cannot compete with live values.
         /// Stop undoes this.
         /// </summary>
-        public override void Start(Common.Settings.SettingsType settingsType)
+        public override void Start(Caltalix.Ucprobe.Common.Settings.SettingsType settingsType)
         {
             (ControlView as TextToolView).txtValue.IsReadOnly = true;
         }

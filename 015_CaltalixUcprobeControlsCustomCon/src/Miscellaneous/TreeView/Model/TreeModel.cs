@@ -3,13 +3,8 @@ using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TreeView.ViewModel;
-using Caltalix.Ucprobe.Infrastructure.Communications.ToTargetCommunications;
-using Caltalix.Ucprobe.Infrastructure.Communications.ToTargetCommunications.SolutionTargetsTasks.ToSolutionTargetTasks;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Communication;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Communication.EntityDefinitions;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
-using Caltalix.Ucprobe.Infrastructure.ViewModel.Symbols.Interfaces;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TreeView.Model
 {

@@ -8,7 +8,6 @@ using Caltalix.Ucprobe.Infrastructure.ViewModel ;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Telerik.Windows.Controls;
 using Caltalix.Ucprobe.Infrastructure.Styles;
-using Caltalix.Ucprobe.Infrastructure.MVVMSupport.ViewViewModelSupport;
 using Caltalix.Ucprobe.Controls.Spreadsheet;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TreeView.View

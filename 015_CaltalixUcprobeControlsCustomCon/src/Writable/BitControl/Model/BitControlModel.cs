@@ -1,18 +1,15 @@
 using Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Views;
 using Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.ViewModel;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
-using Caltalix.Ucprobe.Infrastructure.Model.Settings.Buttons;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.CommonControls;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties;
 using Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram;
 using Caltalix.Ucprobe.Symbols;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using System;
 using System.Xml.Linq;
-using Caltalix.Ucprobe.Symbols.Helpers;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Model
 {

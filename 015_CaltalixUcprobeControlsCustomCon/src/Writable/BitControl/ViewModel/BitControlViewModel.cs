@@ -1,13 +1,10 @@
 using Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Views;
 using Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Model;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.CommonControls;
 using Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Writable;
-using Caltalix.Ucprobe.Common.Definitions.Protocol;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Common.Definitions;
-using Caltalix.Ucprobe.Infrastructure.MessageTranslator.Specific;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 

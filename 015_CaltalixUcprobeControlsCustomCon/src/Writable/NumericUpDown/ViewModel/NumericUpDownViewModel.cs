@@ -8,7 +8,6 @@ using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Writable;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Symbols.Common.Definition.ViewData;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Collections.ObjectModel;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Controls;
 
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Flowchart;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls;
 using System.Windows;

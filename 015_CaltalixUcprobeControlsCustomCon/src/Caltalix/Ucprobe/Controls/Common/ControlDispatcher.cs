@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Common.Settings;
-using Caltalix.Ucprobe.Common.Utility;
 using Caltalix.Ucprobe.Controls.Common.Controls;
 using Caltalix.Ucprobe.Controls.Common.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.Model.Common.Interfaces;
