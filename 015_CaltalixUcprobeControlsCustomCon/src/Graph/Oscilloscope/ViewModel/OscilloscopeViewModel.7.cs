@@ -225,7 +225,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 				strOption = PROBE_SCOPE_32_BIT_EN_NAME;
 			}
 			strAlertMsg = string.Format(strAlertMsg, channel.Index, strOption);
-			var message = new Common.AlertWindow { Owner = Definitions.MainWindow, Message = strAlertMsg };
+			var message = new Caltalix.Ucprobe.Common.AlertWindow { Owner = Definitions.MainWindow, Message = strAlertMsg };
 			message.ShowDialog();
 
 		}
@@ -421,7 +421,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
 		private static void ShowWarningMessageAsDialog(string message)
 		{
-			var warningMsg = new Common.AlertWindow { Message = message };
+			var warningMsg = new Caltalix.Ucprobe.Common.AlertWindow { Message = message };
 			warningMsg.ShowDialog();
 		}
 
@@ -508,7 +508,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 						symbol.SelectedInterface = command.Selected_Interface;
 						symbol.Device_Id = command.Device_Id;
 						// Processor selection is enabled only when the symbol source is a file.
-						symbol.Is_Processor_Selection_Enabled = command.Selected_Interface == Common.Settings.SettingsType.File ? true : false;
+						symbol.Is_Processor_Selection_Enabled = command.Selected_Interface == Caltalix.Ucprobe.Common.Settings.SettingsType.File ? true : false;
 						symbol.OriginalPath = symbol.Path;
 
 						string symbolPath = symbol.Path;

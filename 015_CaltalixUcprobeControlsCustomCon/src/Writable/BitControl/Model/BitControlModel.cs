@@ -13,6 +13,8 @@ using System.Xml.Linq;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Model
 {
+    using BitControl = Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Views.BitControl;
+
     public class BitControlModel : CustomControl
     {
         public int SizeInBytes

@@ -23,6 +23,8 @@ using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.ViewModel
 {
+    using BitControl = Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Views.BitControl;
+
     public class BitControlViewModel : IControlViewModel, IBitControlProperties
     {
         private int? sizeInBytes;
@@ -383,7 +385,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.ViewModel
         /// NodeView ancestor, stopping at the node's view. Layout errors are swallowed so a partly
         /// built tree does not throw.
         /// </summary>
-        public void UpdateControlLayout(ref Views.BitControl control, double width, double height)
+        public void UpdateControlLayout(ref BitControl control, double width, double height)
         {
             try
             {

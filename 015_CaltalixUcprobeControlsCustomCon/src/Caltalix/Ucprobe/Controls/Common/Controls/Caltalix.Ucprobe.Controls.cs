@@ -2,7 +2,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls {
     using Caltalix.Ucprobe.Controls.CustomControls.Common.Model;
     using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
     using Caltalix.Ucprobe.Controls.CustomControls.Views.Numeric;
-    using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+    using Caltalix.Ucprobe.Infrastructure.License;
     using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
@@ -112,7 +112,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls {
     using Caltalix.Ucprobe.Controls.CustomControls.Common.Model;
     using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
     using Caltalix.Ucprobe.Controls.CustomControls.Views.Quadrant;
-    using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+    using Caltalix.Ucprobe.Infrastructure.License;
     using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
@@ -215,7 +215,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
     using Caltalix.Ucprobe.Controls.CustomControls.Common.Model;
     using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
     using Caltalix.Ucprobe.Controls.CustomControls.Views.Radial;
-    using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+    using Caltalix.Ucprobe.Infrastructure.License;
     using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
@@ -316,7 +316,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
     using CustomControls.Common.Model;
     using CustomControls.Common.ViewModel;
     using CustomControls.Views.Semicircle;
-    using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+    using Caltalix.Ucprobe.Infrastructure.License;
     using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
@@ -419,7 +419,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
     using Caltalix.Ucprobe.Controls.CustomControls.Common.Model;
     using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
     using Caltalix.Ucprobe.Controls.CustomControls.Views.Thermometer;
-    using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+    using Caltalix.Ucprobe.Infrastructure.License;
     using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;

@@ -3,7 +3,7 @@ using System.Xml.Linq;
 using Caltalix.Ucprobe.Controls.CustomControls.Common.Model;
 using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
 using Caltalix.Ucprobe.Controls.CustomControls.Views.Cylinder;
-using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+using Caltalix.Ucprobe.Infrastructure.License;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 

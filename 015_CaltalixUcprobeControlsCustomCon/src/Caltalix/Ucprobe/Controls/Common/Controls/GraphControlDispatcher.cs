@@ -12,7 +12,7 @@ using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.Model;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.ViewModel;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.Views;
-using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+using Caltalix.Ucprobe.Infrastructure.License;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;

@@ -3,7 +3,7 @@ using System.Xml.Linq;
 using Caltalix.Ucprobe.Controls.CustomControls.Common.Model;
 using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
 using Caltalix.Ucprobe.Controls.CustomControls.Views.HalfDonut;
-using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 
 namespace Caltalix.Ucprobe.Controls.Common.Controls

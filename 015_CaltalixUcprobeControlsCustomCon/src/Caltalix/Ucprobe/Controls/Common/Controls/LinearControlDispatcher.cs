@@ -4,7 +4,7 @@ using Caltalix.Ucprobe.Controls.CustomControls.Common.Model;
 using Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel;
 using Caltalix.Ucprobe.Controls.CustomControls.Views.Linear.Horizontal;
 using Caltalix.Ucprobe.Controls.CustomControls.Views.Linear.Vertical;
-using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
+using Caltalix.Ucprobe.Infrastructure.License;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 
