@@ -393,7 +393,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.CommonCharts.ViewModel
             VisualSeriesCollectionObj = new ObservableCollection<IChartSeriesViewModel>();
             // The chart view is not attached yet, so this assignment stores the style and its axis
             // layout is deferred.
-            TypeOfUpdateStyle = UpdateStyle.SweepMode;
+            TypeOfUpdateStyle = UpdateStyle.Sweep;
             EraseTrace = false;
 
             MaxNumSamples = GraphDefinitions.MaxNumSamplesDefaultValue;
@@ -423,7 +423,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.CommonCharts.ViewModel
                 {
                     // In sweep mode the Y axis sits on the right; every other style puts it on the
                     // left. The X axis is never flipped in either case.
-                    case UpdateStyle.SweepMode:
+                    case UpdateStyle.Sweep:
                         ChartMainObject.XAxis.FlipCoordinates = false;
                         ChartMainObject.YAxis.AxisAlignment = AxisAlignment.Right;
                         break;

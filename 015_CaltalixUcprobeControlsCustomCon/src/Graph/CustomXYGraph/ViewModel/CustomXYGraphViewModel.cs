@@ -774,7 +774,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.CustomXYGraph.ViewModel
         private void SetInitialAxisValues()
         {
             PlotMode = PlotMode.Burst;
-            PlotModeType = PlotModeType.FIFO;
+            PlotModeType = PlotModeType.Strip;
 
             BufferSize = 200;
 
@@ -1019,7 +1019,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.CustomXYGraph.ViewModel
                 }
                 else
                 {
-                    PlotMode = PlotMode.NotConfigured;
+                    PlotMode = PlotMode.NotApplied;
                 }
 
                 OnPropertyChanged("PlotModeType");

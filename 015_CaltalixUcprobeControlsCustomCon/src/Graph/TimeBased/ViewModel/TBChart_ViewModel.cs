@@ -125,8 +125,8 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.ViewModel
 
                 var updateStyle = TypeOfUpdateStyle;
 
-                // Coordinates are flipped only for CyclicUpdate.
-                if (updateStyle == UpdateStyle.CyclicUpdate)
+                // Coordinates are flipped only for Sweep.
+                if (updateStyle == UpdateStyle.Sweep)
                     styleResult = true;
 
                 return styleResult;
@@ -396,8 +396,8 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.ViewModel
 
             VisualSeriesCollectionObj = new ObservableCollection<IChartSeriesViewModel>();
 
-            // Cyclic update is the default, which also turns coordinate flipping on.
-            TypeOfUpdateStyle = UpdateStyle.CyclicUpdate;
+            // Sweep is the default, which also turns coordinate flipping on.
+            TypeOfUpdateStyle = UpdateStyle.Sweep;
 
             EraseTrace = false;
 

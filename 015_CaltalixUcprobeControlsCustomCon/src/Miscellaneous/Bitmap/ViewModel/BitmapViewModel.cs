@@ -188,29 +188,29 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.Bitmap.ViewMode
 
                     switch (image.Comparison)
                     {
-                        case ComparisonType.EqualTo:
+                        case ComparisonType.IsEqualTo:
                             // Exact floating-point equality, so a value like 0.1 + 0.2 does not
                             // match 0.3.
                             if (value == image.ComparisonValue) isValid = true;
                             break;
 
-                        case ComparisonType.GreaterThan:
+                        case ComparisonType.IsGreaterThan:
                             if (value > image.ComparisonValue) isValid = true;
                             break;
 
-                        case ComparisonType.GreaterThanEqualTo:
+                        case ComparisonType.IsGreaterThanOrEqualTo:
                             if (value >= image.ComparisonValue) isValid = true;
                             break;
 
-                        case ComparisonType.LessThan:
+                        case ComparisonType.IsLessThan:
                             if (value < image.ComparisonValue) isValid = true;
                             break;
 
-                        case ComparisonType.LessThanEqualTo:
+                        case ComparisonType.IsLessThanOrEqualTo:
                             if (value <= image.ComparisonValue) isValid = true;
                             break;
 
-                        case ComparisonType.NotEqualTo:
+                        case ComparisonType.IsNotEqualTo:
                             if (value != image.ComparisonValue) isValid = true;
                             break;
                     }

@@ -161,7 +161,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CommandTrigger.
 			TasksToExecute = new List<TaskRowBase>();
 			ControlInstanceName = "TriggerControl1";
 			
-			var rowSample = new EventRow() { IsAndColumnVisibility = Visibility.Hidden, Val = 0, Operand = Operand.Equals };
+			var rowSample = new EventRow() { IsAndColumnVisibility = Visibility.Hidden, Val = 0, Operand = Operand.IsEqual };
 			EventConditions.Add(rowSample);
 
 			var taskRow = new TaskRow() { IsDeleteButtonVisisble = Visibility.Hidden };
@@ -501,7 +501,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CommandTrigger.
 
 			switch (logic.Operator)
 			{
-				case Operand.Equals:
+				case Operand.IsEqual:
 					if (leftHand == rightHand)
 					{
 						return true;
@@ -510,7 +510,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CommandTrigger.
 					{
 						return false;
 					}
-				case Operand.Less:
+				case Operand.IsLess:
 					if (leftHand < rightHand)
 					{
 						return true;
@@ -519,7 +519,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CommandTrigger.
 					{
 						return false;
 					}
-				case Operand.Greater:
+				case Operand.IsGreater:
 					if (leftHand > rightHand)
 					{
 						return true;
@@ -528,7 +528,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CommandTrigger.
 					{
 						return false;
 					}
-				case Operand.LessEquals:
+				case Operand.IsLessThanOrEqual:
 					if (leftHand <= rightHand)
 					{
 						return true;
@@ -537,7 +537,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CommandTrigger.
 					{
 						return false;
 					}
-				case Operand.GreaterEquals:
+				case Operand.IsGreaterThanOrEqual:
 					if (leftHand >= rightHand)
 					{
 						return true;

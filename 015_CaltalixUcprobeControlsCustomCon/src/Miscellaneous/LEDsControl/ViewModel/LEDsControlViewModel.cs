@@ -237,12 +237,12 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.LEDsControl.Vie
                 var res = false;
                 switch (item.Comparison)
                 {
-                    case ComparisonType.Equal: if (value == item.ComparisonValue) res = true; break;
-                    case ComparisonType.GreaterThan: if (value > item.ComparisonValue) res = true; break;
-                    case ComparisonType.GreaterThanOrEqual: if (value >= item.ComparisonValue) res = true; break;
-                    case ComparisonType.LessThan: if (value < item.ComparisonValue) res = true; break;
-                    case ComparisonType.LessThanOrEqual: if (value <= item.ComparisonValue) res = true; break;
-                    case ComparisonType.NotEqual: if (value != item.ComparisonValue) res = true; break;
+                    case ComparisonType.IsEqualTo: if (value == item.ComparisonValue) res = true; break;
+                    case ComparisonType.IsGreaterThan: if (value > item.ComparisonValue) res = true; break;
+                    case ComparisonType.IsGreaterThanOrEqualTo: if (value >= item.ComparisonValue) res = true; break;
+                    case ComparisonType.IsLessThan: if (value < item.ComparisonValue) res = true; break;
+                    case ComparisonType.IsLessThanOrEqualTo: if (value <= item.ComparisonValue) res = true; break;
+                    case ComparisonType.IsNotEqualTo: if (value != item.ComparisonValue) res = true; break;
                 }
                 if (res)
                 {

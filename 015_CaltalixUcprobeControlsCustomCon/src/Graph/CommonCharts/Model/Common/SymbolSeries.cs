@@ -91,7 +91,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.CommonCharts.Model.Comm
             // Scrolling starts counting from the saved x-axis offset.
             currentSampleNumber = XAxisOffset;  
             xyValues.Clear();
-            if (TypeOfUpdateStyle == UpdateStyle.ScrollingLeft)
+            if (TypeOfUpdateStyle == UpdateStyle.ScrollLeft)
             {
                 _labelProvider = new RelativeTimeLabelProvider();
                 MainChart.XAxis.LabelProvider = _labelProvider;
@@ -122,14 +122,14 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.CommonCharts.Model.Comm
         {
             switch (TypeOfUpdateStyle)
             {
-                case UpdateStyle.ScrollingLeft:
+                case UpdateStyle.ScrollLeft:
                     // Style values other than these three ignore the update.
                     UpdateScrollingLeft(GetYValue(update));
                     break;
-                case UpdateStyle.Sweeping:
+                case UpdateStyle.Sweep:
                     UpdateSweeping(GetYValue(update));
                     break;
-                case UpdateStyle.Bursting:
+                case UpdateStyle.Burst:
                     UpdateBursting(GetYValues(update));
                     break;
             }

@@ -137,7 +137,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.Model.Common
             // 100 gives 101 points.
             xyValues.FifoCapacity = MaxNumSamples + 1;
 
-            if (TypeOfUpdateStyle == UpdateStyle.Sweeping) 
+            if (TypeOfUpdateStyle == UpdateStyle.Sweep) 
             {
                 InitXyCollection_SweepingMode();
             }
@@ -202,12 +202,12 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.Model.Common
         {
             switch (TypeOfUpdateStyle)
             {
-                case UpdateStyle.ScrollingLeft:
+                case UpdateStyle.ScrollLeft:
 
                     UpdateScrollingLeft(yPoint);
                     break;
 
-                case UpdateStyle.Sweeping:
+                case UpdateStyle.Sweep:
 
                     UpdateSweeping(yPoint);
                     break;
