@@ -22,8 +22,6 @@ using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.Model.Common.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.StatusBar;
-using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.Symbols.ReadData;
-using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.Symbols.WriteData;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
