@@ -8,7 +8,6 @@ using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.View;
 using System.Windows;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Infrastructure.Commands;
 using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using static Caltalix.Ucprobe.Common.Definitions.FileExtensions;
