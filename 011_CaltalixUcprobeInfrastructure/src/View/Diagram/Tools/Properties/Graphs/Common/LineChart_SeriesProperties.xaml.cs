@@ -4,11 +4,9 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Practices.Prism.Events;
-using Caltalix.Ucprobe.Infrastructure.Manager.Events;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using System.Diagnostics;
-using SciChart.Charting.Numerics.TickProviders;
 using SciChart.Charting.Visuals.RenderableSeries;
 using System.Collections.ObjectModel;
 
@@ -18,7 +16,6 @@ using SciChart.Charting.Visuals;
 using SciChart.Charting.ChartModifiers;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.Model.DataSeries;
-using Caltalix.Ucprobe.Infrastructure.Manager;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Common.Definitions;
 
@@ -413,7 +410,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs.C
                 string msg = "Invalid property name: " + propertyName;
 
                 if (ThrowOnInvalidPropertyName)
-                    throw new Exception(msg);
+                    throw new System.Exception(msg);
             }
         }
 
