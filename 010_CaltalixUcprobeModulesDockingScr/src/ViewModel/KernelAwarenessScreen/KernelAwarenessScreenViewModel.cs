@@ -240,8 +240,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 
       // Defaults for the CCES device and core. Saved layout values applied later in
       // AddViewsToTheModule override them.
-      Selected_Device = CCES_Device_Id.ADSP_BF592;
-      Selected_Core = CCES_Processor_Id.Unknown;
+      Selected_Device = CCES_Device_Id.Device0;
+      Selected_Core = CCES_Processor_Id.NoCore_NoProcessor;
 
       CoreDevice_Enabled = true;
 
@@ -451,7 +451,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
     {
       // The device and core narrow the symbol lookup only when the CCES hardware interface is
       // selected through Set_Screen_Layout. For any other interface they are ignored.
-      if (_current_Selected_Interface == CCESSupportedHardware.SettingsType)
+      if (_current_Selected_Interface == SettingsType.AnalogDevices_Settings)
       {
         return KernelAwarenessScreenModel.GetSymbolInformation(name, hardCodedSymbol, searchByMemoryAddress, Selected_Device, Selected_Core);
       }
@@ -643,7 +643,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
     internal void Set_Screen_Layout(SettingsType settings)
     {
       _current_Selected_Interface = settings;
-      if (settings == CCESSupportedHardware.SettingsType)
+      if (settings == SettingsType.AnalogDevices_Settings)
         CoreDevice_Visibility = Visibility.Visible;
       else
         CoreDevice_Visibility = Visibility.Collapsed;
@@ -1041,7 +1041,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
       // would target no real location, so each write in this class is guarded by this comparison.
       if (!toolbarSymbol.MemoryAddressInHex.Equals(MemoryAddressZero))
       {
-        var valueToSend = toolbarSymbol.GetByteInformation(ValueToResetTheStatistics);
+        var valueToSend = GetByteInformation(toolbarSymbol, ValueToResetTheStatistics);
         SendSymbolsToDataSupervisor(toolbarSymbol, valueToSend);
       }
       // This symbol name is used only here. Writing zero to it clears the stored maximum. Like the
@@ -1049,7 +1049,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
       var toolbarSymbol_CPU_usage = GetSymbolInformation("CPU_IntDisMeasMax_cnts", true, false);
       if (!toolbarSymbol_CPU_usage.MemoryAddressInHex.Equals(MemoryAddressZero))
       {
-        var valueToSend = toolbarSymbol_CPU_usage.GetByteInformation(0);
+        var valueToSend = GetByteInformation(toolbarSymbol_CPU_usage, 0);
         SendSymbolsToDataSupervisor(toolbarSymbol_CPU_usage, valueToSend);
       }
     }
@@ -1133,8 +1133,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
               // versions report a plain percentage: 50 stays 50. A version of zero means none has
               // been read yet, so the scaled form is assumed.
               value /= 100;
-              if (Extensions.OSDbg_VersionNumber != 0)
-              if (Extensions.OSDbg_VersionNumber < 30201)
+              if (OSDbg_VersionNumber != 0)
+              if (OSDbg_VersionNumber < 30201)
                 value *= 100;
 
               CpuUsageValue = value;
@@ -1150,9 +1150,9 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
           {
             double version;
             if (Double.TryParse(update.FormattedValue.ToString(), out version))
-              Extensions.OSDbg_VersionNumber = version;
+              OSDbg_VersionNumber = version;
             // Version_Nbr is set even when the value does not parse as a number. In that case it
-            // reads only "Version ", and Extensions.OSDbg_VersionNumber keeps its previous value.
+            // reads only "Version ", and OSDbg_VersionNumber keeps its previous value.
             Version_Nbr = GetVersionNumber(update.FormattedValue);
             break;
           }

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Settings.Application;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
+using Caltalix.Ucprobe.Infrastructure.Model;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;

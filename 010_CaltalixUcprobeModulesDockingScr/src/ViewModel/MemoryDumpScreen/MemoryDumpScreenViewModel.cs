@@ -22,6 +22,7 @@ using Caltalix.Ucprobe.Modules.Docking.Screens.Model.MemoryDumpScreen;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.MemoryDumpScreen;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.MemoryDumpScreen.Common;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
+using static Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
 using Microsoft.Practices.Prism.Commands;
 
 namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.MemoryDumpScreen
@@ -802,7 +803,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.MemoryDumpScreen
                 if (ok)
                 {
                     // In this case we only need the memory address and the number of bytes.
-                    AskForSymbol(MemoryAddress, BytesCount, PERIODIC_SYMBOL_NAME, PERIODIC_SYMBOL_DATATYPE, CCES_Processor_Id.Core_A, CCES_Device_Id.ADSP_BF561, CommSettings.SelectedInterface.GetSettingsType());
+                    AskForSymbol(MemoryAddress, BytesCount, PERIODIC_SYMBOL_NAME, PERIODIC_SYMBOL_DATATYPE, CCES_Processor_Id.Core0, CCES_Device_Id.Device0, CommSettings.SelectedInterface.GetSettingsType());
                 }
             }
             else if (Source == MemDump_Source.SymbolBrowser)

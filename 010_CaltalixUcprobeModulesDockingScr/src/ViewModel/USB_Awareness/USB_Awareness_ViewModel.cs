@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using Caltalix.Ucprobe.Common.Settings.Application;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
+using Caltalix.Ucprobe.Infrastructure.Model;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
@@ -69,7 +70,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.USB_Awareness
             // The final false argument is passed to GetFormattedValue as is. The result is written
             // back onto the same update object, so the caller reads FormattedValue after this
             // returns.
-            update.FormattedValue = GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value,
+            update.FormattedValue = Definitions.GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value,
                                                       false);
         }
 

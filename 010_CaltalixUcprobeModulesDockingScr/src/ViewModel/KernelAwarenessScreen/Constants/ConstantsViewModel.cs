@@ -10,6 +10,7 @@ using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
 using Caltalix.Ucprobe.Common.Settings.Application;
 using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
+using Caltalix.Ucprobe.Infrastructure.Model;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
@@ -82,7 +83,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 		public void Init() {
 			ConstantsView constantView;
 
-			if (!LicenseObjects.OS_III_KA_FEATURES.HasFlag(OS_III_KA_Features.CONSTANTS))
+			if (!LicenseObjects.OS_III_KA_FEATURES.HasFlag(OS_III_KA_Features.uC_OSIII_Constants))
 			{
 				constantView = new ConstantsView(false) { ViewModelReference = this };	
 			}
@@ -134,7 +135,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 		/// </summary>
 		public override void Update(ControlUpdate update) {
 			if (is_Running) {
-				update.FormattedValue = GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
+				update.FormattedValue = Definitions.GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
 				PerformUpdate(update);
 			}
 		}

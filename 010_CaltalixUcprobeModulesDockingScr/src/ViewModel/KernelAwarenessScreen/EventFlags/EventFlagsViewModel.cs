@@ -17,6 +17,7 @@ using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
+using Caltalix.Ucprobe.Infrastructure.License;
 using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.EventFlags;
 using Caltalix.Ucprobe.Modules.Docking.Screens.Model.Common;

@@ -9,6 +9,7 @@ using System.Windows.Controls;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Common.Settings.Application;
+using Caltalix.Ucprobe.Infrastructure.License;
 using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
@@ -127,7 +128,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         public void Init()
         {
             //Check License here. 
-            if(!LicenseDefinitions.LicenseObjects.OS_III_KA_FEATURES.HasFlag(OS_III_KA_Features.FILE_SYSTEM_AWARENESS))
+            if(!LicenseDefinitions.LicenseObjects.OS_III_KA_FEATURES.HasFlag(OS_III_KA_Features.uC_OSIII_MemoryPool))
             {
                 //License does not have File System access.
                 AwarenessView = new MemoryPartitionsView(false)

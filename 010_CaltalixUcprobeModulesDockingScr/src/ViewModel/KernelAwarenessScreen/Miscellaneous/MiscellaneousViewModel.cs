@@ -350,9 +350,9 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 
         public void Init()
         {
-            // The AUTO_FIT license flag only selects the view variant. The data handling is the
+            // The uC_OSIII_Miscellaneous license flag only selects the view variant. The data handling is the
             // same in both cases.
-            if (!LicenseDefinitions.LicenseObjects.OS_III_KA_FEATURES.HasFlag(LicenseDefinitions.OS_III_KA_Features.AUTO_FIT))
+            if (!LicenseDefinitions.LicenseObjects.OS_III_KA_FEATURES.HasFlag(LicenseDefinitions.OS_III_KA_Features.uC_OSIII_Miscellaneous))
             {
                 this.AwarenessView = new MiscellaneousView(false) { ViewModelReference = this };
             }

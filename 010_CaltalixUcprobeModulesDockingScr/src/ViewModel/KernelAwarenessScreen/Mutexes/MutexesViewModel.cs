@@ -141,7 +141,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
             UserControl mutexesView;
             // Without the mutex feature in the license, the view is built in its restricted mode.
             // The view model is attached either way.
-            if (!LicenseDefinitions.LicenseObjects.OS_III_KA_FEATURES.HasFlag(LicenseDefinitions.OS_III_KA_Features.KernelAwareness_Mutexes))
+            if (!LicenseDefinitions.LicenseObjects.OS_III_KA_FEATURES.HasFlag(LicenseDefinitions.OS_III_KA_Features.uC_OSIII_Mutexes))
             {
                 mutexesView = new MutexesView(false);
                 ((MutexesView)mutexesView).ViewModelReference = this;
@@ -450,7 +450,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 
         private void AskForInitialPointer()
         {
-            SendSymbolsToDataSupervisor(_genericLinkedList.InitialPointerSymbol, SymbolSchedulingNumber, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.WritingTargetTaskType);
+            SendSymbolsToDataSupervisor(_genericLinkedList.InitialPointerSymbol, SymbolSchedulingNumber, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForNextTCBTask(uint memoryAddress, CCES_Device_Id deviceId, CCES_Processor_Id processorId)
@@ -503,7 +503,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     symbol.StructureMembers.Add(clon);
                 }
              
-                SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.WritingTargetTaskType);
+                SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.ReadWithCounter);
             }
         }
 
@@ -558,7 +558,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 SelectedInterface = update.Symbol.SelectedInterface
             };
             
-            SendSymbolsToDataSupervisor(nameSymbol, SymbolSchedulingNumber, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.WritingTargetTaskType);
+            SendSymbolsToDataSupervisor(nameSymbol, SymbolSchedulingNumber, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForDbgName(ControlUpdate update, CCES_Device_Id deviceId, CCES_Processor_Id processorId)
@@ -643,13 +643,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private void AskForAwarenessFeatureCount()
         {
             ProbeSymbol symbol = AwarenessModel.GetSymbolInformation(AwarenessCount_SymbolName, true, false);
-            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.WritingTargetTaskType);
+            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void AskForAwarenessStructureSize()
         {
             ProbeSymbol symbol = AwarenessModel.GetSymbolInformation(AwarenessStructureSize_SymbolName, true, false);
-            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.WritingTargetTaskType);
+            SendSymbolsToDataSupervisor(symbol, SymbolSchedulingNumber, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>

@@ -116,7 +116,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         {
             // The flag passed to the view depends on whether the license includes the Queues
             // feature.
-            if (!LicenseObjects.OS_III_KA_FEATURES.HasFlag(OS_III_KA_Features.Queues))
+            if (!LicenseObjects.OS_III_KA_FEATURES.HasFlag(OS_III_KA_Features.uC_OSIII_MessageQueues))
                 AwarenessView = new QueuesView(false) { ViewModelReference = this };
             else
                 AwarenessView = new QueuesView(true) { ViewModelReference = this };

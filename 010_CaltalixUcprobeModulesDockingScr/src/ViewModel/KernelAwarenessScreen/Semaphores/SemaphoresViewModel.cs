@@ -187,7 +187,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         public void Init()
         {
             // The view gets a flag telling it whether the license has the semaphore feature.
-            bool hasOsIiiFeatures = ((LicenseDefinitions.OS_III_KA_Features)LicenseDefinitions.LicenseObjects.OS_III_KA_FEATURES).HasFlag(LicenseDefinitions.OS_III_KA_Features.OsISemaphores);
+            bool hasOsIiiFeatures = ((LicenseDefinitions.OS_III_KA_Features)LicenseDefinitions.LicenseObjects.OS_III_KA_FEATURES).HasFlag(LicenseDefinitions.OS_III_KA_Features.uC_OSIII_Semaphores);
             if (!hasOsIiiFeatures)
             {
                 AwarenessView = new SemaphoresView(false);

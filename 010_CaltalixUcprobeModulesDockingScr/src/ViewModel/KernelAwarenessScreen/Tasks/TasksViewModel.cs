@@ -182,7 +182,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         }
         public void Init()
         {
-            AwarenessView = LicenseDefinitions.LicenseObjects.OS_III_KA_FEATURES.HasFlag(LicenseDefinitions.OS_III_KA_Features.Tasks) ? (UserControl) new TasksView(true) {ViewModelReference = this} : new TasksView(false) {ViewModelReference = this};
+            AwarenessView = LicenseDefinitions.LicenseObjects.OS_III_KA_FEATURES.HasFlag(LicenseDefinitions.OS_III_KA_Features.uC_OSIII_Tasks) ? (UserControl) new TasksView(true) {ViewModelReference = this} : new TasksView(false) {ViewModelReference = this};
             rows = new ObservableCollection<Ka3TaskRow>();
             clockFreqMhzValue = DefaultCpuClockFreqInMhz;
             this.configuredRowsCount = 0;

@@ -211,7 +211,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 
             // The license flag only selects which view variant is built; the rest of Init runs
             // either way.
-            if ((LicenseObjects.OS_III_KA_FEATURES).HasFlag(OS_III_KA_Features.TICK_LISTS_SCREEN) == true)
+            if ((LicenseObjects.OS_III_KA_FEATURES).HasFlag(OS_III_KA_Features.uC_OSIII_TickLists) == true)
             {
                 isTickListsEnabled = true;
             }

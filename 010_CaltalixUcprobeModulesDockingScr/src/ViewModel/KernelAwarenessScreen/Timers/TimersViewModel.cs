@@ -163,7 +163,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
             
             // The flag passed to the view reflects whether the license includes the timers
             // feature.
-            if (!(LicenseDefinitions.LicenseObjects.OS_III_KA_FEATURES).HasFlag(LicenseDefinitions.OS_III_KA_Features.UCOSIII_TIMERS))
+            if (!(LicenseDefinitions.LicenseObjects.OS_III_KA_FEATURES).HasFlag(LicenseDefinitions.OS_III_KA_Features.uC_OSIII_Timers))
             {
                  timersview = new KernelAwarenessModelViewScreen.Timers.TimersView(false);
                 timersview.ViewModelReference = this;

@@ -15,6 +15,7 @@ using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using System.Windows.Controls;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
+using Caltalix.Ucprobe.Infrastructure.Model;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 
@@ -1411,7 +1412,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.IP
             foreach (ProbeSymbol symbol in AddedSymbols)
             {
                 SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, SymbolsGroup,
-                                                                      TaskType.Read, 0, null, false, false, true);
+                                                                      TargetTaskType.TaskType.Read, 0, null, false, false, true);
             }
         }
 

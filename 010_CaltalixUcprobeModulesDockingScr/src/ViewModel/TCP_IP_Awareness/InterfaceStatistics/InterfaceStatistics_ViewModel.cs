@@ -13,6 +13,7 @@ using Caltalix.Ucprobe.Common.Settings.Application;
 using Caltalix.Ucprobe.Infrastructure.License;
 using static Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
+using Caltalix.Ucprobe.Infrastructure.Model;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
@@ -21,6 +22,7 @@ using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.InterfaceStatistics;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
+using static Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
 using System.ComponentModel;
 
 #endregion
@@ -390,7 +392,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.In
 
                // The view is created either way. The flag only tells it whether this feature is
                // licensed.
-               if (!LicenseObjects.TCP_AW_FEATURES.HasFlag(ProductAwareness))
+               if (!LicenseDefinitions.LicenseObjects.TCP_AW_FEATURES.HasFlag(ProductAwareness))
                {
                     view = new InterfaceStatistics_View(false)
                     {

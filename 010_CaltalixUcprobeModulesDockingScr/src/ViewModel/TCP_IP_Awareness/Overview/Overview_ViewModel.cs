@@ -8,6 +8,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Ov
     using System.Windows.Controls;
     using Infrastructure.License;
     using Infrastructure.Model.Common;
+    using Caltalix.Ucprobe.Infrastructure.Model;
     using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Infrastructure.Model.SymbolBrowser;
     using Infrastructure.View.Diagram;

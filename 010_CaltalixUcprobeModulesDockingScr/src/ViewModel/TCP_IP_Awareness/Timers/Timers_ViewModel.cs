@@ -287,7 +287,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Ti
 			// The view is built with its licensed features on or off depending on whether the TCP
 			// timers awareness flag is set. Either way InitView runs, so the tables are always
 			// filled.
-			if (!LicenseObjects.TCP_AW_FEATURES.HasFlag(ProductAwareness))
+			if (!LicenseDefinitions.LicenseObjects.TCP_AW_FEATURES.HasFlag(ProductAwareness))
 			{
 				AwarenessView = new Timers_View(false) { ViewModelReference = this };
 			}

@@ -32,6 +32,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
         private const int    StringLengthDefaultNumChars = 32;
 
         /// <summary>
+        /// The target pointer widths (OSPtrSize) the awareness parts handle, in bytes.
+        /// </summary>
+        public const int OSPtrSize2_ValueInBytes = 2;
+        public const int OSPtrSize4_ValueInBytes = 4;
+
+        /// <summary>
         /// This constant represents to which variable in target memory we are referencing to...
         /// </summary>
         private const string AwarenessObject_Tasks_Table_SymbolName = "OSTCBTbl";

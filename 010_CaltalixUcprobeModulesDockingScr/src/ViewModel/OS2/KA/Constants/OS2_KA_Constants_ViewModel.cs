@@ -315,7 +315,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Constants
         {
             // The view is built with false when the Constants feature is not licensed, and with
             // true when it is.
-            if (!LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES.HasFlag(LicenseDefinitions.OS_II_KA_Features.Constants))
+            if (!LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES.HasFlag(LicenseDefinitions.OS_II_KA_Features.uC_OSII_Constants))
             {
                 AwarenessView = new View.OS2.KA.Constants.OS2_KA_Constants_View(false) { ViewModelReference = this };
             }

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Windows.Controls;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
+using Caltalix.Ucprobe.Infrastructure.Model;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
@@ -131,7 +132,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.EventFlags
         public override void Update(ControlUpdate update)
         {
             // Update the value
-            update.FormattedValue = GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
+            update.FormattedValue = Definitions.GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
 
             ProbeSymbol symbol = update.Symbol;
 
@@ -462,7 +463,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.EventFlags
         {
             // The licence only decides which view constructor argument is used. The view model
             // itself is set up the same way either way.
-            if (!LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES.HasFlag(LicenseDefinitions.OS_II_KA_Features.EventFlags))
+            if (!LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES.HasFlag(LicenseDefinitions.OS_II_KA_Features.uC_OSII_EventFlags))
             {
                 var v = new OS2_KA_EventFlags_View(false);
                 v.ViewModelReference = this;

@@ -8,6 +8,7 @@ using System.Linq;
 using Caltalix.Ucprobe.Common;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
+using Caltalix.Ucprobe.Infrastructure.Model;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
@@ -118,7 +119,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mailboxes
 
         public override void Update(ControlUpdate update)
         {
-            update.FormattedValue = GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
+            update.FormattedValue = Definitions.GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
 
             var symbol = update.Symbol;
             if (symbol.Name.Equals(AwarenessObject_Count_SymbolName))
@@ -269,7 +270,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mailboxes
         public void Init()
         {
             // Without the mailboxes licence feature the view is built with false instead of true.
-            if (!LicenseObjects.OS_II_KA_FEATURES.HasFlag(OS_II_KA_Features.S_MAILBOXES_VIEW))
+            if (!LicenseObjects.OS_II_KA_FEATURES.HasFlag(OS_II_KA_Features.uC_OSII_Mailboxes))
             {
                 AwarenessView = new OS2_KA_Mailboxes_View(false) { ViewModelReference = this };
             }

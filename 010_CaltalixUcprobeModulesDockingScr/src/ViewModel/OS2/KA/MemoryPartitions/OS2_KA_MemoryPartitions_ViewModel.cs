@@ -1,5 +1,6 @@
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
+using Caltalix.Ucprobe.Infrastructure.Model;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
@@ -161,7 +162,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.MemoryPartit
 
         public override void Update( ControlUpdate update )
 		{
-            update.FormattedValue = GetFormattedValue( update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false );
+            update.FormattedValue = Definitions.GetFormattedValue( update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false );
 
             var symbol = update.Symbol;
 
@@ -299,7 +300,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.MemoryPartit
         /// </summary>
         public void Init()
         {
-            if ( !LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES.HasFlag( LicenseDefinitions.OS_II_KA_Features.MEMORY_POOLS ) )
+            if ( !LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES.HasFlag( LicenseDefinitions.OS_II_KA_Features.uC_OSII_MemoryPartitions ) )
             {
                 this.AwarenessView = new OS2_KA_MemoryPartitions_View( false );
                 ((OS2_KA_MemoryPartitions_View)this.AwarenessView).ViewModelReference = this;

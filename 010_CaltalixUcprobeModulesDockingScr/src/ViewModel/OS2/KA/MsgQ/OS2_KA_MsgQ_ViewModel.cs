@@ -122,7 +122,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.MsgQ
         public override void Update(ControlUpdate update)
         {
             // Save formatted value of the symbol.
-            update.FormattedValue = GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
+            update.FormattedValue = Definitions.GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
 
             ProbeSymbol symbolReceived = update.Symbol;
 
@@ -273,7 +273,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.MsgQ
         
         public void Init()
         {
-            if ((LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES & LicenseDefinitions.OS_II_KA_Features.OSIEKACanTrace) != LicenseDefinitions.OS_II_KA_Features.OSIEKACanTrace)
+            if ((LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES & LicenseDefinitions.OS_II_KA_Features.uC_OSII_MsgQ) != LicenseDefinitions.OS_II_KA_Features.uC_OSII_MsgQ)
             {
                 var viewWithoutUpdateTask = new OS2_KA_MsgQ_View(false)
                 {

@@ -11,6 +11,7 @@ using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
 using Caltalix.Ucprobe.Common.Settings.Application;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
+using Caltalix.Ucprobe.Infrastructure.Model;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View;
@@ -174,7 +175,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mutexes
         public override void Update(ControlUpdate update)
         {
             //Evaluate the FormattedValue;
-            update.FormattedValue = GetFormattedValue(update.Symbol.DataType,
+            update.FormattedValue = Definitions.GetFormattedValue(update.Symbol.DataType,
                                                       update.Symbol.SizeInBytes,
                                                       update.Value);
 
@@ -337,7 +338,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mutexes
             OS2_KA_Mutexes_View view;
             if (
                 LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES.HasFlag(
-                                LicenseDefinitions.OS_II_KA_Features.MutexesAwarenessView))
+                                LicenseDefinitions.OS_II_KA_Features.uC_OSII_Mutexes))
             {
                 view = new OS2_KA_Mutexes_View(true) { ViewModelReference = this };
             }

@@ -13,6 +13,7 @@ using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
 using Caltalix.Ucprobe.Common.Settings.Application;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
+using Caltalix.Ucprobe.Infrastructure.Model;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
@@ -21,6 +22,7 @@ using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common;
 using Caltalix.Ucprobe.Modules.Docking.Screens.View.OS2.KA.Semaphores;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
+using static Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
 
 #endregion
 
@@ -150,7 +152,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Semaphores
 
         public override void Update(ControlUpdate update)
         {
-            update.FormattedValue = GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
+            update.FormattedValue = Definitions.GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
 
             ProbeSymbol s = update.Symbol;
             if (s.Name.Equals(AwarenessObject_Count_SymbolName))
@@ -293,7 +295,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Semaphores
         {
             // The licence flag selects the full or the limited view. Both get this view model as
             // their reference.
-            AwarenessView = LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES.HasFlag(LicenseDefinitions.OS_II_KA_Features.SEMAPHORES)
+            AwarenessView = LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES.HasFlag(LicenseDefinitions.OS_II_KA_Features.uC_OSII_Semaphores)
                 ? (OS2_KA_Semaphores_View) new OS2_KA_Semaphores_View(true) {ViewModelReference = this}
                 : new OS2_KA_Semaphores_View(false) {ViewModelReference = this};
 

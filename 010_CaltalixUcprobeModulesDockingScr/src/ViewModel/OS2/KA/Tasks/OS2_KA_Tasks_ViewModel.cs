@@ -10,6 +10,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Tasks {
     using Caltalix.Ucprobe.Common.Settings.Application;
     using Caltalix.Ucprobe.Infrastructure.License;
     using Caltalix.Ucprobe.Infrastructure.Model.Common;
+    using Caltalix.Ucprobe.Infrastructure.Model;
     using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
     using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
     using Caltalix.Ucprobe.Infrastructure.View.Diagram;
@@ -17,6 +18,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Tasks {
     using Caltalix.Ucprobe.Infrastructure.View.Screen;
     using Caltalix.Ucprobe.Modules.Docking.Screens.View.OS2.KA.Tasks;
     using Caltalix.Ucprobe.Symbols.Common.Definition;
+    using static Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
     using System.Collections.ObjectModel;
     using Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common;
     #endregion USINGS
@@ -141,7 +143,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Tasks {
 
         #region UpdateMethod
         public override void Update(ControlUpdate update) {
-            update.FormattedValue = GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false); 
+            update.FormattedValue = Definitions.GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false); 
 
             ProbeSymbol symbol = update.Symbol;
             
@@ -290,7 +292,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Tasks {
 
             // When the licence lacks the TASKS feature, the view is built with false. The view
             // model is wired the same way in both cases.
-            if (!LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES.HasFlag(LicenseDefinitions.OS_II_KA_Features.TASKS)) {
+            if (!LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES.HasFlag(LicenseDefinitions.OS_II_KA_Features.uC_OSII_Tasks)) {
                 _view = new OS2_KA_Tasks_View(false);
                 _view.ViewModelReference = this;
             } else {

@@ -135,7 +135,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Timers
         public override void Update(ControlUpdate update)
         {
             // create string
-            update.FormattedValue = GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
+            update.FormattedValue = Definitions.GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
 
             var s = update.Symbol;
 
@@ -275,7 +275,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Timers
         {
             // Without the timers license flag the view is built with false. Either way the view
             // holds a reference back to this view model.
-            if (!LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES.HasFlag(LicenseDefinitions.OS_II_KA_Features.OS_II_KA_Timers))
+            if (!LicenseDefinitions.LicenseObjects.OS_II_KA_FEATURES.HasFlag(LicenseDefinitions.OS_II_KA_Features.uC_OSII_Timers))
             {
                 var view = new OS2_KA_Timers_View(false);
                 view.ViewModelReference = this;
