@@ -334,7 +334,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License
                     // Update licenses on disk
                     try
                     {
-                        License[] licensesDownloadedFromServer = (Licensing.Shared.ExtensionMethods.Deserialize(AesEncryptor.Binary.Decrypt(licensesDownloadedFromServerCompressedAndEncrypted, Licensing.Shared.Definitions.AppKey.Symmetric.Key, Licensing.Shared.Definitions.AppKey.Symmetric.IV).AsEnumerable().Reverse().ToArray())) as License[];
+                        License[] licensesDownloadedFromServer = (Licensing.Shared.ExtensionMethods.Deserialize(AesEncryptor.Binary.Decrypt(licensesDownloadedFromServerCompressedAndEncrypted, Licensing.Shared.Definitions.AppKey.Symmetric.Key, Licensing.Shared.Definitions.AppKey.Symmetric.IV).Reverse().ToArray())) as License[];
 
                         if (licensesDownloadedFromServer != null)
                         {
@@ -409,7 +409,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License
                             throw ex;
                         }
 
-                        Licensing.Shared.Definitions.FeaturesSavedToDisk = (KeyValuePair<int, int>[]) Licensing.Shared.ExtensionMethods.Deserialize(featuresDecrypted.AsEnumerable().Reverse().ToArray());
+                        Licensing.Shared.Definitions.FeaturesSavedToDisk = (KeyValuePair<int, int>[]) Licensing.Shared.ExtensionMethods.Deserialize(featuresDecrypted.Reverse().ToArray());
                     }
                     else
                     {
@@ -663,7 +663,7 @@ namespace Caltalix.Ucprobe.Infrastructure.License
             try
             {
                 var timeFromInternetInUniversalTime =
-                    (DateTime) AesEncryptor.Binary.Decrypt(InternetManager.DownloadData(Licensing.Shared.Definitions.Urls.GetTimeEncryptedUrl).AsEnumerable().Reverse().ToArray(), Licensing.Shared.Definitions.AppKey.Symmetric.Key, Licensing.Shared.Definitions.AppKey.Symmetric.IV).Deserialize();
+                    (DateTime) AesEncryptor.Binary.Decrypt(InternetManager.DownloadData(Licensing.Shared.Definitions.Urls.GetTimeEncryptedUrl).Reverse().ToArray(), Licensing.Shared.Definitions.AppKey.Symmetric.Key, Licensing.Shared.Definitions.AppKey.Symmetric.IV).Deserialize();
                 
                 Licensing.Shared.Definitions.TimeFromInternetInUniversalTime = timeFromInternetInUniversalTime;
                 Licensing.Shared.Definitions.TimeLastTimeProbeRanInUniversalTime = timeFromInternetInUniversalTime;

@@ -105,7 +105,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
                 {
                     // The bytes are reversed so the most significant byte comes first; for
                     // example, {0x34, 0x12} is shown as "12 34".
-                    value = value.AsEnumerable().Reverse().ToArray();
+                    value = value.Reverse().ToArray();
                     Set_HEX_Representation(type, size, value);
                     Set_Binary_Representation(type, size, value);
                 }

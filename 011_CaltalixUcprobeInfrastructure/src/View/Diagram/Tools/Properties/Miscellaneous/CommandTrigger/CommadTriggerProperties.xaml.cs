@@ -308,7 +308,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
             {
                 ComboBox tester = sender as ComboBox;
 
-                foreach (var item in CommandTriggerControls.GetControls().AsEnumerable().Reverse())
+                foreach (var item in CommandTriggerControls.GetControls().Reverse())
                 {
                     if (commandTriggerProperties == item)
                     {
