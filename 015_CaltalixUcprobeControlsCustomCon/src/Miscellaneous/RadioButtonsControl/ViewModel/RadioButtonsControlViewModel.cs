@@ -14,6 +14,8 @@ using Caltalix.Ucprobe.Common.Settings;
 using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
+using Caltalix.Ucprobe.Infrastructure.Model;
+using Caltalix.Ucprobe.Common.Definitions;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 
