@@ -517,7 +517,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
         /// <summary>
         /// An empty array returns 0 instead of 0/0 = NaN.
         /// </summary>
-        public static double Mean(this double[] values)
+        public static double Mean(double[] values)
         {
             return values.Length == 0 ? 0 : Mean(values, 0, values.Length);
         }
@@ -525,7 +525,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
         /// <summary>
         /// Averages values[start..end-1]. If start equals end, the result is NaN.
         /// </summary>
-        private static double Mean(this double[] values, int start, int end)
+        private static double Mean(double[] values, int start, int end)
         {
             double s = 0;
 
@@ -539,7 +539,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
         /// <summary>
         /// An empty array returns 0. For example, {3, 4} gives sqrt((9 + 16) / 2) ≈ 3.54.
         /// </summary>
-        public static double RootMeanSquare(this double[] values)
+        public static double RootMeanSquare(double[] values)
         {
             return values.Length == 0 ? 0 : RootMeanSquare(values, 0, values.Length);
         }
@@ -547,7 +547,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
         /// <summary>
         /// Squares are summed before the root. With start equal to end, the result is NaN.
         /// </summary>
-        private static double RootMeanSquare(this double[] values, int start, int end)
+        private static double RootMeanSquare(double[] values, int start, int end)
         {
             double s = 0;
 

@@ -751,8 +751,8 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.
             }
             DeltaY_Min = section.Min();
             DeltaY_Max = section.Max();
-            DeltaY_AVG = section.Average();
-            DeltaY_RMS = Math.Sqrt(section.Average(v => v * v));
+            DeltaY_AVG = OscilloscopeViewModel.Mean(section.ToArray());
+            DeltaY_RMS = OscilloscopeViewModel.RootMeanSquare(section.ToArray());
         }
 
         private double ValueAt(int x)
