@@ -36,9 +36,8 @@ namespace Syncfusion.UI.Xaml.Diagram
     {
     }
 
-    public class ItemDeletingEventArgs : DiagramEventArgs
+    public class ItemDeletingEventArgs : DiagramPreviewEventArgs
     {
-        public bool Cancel { get; set; }
     }
 
     public class ItemDropEventArgs : EventArgs

@@ -180,6 +180,15 @@ namespace Syncfusion.UI.Xaml.Diagram
         public double UnitWidth { get => unitWidth; set => Set(ref unitWidth, value); }
         public double UnitHeight { get => unitHeight; set => Set(ref unitHeight, value); }
         public double RotateAngle { get => rotateAngle; set => Set(ref rotateAngle, value); }
+        public ToolTipSettings ToolTip { get; set; } = new ToolTipSettings();
+    }
+
+    /// <summary>The tool tip of the selection and how it shows.</summary>
+    public class ToolTipSettings : DiagramNotifier
+    {
+        private ToolTipConstraints constraints = ToolTipConstraints.Default;
+
+        public ToolTipConstraints Constraints { get => constraints; set => Set(ref constraints, value); }
     }
 
     /// <summary>A text annotation of a node or connector.</summary>

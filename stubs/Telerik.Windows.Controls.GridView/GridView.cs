@@ -201,6 +201,12 @@ namespace Telerik.Windows.Controls
 
     public class RadGridView : GridViewDataControl
     {
+        /// <summary>Raised once the rows are loaded; the stand-in loads no rows, so never raises it.</summary>
+        public event EventHandler DataLoaded;
+
+        public bool CanUserFreezeColumns { get; set; } = true;
+
+        public bool CanUserReorderColumns { get; set; } = true;
     }
 
     public class RadTreeListView : GridViewDataControl

@@ -57,5 +57,10 @@ namespace Caltalix.Ucprobe.Common.Settings {
         /// Analog Devices settings.
         /// </summary>
         AnalogDevices_Settings,
+
+        /// <summary>
+        /// Several TCP servers, one for each processor.
+        /// </summary>
+        ManyTCPServers,
     }
 }

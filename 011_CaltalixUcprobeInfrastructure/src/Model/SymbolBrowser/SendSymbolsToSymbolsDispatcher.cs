@@ -57,7 +57,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser
         void SendSymbol(ProbeSymbol symbol, IUpdate objectToUpdate, string group, TargetTaskType.TaskType taskType, int numTimesToSchedule, byte[] valueToWrite, bool flushCollections, bool isScopeRequest)
         {
             // For a plain Read the symbol's previous WritableValue is left untouched.
-            if (taskType == TargetTaskType.TaskType.Write || taskType == TargetTaskType.TaskType.ReadWrite)
+            if (taskType == TargetTaskType.TaskType.Write)
             {
                 symbol.WritableValue = valueToWrite;
             }

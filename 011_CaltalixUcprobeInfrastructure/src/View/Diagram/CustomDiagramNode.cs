@@ -1982,7 +1982,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram
 			{
                 foreach (var item in this.Symbols)
                 {
-                    SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(item, this, ScreenId, TargetTaskType.TaskType.None, 0, null, false, false, true);
+                    SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(item, this, ScreenId, TargetTaskType.TaskType.Read, 0, null, false, false, true);
                 }
 			}
         }

@@ -4,6 +4,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using Caltalix.Ucprobe.Common.Settings;
+using Caltalix.Ucprobe.Common.Settings.Target.uVision;
 using SystemAlias = System;
 
 namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools.Templates
@@ -20,7 +21,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools.Templates
 
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
-			IDECompiler refuVisionCompilerToolParameters = this.DataContext as IDECompiler;
+			uVision_Settings refuVisionCompilerToolParameters = this.DataContext as uVision_Settings;
 		}
 	}
 }
