@@ -9,7 +9,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Screen
     {
         string ScreenId { get; }
 
-        ProbeSymbol GetSymbolInformation(string name, bool hardCodedSymbol, bool searchByMemoryAddress);
+        ProbeSymbol GetSymbolInformation(string name, bool hardCodedSymbol = true, bool searchByMemoryAddress = false);
 
         void DeleteScreen();
 

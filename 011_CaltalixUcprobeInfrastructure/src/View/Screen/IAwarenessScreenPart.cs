@@ -1,7 +1,9 @@
 namespace Caltalix.Ucprobe.Infrastructure.View.Screen
 {
     using System.Windows.Controls;
+    using Caltalix.Ucprobe.Common.Settings.Application;
     using Caltalix.Ucprobe.Infrastructure.Model;
+    using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 
     /// <summary>
     /// A part of an awareness screen: its kind, its view and the screen it belongs to.
@@ -25,5 +27,15 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Screen
         UserControl GetView();
 
         void ExecuteAutoFit();
+
+        void Start(CommunicationSettings settings, bool newOS_NetCode);
+
+        void Stop();
+
+        void Reset();
+
+        void Delete();
+
+        void OnChangedFilepaths(SymbolBrowserGetChangedFilepathsCommandResponse command);
     }
 }
