@@ -74,12 +74,12 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
 
         #region Internal methods
 
-        internal void RemoveSymbolsToControl(IEnumerable<Symbols.Common.Definition.ProbeSymbol> symbols)
+        internal void RemoveSymbolsToControl(IEnumerable<Caltalix.Ucprobe.Symbols.Common.Definition.ProbeSymbol> symbols)
         {
             Trigger.RemoveSymbolsToControl(symbols);
         }
 
-        internal void AddSymbolsToControl(IEnumerable<Symbols.Common.Definition.ProbeSymbol> symbols)
+        internal void AddSymbolsToControl(IEnumerable<Caltalix.Ucprobe.Symbols.Common.Definition.ProbeSymbol> symbols)
         {
             Trigger.AddSymbolsToControl(symbols);
         }

@@ -146,12 +146,12 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
             LoadDataLoggingConfiguration(dataLoggingSection);
         }
 
-        public void RemoveSymbolsToControl(IEnumerable<Symbols.Common.Definition.ProbeSymbol> symbols)
+        public void RemoveSymbolsToControl(IEnumerable<Caltalix.Ucprobe.Symbols.Common.Definition.ProbeSymbol> symbols)
         {
             DataLogger.RemoveSymbolsToControl(symbols);
         }
 
-        public void AddSymbolsToControl(IEnumerable<Symbols.Common.Definition.ProbeSymbol> symbols)
+        public void AddSymbolsToControl(IEnumerable<Caltalix.Ucprobe.Symbols.Common.Definition.ProbeSymbol> symbols)
         {
             DataLogger.AddSymbolsToControl(symbols);
         }
@@ -365,8 +365,8 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
             if (maximunFileSize != null) MaximumFileSize = int.Parse(maximunFileSize.Value, CultureInfo.CurrentCulture);
             else throw new InvalidConfigurationFileException();
 
-            // Any Units value other than "MB" becomes GB.
-            if (units != null) Units = units.Value.Equals("MB") ? FileSizeUnits.MB : FileSizeUnits.GB;
+            // Any Units value other than "MB" becomes KB.
+            if (units != null) Units = units.Value.Equals("MB") ? FileSizeUnits.MB : FileSizeUnits.KB;
             else throw new InvalidConfigurationFileException();
         }
 

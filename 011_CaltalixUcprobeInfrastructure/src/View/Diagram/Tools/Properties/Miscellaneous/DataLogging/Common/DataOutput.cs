@@ -6,11 +6,7 @@ using System.Xml.Linq;
 using Caltalix.Ucprobe.Common.PathManager;
 using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
-using Caltalix.Ucprobe.Infrastructure.ViewModel.Utilities;
-using Caltalix.Ucprobe.Symbols.Watch.Watcher;
-using Caltalix.Ucprobe.Symbols.Watch.Watcher.Helpers;
 using System.Linq;
-using Caltalix.Ucprobe.Symbols.Symbol;
 using System.Text.RegularExpressions;
 
 namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.DataLogging.Common
