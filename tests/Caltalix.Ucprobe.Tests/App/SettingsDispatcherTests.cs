@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Caltalix.Ucprobe.Common.Settings;
+using Caltalix.Ucprobe.Common.Settings.Interfaces;
+using Caltalix.Ucprobe.Common.Settings.Target;
+using Caltalix.Ucprobe.Infrastructure.Settings.Common;
+using Xunit;
+
+namespace Caltalix.Ucprobe.Tests.App
+{
+    public class SettingsDispatcherTests
+    {
+        // The serial and debugger interfaces carry WPF types, which Mono cannot load.
+        private static List<ISettings> Interfaces() => new List<ISettings> { new CloudOnlySettings(), new TCPIPSettings() };
+
+        [Fact]
+        public void SavedSettingsAreReadBackOnTheNextStart()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
+            var saved = new SettingsDispatcher(null, null, Interfaces());
+            var tcp = (TCPIPSettings)saved.CommSettings.Interfaces.First(i => i is TCPIPSettings);
+            tcp.RemoteHost = "10.1.2.3";
+            tcp.RemotePort = "9931";
+            saved.CommSettings.SelectedInterface = tcp;
+            saved.CommSettings.SampleSpeed = 20;
+            saved.GeneralSettings.IsCheckForUpdatesEnabled = false;
+            saved.GeneralSettings.Proxy.SetServer("proxy.local");
+            saved.PerformSavingProcess();
+
+            SettingsType selected = SettingsType.NotApplied;
+            var loaded = new SettingsDispatcher(null, type => selected = type, Interfaces());
+            loaded.LoadInternetSettings();
+            loaded.LoadCommunicationSettings();
+
+            Assert.Equal(SettingsType.TCPIPSettings, selected);
+            Assert.Equal("10.1.2.3:9931", ((TCPIPSettings)loaded.CommSettings.SelectedInterface).RemoteHost + ":" + ((TCPIPSettings)loaded.CommSettings.SelectedInterface).RemotePort);
+            Assert.Equal(20, loaded.CommSettings.SampleSpeed);
+            Assert.False(loaded.GeneralSettings.IsCheckForUpdatesEnabled);
+            Assert.Equal(saved.GeneralSettings.Save().ToString(), loaded.GeneralSettings.Save().ToString());
+            Assert.Equal(Caltalix.Ucprobe.Common.Settings.Target.JLink.Common.JLinkType.SWD, loaded.GetJLinkType("swd"));
+        }
+    }
+}
