@@ -481,7 +481,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         {
                             request.AwarenessScreen = KAAwarenessScreen.ViewModelReference;
                         }
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.CreateScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.AddAwarenessScreen;
                         break;
                     }
                 case ScreenType.OS2_KA_Awareness:
@@ -491,7 +491,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         {
                             request.AwarenessScreen = OS2_KAAwarenessScreen.ViewModelReference;
                         }
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.CreateOS2_AwarenessScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.Add_OS2_KAcreen;
                         break;
                     }
                 case ScreenType.TCP_IP_Awareness_STR9:
@@ -502,7 +502,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         {
                             request.AwarenessScreen = TCP_IP_AwarenessScreen.ViewModelReference;
                         }
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.CreateTCP_IP_AwarenessScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.Add_TCP_IP_Screen;
                         break;
                     }
                 case ScreenType.USB_Awareness:
@@ -510,7 +510,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         var USB_AwarenessScreen = screen as USB_Awareness_Model;
                         if (USB_AwarenessScreen != null)
                             request.AwarenessScreen = USB_AwarenessScreen.ViewModelReference;
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.CreateUSB_AwarenessScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.Add_USB_Screen;
                         break;
                     }
                 case ScreenType.Lib_Awareness:
@@ -518,7 +518,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         var Lib_AwarenessScreen = screen as Lib_Awareness_Model;
                         if (Lib_AwarenessScreen != null)
                             request.AwarenessScreen = Lib_AwarenessScreen.ViewModelReference;
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.CreateLib_AwarenessScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.Add_Lib_Screen;
                         break;
                     }
                 case ScreenType.Oscilloscope:
@@ -528,7 +528,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         {
                             request.Oscilloscope_Screen = oscilloscope_Screen.ViewModelReference;
                         }
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.CreateOscilloscopeScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.Add_Oscilloscope_Screen;
                         break;
                     }
                 case ScreenType.MemoryDump:
@@ -538,7 +538,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         {
                             request.MemoryDumpScreen = MemDump_Screen.ViewModelReference;
                         }
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.CreateMemoryDumpScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.Add_MemoryDump_Screen;
                         break;
                     }
             }
@@ -561,7 +561,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         {
                             request.AwarenessScreen = KAAwarenessScreen.ViewModelReference;
                         }
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.DeleteScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.RemoveAwarenessScreen;
                         break;
                     }
                 case ScreenType.OS2_KA_Awareness:
@@ -571,7 +571,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         {
                             request.AwarenessScreen = OS2_KAAwarenessScreen.ViewModelReference;
                         }
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.DeleteOS2_AwarenessScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.Remove_OS2_KAcreen;
                         break;
                     }
                 case ScreenType.TCP_IP_Awareness_STR9:
@@ -582,7 +582,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         {
                             request.AwarenessScreen = TCP_IP_AwarenessScreen.ViewModelReference;
                         }
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.DeleteTCP_IP_AwarenessScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.Remove_TCP_IP_Screen;
                         break;
                     }
                 case ScreenType.USB_Awareness:
@@ -590,7 +590,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         var USB_AwarenessScreen = screen as USB_Awareness_Model;
                         if (USB_AwarenessScreen != null)
                             request.AwarenessScreen = USB_AwarenessScreen.ViewModelReference;
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.DeleteUSB_AwarenessScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.Remove_USB_Screen;
                         break;
                     }
                 case ScreenType.Lib_Awareness:
@@ -598,7 +598,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         var Lib_AwarenessScreen = screen as Lib_Awareness_Model;
                         if (Lib_AwarenessScreen != null)
                             request.AwarenessScreen = Lib_AwarenessScreen.ViewModelReference;
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.DeleteLib_AwarenessScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.Remove_Lib_Screen;
                         break;
                     }
                 case ScreenType.Oscilloscope:
@@ -608,7 +608,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         {
                             request.Oscilloscope_Screen = oscilloscope_Screen.ViewModelReference;
                         }
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.DeleteOscilloscopeScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.Remove_Oscilloscope_Screen;
                         break;
                     }
                 case ScreenType.MemoryDump:
@@ -618,7 +618,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                         {
                             request.MemoryDumpScreen = MemDumpScreen.ViewModelReference;
                         }
-                        request.Action = ControlDispatcherRequestCommand.CommandAction.DeleteMemoryDumpScreen;
+                        request.Action = ControlDispatcherRequestCommand.CommandAction.Remove_MemoryDump_Screen;
                         break;
                     }
             }
@@ -634,6 +634,21 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
         private void SetActiveDiagram(DiagramVM viewModel)
         {
             SetActiveDiagramCommand?.Invoke(viewModel);
+        }
+
+        /// <summary>
+        /// Hands the screen this dispatcher's services; the commands set on the dispatcher are
+        /// read when the screen calls them.
+        /// </summary>
+        private void SetScreenDelegates(UserScreen screen)
+        {
+            screen.SetActiveSymbolsCommand = (oldKey, newKey) => SetActiveSymbolsCommand(oldKey, newKey);
+            screen.GetSymbolInformationCommand = GetSymbolInformation;
+            screen.GetSymbolInformationCoreCommand = GetSymbolInformationCore;
+            screen.SetActiveDiagramCommand = SetActiveDiagram;
+            screen.RequestToCustomDiagramNodeCommand = RequestToCustomDiagramNode;
+            screen.DeleteNodeFromScreenCommand = DeleteCustomDiagramNodeFromScreen;
+            screen.Paste_ScreenObjectsCommand = (root, operation, location) => Paste_ScreenObjectsCommand?.Invoke(root, operation, location);
         }
 
         #endregion
@@ -683,7 +698,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                 {
                     ScreenId = SelectedScreen.RegisteredName,
                     Symbols = symbols,
-                    Action = ControlDispatcherRequestCommand.CommandAction.AddSymbols,
+                    Action = ControlDispatcherRequestCommand.CommandAction.AddSymbolsRequest,
                     ScreenType = SelectedScreenType
                 };
 
@@ -722,7 +737,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
             var request = new ControlDispatcherRequestCommand(WindowDispatcherId)
             {
                 ScreenId = SelectedScreen.RegisteredName,
-                Action = ControlDispatcherRequestCommand.CommandAction.Delete,
+                Action = ControlDispatcherRequestCommand.CommandAction.DeleteControlRequest,
                 Node = node
             };
 

@@ -321,7 +321,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.DataScreen
                         bool.TryParse(payloadSplitted[1], out hasChild);
                         if (this.ViewModelReference != null)
                         {
-                            this.ViewModelReference.RequestToCustomDiagramNode(point, nodeId, hasChild);
+                            this.ViewModelReference.RequestToCustomDiagramNode(point, nodeId, hasChild, Definitions.DrawingRibbonTool.NONE, string.Empty, null, Definitions.PersistanceOperation.ONLOADING);
                         }
                     }
                 }

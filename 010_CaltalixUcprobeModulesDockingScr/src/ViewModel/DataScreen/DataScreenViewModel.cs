@@ -104,7 +104,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen
 
         /// <summary>
         /// Asks for confirmation only when something is selected. With an empty selection it
-        /// returns false without showing a dialog, so Delete does nothing. Only an OK result counts
+        /// returns false without showing a dialog, so Delete does nothing. Only a Yes answer counts
         /// as consent; closing the window any other way leaves the items in place.
         /// </summary>
         private Boolean PromptForDeleteNodes()
@@ -119,7 +119,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen
                 };
                 view.ShowDialog();
                 {
-                    if (view.Result == Allowed.OK)
+                    if (view.Result == Allowed.Yes)
                     {
                         doit = true;
                     }

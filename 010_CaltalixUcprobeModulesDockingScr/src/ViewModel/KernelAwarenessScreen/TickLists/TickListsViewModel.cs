@@ -427,8 +427,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 this.HideMessageError();
                 // The charts are started before the symbols are requested, so the first samples
                 // reach running charts.
-                this.ChartForDlyList.ControlViewModel.Start(SettingsType.CommunicationSettings);
-                this.ChartForTimeoutList.ControlViewModel.Start(SettingsType.CommunicationSettings);
+                this.ChartForDlyList.ControlViewModel.Start(settings.GetSettingsType());
+                this.ChartForTimeoutList.ControlViewModel.Start(settings.GetSettingsType());
 
                 // The frequency symbol is scheduled with a count of 1, so it is read once, while
                 // the expressions sent afterwards use 0, which means no limit.
