@@ -9,13 +9,10 @@ using Microsoft.Win32;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.View;
 using System;
 using Caltalix.Ucprobe.Infrastructure;
-using Caltalix.Ucprobe.Infrastructure.Dimensions;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Resources;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.CustomModifiers;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.Related;
-using Caltalix.Ucprobe.Infrastructure.Symbols;
-using Caltalix.Ucprobe.Infrastructure.Target;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using SciChart.Charting.Model.DataSeries;
@@ -520,7 +517,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
         /// <summary>
         /// An empty array returns 0 instead of 0/0 = NaN.
         /// </summary>
-        public static double Mean(this double[] values)
+        public static double Mean(double[] values)
         {
             return values.Length == 0 ? 0 : Mean(values, 0, values.Length);
         }
@@ -528,7 +525,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
         /// <summary>
         /// Averages values[start..end-1]. If start equals end, the result is NaN.
         /// </summary>
-        private static double Mean(this double[] values, int start, int end)
+        private static double Mean(double[] values, int start, int end)
         {
             double s = 0;
 
@@ -542,7 +539,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
         /// <summary>
         /// An empty array returns 0. For example, {3, 4} gives sqrt((9 + 16) / 2) ≈ 3.54.
         /// </summary>
-        public static double RootMeanSquare(this double[] values)
+        public static double RootMeanSquare(double[] values)
         {
             return values.Length == 0 ? 0 : RootMeanSquare(values, 0, values.Length);
         }
@@ -550,7 +547,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
         /// <summary>
         /// Squares are summed before the root. With start equal to end, the result is NaN.
         /// </summary>
-        private static double RootMeanSquare(this double[] values, int start, int end)
+        private static double RootMeanSquare(double[] values, int start, int end)
         {
             double s = 0;
 

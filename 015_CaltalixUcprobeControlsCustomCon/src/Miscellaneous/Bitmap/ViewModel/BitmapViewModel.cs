@@ -10,14 +10,11 @@ using System.Windows;
 
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.Bitmap;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Enums;
 using Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces.ValueObject;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties;
 using Caltalix.Ucprobe.Common.PathManager;
 using Caltalix.Ucprobe.Controls.CustomControls.Common;
@@ -191,29 +188,29 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.Bitmap.ViewMode
 
                     switch (image.Comparison)
                     {
-                        case ComparisonType.EqualTo:
+                        case ComparisonType.IsEqualTo:
                             // Exact floating-point equality, so a value like 0.1 + 0.2 does not
                             // match 0.3.
                             if (value == image.ComparisonValue) isValid = true;
                             break;
 
-                        case ComparisonType.GreaterThan:
+                        case ComparisonType.IsGreaterThan:
                             if (value > image.ComparisonValue) isValid = true;
                             break;
 
-                        case ComparisonType.GreaterThanEqualTo:
+                        case ComparisonType.IsGreaterThanOrEqualTo:
                             if (value >= image.ComparisonValue) isValid = true;
                             break;
 
-                        case ComparisonType.LessThan:
+                        case ComparisonType.IsLessThan:
                             if (value < image.ComparisonValue) isValid = true;
                             break;
 
-                        case ComparisonType.LessThanEqualTo:
+                        case ComparisonType.IsLessThanOrEqualTo:
                             if (value <= image.ComparisonValue) isValid = true;
                             break;
 
-                        case ComparisonType.NotEqualTo:
+                        case ComparisonType.IsNotEqualTo:
                             if (value != image.ComparisonValue) isValid = true;
                             break;
                     }

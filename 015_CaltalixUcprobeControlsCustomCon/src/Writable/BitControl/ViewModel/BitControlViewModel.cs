@@ -1,13 +1,10 @@
 using Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Views;
 using Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Model;
-using Caltalix.Ucprobe.Infrastructure.View.Diagram.CommonControls;
 using Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Writable;
-using Caltalix.Ucprobe.Common.Definitions.Protocol;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Common.Definitions;
-using Caltalix.Ucprobe.Infrastructure.MessageTranslator.Specific;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 
@@ -26,6 +23,8 @@ using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 
 namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.ViewModel
 {
+    using BitControl = Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Views.BitControl;
+
     public class BitControlViewModel : IControlViewModel, IBitControlProperties
     {
         private int? sizeInBytes;
@@ -386,7 +385,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.ViewModel
         /// NodeView ancestor, stopping at the node's view. Layout errors are swallowed so a partly
         /// built tree does not throw.
         /// </summary>
-        public void UpdateControlLayout(ref Views.BitControl control, double width, double height)
+        public void UpdateControlLayout(ref BitControl control, double width, double height)
         {
             try
             {
