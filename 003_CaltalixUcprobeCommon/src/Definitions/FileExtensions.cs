@@ -70,6 +70,16 @@ namespace Caltalix.Ucprobe.Common.Definitions {
                     // either of those should be repeated here.
                     extensions = new[] { "svd", "sfr" };
                     break;
+                case FileType.DDF_File:
+                    extensions = new[] { "ddf" };
+                    break;
+                case FileType.SDF_File:
+                    extensions = new[] { "sdf" };
+                    break;
+                case FileType.ALL_SUPPORTED_SYMBOLFILES:
+                    extensions = GetFileExtensions(FileType.ELF_File).Concat(GetFileExtensions(FileType.CDF_File))
+                        .Concat(GetFileExtensions(FileType.CSF_File)).Concat(GetFileExtensions(FileType.MQTT_File)).ToArray();
+                    break;
                 case FileType.None:
                     extensions = new string[] {};
                     break;
@@ -112,6 +122,15 @@ namespace Caltalix.Ucprobe.Common.Definitions {
                     break;
                 case FileType.CHIP_File:
                     description = "Device I/O Register File";
+                    break;
+                case FileType.DDF_File:
+                    description = "Device Definition Files";
+                    break;
+                case FileType.SDF_File:
+                    description = "Chip Definition Packages";
+                    break;
+                case FileType.ALL_SUPPORTED_SYMBOLFILES:
+                    description = "All Supported Symbol Files";
                     break;
 
                 // None and undefined values share the "All Files" label, even though None gives no
@@ -167,7 +186,22 @@ namespace Caltalix.Ucprobe.Common.Definitions {
             /// <summary>
             /// This option for all files.
             /// </summary>
-            None
+            None,
+
+            /// <summary>
+            /// Chip definitions given only as a ddf file.
+            /// </summary>
+            DDF_File,
+
+            /// <summary>
+            /// Chip definitions packed in one sdf file.
+            /// </summary>
+            SDF_File,
+
+            /// <summary>
+            /// Every symbol file the program loads: the ELF, CDF, CSF and MQTT extensions.
+            /// </summary>
+            ALL_SUPPORTED_SYMBOLFILES
         }
     }
 }

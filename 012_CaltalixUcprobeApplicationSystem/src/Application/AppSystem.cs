@@ -192,7 +192,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application
 
                 // First throws if no J-Link interface is registered; after this, J-Link is the
                 // only selected interface.
-                SettingsDispatcher.CommSettings.SelectedInterface = SettingsDispatcher.CommSettings.Interfaces.First(i => i.GetSettingsType() == SettingsType.JLink);
+                SettingsDispatcher.CommSettings.SelectedInterface = SettingsDispatcher.CommSettings.Interfaces.First(i => i.GetSettingsType() == SettingsType.SeggerJLinkSettings);
                 SettingsDispatcher.CommSettings.SelectedInterface.IsSelected = true;
 
                 SeggerJLinkSettings jlinkSettings = SettingsDispatcher.CommSettings.SelectedInterface as SeggerJLinkSettings;
@@ -942,7 +942,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application
 
         private void ShowWarning_SettingsConfiguration()
         {
-            if (SettingsDispatcher.CommSettings.SelectedInterface.GetSettingsType() == SettingsType.JLink )
+            if (SettingsDispatcher.CommSettings.SelectedInterface.GetSettingsType() == SettingsType.SeggerJLinkSettings )
             {
                 AlertWindow todoWindow = new AlertWindow
                 {
@@ -965,7 +965,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application
         {
             var aux = true;
 
-            if (SettingsDispatcher.CommSettings.SelectedInterface.GetSettingsType() == SettingsType.JLink)
+            if (SettingsDispatcher.CommSettings.SelectedInterface.GetSettingsType() == SettingsType.SeggerJLinkSettings)
             {
                 var jLinkSettings = SettingsDispatcher.CommSettings.SelectedInterface as SeggerJLinkSettings;
                 if (jLinkSettings != null)
@@ -982,7 +982,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application
         {
             var aux = true;
 
-            if (SettingsDispatcher.CommSettings.SelectedInterface.GetSettingsType() == SettingsType.JLink)
+            if (SettingsDispatcher.CommSettings.SelectedInterface.GetSettingsType() == SettingsType.SeggerJLinkSettings)
             {
                 // The driver is checked before the DLL path, so only one error dialog appears at a
                 // time.
@@ -1060,7 +1060,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application
 
         private void SetMainWindowLayout(SettingsType settings)
         {
-            if (settings == SettingsType.uVision)
+            if (settings == SettingsType.uVisionSettings)
             {
                 MenuToolbarSystem.Set_uVision_Layout();
             }
@@ -1078,7 +1078,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application
         {
             SettingsType currentTargetInterfaceSelected = SettingsDispatcher.CommSettings.SelectedInterface.GetSettingsType();
             // The uVision project is closed only when uVision is selected and a project is open.
-            if( currentTargetInterfaceSelected == SettingsType.uVision && !string.IsNullOrEmpty(UVSC_Wrapper.Instance.CurrentUVisionProject) )
+            if( currentTargetInterfaceSelected == SettingsType.uVisionSettings && !string.IsNullOrEmpty(UVSC_Wrapper.Instance.CurrentUVisionProject) )
             {
                 MenuToolbarSystem.Execute_Close_uVisionProjectCommand();
             }

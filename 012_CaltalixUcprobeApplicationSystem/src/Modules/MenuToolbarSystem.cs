@@ -670,7 +670,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                 if (File.Exists(outputFile))
                 {
                     //Add the file to the symbol browser.
-                    ApplicationSystem.SymbolBrowserSystem.Add_SymbolFile(FileType.SymbolFile, outputFile, useWorker);
+                    ApplicationSystem.SymbolBrowserSystem.Add_SymbolFile(FileType.ELF_File, outputFile, useWorker);
                 }
                 else
                 {

@@ -91,7 +91,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         {
             get
             {
-                if (_current_Selected_Interface == SettingsType.ANALOG)
+                if (_current_Selected_Interface == SettingsType.AnalogDevices_Settings)
                 {
                     return MAX_ELF_FILES_ALLOWED_ANALOG;
                 }
@@ -153,7 +153,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         /// </summary>
         public override void Add_SymbolFile(FileType type, bool useWorker)
         {
-            if (type == FileType.CDF)
+            if (type == FileType.CDF_File)
             {
                 var fileSourcePath = Get_ZippedFile_Source(LicenseDefinitions.CustomProbeVersion);
 
@@ -209,16 +209,16 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
             switch (type)
             {
-                case FileType.ELF:
+                case FileType.ELF_File:
                     supportedFormats = _supportedFileFormats_ELF;
                     break;
-                case FileType.CSF:
+                case FileType.CSF_File:
                     supportedFormats = _supportedFileFormats_CSF;
                     break;
-                case FileType.MQTT:
+                case FileType.MQTT_File:
                     supportedFormats = _supportedFileFormats_MQTT;
                     break;
-                case FileType.CHIP_FILE:
+                case FileType.CHIP_File:
                     supportedFormats = _supportedFileFormats_CHIP_File;
                     break;
             }
@@ -241,7 +241,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
                 // A chip file is reclassified by its extension. An unknown extension leaves the
                 // type as CHIP_FILE and passes it on as is.
-                if (type == FileType.CHIP_FILE)
+                if (type == FileType.CHIP_File)
                 {
                     var extension = Path.GetExtension(dialog.FileName);
                     if (!String.IsNullOrEmpty(extension))
@@ -334,7 +334,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
                 if ((!String.IsNullOrEmpty(filePath)) && (File.Exists(filePath)) && (!String.IsNullOrEmpty(cdf_SelectedFile)))
                 {
-                    Add_SymbolFile(FileType.CDF, filePath, false, false, CCES_Processor_Id.Core0, true, true, cdf_SelectedFile);
+                    Add_SymbolFile(FileType.CDF_File, filePath, false, false, CCES_Processor_Id.Core0, true, true, cdf_SelectedFile);
                 }
             }
             else
@@ -355,19 +355,19 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
             switch (type)
             {
-                case FileType.ELF:
+                case FileType.ELF_File:
                     canAdd = CanAdd_SymbolFile_ELF();
                     break;
-                case FileType.CDF:
+                case FileType.CDF_File:
                     canAdd = CanAdd_SymbolFile_CDF();
                     break;
-                case FileType.CSF:
+                case FileType.CSF_File:
                     canAdd = CanAdd_SymbolFile_CSF();
                     break;
-                case FileType.MQTT:
+                case FileType.MQTT_File:
                     canAdd = CanAdd_SymbolFile_MQTT();
                     break;
-                case FileType.CHIP_FILE:
+                case FileType.CHIP_File:
                     canAdd = CanAdd_SymbolFile_CDF();
                     break;
                 default:
@@ -419,9 +419,9 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
             foreach (var symbolFile in SymbolFiles)
             {
                 var s = new XElement("symbolfile");
-                if ((symbolFile.FileType == FileType.ELF) ||
-                    (symbolFile.FileType == FileType.DDF) ||
-                    (symbolFile.FileType == FileType.SDF))
+                if ((symbolFile.FileType == FileType.ELF_File) ||
+                    (symbolFile.FileType == FileType.DDF_File) ||
+                    (symbolFile.FileType == FileType.SDF_File))
                 {
                     if (Get_AddSymbolFile_Visible())
                     {
@@ -441,7 +441,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                     s.SetAttributeValue("Core_Identifier", symbolFile.Root.Processor_Id);
                     s.SetAttributeValue("Device_Identifier", symbolFile.Root.Device_Id); 
                 }
-                else if (symbolFile.FileType == FileType.CDF)
+                else if (symbolFile.FileType == FileType.CDF_File)
                 {
                     s.SetAttributeValue("Filepath", Get_CDF_FilePath(symbolFile.CDF_SelectedFile));
                 }
@@ -648,13 +648,13 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
       
             ProbeSymbol path = null;
 
-            if ((name.Contains("Device")) && (name.Contains("Core")) && (_current_Selected_Interface != SettingsType.ANALOG))
+            if ((name.Contains("Device")) && (name.Contains("Core")) && (_current_Selected_Interface != SettingsType.AnalogDevices_Settings))
             {
-                var analog_Interface = ApplicationSystem.SettingsDispatcher.CommSettings.Interfaces.FirstOrDefault(i => i.GetSettingsType() == SettingsType.ANALOG);
+                var analog_Interface = ApplicationSystem.SettingsDispatcher.CommSettings.Interfaces.FirstOrDefault(i => i.GetSettingsType() == SettingsType.AnalogDevices_Settings);
                 if (analog_Interface != null)
                 {
                     ApplicationSystem.SettingsDispatcher.CommSettings.SelectedInterface = analog_Interface;
-                    _current_Selected_Interface = SettingsType.ANALOG;
+                    _current_Selected_Interface = SettingsType.AnalogDevices_Settings;
                     Set_Selected_Interface_OnSymbolFiles();
                     ApplicationSystem.SettingsDispatcher.PerformSavingProcess();
                     ApplicationSystem.SettingsDispatcher.LoadCommunicationSettings();
@@ -1060,7 +1060,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
             Set_Selected_Interface_OnSymbolFiles();
 
-            if (settings == SettingsType.ANALOG)
+            if (settings == SettingsType.AnalogDevices_Settings)
             {
                 foreach (var symbolFile in SymbolFiles)
                 {
@@ -1185,7 +1185,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                         // CDF files are extracted copies, not user files, so they never get a
                         // watcher. In this branch the file is added only when it is not a CDF,
                         // which means an empty CDF is dropped.
-                        if (symbolFile.FileType != FileType.CDF)
+                        if (symbolFile.FileType != FileType.CDF_File)
                         {
                             // configure FileWatcher
                             symbolFile.FileWatcher = new FileSystemWatcher
@@ -1229,17 +1229,17 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                             // Only these types keep the flat symbol table and raw node data. CSF
                             // files are registered without them, so name and address lookups skip
                             // CSF files.
-                            if ((symbolFile.FileType == FileType.ELF) ||
-                                (symbolFile.FileType == FileType.CDF) ||
-                                (symbolFile.FileType == FileType.SDF) ||
-                                (symbolFile.FileType == FileType.DDF) ||
-                                (symbolFile.FileType == FileType.MQTT))
+                            if ((symbolFile.FileType == FileType.ELF_File) ||
+                                (symbolFile.FileType == FileType.CDF_File) ||
+                                (symbolFile.FileType == FileType.SDF_File) ||
+                                (symbolFile.FileType == FileType.DDF_File) ||
+                                (symbolFile.FileType == FileType.MQTT_File))
                             {
                                 symbolFile.All_Symbols = all_Symbols;
                                 symbolFile.Current_Data = current_Data;
                             }
 
-                            if (symbolFile.ConfigureWathcher && (symbolFile.FileType != FileType.CDF))
+                            if (symbolFile.ConfigureWathcher && (symbolFile.FileType != FileType.CDF_File))
                             {
                                 // configure FileWatcher
                                 symbolFile.FileWatcher = new FileSystemWatcher
@@ -1388,7 +1388,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         {
             var core = CCES_Processor_Id.Core0;
 
-            if (_current_Selected_Interface == SettingsType.ANALOG)
+            if (_current_Selected_Interface == SettingsType.AnalogDevices_Settings)
             {
                 var name = symbolFile.Root.Name;
 
@@ -1476,14 +1476,14 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         /// <summary>
         /// Removing a file unhooks its root handler and refreshes the browser through the
         /// dispatcher, so it is safe to call from the watcher thread. When the path is not loaded,
-        /// it returns FileType.ANY and CORE0.
+        /// it returns FileType.None and CORE0.
         /// </summary>
         private FileType Remove_SymbolFile(String outputFile, out CCES_Processor_Id coreId, bool disposeWatcher = true)
         {
             var symbolFile = SymbolFiles.FirstOrDefault((s => s.FilePath.Equals(outputFile)));
             if (symbolFile != null)
             {
-                if (disposeWatcher && (symbolFile.FileType != FileType.CDF))
+                if (disposeWatcher && (symbolFile.FileType != FileType.CDF_File))
                 {
                     DisposeFileWatcher(symbolFile);
                 }
@@ -1502,7 +1502,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
             }
 
             coreId = CCES_Processor_Id.Core0;
-            return FileType.ANY;
+            return FileType.None;
         }
 
         /// <summary>
@@ -1520,7 +1520,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                 {
                     var fileType = Remove_SymbolFile(filepath, out coreId, disposeWatcher: true);
 
-                    if (fileType != FileType.ANY)
+                    if (fileType != FileType.None)
                     {
                         // When the worker is already busy, the re-add runs synchronously on the
                         // watcher thread. When it is not busy, the worker is started and the lock
@@ -1552,7 +1552,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
             {
                 if ((symbolFile.Root != null) && (symbolFile.Root.IsSymbolFile))
                 {
-                    symbolFile.Root.Is_Processor_Selection_Enabled = (_current_Selected_Interface == SettingsType.ANALOG);
+                    symbolFile.Root.Is_Processor_Selection_Enabled = (_current_Selected_Interface == SettingsType.AnalogDevices_Settings);
                     symbolFile.Root.SelectedInterface = this._current_Selected_Interface;                    
                     symbolFile.Processor_Id = symbolFile.Root.Processor_Id;
                     symbolFile.Device_Id = symbolFile.Root.Device_Id;
@@ -1792,7 +1792,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
             var isDebugging = ApplicationSystem.ApplicationState == ApplicationState.DEBUG;
 
-            var elfFilesCount = Get_SymbolFile_Count(FileType.ELF);
+            var elfFilesCount = Get_SymbolFile_Count(FileType.ELF_File);
 
             return isDebugging && elfFilesCount < MAX_ELF_ALLOWED;
         }
@@ -1805,7 +1805,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         {
             var isDebugging = ApplicationSystem.ApplicationState == ApplicationState.DEBUG;
 
-            var ddfFilesCount = SymbolFiles.Count(sf => sf.FileType == FileType.CDF || sf.FileType == FileType.DDF || sf.FileType == FileType.SDF);
+            var ddfFilesCount = SymbolFiles.Count(sf => sf.FileType == FileType.CDF_File || sf.FileType == FileType.DDF_File || sf.FileType == FileType.SDF_File);
 
             return isDebugging && ddfFilesCount == 0;
         }
@@ -1819,7 +1819,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         {
             var isDebugging = ApplicationSystem.ApplicationState == ApplicationState.DEBUG;
 
-            var csfFilesCount = SymbolFiles.Count(sf => sf.FileType == FileType.CSF);
+            var csfFilesCount = SymbolFiles.Count(sf => sf.FileType == FileType.CSF_File);
 
             return isDebugging && csfFilesCount == 0;
         }
@@ -1828,7 +1828,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         {
             var isDebugging = ApplicationSystem.ApplicationState == ApplicationState.DEBUG;
 
-            var mqttFilesCount = SymbolFiles.Count(sf => sf.FileType == FileType.MQTT);
+            var mqttFilesCount = SymbolFiles.Count(sf => sf.FileType == FileType.MQTT_File);
 
             return isDebugging && mqttFilesCount == 0;
         }
@@ -1909,24 +1909,24 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         private void Init_FileDialogProperties()
         {
             _supportedFileFormats_ELF = FileExtensions.CreateFilterForExtensions(
-                         FileExtensions.GetFileExtensions(FileType.ELF),
-                         FileExtensions.GetDescription(FileType.ELF));
+                         FileExtensions.GetFileExtensions(FileType.ELF_File),
+                         FileExtensions.GetDescription(FileType.ELF_File));
 
             _supportedFileFormats_CDF = FileExtensions.CreateFilterForExtensions(
-                         FileExtensions.GetFileExtensions(FileType.CDF),
-                         FileExtensions.GetDescription(FileType.CDF));
+                         FileExtensions.GetFileExtensions(FileType.CDF_File),
+                         FileExtensions.GetDescription(FileType.CDF_File));
 
             _supportedFileFormats_CSF = FileExtensions.CreateFilterForExtensions(
-                         FileExtensions.GetFileExtensions(FileType.CSF),
-                         FileExtensions.GetDescription(FileType.CSF));
+                         FileExtensions.GetFileExtensions(FileType.CSF_File),
+                         FileExtensions.GetDescription(FileType.CSF_File));
                                     
             _supportedFileFormats_MQTT = FileExtensions.CreateFilterForExtensions(
-                         FileExtensions.GetFileExtensions(FileType.MQTT),
-                         FileExtensions.GetDescription(FileType.MQTT));
+                         FileExtensions.GetFileExtensions(FileType.MQTT_File),
+                         FileExtensions.GetDescription(FileType.MQTT_File));
 
             _supportedFileFormats_CHIP_File = FileExtensions.CreateFilterForExtensions(
-                         FileExtensions.GetFileExtensions(FileType.CHIP_FILE),
-                         FileExtensions.GetDescription(FileType.CHIP_FILE));
+                         FileExtensions.GetFileExtensions(FileType.CHIP_File),
+                         FileExtensions.GetDescription(FileType.CHIP_File));
         }
 
         private void ShowDuplicateSymbolFileErrorMessage()
@@ -2037,46 +2037,46 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         /// </summary>
         private bool Check_FileType(String fileExtension, out FileType fileType)
         {
-            var ElfFileExtensions = FileExtensions.GetFileExtensions(FileType.ELF);
-            var DdfFileExtensions = FileExtensions.GetFileExtensions(FileType.CDF);
-            var CsfFileExtensions = FileExtensions.GetFileExtensions(FileType.CSF);
-            var MqttFileExtensions = FileExtensions.GetFileExtensions(FileType.MQTT);
-            var ZipFileExtensions = FileExtensions.GetFileExtensions(FileType.SDF);
-            var ddfOnlyFileExtensions = FileExtensions.GetFileExtensions(FileType.DDF);
+            var ElfFileExtensions = FileExtensions.GetFileExtensions(FileType.ELF_File);
+            var DdfFileExtensions = FileExtensions.GetFileExtensions(FileType.CDF_File);
+            var CsfFileExtensions = FileExtensions.GetFileExtensions(FileType.CSF_File);
+            var MqttFileExtensions = FileExtensions.GetFileExtensions(FileType.MQTT_File);
+            var ZipFileExtensions = FileExtensions.GetFileExtensions(FileType.SDF_File);
+            var ddfOnlyFileExtensions = FileExtensions.GetFileExtensions(FileType.DDF_File);
 
             if (ElfFileExtensions.Contains(fileExtension))
             {
-                fileType = FileType.ELF;
+                fileType = FileType.ELF_File;
                 return true;
             }
             else if (DdfFileExtensions.Contains(fileExtension))
             {
-                fileType = FileType.CDF;
+                fileType = FileType.CDF_File;
                 return true;
             }
             else if (CsfFileExtensions.Contains(fileExtension))
             {
-                fileType = FileType.CSF;
+                fileType = FileType.CSF_File;
                 return true;
             }
             else if (MqttFileExtensions.Contains(fileExtension))
             {
-                fileType = FileType.MQTT;
+                fileType = FileType.MQTT_File;
                 return true;
             }
             else if (ZipFileExtensions.Contains(fileExtension))
             {
-                fileType = FileType.SDF;
+                fileType = FileType.SDF_File;
                 return true;
             }
             else if (ddfOnlyFileExtensions.Contains(fileExtension))
             {
-                fileType = FileType.DDF;
+                fileType = FileType.DDF_File;
                 return true;
             }
 
 
-            fileType = FileType.MQTT;
+            fileType = FileType.MQTT_File;
             return false;
         }
 

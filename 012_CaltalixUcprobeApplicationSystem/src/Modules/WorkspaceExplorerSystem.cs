@@ -104,7 +104,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         }
         public override bool CanAddKernelAwarenessScreen()
         {
-            var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.Symbol) > 0;
+            var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.ELF_File) > 0;
             // Full and simple kernel awareness screens count together, so one of either kind
             // blocks adding another.
             var alreadyCreated = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
@@ -122,7 +122,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         }
         public override bool CanAddOS2KernelAwarenessScreen()
         {
-            var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.Symbol) > 0;
+            var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.ELF_File) > 0;
             var alreadyCreated = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
                 screen => screen.ScreenType == ScreenType.OS2KernelAwarenessScreen) == 0;
             return ApplicationSystem.ApplicationState == ApplicationState.ConnectedAndClient &
@@ -134,7 +134,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         }
         public override bool CanAddTCP_IP_AwarenessScreen()
         {
-            var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.Symbol) > 0;
+            var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.ELF_File) > 0;
             // Full and simple TCP/IP awareness screens share one limit, as with kernel awareness.
             var alreadyCreated = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
                 screen => screen.ScreenType == ScreenType.TCP_IP_AwarenessScreen || screen.ScreenType == ScreenType.TCP_IP_AwarenessScreen_Simple) == 0;
@@ -148,7 +148,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         }
         public override bool CanAddUSB_AwarenessScreen()
         {
-            var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.Symbol) > 0;
+            var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.ELF_File) > 0;
             var alreadyCreated = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
                 screen => screen.ScreenType == ScreenType.USB_AwarenessScreen) == 0;
             return ApplicationSystem.ApplicationState == ApplicationState.ConnectedAndClient &
@@ -161,7 +161,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         }
         public override bool CanAddLib_AwarenessScreen()
         {
-            var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.Symbol) > 0;
+            var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.ELF_File) > 0;
             var alreadyCreated = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
                 screen => screen.ScreenType == ScreenType.Lib_AwarenessScreen) == 0;
             return ApplicationSystem.ApplicationState == ApplicationState.ConnectedAndClient &
@@ -173,7 +173,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         /// </summary>
         public override bool CanAddOscilloscope_Screen()
         {
-            var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.Symbol) > 0;
+            var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.ELF_File) > 0;
             var scrIsAlreadyCreated = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
                 screen => screen.ScreenType ==
                           ScreenType.OsciloscopeScreen) > 0;

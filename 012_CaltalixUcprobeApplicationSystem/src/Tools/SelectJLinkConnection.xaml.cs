@@ -133,7 +133,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Tools
         /// </summary>
         private void btnSelect_Click(object sender, RoutedEventArgs e)
         {
-            if (this.chkSettings.IsChecked == false && this.SelectedProcess != null && ApplicationSystem.SettingsDispatcher.CommSettings.SelectedInterface.GetSettingsType() == SettingsType.JLinkSettings)
+            if (this.chkSettings.IsChecked == false && this.SelectedProcess != null && ApplicationSystem.SettingsDispatcher.CommSettings.SelectedInterface.GetSettingsType() == SettingsType.SeggerJLinkSettings)
             {
                 SeggerJLinkSettings jLinkSettings = ApplicationSystem.SettingsDispatcher.CommSettings.SelectedInterface as SeggerJLinkSettings;
                 if (jLinkSettings != null)

@@ -75,7 +75,7 @@ namespace Caltalix.Ucprobe.ErrorReporting.ViewModel
         {
             // Serial port stands as the reported type whenever the settings chain is missing or
             // throws.
-            var commType = SettingsType.SerialPort;
+            var commType = SettingsType.RS232Settings;
 
             try
             {
