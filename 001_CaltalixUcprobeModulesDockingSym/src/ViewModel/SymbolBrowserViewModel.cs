@@ -800,62 +800,62 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.ViewModel
         /// </summary>
         private void Execute_AddSymbolFile_ELF(object obj)
         {
-            SB_Model.Add_SymbolFile(FileType.ELF, true);
+            SB_Model.Add_SymbolFile(FileType.ELF_File, true);
             RaiseCanExecuteChanged();
             NotifyWorkspaceChanged();
         }
 
         private bool CanExecute_AddSymbolFile_ELF(object arg)
         {
-            return SB_Model.CanAdd_SymbolFile(FileType.ELF);
+            return SB_Model.CanAdd_SymbolFile(FileType.ELF_File);
         }
 
         private void Execute_AddSymbolFile_CDF(object obj)
         {
-            SB_Model.Add_SymbolFile(FileType.CDF, true);
+            SB_Model.Add_SymbolFile(FileType.CDF_File, true);
             RaiseCanExecuteChanged();
             NotifyWorkspaceChanged();
         }
 
         private bool CanExecute_AddSymbolFile_CDF(object arg)
         {
-            return SB_Model.CanAdd_SymbolFile(FileType.CDF);
+            return SB_Model.CanAdd_SymbolFile(FileType.CDF_File);
         }
 
         private void Execute_AddSymbolFile_CSF(object obj)
         {
-            SB_Model.Add_SymbolFile(FileType.CSF, true);
+            SB_Model.Add_SymbolFile(FileType.CSF_File, true);
             RaiseCanExecuteChanged();
             NotifyWorkspaceChanged();
         }
 
         private bool CanExecute_AddSymbolFile_CSF(object arg)
         {
-            return SB_Model.CanAdd_SymbolFile(FileType.CSF);
+            return SB_Model.CanAdd_SymbolFile(FileType.CSF_File);
         }
 
         private void Execute_AddSymbolFile_MQTT(object obj)
         {
-            SB_Model.Add_SymbolFile(FileType.MQTT_SN, true);
+            SB_Model.Add_SymbolFile(FileType.MQTT_File, true);
             RaiseCanExecuteChanged();
             NotifyWorkspaceChanged();
         }
 
         private bool CanExecute_AddSymbolFile_MQTT(object arg)
         {
-            return SB_Model.CanAdd_SymbolFile(FileType.MQTT_SN);
+            return SB_Model.CanAdd_SymbolFile(FileType.MQTT_File);
         }
 
         private void Execute_AddSymbolFile_SVD(object obj)
         {
-            SB_Model.Add_SymbolFile(FileType.SVD, true);
+            SB_Model.Add_SymbolFile(FileType.SVD_File, true);
             RaiseCanExecuteChanged();
             NotifyWorkspaceChanged();
         }
 
         private bool CanExecute_AddSymbolFile_SVD(object arg)
         {
-            return SB_Model.CanAdd_SymbolFile(FileType.SVD);
+            return SB_Model.CanAdd_SymbolFile(FileType.SVD_File);
         }
 
         private void Execute_Delete_CustomSymbol(object arg)
@@ -913,7 +913,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.ViewModel
                 if (symbol != null)
                 {
                     // Anything other than YES, including closing the window, keeps the symbol.
-                    if (dialog.Result != ConfirmWindow.WindowResult.YES)
+                    if (dialog.Result != ConfirmWindow.WindowResult.Yes)
                     {
                         return;
                     }
@@ -938,7 +938,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.ViewModel
 
                 if (symbolFileToRemove != null)
                 {
-                    if (dialog.Result != ConfirmWindow.WindowResult.YES)
+                    if (dialog.Result != ConfirmWindow.WindowResult.Yes)
                     {
                         return;
                     }
