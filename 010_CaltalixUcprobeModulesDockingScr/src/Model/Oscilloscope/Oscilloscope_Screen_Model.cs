@@ -89,7 +89,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Oscilloscope
             OscilloscopeControl = Graphs_Dispatcher.GetGraphControl("Oscilloscope", null) as OscilloscopeModel;
             // The control is tagged with this screen's registered name before InitControl runs.
             OscilloscopeControl.SetScreenId(this.RegisteredName);
-            OscilloscopeControl.InitControl();
+            OscilloscopeControl.InitControl(true);
         }
 
         internal ProbeSymbol GetSymbolInformation(string name, bool hardCodedSymbol, bool searchByMemoryAddress)
