@@ -528,7 +528,9 @@ namespace Caltalix.Ucprobe.Infrastructure.License
             None = 0,
             Pelrebex = 1,
             SiLabs = 2,
-            ValmeRix = 3
+            ValmeRix = 3,
+            ValidationLib = 4,
+            GenericProbe = 5
         }
 
         /// <summary>
