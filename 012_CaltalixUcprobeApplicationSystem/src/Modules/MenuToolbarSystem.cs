@@ -657,9 +657,9 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
             if (File.Exists(path))
             {
                 var outputFile = String.Empty;
-                // Both values are passed by reference. The wrapper fills in the symbol file path
+                // Both values are out parameters. The wrapper fills in the symbol file path
                 // and any error text.
-                uVision_Wrapper.Load_uVisionProject(path, ref outputFile, ref err);
+                uVision_Wrapper.Load_uVisionProject(path, out outputFile, out err);
                 if (!String.IsNullOrEmpty(err))
                 {
                     Handle_uVisionError(err);
@@ -670,7 +670,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                 if (File.Exists(outputFile))
                 {
                     //Add the file to the symbol browser.
-                    ApplicationSystem.SymbolBrowserSystem.Add_SymbolFile(FileType.ELF_File, outputFile, useWorker);
+                    ApplicationSystem.SymbolBrowserSystem.Add_SymbolFile(FileType.ELF_File, outputFile, useWorker, false);
                 }
                 else
                 {

@@ -272,13 +272,13 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
             switch (customProbeVersion)
             {
-                case LicenseDefinitions.SpecialProbeVersion.NONE:
+                case LicenseDefinitions.SpecialProbeVersion.None:
                     source_File = Path.Combine(applicationPath, @"Util\CDF\CDF's.zip");
                     break;
-                case LicenseDefinitions.SpecialProbeVersion.PELREBEX_XMC:
+                case LicenseDefinitions.SpecialProbeVersion.Pelrebex:
                     source_File = Path.Combine(applicationPath, @"Util\CDF\CDF_Pkg_Pelrebex_XMC.zip");
                     break;
-                case LicenseDefinitions.SpecialProbeVersion.VALMERIX_GECKO:
+                case LicenseDefinitions.SpecialProbeVersion.ValmeRix:
                     source_File = Path.Combine(applicationPath, @"Util\CDF\CDF_Pkg_ValmeRix.zip");
                     break;
                 default:
@@ -1398,11 +1398,11 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                 }
                 else if (name.Contains("_Core1"))
                 {
-                    core = CCES_Processor_Id.CORE1;
+                    core = CCES_Processor_Id.Core1;
                 }
                 else if (name.Contains("_Core2"))
                 {
-                    core = CCES_Processor_Id.CORE2;
+                    core = CCES_Processor_Id.Core2;
                 }
                 else
                 {
@@ -1981,7 +1981,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                                 data_Structure.Element_Type = FileAttributes.Archive;
                                 data_Structure.Path = item.ItemName;
                                 data_Structure.Children = null;
-                                data_Structure.FileSize = (ulong)item.OriginalSize;
+                                data_Structure.FileSize = (long)item.OriginalSize;
                                 data_Structure.Icon = isFileImage;
                             }
 

@@ -380,7 +380,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.SymbolsManagment
                         case TargetTaskType.TaskType.Write:
                             PerformWriteOperation(currentRequest as WriteRequest);
                             break;
-                        case TargetTaskType.TaskType.ReadWithCounters:
+                        case TargetTaskType.TaskType.ReadWithCounter:
                             PerformReadOperationWithCounter(currentRequest as ReadWithCounterRequest);
                             break;
                     }
@@ -550,7 +550,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.SymbolsManagment
                         var commType = targetRequest.Task;
 
 
-                        if (commType == TargetTaskType.TaskType.ReadWithCounters)
+                        if (commType == TargetTaskType.TaskType.ReadWithCounter)
                         {
                             // Re-queueing means a symbol that can never be read keeps cycling
                             // through the counter queue for as long as polling runs.
@@ -739,7 +739,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.SymbolsManagment
                         PerformWriteOperation(internalWriteRequest);
                         break;
                     }
-                case TargetTaskType.TaskType.ReadWithCounters:
+                case TargetTaskType.TaskType.ReadWithCounter:
                     {
                         switch (command.Symbol.SymbolInternalType)
                         {

@@ -119,7 +119,7 @@ namespace Caltalix.Ucprobe.Util
         {
             Images = new List<SplashImageDataObject>();
 
-            if (LicenseDefinitions.CustomProbeVersion == LicenseDefinitions.SpecialProbeVersion.Default)
+            if (LicenseDefinitions.CustomProbeVersion == LicenseDefinitions.SpecialProbeVersion.None)
             {
                 //General Version 
                 LicenseDefinitions.ProductName = General_Version_ProductName;
@@ -302,7 +302,7 @@ namespace Caltalix.Ucprobe.Util
             // label unset.
             switch (LicenseObject.Version)
             {
-                case LicenseDefinitions.Version.Educational:
+                case LicenseDefinitions.Version.Evaluation_Educational:
                     CreateCustomSplashScreenImages_Caltalix_Edu();
 
                     LicenseDefinitions.ProductEditionLabel = General_Version_Educational;
@@ -314,7 +314,7 @@ namespace Caltalix.Ucprobe.Util
                     LicenseDefinitions.ProductEditionLabel = General_Version_Basic;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Basic;
                     break;
-                case LicenseDefinitions.Version.Professional:
+                case LicenseDefinitions.Version.Pro:
                     CreateCustomSplashScreenImages_Caltalix_Pro();
 
                     LicenseDefinitions.ProductEditionLabel = General_Version_Professional;
@@ -334,7 +334,7 @@ namespace Caltalix.Ucprobe.Util
 
             switch (LicenseObject.Version)
             {
-                case LicenseDefinitions.Version.Educational:
+                case LicenseDefinitions.Version.Evaluation_Educational:
                     LicenseDefinitions.ProductEditionLabel = General_Version_Educational_Beta;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Educational;
                     break;
@@ -342,7 +342,7 @@ namespace Caltalix.Ucprobe.Util
                     LicenseDefinitions.ProductEditionLabel = General_Version_Basic_Beta;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Basic;
                     break;
-                case LicenseDefinitions.Version.Professional:
+                case LicenseDefinitions.Version.Pro:
                     LicenseDefinitions.ProductEditionLabel = General_Version_Professional_Beta;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Professional;
                     break;
@@ -384,7 +384,7 @@ namespace Caltalix.Ucprobe.Util
             {
 
 
-                case LicenseDefinitions.Version.Educational:
+                case LicenseDefinitions.Version.Evaluation_Educational:
                     LicenseDefinitions.ProductEditionLabel = Pelrebex_Version_Educational_Beta;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Educational;
                     break;
@@ -392,7 +392,7 @@ namespace Caltalix.Ucprobe.Util
                     LicenseDefinitions.ProductEditionLabel = Pelrebex_Version_Basic_Beta;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Basic;
                     break;
-                case LicenseDefinitions.Version.Professional:
+                case LicenseDefinitions.Version.Pro:
                     LicenseDefinitions.ProductEditionLabel = Pelrebex_Version_Professional_Beta;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Professional;
                     break;
@@ -405,7 +405,7 @@ namespace Caltalix.Ucprobe.Util
 
             switch (LicenseObject.Version)
             {
-                case LicenseDefinitions.Version.Educational:
+                case LicenseDefinitions.Version.Evaluation_Educational:
                     LicenseDefinitions.ProductEditionLabel = Pelrebex_Version_Educational;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Educational;
                     break;
@@ -413,7 +413,7 @@ namespace Caltalix.Ucprobe.Util
                     LicenseDefinitions.ProductEditionLabel = Pelrebex_Version_Basic;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Basic;
                     break;
-                case LicenseDefinitions.Version.Professional:
+                case LicenseDefinitions.Version.Pro:
                     LicenseDefinitions.ProductEditionLabel = Pelrebex_Version_Professional;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Professional;
                     break;
@@ -467,7 +467,7 @@ namespace Caltalix.Ucprobe.Util
 
             switch (LicenseObject.Version)
             {
-                case LicenseDefinitions.Version.Educational:
+                case LicenseDefinitions.Version.Evaluation_Educational:
                     LicenseDefinitions.ProductEditionLabel = SiLabs_Version_Educational_Beta;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Educational;
                     break;
@@ -475,7 +475,7 @@ namespace Caltalix.Ucprobe.Util
                     LicenseDefinitions.ProductEditionLabel = SiLabs_Version_Basic_Beta;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Basic;
                     break;
-                case LicenseDefinitions.Version.Professional:
+                case LicenseDefinitions.Version.Pro:
                     LicenseDefinitions.ProductEditionLabel = SiLabs_Version_Professional_Beta;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Professional;
                     break;
@@ -492,7 +492,7 @@ namespace Caltalix.Ucprobe.Util
 
             switch (LicenseObject.Version)
             {
-                case LicenseDefinitions.Version.Educational:
+                case LicenseDefinitions.Version.Evaluation_Educational:
                     LicenseDefinitions.ProductEditionLabel = SiLabs_Version_Educational;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Educational;
                     break;
@@ -500,7 +500,7 @@ namespace Caltalix.Ucprobe.Util
                     LicenseDefinitions.ProductEditionLabel = SiLabs_Version_Basic;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Basic;
                     break;
-                case LicenseDefinitions.Version.Professional:
+                case LicenseDefinitions.Version.Pro:
                     LicenseDefinitions.ProductEditionLabel = SiLabs_Version_Professional;
                     LicenseDefinitions.ProductEditionLabel_Foreground = Color_Professional;
                     break;

@@ -419,8 +419,8 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
                     XAttribute deviceId = symbol.Attribute("Device_Identifier"); 
                     XAttribute fileType = symbol.Attribute("FileType");
                     
-                    CCES_Processor_Id coreId = CCES_Processor_Id.c28x;
-                    CCES_Device_Id deviceIdEnum = CCES_Device_Id.Unknown; 
+                    CCES_Processor_Id coreId = CCES_Processor_Id.Core0;
+                    CCES_Device_Id deviceIdEnum = CCES_Device_Id.No_Device; 
                     FileExtensions.FileType storedFileType = FileExtensions.FileType.ELF_File;
                     bool externallyAdded = false; 
 
@@ -432,7 +432,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
                     if (cpuID != null)
                     {
                         // An unknown core identifier throws. By contrast, an unknown device
-                        // identifier falls back to Unknown.
+                        // identifier falls back to No_Device.
                         coreId = (CCES_Processor_Id)Enum.Parse(typeof(CCES_Processor_Id), cpuID.Value, true); 
                     }
                     
@@ -569,7 +569,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
             var missingFileWindow = sender as Caltalix.Ucprobe.Common.Dialogs.MissingFileWindow;
             if(missingFileWindow != null)
             {
-                if(missingFileWindow.Result != Caltalix.Ucprobe.Common.ConfirmWindow.WindowResult.Ok)
+                if(missingFileWindow.Result != Caltalix.Ucprobe.Common.ConfirmWindow.WindowResult.Yes)
                 {
                     return;
                 }
