@@ -13,7 +13,7 @@ using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using Caltalix.Ucprobe.Infrastructure.View.Screen;
 using Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.Screens;
+using Caltalix.Ucprobe.Infrastructure.Model;
 
 namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 {
@@ -286,6 +286,26 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         private void InitProperties()
         {
             ScreensModel = new WindowDispatcher();
+        }
+
+        /// <summary>
+        /// Hands the model this facade's answers and the other modules' actions. The lambdas look
+        /// the modules up when called, so modules created after this one are reached too.
+        /// </summary>
+        private void InitModelDelegates(IWindowDispatcher model)
+        {
+            model.SwitchToScreenInWECommand = SwitchToScreenInWE;
+            model.GetSymbolInformationCommand = GetSymbolInformation;
+            model.GetSymbolInformationCoreCommand = GetSymbolInformationCore;
+            model.SetActiveSymbolsCommand = SetActiveSymbols;
+            model.SetActiveDiagramCommand = viewModel => ApplicationSystem.MenuToolbarSystem.SetActiveDiagram(viewModel);
+            model.Paste_ScreenObjectsCommand = (root, operation, location) => ApplicationSystem.PersistanceDispatcher.Paste_ScreenObjects(root, operation, location);
+            model.Set_ScreenActionCommand = (screen, action) => ApplicationSystem.ShellViewModel.Set_ScreenAction(screen, action);
+            model.AddScreenInWE = (type, registeredName, screenHeader) => ApplicationSystem.WExplorerSystem.AddScreen(type, registeredName, screenHeader);
+            model.PerformCreateControlCommand = (screenId, controlType, droppedPoint, properties, isCopy, workspacePath, isOldSpreadsheetScreen,
+                                                 isDrawingShape, drawingRibbonTool, imageExtension, imageSource, operation) =>
+                ApplicationSystem.ControlDispatcher.PerformCreateControlAction(screenId, controlType, droppedPoint, properties, isCopy, workspacePath,
+                    isOldSpreadsheetScreen, isDrawingShape, drawingRibbonTool, imageExtension, imageSource, operation);
         }
 
         #endregion - Private Methods -
