@@ -5,6 +5,9 @@ using System.Linq;
 using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Common.Settings.Interfaces;
 using Caltalix.Ucprobe.Common.Settings.Target;
+using Caltalix.Ucprobe.Infrastructure.Model;
+using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.Settings;
+using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.EventAggregator;
 using Caltalix.Ucprobe.Infrastructure.Settings.Common;
 using Xunit;
 
@@ -40,6 +43,27 @@ namespace Caltalix.Ucprobe.Tests.App
             Assert.False(loaded.GeneralSettings.IsCheckForUpdatesEnabled);
             Assert.Equal(saved.GeneralSettings.Save().ToString(), loaded.GeneralSettings.Save().ToString());
             Assert.Equal(Caltalix.Ucprobe.Common.Settings.Target.JLink.Common.JLinkType.SWD, loaded.GetJLinkType("swd"));
+        }
+    
+        [Fact]
+        public void TheOptionsDialogGetsTheLiveSettingsAndItsSaveRequestWritesThem()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
+            Definitions.EventAggregator = new DispatcherEventAggregator(new Microsoft.Practices.Prism.Events.EventAggregator());
+            var dispatcher = new SettingsDispatcher(null, null, Interfaces());
+            SettingsResponseCommand response = null;
+            Action<SettingsResponseCommand> onResponse = r => response = r;
+            Definitions.EventAggregator.Subscribe(onResponse);
+
+            Definitions.EventAggregator.SendMessage(new SettingsRequestCommand("dialog") { Action = SettingsRequestCommand.CommandAction.RequestToSettings });
+            Assert.Same(dispatcher.CommSettings, response.CommunicationSettings);
+            Assert.Equal("dialog", response.GetInvokerId());
+
+            response.CommunicationSettings.SelectedInterface = response.CommunicationSettings.Interfaces[1];
+            Definitions.EventAggregator.SendMessage(new SettingsRequestCommand("dialog") { Action = SettingsRequestCommand.CommandAction.SaveSettings });
+            var reloaded = new SettingsDispatcher(null, null, Interfaces());
+            reloaded.LoadCommunicationSettings();
+            Assert.Equal(SettingsType.TCPIPSettings, reloaded.CommSettings.SelectedInterface.GetSettingsType());
         }
     }
 }

@@ -182,7 +182,8 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Common
         {
             if (configuration == null)
                 return;
-            if (@interface is TCPIPSettings tcp)
+            // A host never set is saved empty, and the host setter refuses an empty value.
+            if (@interface is TCPIPSettings tcp && !string.IsNullOrEmpty((string)configuration.Element("host")))
             {
                 tcp.RemoteHost = (string)configuration.Element("host");
                 tcp.RemotePort = (string)configuration.Element("port");
