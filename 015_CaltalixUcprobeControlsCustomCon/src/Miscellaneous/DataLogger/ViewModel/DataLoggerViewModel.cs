@@ -29,7 +29,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.DataLogger.View
         /// <summary>
         /// Null until the control's diagram node exists (see InitColorStopsCollection).
         /// </summary>
-        public DataLoggingManager DataLogging { get; private set; }
+        public DataLoggingManager DataLogging { get; set; }
 
         /// <summary>
         /// CustomDiagramNode.InitNode calls this for data loggers once the node is built; the manager

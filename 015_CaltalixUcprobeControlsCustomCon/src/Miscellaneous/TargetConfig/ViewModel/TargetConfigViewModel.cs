@@ -14,6 +14,7 @@ using Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.View;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
+using Caltalix.Ucprobe.Infrastructure.View.Diagram;
 using System.Windows;
 using Caltalix.Ucprobe.Common.Settings;
 using Microsoft.Practices.Prism.Events;
