@@ -253,7 +253,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.RadioButtonsCon
                 assignedSymbol,
                 this as IUpdate,
                 this.ControlModel.GetNode().ScreenId,
-                TargetTaskType.TaskType.TARGET_CONTROL_WRITE_SYMBOL,
+                TargetTaskType.TaskType.Write,
                 0,
                 value,
                 false,

@@ -15,6 +15,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using System.Collections.Concurrent;
 using static Caltalix.Ucprobe.Common.Definitions.TargetTaskType;
+using Caltalix.Ucprobe.Common.Definitions;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
@@ -174,7 +175,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.RgbPalette.View
         private void PerformWrite(ProbeSymbol assignedSymbol, byte[] valueToWrite)
         {
 
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, this.ControlModel.GetNode().ScreenId, TargetTaskType.TaskType.TARGET_CONTROL_WRITE_SYMBOL, 0, valueToWrite, false, false, true);         
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, this.ControlModel.GetNode().ScreenId, TargetTaskType.TaskType.Write, 0, valueToWrite, false, false, true);         
         }
         #endregion
 

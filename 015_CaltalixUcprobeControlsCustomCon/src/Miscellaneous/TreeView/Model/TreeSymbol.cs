@@ -696,7 +696,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TreeView.Model
                 if (double.TryParse(ValueToWrite, out val))
                 {
                     var byteValue = DefinitionsStructue.GetByteInformation(Symbol, val);
-                    Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser.SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(Symbol, TreeView, TreeView.ControlModel.GetNode().ScreenId, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.WatchInfoPeriodic, 0, byteValue, false, false, true);  
+                    Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser.SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(Symbol, TreeView, TreeView.ControlModel.GetNode().ScreenId, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.Write, 0, byteValue, false, false, true);  
                     }
 
 

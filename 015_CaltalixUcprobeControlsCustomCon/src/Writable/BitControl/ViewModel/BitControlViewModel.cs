@@ -121,7 +121,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.ViewModel
         {
             SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications
                 (assignedSymbol, this, ControlModel.GetNode().ScreenId,
-                 TargetTaskType.TaskType.Normal, 0, valueToWrite, false,false, true);
+                 TargetTaskType.TaskType.Write, 0, valueToWrite, false,false, true);
         }
 
         /// <summary>

@@ -356,7 +356,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.Checkbox.ViewModel
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol, byte[] valueToWrite)
         {
             var screenId = ControlModel.GetNode().ScreenId;
-            SymbolBrowser.SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, screenId, TaskType.Checkbox, 0, valueToWrite, false, false, true);
+            SymbolBrowser.SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, screenId, TaskType.Write, 0, valueToWrite, false, false, true);
         }
 
         /// <summary>

@@ -492,7 +492,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.NumericUpDown.ViewMo
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol, Byte[] value)
         {
             // Sends a read/write task for this screen to the communications dispatcher.
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, base.ControlModel.GetNode().ScreenId, TargetTaskType.TaskType.RW, 0, value, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, base.ControlModel.GetNode().ScreenId, TargetTaskType.TaskType.Write, 0, value, false, false, true);
         }
 
         #endregion Private Functions

@@ -373,7 +373,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.PushButton.ViewModel
             // Same dispatch as the repeat button: a user write for this control's screen, with
             // isWriteControlUpdateCall set to true.
             Infrastructure.Model.SymbolBrowser.SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this,
-                ControlModel.GetNode().ScreenId, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.USER_WRITE, 0, value,
+                ControlModel.GetNode().ScreenId, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.Write, 0, value,
                 false, isWriteControlUpdateCall: true);
         }
         #endregion SEND SYMBOLS METHODS

@@ -510,7 +510,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.Slider.ViewModel
 
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol, byte[] valueToWrite)
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, TargetTaskType.TaskType.Low_speed, 0, valueToWrite, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, TargetTaskType.TaskType.Write, 0, valueToWrite, false, false, true);
         }
 
         #region Label Box Methods

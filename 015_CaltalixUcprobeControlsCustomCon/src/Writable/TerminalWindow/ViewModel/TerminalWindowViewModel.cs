@@ -314,7 +314,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TerminalWindow.ViewM
 
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol, byte[] valueToWrite)
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.SINGLE_TIME_WORDS_HANDLING_VALUE_READ_AND_WRITE, 0, valueToWrite);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.Write, 0, valueToWrite);
         }        
 
         /// <summary>

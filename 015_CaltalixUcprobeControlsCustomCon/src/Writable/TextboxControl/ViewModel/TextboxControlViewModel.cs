@@ -511,7 +511,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TextboxControl.ViewM
                 }
 
                 byte[] valueByte = GetByteInformation(currentSymbol, value);
-                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(currentSymbol, this, ControlModel.GetNode().ScreenId, TaskType.WRITE_VARIABLE, 0, valueByte, false, false, true);
+                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(currentSymbol, this, ControlModel.GetNode().ScreenId, TaskType.Write, 0, valueByte, false, false, true);
             }
         }
 
@@ -670,7 +670,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TextboxControl.ViewM
 
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol)
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, TaskType.UPDATE_VARIABLE, 1, null, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, TaskType.Read, 1, null, false, false, true);
         }
 
         /// <summary>

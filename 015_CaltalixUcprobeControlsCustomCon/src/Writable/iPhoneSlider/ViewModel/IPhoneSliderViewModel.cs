@@ -1044,7 +1044,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.iPhoneSlider.ViewMod
             SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol,
                                                            this,
                                                            ControlModel.GetNode().ScreenId,
-                                                           TargetTaskType.TaskType.Idle,
+                                                           TargetTaskType.TaskType.Write,
                                                            0,
                                                            valueToWrite,
                                                            false,

@@ -503,7 +503,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.iPhoneSwitch.ViewMod
         {
             // Sends a single write command for the control's screen; the literal arguments are
             // passed through as they stand.
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, TargetTaskType.TaskType.CmdWrite, 0, valueToWrite, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, TargetTaskType.TaskType.Write, 0, valueToWrite, false, false, true);
         }
 
         /// <summary>

@@ -411,7 +411,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.uCTrace.Trigger.View
         public void PerformWrite(ProbeSymbol assignedSymbol, byte[] valueToWrite)
         {
             //Send to the symbol browser to be sent to the communications execution
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, this.ControlModel.GetNode().ScreenId, TaskType.AsynchronousAlways, 0, valueToWrite, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, this.ControlModel.GetNode().ScreenId, TaskType.Write, 0, valueToWrite, false, false, true);
         }
 
         /// <summary>
@@ -524,7 +524,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.uCTrace.Trigger.View
         private void PerformReadWithCounter(ProbeSymbol assignedSymbol, int count)
         {
             //Send to the symbol browser to be sent to the communications execution
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, this.ControlModel.GetNode().ScreenId, TaskType.DynamicPoll, count, null, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, this.ControlModel.GetNode().ScreenId, TaskType.ReadWithCounter, count, null, false, false, true);
         }
 
         /// <summary>
