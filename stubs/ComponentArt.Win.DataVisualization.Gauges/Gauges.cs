@@ -30,7 +30,7 @@ namespace ComponentArt.Win.DataVisualization.Gauges
     /// <summary>A colour from an offset on.</summary>
     public class ColorStop
     {
-        public Color Color { get; set; }
+        public Color? Color { get; set; }
 
         public double Offset { get; set; }
     }
