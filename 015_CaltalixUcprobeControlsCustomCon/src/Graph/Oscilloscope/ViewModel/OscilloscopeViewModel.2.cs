@@ -1,13 +1,11 @@
 using System;
 using System.Windows;
-using SciChart.Charting.ViewportManagers;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using System.Windows.Media;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting;
 using SciChart.Data.Model;
 using SciChart.Charting.Visuals;
-using SciChart.Charting.Visuals.Events;
 using System.Globalization;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.Related;
 using System.Windows.Input;

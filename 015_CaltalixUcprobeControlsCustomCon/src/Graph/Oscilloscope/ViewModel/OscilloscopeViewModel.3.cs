@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
 using SciChart.Charting.Model;
-using SciChart.Charting.Model.ChartData;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Data.Model;
 using SciChart.Charting.Visuals;

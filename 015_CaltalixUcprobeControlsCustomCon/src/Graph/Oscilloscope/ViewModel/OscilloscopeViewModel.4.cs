@@ -25,7 +25,6 @@ using SciChart.Charting.ChartModifiers;
 using SciChart.Charting.Model;
 using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting.Model.DataSeries;
-using SciChart.Charting.Modifiers;
 using SciChart.Charting.Visuals;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.Visuals.Axes;

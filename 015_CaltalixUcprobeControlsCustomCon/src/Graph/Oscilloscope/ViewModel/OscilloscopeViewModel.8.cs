@@ -3,7 +3,6 @@
 using Caltalix.Ucprobe.Common;
 using SciChart.Charting;
 using SciChart.Charting.ChartModifiers;
-using SciChart.Charting.Themes;
 using SciChart.Charting.Visuals.Annotations;
 using Microsoft.Win32;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.View;
@@ -16,7 +15,6 @@ using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.Rela
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using SciChart.Charting.Model.DataSeries;
-using SciChart.Core.Helpers;
 using SciChart.Data.Model;
 using System.Linq;
 using System.Collections.Generic;

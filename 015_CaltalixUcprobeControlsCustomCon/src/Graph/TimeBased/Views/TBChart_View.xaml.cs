@@ -12,8 +12,6 @@ using Caltalix.Ucprobe.Infrastructure.ViewModel;
 using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting.Model.DataSeries;
 using SciChart.Data.Model;
-using SciChart.Charting.Utility;
-using SciChart.Core.Utility.Command;
 using SciChart.Charting.Model;
 using SciChart.Charting.Visuals;
 using System;

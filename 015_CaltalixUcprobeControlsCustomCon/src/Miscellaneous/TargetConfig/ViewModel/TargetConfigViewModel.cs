@@ -19,7 +19,6 @@ using System.Windows;
 using Caltalix.Ucprobe.Common.Settings;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Telerik.Windows.Controls.TreeListView;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.TargetConfig.Models;
 using System.Threading.Tasks;
 using System.Threading;
