@@ -31,7 +31,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser
         /// are dropped too, and the caller is not told either way.
         /// </summary>
         public void SendSymbolsToCommunications(ProbeSymbol symbol, IUpdate objectToUpdate, string group, TargetTaskType.TaskType taskType = TargetTaskType.TaskType.Read, int numTimesToSchedule = 0, byte[] valueToWrite = null,
-                                                        bool flushCollections = false, bool isScopeRequest = false, bool checkIsValidSymbol = true)
+                                                        bool flushCollections = false, bool isScopeRequest = false, bool checkIsValidSymbol = true, bool isWriteControlUpdateCall = false)
         {
             // The lock serialises the changes to the shared symbol's ActiveGroup, Task and
             // WritableValue together with the handoff to the receiver.
