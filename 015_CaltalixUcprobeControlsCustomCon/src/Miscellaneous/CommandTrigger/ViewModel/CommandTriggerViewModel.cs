@@ -12,6 +12,7 @@ using Caltalix.Ucprobe.Symbols.Common.Definition;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
+using Caltalix.Ucprobe.Infrastructure.ErrorHandling;
 using static Caltalix.Ucprobe.Symbols.Common.Definition.SymbolsDefinitions;
 using System.Diagnostics;
 using System.Runtime.Serialization;
@@ -161,7 +162,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CommandTrigger.
 			TasksToExecute = new List<TaskRowBase>();
 			ControlInstanceName = "TriggerControl1";
 			
-			var rowSample = new EventRow() { IsAndColumnVisibility = Visibility.Hidden, Val = 0, Operand = Operand.IsEqual };
+			var rowSample = new EventRow() { IsAndColumnVisibility = Visibility.Hidden, Val = 0, Operator = Operand.IsEqual };
 			EventConditions.Add(rowSample);
 
 			var taskRow = new TaskRow() { IsDeleteButtonVisisble = Visibility.Hidden };
@@ -404,7 +405,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CommandTrigger.
 					System.Threading.Thread.Sleep(taskToExecute.DelayTime);
 					switch (taskToExecute.TypeOfTask)
 					{
-						case TaskType.Application:
+						case TaskType.StartExe:
                             try
                             {
                                 Process.Start(taskToExecute.Location, taskToExecute.Arguments ?? "");
@@ -414,12 +415,12 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CommandTrigger.
                                 //Do nothing
                             }
 							break;
-						case TaskType.Sound:
+						case TaskType.PlayAudio:
 							{
 								taskToExecute.PlaySelectedTrack();
 								break;
 							}
-						case TaskType.Arm_Disarm:
+						case TaskType.ArmOrDisarmControl:
 							var control = (taskToExecute.Control as CommandTriggerViewModel);
 							if (taskToExecute.ArmDisarm == 0)
 							{
@@ -430,7 +431,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CommandTrigger.
 								control.IsArmed = false;
 							}
 							break;
-						case TaskType.TriggerEvent:
+						case TaskType.TriggerControl:
                             (taskToExecute.Control as CommandTriggerViewModel).ExecuteTrigger();
 							break;
 						case TaskType.WriteValue:
