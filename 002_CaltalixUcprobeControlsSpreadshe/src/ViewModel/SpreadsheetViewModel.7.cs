@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Windows;
-using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
 using Microsoft.Practices.Prism.Events;
 using Caltalix.Ucprobe.Controls.Spreadsheet.Model;
@@ -12,7 +11,6 @@ using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Interfaces;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.Spreadsheet;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
-using Syncfusion.Windows.Diagram;
 using Window = System.Windows.Window;
 
 namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel

@@ -15,7 +15,6 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
     using Symbols.Common.Definition;
     using Microsoft.Win32;
     using Microsoft.Practices.Prism.Commands;
-    using Microsoft.Practices.Prism.ViewModel;
     using Model.Common;
     using System.Windows.Controls;
     using System.Windows;
