@@ -26,6 +26,11 @@ namespace Caltalix.Ucprobe.Common.Definitions {
             /// Executing the function within the target.
             /// </summary>
             Write_DirectCall,
+
+            /// <summary>
+            /// Writing the data to the target and increase the counter.
+            /// </summary>
+            WriteWithCounters,
         }
     }
 }

@@ -311,7 +311,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application
             try
             {
                 // if it is freeware version, in a minute it stops...
-                if (LicenseDefinitions.LicenseObjects.Version == LicenseDefinitions.Version.Freeware)
+                if (LicenseDefinitions.LicenseObjects.Version == LicenseDefinitions.Version.Evaluation_Educational)
                 {
                     // SetNagScreenForStart uses ShowDialog, so collection waits until the nag
                     // screen is dismissed, and the one-minute timer starts only after that.
@@ -375,7 +375,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application
                 SetStop_Screens();
                 SymbolsDispatcher.Stop();
                 ControlDispatcher.Stop();
-                if (LicenseDefinitions.LicenseObjects.Version == LicenseDefinitions.Version.Freeware)
+                if (LicenseDefinitions.LicenseObjects.Version == LicenseDefinitions.Version.Evaluation_Educational)
                 {
                     // In the free edition the timer is stopped and the nag screen is shown again
                     // at every stop, whether the user or the timer stopped it.

@@ -80,7 +80,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
             var screenIsCreateable = ApplicationSystem.ApplicationState == ApplicationState.ConnectedAndClient;
             // The Lite edition allows one data screen at most; other editions allow any number
             // while connected.
-            if (Infrastructure.License.LicenseDefinitions.LicenseObjects.Version == Infrastructure.License.LicenseDefinitions.Version.Lite)
+            if (Infrastructure.License.LicenseDefinitions.LicenseObjects.Version == Infrastructure.License.LicenseDefinitions.Version.Basic)
             {
                 // True when no data screen exists yet; with one data screen present, the Lite
                 // edition returns false.
