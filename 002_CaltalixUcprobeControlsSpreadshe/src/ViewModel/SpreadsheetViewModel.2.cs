@@ -176,7 +176,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
             _isApplicationStarted = false;
             Cells = new List<SpreadsheetCell>();
             AddedSymbols = new ObservableCollection<ProbeSymbol>();
-            SheetType = isScreen ? SpreadsheetType.Screen : SpreadsheetType.Widget;
+            SheetType = isScreen ? SpreadsheetType.Screen : SpreadsheetType.Node;
             UpdateWhenVisible = true;
             IsRunning = false;
             // The wrapper must exist before InitCommands, because the snapshot and save paths read
@@ -393,7 +393,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 // Each matched symbol is sent once per call, without notification and with
                 // deferOnlyRefresh set, so only symbols that some formula in the workbook uses get
                 // live values.
-                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, ScreenId, TargetTaskType.TaskType.Normal, 0, null, shouldNotify: false, stopUpdating: false, deferOnlyRefresh: true);
+                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, this, ScreenId, TargetTaskType.TaskType.Read, 0, null, false, false, true);
             }
         }
 

@@ -167,9 +167,9 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
             {
                 ConfirmWindow.WindowResult result = win.Result;
 
-                // Any result other than OK, including closing the window, leaves the spreadsheet
+                // Any result other than Yes, including closing the window, leaves the spreadsheet
                 // unchanged.
-                if (result != ConfirmWindow.WindowResult.OK)
+                if (result != ConfirmWindow.WindowResult.Yes)
                 {
                     return;
                 }

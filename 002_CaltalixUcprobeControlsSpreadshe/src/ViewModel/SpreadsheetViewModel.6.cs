@@ -47,13 +47,13 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel {
 
                     // Writing to Excel through interop is slow, so the cell is written only when
                     // it is empty or its text differs from the new formatted value.
-                    if (rangeToUpdate.get_Value() == null)
+                    if (rangeToUpdate.Value == null)
                     {
                         rangeToUpdate.set_Value(Missing.Value, formatedValue);
                     }
                     else
                     {
-                        if (rangeToUpdate.get_Value().ToString().Equals(formatedValue.ToString()) == false)
+                        if (rangeToUpdate.Value.ToString().Equals(formatedValue.ToString()) == false)
                         {
                             rangeToUpdate.set_Value(Missing.Value, formatedValue);
                         }
@@ -87,13 +87,13 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel {
 
                     // Set the cell only when it is empty or its text changed, to avoid needless
                     // interop writes.
-                    if (rangeToUpdate.get_Value() == null)
+                    if (rangeToUpdate.Value == null)
                     {
                         rangeToUpdate.set_Value(Missing.Value, formatedValue);
                     }
                     else
                     {
-                        if (rangeToUpdate.get_Value().ToString().Equals(formatedValue.ToString()) == false)
+                        if (rangeToUpdate.Value.ToString().Equals(formatedValue.ToString()) == false)
                         {
                             rangeToUpdate.set_Value(Missing.Value, formatedValue);
                         }

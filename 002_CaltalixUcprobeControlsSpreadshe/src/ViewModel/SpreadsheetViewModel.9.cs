@@ -91,7 +91,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                     // Each element is a clone of the array symbol, re-indexed with an
                     // invariant-culture number so the index text never picks up local digit
                     // formatting.
-                    arrayElementSymbol.SetArrayProperties(isArrayElement: true, index: index.ToString(CultureInfo.InvariantCulture));
+                    arrayElementSymbol.SetArrayProperties(true, index.ToString(CultureInfo.InvariantCulture));
                     arrayElementSymbol.IsStruct = symbol.IsStruct;
                     arrayElementSymbol.IsPointer = symbol.IsPointer;
                     // The element is passed by ref, so this call may replace it. The null check
@@ -151,8 +151,8 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                     Microsoft.Office.Interop.Excel.Range actualCell = activeSheet.Cells[actualRow, actualColumn];
 
                     ProbeSymbol arrayElementSymbol = symbol.Clone() as ProbeSymbol;
-                    arrayElementSymbol.SetArrayProperties(isArrayElement: true, index: index.ToString(CultureInfo.InvariantCulture));
-                    AddSymbolToSpreadsheet(arrayElementSymbol, actualCell, ignoreStructProperty: false, noMergeSymbol: false, activeSheet: activeSheet, activeWorkbook: activeWorkbook, useHorizontalDisplay: false);
+                    arrayElementSymbol.SetArrayProperties(true, index.ToString(CultureInfo.InvariantCulture));
+                    AddSymbolToSpreadsheet(arrayElementSymbol, actualCell, false, false, activeSheet, activeWorkbook, false);
                     worker.ReportProgress(index);
 
 
@@ -186,7 +186,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                     dynamic actualCell = activeSheet.Cells[currentRow, currentColumn];
                     //add the symbol
                     ProbeSymbol arrayElementSymbol = symbol.Clone() as ProbeSymbol;
-                    arrayElementSymbol.SetArrayProperties(isArrayElement: true, index: index.ToString(CultureInfo.InvariantCulture));
+                    arrayElementSymbol.SetArrayProperties(true, index.ToString(CultureInfo.InvariantCulture));
                     arrayElementSymbol.IsStruct = symbol.IsStruct;
                     arrayElementSymbol.IsPointer = symbol.IsPointer;
                     Infrastructure.Model.Definitions.SetDataStructureSymbolInSubSymbolsCollection(ref arrayElementSymbol, symbol);

@@ -205,7 +205,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.Model.Common
             // The write is tagged with ScreenId and ObjectToUpdate so the dispatcher can link it
             // back to this screen and update object.
             SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, ObjectToUpdate, ScreenId,
-             TargetTaskType.TaskType.GlobalVariable, 0, vToWrite, false, false, true);
+             TargetTaskType.TaskType.Write, 0, vToWrite, false, false, true);
         }
 
         private void InitProperties()
