@@ -698,7 +698,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.ViewModel
                         symbol.Processor_Id = command.Processor_Id;
                         symbol.Device_Id = command.Device_Id;
                         symbol.SelectedInterface = command.Selected_Interface;
-                        symbol.Is_Processor_Selection_Enabled = (command.Selected_Interface == SettingsType.DEVICE);
+                        symbol.Is_Processor_Selection_Enabled = (command.Selected_Interface == SettingsType.AnalogDevices_Settings);
                         // The current Path is saved as OriginalPath because Get_UpdatedSymbol
                         // looks the symbol up again by that value.
                         symbol.OriginalPath = symbol.Path;
