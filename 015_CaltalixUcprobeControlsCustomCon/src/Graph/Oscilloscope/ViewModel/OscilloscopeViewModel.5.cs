@@ -538,7 +538,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
             {
                 if (isResetCall)
                 {
-                    SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ScreenId, TargetTaskType.TaskType.ResetSymbol, 0, valueToWrite, flushCollections);
+                    SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ScreenId, TargetTaskType.TaskType.Write, 0, valueToWrite, flushCollections);
                 }
                 else
                 {
@@ -689,7 +689,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
         {
             // InitFlag is requested as a Monitor task, so its updates keep arriving; the other
             // symbols are read once per request.
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_InitFlag_Symbol, this, ScreenId, TargetTaskType.TaskType.Monitor);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_InitFlag_Symbol, this, ScreenId, TargetTaskType.TaskType.Read);
         }
 
         private void SetCurrentInitFlag(ControlUpdate update)

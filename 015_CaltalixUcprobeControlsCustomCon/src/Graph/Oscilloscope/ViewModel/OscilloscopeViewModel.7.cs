@@ -508,7 +508,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 						symbol.SelectedInterface = command.Selected_Interface;
 						symbol.Device_Id = command.Device_Id;
 						// Processor selection is enabled only when the symbol source is a file.
-						symbol.Is_Processor_Selection_Enabled = command.Selected_Interface == Caltalix.Ucprobe.Common.Settings.SettingsType.File ? true : false;
+						symbol.Is_Processor_Selection_Enabled = command.Selected_Interface == Caltalix.Ucprobe.Common.Settings.SettingsType.AnalogDevices_Settings ? true : false;
 						symbol.OriginalPath = symbol.Path;
 
 						string symbolPath = symbol.Path;

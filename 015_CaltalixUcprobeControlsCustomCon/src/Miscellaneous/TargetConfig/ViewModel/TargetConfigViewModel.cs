@@ -175,12 +175,12 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
 
         private void PerformWrite(ProbeSymbol assignedSymbol, byte[] valueToWrite)
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, TargetTaskType.TaskType.WriteMultipleTargetAddresses, 0, valueToWrite, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, TargetTaskType.TaskType.Write, 0, valueToWrite, false, false, true);
 
         }
         private void PerformReadWithCounter(ProbeSymbol assignedSymbol)
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, TargetTaskType.TaskType.ReadMultipleTargetAddressesWithCounter, 1, null, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, TargetTaskType.TaskType.ReadWithCounter, 1, null, false, false, true);
         }
 
 
