@@ -191,7 +191,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             switch (controlType)
             {
                 case "Graph2":
-                    if (!LicenseDefinitions.LicenseObjects.Charts.HasFlag(LicenseDefinitions.Charts.Lines))
+                    if (!LicenseDefinitions.LicenseObjects.Charts.HasFlag(LicenseDefinitions.Charts.Line))
                     {
                         view = new GraphView(status=false);
                     }
@@ -201,7 +201,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
                     }
                     break;
                 case "Graph3":
-                    if (LicenseDefinitions.LicenseObjects.Charts.HasFlag(LicenseDefinitions.Charts.Scatter))
+                    if (LicenseDefinitions.LicenseObjects.Charts.HasFlag(LicenseDefinitions.Charts.Marker))
                     {
                         view = new GraphView(status = true);
                     }
@@ -211,7 +211,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
                     }
                     break;
                 case "Graph4":
-                    if (LicenseDefinitions.LicenseObjects.Charts.HasFlag(LicenseDefinitions.Charts.Steps))
+                    if (LicenseDefinitions.LicenseObjects.Charts.HasFlag(LicenseDefinitions.Charts.Area))
                     {
                         view = new GraphView(status = true);
                     }
@@ -222,7 +222,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
                     break;
                 case "CustomXYGraph":
                     if (LicenseDefinitions.LicenseObjects.Charts.HasFlag(
-                        LicenseDefinitions.Charts.CustomXYGraph))
+                        LicenseDefinitions.Charts.XYChart))
                     {
                         view = new CustomXYGraphView(status = true);
                     }
@@ -242,7 +242,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
                     }
                     break;
                 case "TBGraph":
-                    if (LicenseDefinitions.LicenseObjects.Charts.HasFlag(LicenseDefinitions.Charts.CustomXYGraph))
+                    if (LicenseDefinitions.LicenseObjects.Charts.HasFlag(LicenseDefinitions.Charts.XYChart))
                     {
                         view = new TBChart_View(status = true);
                     }

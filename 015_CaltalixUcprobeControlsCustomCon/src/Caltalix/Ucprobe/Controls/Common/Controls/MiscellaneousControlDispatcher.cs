@@ -99,7 +99,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             // The assignment inside the constructor argument records the licence result so the
             // model below gets the same value as the view.
             var control = LicenseDefinitions.LicenseObjects.AdvancedFeatures.
-                    HasFlag(LicenseDefinitions.AdvancedFeatures.TextButtonCtrl) ?
+                    HasFlag(LicenseDefinitions.AdvancedFeatures.TextTool) ?
                      new CustomControls.Miscellaneous.TextTool.View.TextToolView(toggleEnabled = true) :
                      new CustomControls.Miscellaneous.TextTool.View.TextToolView(toggleEnabled = false);
             control.ViewModelReference = viewModel;
@@ -212,7 +212,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             var model = new CustomControls.Miscellaneous.Bitmap.Model.BitmapModel();
             var viewModel = new CustomControls.Miscellaneous.Bitmap.ViewModel.BitmapViewModel();
             bool toggleEnabled;
-            var control = LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(LicenseDefinitions.AdvancedFeatures.Bitmap) ?
+            var control = LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(LicenseDefinitions.AdvancedFeatures.BitmapAnimation) ?
                 new CustomControls.Miscellaneous.Bitmap.View.BitmapView(toggleEnabled = true) :
                     new CustomControls.Miscellaneous.Bitmap.View.BitmapView(toggleEnabled = false);
             control.ViewModelReference = viewModel;
@@ -423,7 +423,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             var viewModel = new CustomControls.Writable.iPhoneSlider.ViewModel.IPhoneSliderViewModel();
             bool toggleEnabled;
             var control = LicenseDefinitions.LicenseObjects.WritableControl.
-                HasFlag(LicenseDefinitions.WritableControl.iPhoneSlider) ?
+                HasFlag(LicenseDefinitions.WritableControl.CustomSlider) ?
                 new CustomControls.Writable.iPhoneSlider.View.IPhoneSliderView(toggleEnabled = true) :
                 new CustomControls.Writable.iPhoneSlider.View.IPhoneSliderView(toggleEnabled = false);
             control.ViewModelReference = viewModel;
@@ -727,7 +727,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             var viewModel = new CustomControls.Writable.iPhoneSwitch.ViewModel.IPhoneSwitchViewModel();
             bool toggleEnabled;
             var control = LicenseDefinitions.LicenseObjects.WritableControl.
-               HasFlag(LicenseDefinitions.WritableControl.iPhoneSwitch) ?
+               HasFlag(LicenseDefinitions.WritableControl.CustomSwitch) ?
                new CustomControls.Writable.iPhoneSwitch.View.IPhoneSwitchView(toggleEnabled = true) :
                new CustomControls.Writable.iPhoneSwitch.View.IPhoneSwitchView(toggleEnabled = false);
             control.ViewModelReference = viewModel;
@@ -763,7 +763,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             var viewModel = new CustomControls.Miscellaneous.TreeView.ViewModel.TreeViewModel(GetSymbolInformationCommand);
             bool toggleEnabled;
             var control = LicenseDefinitions.LicenseObjects.AdvancedFeatures.
-                    HasFlag(LicenseDefinitions.AdvancedFeatures.TreeView) ?
+                    HasFlag(LicenseDefinitions.AdvancedFeatures.TreeViewControl) ?
                     new CustomControls.Miscellaneous.TreeView.View.TreeView(toggleEnabled = true) :
                     new CustomControls.Miscellaneous.TreeView.View.TreeView(toggleEnabled = false);
             control.ViewModelReference = viewModel;
@@ -915,7 +915,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             var viewModel = new CustomControls.Miscellaneous.LEDsControl.ViewModel.LEDsControlViewModel();
             var toggleEnabled = true;
             var control = LicenseDefinitions.LicenseObjects.AdvancedFeatures.
-                    HasFlag(LicenseDefinitions.AdvancedFeatures.LEDs) ?
+                    HasFlag(LicenseDefinitions.AdvancedFeatures.TLEDsControl) ?
                     new CustomControls.Miscellaneous.LEDsControl.View.LEDsControlView(toggleEnabled = true) :
                     new CustomControls.Miscellaneous.LEDsControl.View.LEDsControlView(toggleEnabled = false);
             control.ViewModelReference = viewModel;
@@ -936,7 +936,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             var viewModel = new Spreadsheet.ViewModel.SpreadsheetViewModel(false, screenID);
             bool toggleEnabled;
             var control = LicenseDefinitions.LicenseObjects.AdvancedFeatures.
-                    HasFlag(LicenseDefinitions.AdvancedFeatures.Spreadsheet) ?
+                    HasFlag(LicenseDefinitions.AdvancedFeatures.Spreadsheets) ?
                    new Spreadsheet.View.SpreadsheetView(toggleEnabled = true) :
                    new Spreadsheet.View.SpreadsheetView(toggleEnabled = false);
             control.ViewModelReference = viewModel;
@@ -956,7 +956,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             var viewModel = new CustomControls.Writable.BitControl.ViewModel.BitControlViewModel();
             bool toggleEnabled;
             var control = LicenseDefinitions.LicenseObjects.WritableControl.
-                HasFlag(LicenseDefinitions.WritableControl.Bit) ?
+                HasFlag(LicenseDefinitions.WritableControl.BitControl) ?
                 new CustomControls.Writable.BitControl.Views.BitControl(toggleEnabled = true) :
                 new CustomControls.Writable.BitControl.Views.BitControl(toggleEnabled = false);
             control.ViewModelReference = viewModel;
@@ -1013,7 +1013,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             var viewModel = new CustomControls.Writable.uCTrace.Trigger.ViewModel.TriggerViewModel();
             bool toggleEnabled;
             var control = LicenseDefinitions.LicenseObjects.AdvancedFeatures.
-                HasFlag(LicenseDefinitions.AdvancedFeatures.Trace) ?
+                HasFlag(LicenseDefinitions.AdvancedFeatures.uCTraceTrigger) ?
                 new CustomControls.Writable.uCTrace.Trigger.View.TriggerView(toggleEnabled = true) :
                 new CustomControls.Writable.uCTrace.Trigger.View.TriggerView(toggleEnabled = false);
             control.ViewModelReference = viewModel;
@@ -1074,7 +1074,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             var viewModel = new CustomControls.Writable.TerminalWindow.ViewModel.TerminalWindowViewModel();
             bool toggleEnabled;
             var control = LicenseDefinitions.LicenseObjects.AdvancedFeatures.
-                HasFlag(LicenseDefinitions.AdvancedFeatures.Terminal) ?
+                HasFlag(LicenseDefinitions.AdvancedFeatures.TerminalWindow) ?
                 new CustomControls.Writable.TerminalWindow.Views.TerminalWindowView(toggleEnabled = true) :
                 new CustomControls.Writable.TerminalWindow.Views.TerminalWindowView(toggleEnabled = false);
             control.ViewModelReference = viewModel;
@@ -1119,7 +1119,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             var viewModel = new CustomControls.Miscellaneous.TargetConfig.ViewModel.TargetConfigViewModel();
             bool toggleEnabled;
             var control = LicenseDefinitions.LicenseObjects.AdvancedFeatures.
-                HasFlag(LicenseDefinitions.AdvancedFeatures.TargetConfig) ?
+                HasFlag(LicenseDefinitions.AdvancedFeatures.TargetCfg) ?
                 new CustomControls.Miscellaneous.TargetConfig.View.TargetConfigView(toggleEnabled = true) :
                 new CustomControls.Miscellaneous.TargetConfig.View.TargetConfigView(toggleEnabled = false);
             control.ViewModelReference = viewModel;
@@ -1172,7 +1172,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             bool toggleEnabled;
             // The license check uses the Bitmap flag of the advanced features for this control.
             var control = LicenseDefinitions.LicenseObjects.AdvancedFeatures.
-                HasFlag(LicenseDefinitions.AdvancedFeatures.Bitmap) ?
+                HasFlag(LicenseDefinitions.AdvancedFeatures.BitmapAnimation) ?
                 new CustomControls.Miscellaneous.Cube3D.View.Cube3DView(toggleEnabled = true) :
                 new CustomControls.Miscellaneous.Cube3D.View.Cube3DView(toggleEnabled = false);
             control.ViewModelReference = viewModel;
@@ -1195,7 +1195,7 @@ namespace Caltalix.Ucprobe.Controls.Common.Controls
             var viewModel = new CustomControls.Miscellaneous.CommandTrigger.ViewModel.CommandTriggerViewModel();
             bool toggleEnabled;
             var control = LicenseDefinitions.LicenseObjects.AdvancedFeatures.
-                HasFlag(LicenseDefinitions.AdvancedFeatures.CommandTrigger) ?
+                HasFlag(LicenseDefinitions.AdvancedFeatures.ExecuteCommands) ?
                 new CustomControls.Miscellaneous.CommandTrigger.View.CommandTriggerView(toggleEnabled = true) :
                 new CustomControls.Miscellaneous.CommandTrigger.View.CommandTriggerView(toggleEnabled = false);
             control.ViewModelReference = viewModel;
