@@ -413,7 +413,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
                 SetTriggerIndicatorsVisibility(false, true);
                 Cursors_Control_Enabled = true;
             }
-            else if (Mode == Scope_Mode.FREERUN)
+            else if (Mode == Scope_Mode.CONTINUOUS)
             {
                 SetCursorPosition();
                 Cursors_Control_Enabled = true;
