@@ -280,7 +280,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
             {
                 // FormattedValue is replaced here before the charts receive the update, so charts
                 // and CheckRange see the formatted value, not the raw one.
-                update.FormattedValue = GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
+                update.FormattedValue = Infrastructure.Model.Definitions.GetFormattedValue(update.Symbol.DataType, update.Symbol.SizeInBytes, update.Value, false);
 
                 // If Symbol is not the CPU Frequency.
                 if (!this.assignedCpuFreqSymbolName.Equals(update.Symbol.Name))
