@@ -62,5 +62,10 @@ namespace Caltalix.Ucprobe.Common.Settings {
         /// Several TCP servers, one for each processor.
         /// </summary>
         ManyTCPServers,
+
+        /// <summary>
+        /// The symbol browser's custom symbols list.
+        /// </summary>
+        CUSTOM_SYMBOL,
     }
 }
