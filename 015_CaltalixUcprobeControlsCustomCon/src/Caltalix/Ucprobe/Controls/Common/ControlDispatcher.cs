@@ -442,10 +442,10 @@ namespace Caltalix.Ucprobe.Controls.Common
                 // Actions not listed here are ignored without error.
                 switch (command.Action)
                 {
-                    case ControlDispatcherRequestCommand.CommandAction.DeleteControl:
+                    case ControlDispatcherRequestCommand.CommandAction.DeleteControlRequest:
                         PerformDeleteControlAction(command);
                         break;
-                    case ControlDispatcherRequestCommand.CommandAction.AddSymbols:
+                    case ControlDispatcherRequestCommand.CommandAction.AddSymbolsRequest:
                         PerformAddSymbolsAction(command);
                         break;
                     // All awareness variants, including the trace, stats and context-switching
@@ -462,22 +462,22 @@ namespace Caltalix.Ucprobe.Controls.Common
                     case ControlDispatcherRequestCommand.CommandAction.RemoveAwarenessScreenFromDnpc_OS_ContextSwitching:
                         PerformRemoveAwarenessScreenAction(command);
                         break;
-                    case ControlDispatcherRequestCommand.CommandAction.AddOS2_KAScreen:
+                    case ControlDispatcherRequestCommand.CommandAction.Add_OS2_KAcreen:
                         PerformAddOS2_KAScreenAction(command);
                         break;
-                    case ControlDispatcherRequestCommand.CommandAction.RemoveOS2_KAScreen:
+                    case ControlDispatcherRequestCommand.CommandAction.Remove_OS2_KAcreen:
                         PerformRemoveOS2_KAScreenAction(command);
                         break;
-                    case ControlDispatcherRequestCommand.CommandAction.AddOscilloscopeScreen:
+                    case ControlDispatcherRequestCommand.CommandAction.Add_Oscilloscope_Screen:
                         PerformAdd_Oscilloscope_ScreenAction(command);
                         break;
-                    case ControlDispatcherRequestCommand.CommandAction.RemoveOscilloscopeScreen:
+                    case ControlDispatcherRequestCommand.CommandAction.Remove_Oscilloscope_Screen:
                         PerformRemove_Oscilloscope_ScreenAction(command);
                         break;
-                    case ControlDispatcherRequestCommand.CommandAction.AddMemoryDumpScreen:
+                    case ControlDispatcherRequestCommand.CommandAction.Add_MemoryDump_Screen:
                         PerformAdd_MemoryDump_ScreenAction(command);
                         break;
-                    case ControlDispatcherRequestCommand.CommandAction.RemoveMemoryDumpScreen:
+                    case ControlDispatcherRequestCommand.CommandAction.Remove_MemoryDump_Screen:
                         PerformRemove_MemoryDump_ScreenAction(command);
                         break;
                 }
