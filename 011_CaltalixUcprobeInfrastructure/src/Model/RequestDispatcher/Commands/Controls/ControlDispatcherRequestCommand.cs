@@ -35,7 +35,13 @@ namespace Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.Contr
             Add_Lib_Screen = 12,
             Remove_Lib_Screen = 13,
             Add_Oscilloscope_Screen = 14,
-            Remove_Oscilloscope_Screen = 15
+            Remove_Oscilloscope_Screen = 15,
+            AddAwarenessScreenFromDnpc_OS_TaskTrace = 16,
+            RemoveAwarenessScreenFromDnpc_OS_TaskTrace = 17,
+            AddAwarenessScreenFromDnpc_OS_Stats = 18,
+            RemoveAwarenessScreenFromDnpc_OS_Stats = 19,
+            AddAwarenessScreenFromDnpc_OS_ContextSwitching = 20,
+            RemoveAwarenessScreenFromDnpc_OS_ContextSwitching = 21
         }
         #endregion
 
