@@ -133,8 +133,8 @@ namespace Syncfusion.UI.Xaml.Diagram
 
         public object SourceNodeID { get; set; }
         public object TargetNodeID { get; set; }
-        public object SourcePort { get; set; }
-        public object TargetPort { get; set; }
+        public NodePortViewModel SourcePort { get; set; }
+        public NodePortViewModel TargetPort { get; set; }
         public object SourcePortID { get; set; }
         public object TargetPortID { get; set; }
         public object SourceConnector { get; set; }
@@ -218,6 +218,7 @@ namespace Syncfusion.UI.Xaml.Diagram
         private double nodeOffsetX, nodeOffsetY;
         private PortVisibility portVisibility = PortVisibility.Visible;
 
+        public string Key { get; set; }
         public object Node { get => node; set => Set(ref node, value); }
         public double NodeOffsetX { get => nodeOffsetX; set => Set(ref nodeOffsetX, value); }
         public double NodeOffsetY { get => nodeOffsetY; set => Set(ref nodeOffsetY, value); }

@@ -81,6 +81,8 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
         /// <summary>
         /// Path data of the arrow head drawn at the source end (null for none).
         /// </summary>
+        public string Decorator { get; set; }
+
         public string SourceCap { get { return sourceCap; } set { Set(ref sourceCap, value); } }
 
         /// <summary>

@@ -244,6 +244,11 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
         public Double SnapToAngleValue { get; set; }
 
         /// <summary>
+        /// The screen's key, written as the screenId of saved connectors.
+        /// </summary>
+        public String Key { get; set; }
+
+        /// <summary>
         /// There is no equality check, so every assignment rebuilds the gridlines. A single
         /// Gridlines instance is shared by both axes, so they always snap at the same interval. For
         /// example, a value of 10 snaps positions to multiples of 10 pixels.

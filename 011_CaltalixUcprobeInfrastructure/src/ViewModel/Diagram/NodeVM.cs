@@ -113,6 +113,8 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
 
         public string Name { get { return name; } set { Set(ref name, value); } }
 
+        public ObservableCollection<NodePortViewModel> PortsE { get { return Ports as ObservableCollection<NodePortViewModel>; } }
+
         public Visibility Visibility { get { return visibility; } set { Set(ref visibility, value); } }
 
         public Brush Fill { get { return fill; } set { Set(ref fill, value); } }

@@ -1,0 +1,17 @@
+namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
+{
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+
+    public static class CollectionExtensions
+    {
+        /// <summary>
+        /// Adds the items to the collection in order.
+        /// </summary>
+        public static void AddRange<T>(this ObservableCollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (T item in items)
+                collection.Add(item);
+        }
+    }
+}
