@@ -2786,6 +2786,34 @@ namespace Caltalix.Ucprobe.Infrastructure.Resources.Language {
             }
         }
         
+        public static System.Drawing.Bitmap Probe_Splash_SiliconLabs1 {
+            get {
+                object obj = ResourceManager.GetObject("Probe_Splash_SiliconLabs1", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        public static System.Drawing.Bitmap Probe_Splash_SiliconLabs2 {
+            get {
+                object obj = ResourceManager.GetObject("Probe_Splash_SiliconLabs2", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        public static System.Drawing.Bitmap Probe_Splash_SiliconLabs3 {
+            get {
+                object obj = ResourceManager.GetObject("Probe_Splash_SiliconLabs3", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        public static System.Drawing.Bitmap Probe_Splash_SiliconLabs4 {
+            get {
+                object obj = ResourceManager.GetObject("Probe_Splash_SiliconLabs4", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         public static System.Drawing.Bitmap Probe_Splash_2 {
             get {
                 object obj = ResourceManager.GetObject("Probe_Splash_2", resourceCulture);
