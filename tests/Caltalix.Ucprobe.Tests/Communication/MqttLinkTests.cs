@@ -7,9 +7,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Caltalix.Ucprobe.Common;
-using Caltalix.Ucprobe.Common.Settings.Application;
-using Caltalix.Ucprobe.Common.Settings.Interfaces;
+using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Common.Settings.Target;
 using Caltalix.Ucprobe.Communication.Common;
 using Caltalix.Ucprobe.Communication.Common.Requests;
@@ -17,6 +15,7 @@ using Caltalix.Ucprobe.Communication.GenericTarget.API;
 using Caltalix.Ucprobe.Infrastructure.Exception.Communication;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.EventAggregator;
+using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 using Caltalix.Ucprobe.Symbols.Common.Definition;
 using uPLibrary.Networking.M2Mqtt;
 using Xunit;
@@ -72,16 +71,8 @@ namespace Caltalix.Ucprobe.Tests.Communication
         /// </summary>
         static GenericTargetAPI Link()
         {
-            var cloud = new CloudOnlySettings();
-            var settings = new CommunicationSettings(null)
-            {
-                Interfaces = new List<ISettings> { cloud },
-                EndianMode = EndiannessMode.LittleEndian,
-                StatisticsMode = StatisticsMode.BytesPerSecond
-            };
-            settings.SelectedInterface = cloud;
             var link = new GenericTargetAPI();
-            link.ConfigureTargetFromSettings(settings);
+            link.ConfigureTargetFromSettings(App.SymbolsDispatcherTests.Selecting(new CloudOnlySettings()));
             return link;
         }
 
@@ -92,7 +83,7 @@ namespace Caltalix.Ucprobe.Tests.Communication
         {
             return new ProbeSymbol(SymbolsDefinitions.SymbolType.NormalVar)
             {
-                Name = name, DataType = dataType, TopicName = topic,
+                Name = name, DataType = dataType, TopicName = topic, SizeInBytes = 4,
                 HostName = "127.0.0.1", Port = port, ClientID = "ucprobe", KeepAlive = 60
             };
         }
@@ -119,24 +110,22 @@ namespace Caltalix.Ucprobe.Tests.Communication
             board.Subscribe(new[] { "board/setpoint" }, new byte[] { 1 });
             Assert.True(Until(() => { lock (brokerLog) return brokerLog.ToString().Contains("board 1 board/setpoint"); }));
 
-            var link = Link();
-            CommCapabilities capabilities;
-            Assert.True(link.OpenTarget(out capabilities));
+            // The controls hand their symbols to the program's symbols dispatcher.
+            var dispatcher = App.SymbolsDispatcherTests.Started(new CloudOnlySettings());
+            var send = SendSymbolsToSymbolsDispatcher.Instance;
 
             // A read subscribes the program to the variable's topic; the board's values arrive later
-            // as publications on it, so Read itself returns false.
-            Assert.False(link.Read(Request(Variable("board/temperature", "Temperature", "int"))));
-            Assert.False(link.Read(Request(Variable("board/speed", "Speed", "unsigned short"))));
+            // as publications on it.
+            send.SendSymbolsToCommunications(Variable("board/temperature", "Temperature", "int"), null, "AUX");
+            send.SendSymbolsToCommunications(Variable("board/speed", "Speed", "unsigned short"), null, "AUX");
             Assert.True(Until(() => { lock (brokerLog) return brokerLog.ToString().Contains("ucprobe 1 board/temperature") && brokerLog.ToString().Contains("ucprobe 1 board/speed"); }));
-            Assert.True(link.IsTargetOpened());
 
             // The screens hand the value most significant byte first.
-            var setpoint = Variable("board/setpoint", "Setpoint", "unsigned int");
-            setpoint.WritableValue = new byte[] { 0, 0, 1, 44 };
-            Assert.True(link.Write(setpoint));
+            send.SendSymbolsToCommunications(Variable("board/setpoint", "Setpoint", "unsigned int"), null, "AUX",
+                TargetTaskType.TaskType.Write, 0, new byte[] { 0, 0, 1, 44 });
             Assert.True(Until(() => { lock (memory) return memory["Setpoint"] == "300"; }));
 
-            link.CloseTarget();
+            dispatcher.Stop();
             board.Disconnect();
         }
 

@@ -1,9 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using Caltalix.Ucprobe.Common;
-using Caltalix.Ucprobe.Common.Settings.Application;
-using Caltalix.Ucprobe.Common.Settings.Interfaces;
 using Caltalix.Ucprobe.Common.Settings.Target;
 using Caltalix.Ucprobe.Communication.Common;
 using Caltalix.Ucprobe.Communication.GenericTarget.API;
@@ -36,16 +33,9 @@ namespace Caltalix.Ucprobe.Tests.Communication
         /// </summary>
         static GenericTargetAPI Link(int port)
         {
-            var tcp = new TCPIPSettings { RemoteHost = "127.0.0.1", RemotePort = port.ToString(CultureInfo.InvariantCulture) };
-            var settings = new CommunicationSettings(null)
-            {
-                Interfaces = new System.Collections.Generic.List<ISettings> { tcp },
-                EndianMode = EndiannessMode.LittleEndian,
-                StatisticsMode = StatisticsMode.BytesPerSecond
-            };
-            settings.SelectedInterface = tcp;
             var link = new GenericTargetAPI();
-            link.ConfigureTargetFromSettings(settings);
+            link.ConfigureTargetFromSettings(App.SymbolsDispatcherTests.Selecting(
+                new TCPIPSettings { RemoteHost = "127.0.0.1", RemotePort = port.ToString(CultureInfo.InvariantCulture) }));
             return link;
         }
 

@@ -26,24 +26,25 @@ namespace Caltalix.Ucprobe.Symbols.Common.Definition
             /// </summary>
             CDFSymbol = 1,
 
-            StructureMember = 2,
-            ArrayElement = 3,
-            ArrayElementStructureMember = 4,
-
             /// <summary>
             /// Symbol read from a custom symbol file (.csf).
             /// </summary>
-            CustomSymbolFile = 5,
+            CustomSymbolFile = 2,
 
             /// <summary>
             /// Symbol read from a custom declaration file (.cdf).
             /// </summary>
-            CustomDeclarationFile = 6,
+            CustomDeclarationFile = 3,
 
-            InvalidSymbol = 7,
+            InvalidSymbol = 4,
 
-            // Names the parsers, the dispatchers and the screens use for the kinds above.
-            Simple = TargetSymbol,
+            // Names the parsers, the dispatchers and the screens use for the kinds above. The
+            // symbols dispatcher reads a Simple (cloud) symbol through the MQTT request and the
+            // other three through the target link.
+            Simple = CDFSymbol,
+            StructureMember = TargetSymbol,
+            ArrayElement = CustomSymbolFile,
+            ArrayElementStructureMember = CustomDeclarationFile,
             Variable = TargetSymbol,
             isELF = TargetSymbol,
             CompilerVariable = TargetSymbol,
