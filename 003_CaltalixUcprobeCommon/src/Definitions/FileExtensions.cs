@@ -70,12 +70,6 @@ namespace Caltalix.Ucprobe.Common.Definitions {
                     // either of those should be repeated here.
                     extensions = new[] { "svd", "sfr" };
                     break;
-                case FileType.DDF_File:
-                    extensions = new[] { "ddf" };
-                    break;
-                case FileType.SDF_File:
-                    extensions = new[] { "sdf" };
-                    break;
                 case FileType.ALL_SUPPORTED_SYMBOLFILES:
                     extensions = GetFileExtensions(FileType.ELF_File).Concat(GetFileExtensions(FileType.CDF_File))
                         .Concat(GetFileExtensions(FileType.CSF_File)).Concat(GetFileExtensions(FileType.MQTT_File)).ToArray();
@@ -122,12 +116,6 @@ namespace Caltalix.Ucprobe.Common.Definitions {
                     break;
                 case FileType.CHIP_File:
                     description = "Device I/O Register File";
-                    break;
-                case FileType.DDF_File:
-                    description = "Device Definition Files";
-                    break;
-                case FileType.SDF_File:
-                    description = "Chip Definition Packages";
                     break;
                 case FileType.ALL_SUPPORTED_SYMBOLFILES:
                     description = "All Supported Symbol Files";
@@ -189,19 +177,16 @@ namespace Caltalix.Ucprobe.Common.Definitions {
             None,
 
             /// <summary>
-            /// Chip definitions given only as a ddf file.
-            /// </summary>
-            DDF_File,
-
-            /// <summary>
-            /// Chip definitions packed in one sdf file.
-            /// </summary>
-            SDF_File,
-
-            /// <summary>
             /// Every symbol file the program loads: the ELF, CDF, CSF and MQTT extensions.
             /// </summary>
-            ALL_SUPPORTED_SYMBOLFILES
+            ALL_SUPPORTED_SYMBOLFILES,
+
+            /// <summary>
+            /// Names the symbol browser uses for the two chip register files a chip file is
+            /// reclassified to by its extension.
+            /// </summary>
+            SDF_File = SVD_File,
+            DDF_File = SFR_File
         }
     }
 }

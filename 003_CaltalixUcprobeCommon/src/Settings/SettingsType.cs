@@ -59,9 +59,9 @@ namespace Caltalix.Ucprobe.Common.Settings {
         AnalogDevices_Settings,
 
         /// <summary>
-        /// Several TCP servers, one for each processor.
+        /// The name a diagram node uses for the interface whose symbols choose their processor.
         /// </summary>
-        ManyTCPServers,
+        ManyTCPServers = AnalogDevices_Settings,
 
         /// <summary>
         /// The symbol browser's custom symbols list.
