@@ -848,14 +848,14 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.ViewModel
 
         private void Execute_AddSymbolFile_SVD(object obj)
         {
-            SB_Model.Add_SymbolFile(FileType.SVD_File, true);
+            SB_Model.Add_SymbolFile(FileType.CHIP_File, true);
             RaiseCanExecuteChanged();
             NotifyWorkspaceChanged();
         }
 
         private bool CanExecute_AddSymbolFile_SVD(object arg)
         {
-            return SB_Model.CanAdd_SymbolFile(FileType.SVD_File);
+            return SB_Model.CanAdd_SymbolFile(FileType.CHIP_File);
         }
 
         private void Execute_Delete_CustomSymbol(object arg)
