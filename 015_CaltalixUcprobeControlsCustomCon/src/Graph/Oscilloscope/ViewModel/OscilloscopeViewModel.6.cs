@@ -49,7 +49,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskForDataRdyTO()
         {
-            SymbolBrowser.SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_DataRdyTO_Symbol, this, ScreenId, TargetTaskType.TaskType.Read);
+            SymbolBrowser.SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_DataRdyTO_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetCurrentDataRdyToFlag(ControlUpdate update)
@@ -154,7 +154,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskForTrigIx()
         {
-            SymbolBrowser.SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_TrigIx_Symbol, this, ScreenId, TargetTaskType.TaskType.Read);
+            SymbolBrowser.SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_TrigIx_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetCurrentTrigIxValue(ControlUpdate update)
@@ -172,7 +172,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskForSampleIxCur()
         {
-            SymbolBrowser.SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_SampleIxCur_Symbol, this, ScreenId, TargetTaskType.TaskType.Read);
+            SymbolBrowser.SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_SampleIxCur_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetCurrentSampleIxCur(ControlUpdate update)
@@ -191,7 +191,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskForTrigDispPos()
         {
-            SymbolBrowser.SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_TrigDispPos_Symbol, this, ScreenId, TargetTaskType.TaskType.Read);
+            SymbolBrowser.SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_TrigDispPos_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetCurrentTrigDispPosValue(ControlUpdate update)

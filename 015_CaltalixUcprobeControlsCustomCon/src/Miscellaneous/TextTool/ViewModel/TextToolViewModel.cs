@@ -538,7 +538,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TextTool.ViewMo
             SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol,
                                                                                 this,
                                                                                 ControlModel.GetNode().ScreenId,
-                                                                                Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.Read);
+                                                                                Caltalix.Ucprobe.Common.Definitions.TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>

@@ -670,7 +670,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TextboxControl.ViewM
 
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol)
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, TaskType.Read, 1, null, false, false, true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ControlModel.GetNode().ScreenId, TaskType.ReadWithCounter, 1, null, false, false, true);
         }
 
         /// <summary>

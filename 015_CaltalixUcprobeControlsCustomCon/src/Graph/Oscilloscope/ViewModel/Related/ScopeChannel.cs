@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.CustomModifiers;
 using Caltalix.Ucprobe.Infrastructure.Model.Common;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
@@ -539,7 +540,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.
         {
             if (ConfigurationSymbols == null || ConfigurationSymbols.Samples_Symbol == null)
                 return;
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ConfigurationSymbols.Samples_Symbol, this, screenId, isScopeRequest: true);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ConfigurationSymbols.Samples_Symbol, this, screenId, TargetTaskType.TaskType.ReadWithCounter, 1, isScopeRequest: true);
         }
 
         public bool UpdateWhenVisible { get; set; }
