@@ -252,7 +252,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskForSamplingRate()
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_SamplingRateHz_Symbol, this, ScreenId);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_SamplingRateHz_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetCurrentSamplingRate(ControlUpdate update)
@@ -270,7 +270,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskForScopeSlope()
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_TrigSlope_Symbol, this, ScreenId);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_TrigSlope_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetCurrentSlope(ControlUpdate update)
@@ -306,7 +306,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskForTrigHoldOff()
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_TrigHoldOff_Symbol, this, ScreenId);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_TrigHoldOff_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetCurrentTrigHoldOffValue(ControlUpdate update)
@@ -333,7 +333,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskForClkDiv()
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_ClkDiv_Symbol, this, ScreenId);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_ClkDiv_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetCurrentClkDivValue(ControlUpdate update)
@@ -360,7 +360,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskForScopeMode()
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_Mode_Symbol, this, ScreenId);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_Mode_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetCurrentMode(ControlUpdate update)
@@ -447,7 +447,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskForTrigChSelected()
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_TrigChSel_Symbol, this, ScreenId);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_TrigChSel_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetCurrentTrigChSel(ControlUpdate update)
@@ -557,7 +557,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskForMaxSamples()
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScopeDbg_MaxSamples_Symbol, this, ScreenId);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScopeDbg_MaxSamples_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SetCurrentMaxSamples(ControlUpdate update)
@@ -637,7 +637,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskFor16Bit_AllowedSampling()
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScopeDbg_16BitEn_Symbol, this, ScreenId);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScopeDbg_16BitEn_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void Set16BitFlag(ControlUpdate update)
@@ -657,7 +657,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskFor32Bit_AllowedSampling()
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScopeDbg_32BitEn_Symbol, this, ScreenId);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScopeDbg_32BitEn_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void Set32BitFlag(ControlUpdate update)
@@ -783,7 +783,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
         private void AskForTrigFlag()
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_TrigFlag_Symbol, this, ScreenId);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(ProbeScope_TrigFlag_Symbol, this, ScreenId, TargetTaskType.TaskType.ReadWithCounter);
         }
     }
 }
