@@ -792,8 +792,10 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
         {
             ScreenType typeObject = ScreenType.NONE;
 
-            // The case labels must match the saved strings exactly, including their spelling. Any
-            // string not listed maps to NONE.
+            // The case labels must match the saved strings exactly, including their spelling. The
+            // window dispatcher and the explorer save a type by its enum name, which for a type of
+            // several names can be any of them, so another name is parsed; any other string maps
+            // to NONE.
             switch (type)
             {
                 case "DataScreen":
@@ -835,6 +837,9 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
                     break;
                 case "Oscilloscope_Screen":
                     typeObject = ScreenType.OscilloscopeScreen;
+                    break;
+                default:
+                    Enum.TryParse(type, out typeObject);
                     break;
             }
             return typeObject;
