@@ -447,7 +447,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Shell.ViewModel
         {
             switch (action)
             {
-                case ScreenAction.Add:
+                case ScreenAction.Create:
                     AddScreen(screen);
                     return;
 
@@ -455,7 +455,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Shell.ViewModel
                     DeleteScreen(screen);
                     return;
 
-                case ScreenAction.Activate:
+                case ScreenAction.SetActive:
                     ActivateScreen(screen);
                     return;
             }
