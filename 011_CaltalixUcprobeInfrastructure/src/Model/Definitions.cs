@@ -67,56 +67,60 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             TargetNotConnected
         }
 
+        /// <summary>
+        /// The kinds of screen. The first name of each kind is the one workspace files hold for it;
+        /// the others are the names parts create or compare the same kind under.
+        /// </summary>
         public enum ScreenType
         {
             None,
             NONE = None,
             Undefined,
             DataScreen,
-            DataInspector,
-            GridView,
+            DataInspector = DataScreen,
+            GridView = DataScreen,
+            ObjectExplorer = DataScreen,
             LiveSpreadsheet,
-            ObjectExplorer,
             MemoryDumpScreen,
             MemoryDump = MemoryDumpScreen,
             MemDump = MemoryDumpScreen,
-            KernelAwarenessScreen,
-            KernelAwarenssScreen = KernelAwarenessScreen,
-            KernelAwareness,
-            KernelAwarenessScreen_Simple,
-            KernelAwarenessScreen_OS_V,
-            Kernel_Awareness_II,
-            KA_Awareness,
-            ATOMIC_Awareness,
-            OS2KernelAwarenessScreen,
-            OS2_KernelAwareness = OS2KernelAwarenessScreen,
-            OS2KernelAwareness = OS2KernelAwarenessScreen,
-            OS2_KA_Awareness,
-            OS3KernelAwareness,
-            OS3TCP_IP_Awareness,
+            KernelAwarenssScreen,
+            KernelAwarenessScreen = KernelAwarenssScreen,
+            KernelAwareness = KernelAwarenssScreen,
+            OS3KernelAwareness = KernelAwarenssScreen,
+            KA_Awareness = KernelAwarenssScreen,
             OS_V_KernelScreen,
-            OS_V_KernelAwareness,
-            OSV_KernelAwareness = OS_V_KernelAwareness,
-            OSV_Full,
+            OS_V_KernelAwareness = OS_V_KernelScreen,
+            OSV_KernelAwareness = OS_V_KernelScreen,
+            KernelAwarenessScreen_OS_V = OS_V_KernelScreen,
+            KernelAwarenessScreen_Simple = OS_V_KernelScreen,
+            Kernel_Awareness_II = OS_V_KernelScreen,
+            OSV_Full = OS_V_KernelScreen,
+            ATOMIC_Awareness = OS_V_KernelScreen,
+            OS2_KernelAwareness,
+            OS2KernelAwarenessScreen = OS2_KernelAwareness,
+            OS2KernelAwareness = OS2_KernelAwareness,
+            OS2_KA_Awareness = OS2_KernelAwareness,
+            TCP_IP_Awareness,
+            TCP_IP_AwarenessScreen = TCP_IP_Awareness,
+            OS3TCP_IP_Awareness = TCP_IP_Awareness,
+            TCPIPStack = TCP_IP_Awareness,
+            TCP_IP_Awareness_STR9 = TCP_IP_Awareness,
             OS_V_TCP_IP_Awareness,
             OSV_TCP_IP_Awareness = OS_V_TCP_IP_Awareness,
-            OSV_TCPIPStack,
-            TCP_IP_AwarenessScreen,
-            TCP_IP_Awareness = TCP_IP_AwarenessScreen,
-            TCP_IP_AwarenessScreen_Simple,
-            TCP_IP_Awareness_LPC24XX,
-            TCP_IP_Awareness_STR9,
-            TCP_IP_V5,
-            TCPIPStack,
-            Lib_AwarenessScreen,
-            Lib_Awareness = Lib_AwarenessScreen,
-            USB_AwarenessScreen,
-            USB_Awareness = USB_AwarenessScreen,
-            USB,
-            OscilloscopeScreen,
-            Oscilloscope_Screen = OscilloscopeScreen,
-            OsciloscopeScreen = OscilloscopeScreen,
-            Oscilloscope
+            OSV_TCPIPStack = OS_V_TCP_IP_Awareness,
+            TCP_IP_AwarenessScreen_Simple = OS_V_TCP_IP_Awareness,
+            TCP_IP_Awareness_LPC24XX = OS_V_TCP_IP_Awareness,
+            TCP_IP_V5 = OS_V_TCP_IP_Awareness,
+            USB_Awareness,
+            USB_AwarenessScreen = USB_Awareness,
+            USB = USB_Awareness,
+            Lib_Awareness,
+            Lib_AwarenessScreen = Lib_Awareness,
+            Oscilloscope_Screen,
+            OscilloscopeScreen = Oscilloscope_Screen,
+            OsciloscopeScreen = Oscilloscope_Screen,
+            Oscilloscope = Oscilloscope_Screen
         }
 
         public enum ControlType
@@ -192,18 +196,17 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             None,
             NONE = None,
             Part_0,
-            Tasks, Task, TasksAwareness,
-            Queues, MessageQueue, MessageQueues, Message_Queues,
-            Mailbox, Mailboxes,
-            Semaphore, Semaphores, Semaphones,
-            Mutex, Mutexes,
-            EventFlag, EventFlags, Eventflags = EventFlags,
-            MemoryPartition, MemoryPartitions, MEMORY_PARTITIONS,
-            Timer, Timers, TIMERS = Timers,
-            Tick, TickLists,
-            Constant, Constants, Os_II_Constants,
-            OS2_KA_EventFlags, OS2_KA_Mutexes, OS2_KA_Timers,
-            Miscellaneous, Tools, DEBUG
+            Tasks, Task = Tasks, TasksAwareness = Tasks,
+            Queues, MessageQueues, MessageQueue = MessageQueues, Message_Queues = MessageQueues,
+            Mailboxes, Mailbox = Mailboxes, Tools = Mailboxes,
+            Semaphores, Semaphore = Semaphores, Semaphones = Semaphores,
+            Mutexes, Mutex = Mutexes, OS2_KA_Mutexes = Mutexes,
+            EventFlags, EventFlag = EventFlags, Eventflags = EventFlags, OS2_KA_EventFlags = EventFlags,
+            MemoryPartitions, MemoryPartition = MemoryPartitions, MEMORY_PARTITIONS = MemoryPartitions,
+            Timers, Timer = Timers, TIMERS = Timers, OS2_KA_Timers = Timers,
+            TickLists, Tick = TickLists,
+            Constants, Constant = Constants, Os_II_Constants = Constants,
+            Miscellaneous, DEBUG
         }
 
         public enum TCP_IP_Awareness_Part
@@ -213,10 +216,10 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             KA_NONE,
             Unknown,
             Main,
-            Overview, Tcp_Ip_Overview,
+            Overview, Tcp_Ip_Overview = Overview,
             Constants,
             TCP_IP_Task,
-            InterfaceStatistics, Interface_Statistics,
+            InterfaceStatistics, Interface_Statistics = InterfaceStatistics, P5 = InterfaceStatistics,
             IP, IP_NBR,
             ARP, NetArpCache,
             TCP, UDP,
@@ -225,8 +228,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             Timers, TIMERS = Timers,
             DHCP_Reporter,
             HTTPServer,
-            CreateFrame,
-            P5
+            CreateFrame
         }
 
         public enum NodeType
@@ -251,7 +253,6 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             Unsigned_Integer,
             Hex,
             HEX = Hex,
-            Hexadecimal,
             HexadecimalUpperCase0X,
             Radix16,
             BIN,
@@ -259,7 +260,9 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             FormattedFloat,
             String,
             TIME_STAMP,
-            DEBUG
+            DEBUG,
+            // The tick list reads the values it shows under this name back as decimal numbers.
+            Hexadecimal = DEC
         }
 
         public enum ObjectEvent
@@ -562,8 +565,6 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
                 case Format.Hex:
                 case Format.Radix16:
                     return integer.ToString("X", inv);
-                case Format.Hexadecimal:
-                    return "0x" + integer.ToString("x", inv);
                 case Format.HexadecimalUpperCase0X:
                     return "0x" + integer.ToString("X", inv);
                 case Format.BIN:
