@@ -114,8 +114,9 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Common
                 var saved = communication.Element("interfaces")?.Elements().ToList() ?? new List<XElement>();
                 foreach (var @interface in CommSettings.Interfaces)
                 {
-                    // Each interface is matched to its saved element by the element's type name.
-                    string type = (string)@interface.Save().Attribute("type");
+                    // Each interface is matched to its saved element by the element's type name;
+                    // one that saves nothing (JTAG UART) has none.
+                    string type = (string)@interface.Save()?.Attribute("type");
                     XElement element = saved.FirstOrDefault(e => type != null && (string)e.Attribute("type") == type);
                     if (element == null)
                         continue;
