@@ -123,19 +123,28 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             Oscilloscope = Oscilloscope_Screen
         }
 
+        /// <summary>
+        /// The kinds of control. The first name of each kind is the one its control dispatcher
+        /// creates it under; the others are the names the screens and nodes compare it with.
+        /// </summary>
         public enum ControlType
         {
-            BitControl, Bitmap, BitmapCtrl, ButtonMatrix, CheckBoxControl, CheckboxCtrl, CommandTriggerCtrl,
-            Compass, CompassControl, Cube3D, Cube3DControl, CustomGraph, CustomXYChart, CustomXyGraph, Cylinder,
-            DataBoolean, DataDecimal, DataFillPalette, DataHex, DataLEDs, DataLogger, DataLoggerCtrl, DataLogging,
-            DataMultipleLEDs, DataMultipleLEDsExt, DataMultipleProgressBar, DataNumericalIndicator, DataProgressBar,
-            DataScale, DataText, Graph, HidControl, HIDControl = HidControl, HLinear, HalfDonut, Histogram,
-            IPhoneScale, IPhoneSwitch, LEDs, LEDsControl, Linear, Numeric, NumericUpDownControl, NumericUpDownCtrl,
-            Oscilloscope, PushButton, PushButtonCtrl, Quadrant, RgbPalette, RGBPalette = RgbPalette, Radial,
-            RadioButtons, RadioButtonsControl, RepeatButtonCtrl, Semicircle, SliderCtrl, SliderHCtrl, Sparkline,
-            Spreadsheet, SpreadsheetCtrl, TBChart, TBCharts, TargetConfig, TbGraph, TerminalWindow, TerminalWindowCtrl,
-            TextButtonCtrl, TextTool, TextboxControl, Thermometer, ToggleButton, ToggleButtonCtrl, TreeView,
-            TreeViewControl, TreeViewCtrl, Trigger, TriggerCtrl, XYGraph, iPhoneSliderCtrl, iPhoneSwitchCtrl
+            BitControl, BitmapCtrl, Bitmap = BitmapCtrl, CheckboxCtrl, CheckBoxControl = CheckboxCtrl, CommandTriggerCtrl,
+            CompassControl, Compass = CompassControl, Cube3DControl, Cube3D = Cube3DControl,
+            CustomXyGraph, CustomGraph = CustomXyGraph, CustomXYChart = CustomXyGraph, Cylinder,
+            DataBoolean, DataDecimal, DataHex, DataLEDs, DataMultipleLEDs, DataMultipleLEDsExt, DataMultipleProgressBar,
+            DataProgressBar, DataLoggerCtrl, DataLogger = DataLoggerCtrl, DataLogging = DataLoggerCtrl,
+            Graph, XYGraph = Graph, HidControl, HIDControl = HidControl, HLinear, HalfDonut, Histogram,
+            iPhoneSliderCtrl, IPhoneScale = iPhoneSliderCtrl, iPhoneSwitchCtrl, IPhoneSwitch = iPhoneSwitchCtrl,
+            LEDsControl, LEDs = LEDsControl, Linear, Numeric, DataNumericalIndicator = Numeric,
+            NumericUpDownCtrl, NumericUpDownControl = NumericUpDownCtrl, Oscilloscope, PushButtonCtrl, PushButton = PushButtonCtrl,
+            Quadrant, RgbPalette, RGBPalette = RgbPalette, Radial, RadioButtonsControl, RadioButtons = RadioButtonsControl,
+            RepeatButtonCtrl, ButtonMatrix = RepeatButtonCtrl, Semicircle, SliderCtrl, DataScale = SliderCtrl,
+            SliderHCtrl, DataFillPalette = SliderHCtrl, Sparkline, SpreadsheetCtrl, Spreadsheet = SpreadsheetCtrl,
+            TbGraph, TBChart = TbGraph, TBCharts = TbGraph, TargetConfig, TerminalWindowCtrl, TerminalWindow = TerminalWindowCtrl,
+            TextButtonCtrl, TextTool = TextButtonCtrl, DataText = TextButtonCtrl, TextboxControl, Thermometer,
+            ToggleButtonCtrl, ToggleButton = ToggleButtonCtrl, TreeViewCtrl, TreeView = TreeViewCtrl, TreeViewControl = TreeViewCtrl,
+            TriggerCtrl, Trigger = TriggerCtrl
         }
 
         public enum ChartType
