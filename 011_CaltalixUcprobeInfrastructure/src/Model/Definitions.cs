@@ -46,25 +46,29 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
 
         #region Enums
 
+        /// <summary>
+        /// The application only ever runs (Started) or is stopped for editing (Stopped); the other
+        /// names are those the modules compare the same two states under.
+        /// </summary>
         public enum ApplicationState
         {
             NotValid,
-            Starting,
             Started,
-            Ready,
-            Running,
+            Starting = Started,
+            Running = Started,
+            STOP = Started,
+            DESIGN = Started,
+            FullScreenMode = Started,
+            ConnectedToTarget = Started,
             Stopped,
-            STOP,
-            DEBUG,
-            DESIGN,
-            EDIT,
-            System,
-            Presenting,
-            FullScreenMode,
-            WithControls,
-            ConnectedAndClient,
-            ConnectedToTarget,
-            TargetNotConnected
+            Ready = Stopped,
+            DEBUG = Stopped,
+            EDIT = Stopped,
+            System = Stopped,
+            Presenting = Stopped,
+            WithControls = Stopped,
+            ConnectedAndClient = Stopped,
+            TargetNotConnected = Stopped
         }
 
         /// <summary>
