@@ -151,16 +151,20 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             TriggerCtrl, Trigger = TriggerCtrl
         }
 
+        /// <summary>
+        /// The three graph kinds: line (Graph2), area drawn as a mountain (Graph4) and marker
+        /// drawn as a scatter (Graph3), under the names graphs are created, drawn and edited by.
+        /// </summary>
         public enum ChartType
         {
             LINECHART,
+            ChartLine = LINECHART,
+            Lines = LINECHART,
             AREACHART,
+            ChartMountain = AREACHART,
+            Steps = AREACHART,
             MARKERCHART,
-            ChartLine,
-            ChartMountain,
-            Lines,
-            Scatter,
-            Steps
+            Scatter = MARKERCHART
         }
 
         public enum PersistanceOperation
@@ -299,9 +303,9 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
         public enum ScreenAction
         {
             Add,
-            Create,
+            Create = Add,
             Activate,
-            SetActive,
+            SetActive = Activate,
             Delete
         }
 
