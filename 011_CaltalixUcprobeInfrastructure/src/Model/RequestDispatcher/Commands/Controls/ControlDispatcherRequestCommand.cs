@@ -36,12 +36,14 @@ namespace Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.Contr
             Remove_Lib_Screen = 13,
             Add_Oscilloscope_Screen = 14,
             Remove_Oscilloscope_Screen = 15,
-            AddAwarenessScreenFromDnpc_OS_TaskTrace = 16,
-            RemoveAwarenessScreenFromDnpc_OS_TaskTrace = 17,
-            AddAwarenessScreenFromDnpc_OS_Stats = 18,
-            RemoveAwarenessScreenFromDnpc_OS_Stats = 19,
-            AddAwarenessScreenFromDnpc_OS_ContextSwitching = 20,
-            RemoveAwarenessScreenFromDnpc_OS_ContextSwitching = 21
+            // The names the control dispatcher adds and removes the TCP/IP, USB and Lib awareness
+            // screens under, with the kernel awareness screen.
+            AddAwarenessScreenFromDnpc_OS_TaskTrace = Add_TCP_IP_Screen,
+            RemoveAwarenessScreenFromDnpc_OS_TaskTrace = Remove_TCP_IP_Screen,
+            AddAwarenessScreenFromDnpc_OS_Stats = Add_USB_Screen,
+            RemoveAwarenessScreenFromDnpc_OS_Stats = Remove_USB_Screen,
+            AddAwarenessScreenFromDnpc_OS_ContextSwitching = Add_Lib_Screen,
+            RemoveAwarenessScreenFromDnpc_OS_ContextSwitching = Remove_Lib_Screen
         }
         #endregion
 
