@@ -72,8 +72,9 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
         }
 
         /// <summary>
-        /// The kinds of screen. The first name of each kind is the one workspace files hold for it;
-        /// the others are the names parts create or compare the same kind under.
+        /// The kinds of screen. The first name of each kind is the one the workspace reader
+        /// expects; the others are the names parts create or compare the same kind under. A saved
+        /// ScreenType is written with ToString, which may give any name of the kind.
         /// </summary>
         public enum ScreenType
         {
