@@ -46,104 +46,126 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
 
         #region Enums
 
+        /// <summary>
+        /// The application only ever runs (Started) or is stopped for editing (Stopped); the other
+        /// names are those the modules compare the same two states under.
+        /// </summary>
         public enum ApplicationState
         {
             NotValid,
-            Starting,
             Started,
-            Ready,
-            Running,
+            Starting = Started,
+            Running = Started,
+            STOP = Started,
+            DESIGN = Started,
+            FullScreenMode = Started,
+            ConnectedToTarget = Started,
             Stopped,
-            STOP,
-            DEBUG,
-            DESIGN,
-            EDIT,
-            System,
-            Presenting,
-            FullScreenMode,
-            WithControls,
-            ConnectedAndClient,
-            ConnectedToTarget,
-            TargetNotConnected
+            Ready = Stopped,
+            DEBUG = Stopped,
+            EDIT = Stopped,
+            System = Stopped,
+            Presenting = Stopped,
+            WithControls = Stopped,
+            ConnectedAndClient = Stopped,
+            TargetNotConnected = Stopped
         }
 
+        /// <summary>
+        /// The kinds of screen. The first name of each kind is the one the workspace reader
+        /// expects; the others are the names parts create or compare the same kind under. A saved
+        /// ScreenType is written with ToString, which may give any name of the kind.
+        /// </summary>
         public enum ScreenType
         {
             None,
             NONE = None,
             Undefined,
             DataScreen,
-            DataInspector,
-            GridView,
+            DataInspector = DataScreen,
+            GridView = DataScreen,
+            ObjectExplorer = DataScreen,
             LiveSpreadsheet,
-            ObjectExplorer,
             MemoryDumpScreen,
             MemoryDump = MemoryDumpScreen,
             MemDump = MemoryDumpScreen,
-            KernelAwarenessScreen,
-            KernelAwarenssScreen = KernelAwarenessScreen,
-            KernelAwareness,
-            KernelAwarenessScreen_Simple,
-            KernelAwarenessScreen_OS_V,
-            Kernel_Awareness_II,
-            KA_Awareness,
-            ATOMIC_Awareness,
-            OS2KernelAwarenessScreen,
-            OS2_KernelAwareness = OS2KernelAwarenessScreen,
-            OS2KernelAwareness = OS2KernelAwarenessScreen,
-            OS2_KA_Awareness,
-            OS3KernelAwareness,
-            OS3TCP_IP_Awareness,
+            KernelAwarenssScreen,
+            KernelAwarenessScreen = KernelAwarenssScreen,
+            KernelAwareness = KernelAwarenssScreen,
+            OS3KernelAwareness = KernelAwarenssScreen,
+            KA_Awareness = KernelAwarenssScreen,
             OS_V_KernelScreen,
-            OS_V_KernelAwareness,
-            OSV_KernelAwareness = OS_V_KernelAwareness,
-            OSV_Full,
+            OS_V_KernelAwareness = OS_V_KernelScreen,
+            OSV_KernelAwareness = OS_V_KernelScreen,
+            KernelAwarenessScreen_OS_V = OS_V_KernelScreen,
+            KernelAwarenessScreen_Simple = OS_V_KernelScreen,
+            Kernel_Awareness_II = OS_V_KernelScreen,
+            OSV_Full = OS_V_KernelScreen,
+            ATOMIC_Awareness = OS_V_KernelScreen,
+            OS2_KernelAwareness,
+            OS2KernelAwarenessScreen = OS2_KernelAwareness,
+            OS2KernelAwareness = OS2_KernelAwareness,
+            OS2_KA_Awareness = OS2_KernelAwareness,
+            TCP_IP_Awareness,
+            TCP_IP_AwarenessScreen = TCP_IP_Awareness,
+            OS3TCP_IP_Awareness = TCP_IP_Awareness,
+            TCPIPStack = TCP_IP_Awareness,
+            TCP_IP_Awareness_STR9 = TCP_IP_Awareness,
             OS_V_TCP_IP_Awareness,
             OSV_TCP_IP_Awareness = OS_V_TCP_IP_Awareness,
-            OSV_TCPIPStack,
-            TCP_IP_AwarenessScreen,
-            TCP_IP_Awareness = TCP_IP_AwarenessScreen,
-            TCP_IP_AwarenessScreen_Simple,
-            TCP_IP_Awareness_LPC24XX,
-            TCP_IP_Awareness_STR9,
-            TCP_IP_V5,
-            TCPIPStack,
-            Lib_AwarenessScreen,
-            Lib_Awareness = Lib_AwarenessScreen,
-            USB_AwarenessScreen,
-            USB_Awareness = USB_AwarenessScreen,
-            USB,
-            OscilloscopeScreen,
-            Oscilloscope_Screen = OscilloscopeScreen,
-            OsciloscopeScreen = OscilloscopeScreen,
-            Oscilloscope
+            OSV_TCPIPStack = OS_V_TCP_IP_Awareness,
+            TCP_IP_AwarenessScreen_Simple = OS_V_TCP_IP_Awareness,
+            TCP_IP_Awareness_LPC24XX = OS_V_TCP_IP_Awareness,
+            TCP_IP_V5 = OS_V_TCP_IP_Awareness,
+            USB_Awareness,
+            USB_AwarenessScreen = USB_Awareness,
+            USB = USB_Awareness,
+            Lib_Awareness,
+            Lib_AwarenessScreen = Lib_Awareness,
+            Oscilloscope_Screen,
+            OscilloscopeScreen = Oscilloscope_Screen,
+            OsciloscopeScreen = Oscilloscope_Screen,
+            Oscilloscope = Oscilloscope_Screen
         }
 
+        /// <summary>
+        /// The kinds of control. The first name of each kind is the one its control dispatcher
+        /// creates it under; the others are the names the screens and nodes compare it with.
+        /// </summary>
         public enum ControlType
         {
-            BitControl, Bitmap, BitmapCtrl, ButtonMatrix, CheckBoxControl, CheckboxCtrl, CommandTriggerCtrl,
-            Compass, CompassControl, Cube3D, Cube3DControl, CustomGraph, CustomXYChart, CustomXyGraph, Cylinder,
-            DataBoolean, DataDecimal, DataFillPalette, DataHex, DataLEDs, DataLogger, DataLoggerCtrl, DataLogging,
-            DataMultipleLEDs, DataMultipleLEDsExt, DataMultipleProgressBar, DataNumericalIndicator, DataProgressBar,
-            DataScale, DataText, Graph, HidControl, HIDControl = HidControl, HLinear, HalfDonut, Histogram,
-            IPhoneScale, IPhoneSwitch, LEDs, LEDsControl, Linear, Numeric, NumericUpDownControl, NumericUpDownCtrl,
-            Oscilloscope, PushButton, PushButtonCtrl, Quadrant, RgbPalette, RGBPalette = RgbPalette, Radial,
-            RadioButtons, RadioButtonsControl, RepeatButtonCtrl, Semicircle, SliderCtrl, SliderHCtrl, Sparkline,
-            Spreadsheet, SpreadsheetCtrl, TBChart, TBCharts, TargetConfig, TbGraph, TerminalWindow, TerminalWindowCtrl,
-            TextButtonCtrl, TextTool, TextboxControl, Thermometer, ToggleButton, ToggleButtonCtrl, TreeView,
-            TreeViewControl, TreeViewCtrl, Trigger, TriggerCtrl, XYGraph, iPhoneSliderCtrl, iPhoneSwitchCtrl
+            BitControl, BitmapCtrl, Bitmap = BitmapCtrl, CheckboxCtrl, CheckBoxControl = CheckboxCtrl, CommandTriggerCtrl,
+            CompassControl, Compass = CompassControl, Cube3DControl, Cube3D = Cube3DControl,
+            CustomXyGraph, CustomGraph = CustomXyGraph, CustomXYChart = CustomXyGraph, Cylinder,
+            DataBoolean, DataDecimal, DataHex, DataLEDs, DataMultipleLEDs, DataMultipleLEDsExt, DataMultipleProgressBar,
+            DataProgressBar, DataLoggerCtrl, DataLogger = DataLoggerCtrl, DataLogging = DataLoggerCtrl,
+            Graph, XYGraph = Graph, HidControl, HIDControl = HidControl, HLinear, HalfDonut, Histogram,
+            iPhoneSliderCtrl, IPhoneScale = iPhoneSliderCtrl, iPhoneSwitchCtrl, IPhoneSwitch = iPhoneSwitchCtrl,
+            LEDsControl, LEDs = LEDsControl, Linear, Numeric, DataNumericalIndicator = Numeric,
+            NumericUpDownCtrl, NumericUpDownControl = NumericUpDownCtrl, Oscilloscope, PushButtonCtrl, PushButton = PushButtonCtrl,
+            Quadrant, RgbPalette, RGBPalette = RgbPalette, Radial, RadioButtonsControl, RadioButtons = RadioButtonsControl,
+            RepeatButtonCtrl, ButtonMatrix = RepeatButtonCtrl, Semicircle, SliderCtrl, DataScale = SliderCtrl,
+            SliderHCtrl, DataFillPalette = SliderHCtrl, Sparkline, SpreadsheetCtrl, Spreadsheet = SpreadsheetCtrl,
+            TbGraph, TBChart = TbGraph, TBCharts = TbGraph, TargetConfig, TerminalWindowCtrl, TerminalWindow = TerminalWindowCtrl,
+            TextButtonCtrl, TextTool = TextButtonCtrl, DataText = TextButtonCtrl, TextboxControl, Thermometer,
+            ToggleButtonCtrl, ToggleButton = ToggleButtonCtrl, TreeViewCtrl, TreeView = TreeViewCtrl, TreeViewControl = TreeViewCtrl,
+            TriggerCtrl, Trigger = TriggerCtrl
         }
 
+        /// <summary>
+        /// The three graph kinds: line (Graph2), area drawn as a mountain (Graph4) and marker
+        /// drawn as a scatter (Graph3), under the names graphs are created, drawn and edited by.
+        /// </summary>
         public enum ChartType
         {
             LINECHART,
+            ChartLine = LINECHART,
+            Lines = LINECHART,
             AREACHART,
+            ChartMountain = AREACHART,
+            Steps = AREACHART,
             MARKERCHART,
-            ChartLine,
-            ChartMountain,
-            Lines,
-            Scatter,
-            Steps
+            Scatter = MARKERCHART
         }
 
         public enum PersistanceOperation
@@ -192,18 +214,17 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             None,
             NONE = None,
             Part_0,
-            Tasks, Task, TasksAwareness,
-            Queues, MessageQueue, MessageQueues, Message_Queues,
-            Mailbox, Mailboxes,
-            Semaphore, Semaphores, Semaphones,
-            Mutex, Mutexes,
-            EventFlag, EventFlags, Eventflags = EventFlags,
-            MemoryPartition, MemoryPartitions, MEMORY_PARTITIONS,
-            Timer, Timers, TIMERS = Timers,
-            Tick, TickLists,
-            Constant, Constants, Os_II_Constants,
-            OS2_KA_EventFlags, OS2_KA_Mutexes, OS2_KA_Timers,
-            Miscellaneous, Tools, DEBUG
+            Tasks, Task = Tasks, TasksAwareness = Tasks,
+            Queues, MessageQueues, MessageQueue = MessageQueues, Message_Queues = MessageQueues,
+            Mailboxes, Mailbox = Mailboxes, Tools = Mailboxes,
+            Semaphores, Semaphore = Semaphores, Semaphones = Semaphores,
+            Mutexes, Mutex = Mutexes, OS2_KA_Mutexes = Mutexes,
+            EventFlags, EventFlag = EventFlags, Eventflags = EventFlags, OS2_KA_EventFlags = EventFlags,
+            MemoryPartitions, MemoryPartition = MemoryPartitions, MEMORY_PARTITIONS = MemoryPartitions,
+            Timers, Timer = Timers, TIMERS = Timers, OS2_KA_Timers = Timers,
+            TickLists, Tick = TickLists,
+            Constants, Constant = Constants, Os_II_Constants = Constants,
+            Miscellaneous, DEBUG
         }
 
         public enum TCP_IP_Awareness_Part
@@ -213,10 +234,10 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             KA_NONE,
             Unknown,
             Main,
-            Overview, Tcp_Ip_Overview,
+            Overview, Tcp_Ip_Overview = Overview,
             Constants,
             TCP_IP_Task,
-            InterfaceStatistics, Interface_Statistics,
+            InterfaceStatistics, Interface_Statistics = InterfaceStatistics, P5 = InterfaceStatistics,
             IP, IP_NBR,
             ARP, NetArpCache,
             TCP, UDP,
@@ -225,8 +246,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             Timers, TIMERS = Timers,
             DHCP_Reporter,
             HTTPServer,
-            CreateFrame,
-            P5
+            CreateFrame
         }
 
         public enum NodeType
@@ -251,7 +271,6 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             Unsigned_Integer,
             Hex,
             HEX = Hex,
-            Hexadecimal,
             HexadecimalUpperCase0X,
             Radix16,
             BIN,
@@ -259,7 +278,9 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             FormattedFloat,
             String,
             TIME_STAMP,
-            DEBUG
+            DEBUG,
+            // The tick list reads the values it shows under this name back as decimal numbers.
+            Hexadecimal = DEC
         }
 
         public enum ObjectEvent
@@ -283,9 +304,9 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
         public enum ScreenAction
         {
             Add,
-            Create,
+            Create = Add,
             Activate,
-            SetActive,
+            SetActive = Activate,
             Delete
         }
 
@@ -562,8 +583,6 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
                 case Format.Hex:
                 case Format.Radix16:
                     return integer.ToString("X", inv);
-                case Format.Hexadecimal:
-                    return "0x" + integer.ToString("x", inv);
                 case Format.HexadecimalUpperCase0X:
                     return "0x" + integer.ToString("X", inv);
                 case Format.BIN:
