@@ -447,7 +447,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Shell.ViewModel
         {
             switch (action)
             {
-                case ScreenAction.Create:
+                case ScreenAction.Add:
                     AddScreen(screen);
                     return;
 
@@ -455,7 +455,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Shell.ViewModel
                     DeleteScreen(screen);
                     return;
 
-                case ScreenAction.SetActive:
+                case ScreenAction.Activate:
                     ActivateScreen(screen);
                     return;
             }
