@@ -448,18 +448,18 @@ namespace Caltalix.Ucprobe.Controls.Common
                     case ControlDispatcherRequestCommand.CommandAction.AddSymbolsRequest:
                         PerformAddSymbolsAction(command);
                         break;
-                    // All awareness variants, including the TCP/IP, USB and library ones, share
-                    // the same add and remove handling.
+                    // All awareness variants, including the trace, stats and context-switching
+                    // ones, share the same add and remove handling.
                     case ControlDispatcherRequestCommand.CommandAction.AddAwarenessScreen:
-                    case ControlDispatcherRequestCommand.CommandAction.Add_TCP_IP_Screen:
-                    case ControlDispatcherRequestCommand.CommandAction.Add_USB_Screen:
-                    case ControlDispatcherRequestCommand.CommandAction.Add_Lib_Screen:
+                    case ControlDispatcherRequestCommand.CommandAction.AddAwarenessScreenFromDnpc_OS_TaskTrace:
+                    case ControlDispatcherRequestCommand.CommandAction.AddAwarenessScreenFromDnpc_OS_Stats:
+                    case ControlDispatcherRequestCommand.CommandAction.AddAwarenessScreenFromDnpc_OS_ContextSwitching:
                         PerformAddAwarenessScreenAction(command);
                         break;
                     case ControlDispatcherRequestCommand.CommandAction.RemoveAwarenessScreen:
-                    case ControlDispatcherRequestCommand.CommandAction.Remove_TCP_IP_Screen:
-                    case ControlDispatcherRequestCommand.CommandAction.Remove_USB_Screen:
-                    case ControlDispatcherRequestCommand.CommandAction.Remove_Lib_Screen:
+                    case ControlDispatcherRequestCommand.CommandAction.RemoveAwarenessScreenFromDnpc_OS_TaskTrace:
+                    case ControlDispatcherRequestCommand.CommandAction.RemoveAwarenessScreenFromDnpc_OS_Stats:
+                    case ControlDispatcherRequestCommand.CommandAction.RemoveAwarenessScreenFromDnpc_OS_ContextSwitching:
                         PerformRemoveAwarenessScreenAction(command);
                         break;
                     case ControlDispatcherRequestCommand.CommandAction.Add_OS2_KAcreen:
