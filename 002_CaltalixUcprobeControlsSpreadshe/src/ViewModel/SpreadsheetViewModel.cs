@@ -955,9 +955,10 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
             XElement content = new XElement("content");
             XElement definitions = new XElement("definitions");
 
-            // The control type is written under both attribute names "ControlType" and "Type".
+            // The control type is written under both attribute names "ControlType" and "Type";
+            // "Type" holds the name the control was created by, which loading dispatches on.
             content.SetAttributeValue("ControlType", ControlModel.ControlType);
-            content.SetAttributeValue("Type", ControlModel.ControlType);
+            content.SetAttributeValue("Type", ControlModel.SpecifigControlType);
 
             // Spreadsheet element
             XElement spreadsheetXml = new XElement("spreadsheet");

@@ -15,8 +15,9 @@ namespace Caltalix.Ucprobe.Tests.App
 {
     public class SettingsDispatcherTests
     {
-        // The serial and debugger interfaces carry WPF types, which Mono cannot load.
-        private static List<ISettings> Interfaces() => new List<ISettings> { new CloudOnlySettings(), new TCPIPSettings() };
+        // The serial and debugger interfaces carry WPF types, which Mono cannot load. The JTAG UART
+        // interface saves no element of its own.
+        private static List<ISettings> Interfaces() => new List<ISettings> { new CloudOnlySettings(), new TCPIPSettings(), new JTAGUARTSettings() };
 
         [Fact]
         public void SavedSettingsAreReadBackOnTheNextStart()

@@ -108,6 +108,16 @@ namespace Caltalix.Ucprobe.Tests.App
             Assert.Equal(0xD3, board.Memory[0]);
         }
 
+        [Fact]
+        public void TheOscilloscopesResetWriteGoesOutAtOnce()
+        {
+            // As the oscilloscope resets its trigger: a write with counters that flushes its queued reads.
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(Symbol(Ram + 8, 2), null, "AUX",
+                TargetTaskType.TaskType.WriteWithCounters, 0, new byte[] { 0x34, 0x12 }, true);
+
+            Assert.Equal(0x1234, BitConverter.ToUInt16(board.Memory, 8));
+        }
+
         public void Dispose()
         {
             dispatcher.Stop();

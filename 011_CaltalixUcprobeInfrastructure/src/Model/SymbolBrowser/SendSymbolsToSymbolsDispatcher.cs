@@ -57,7 +57,7 @@ namespace Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser
         void SendSymbol(ProbeSymbol symbol, IUpdate objectToUpdate, string group, TargetTaskType.TaskType taskType, int numTimesToSchedule, byte[] valueToWrite, bool flushCollections, bool isScopeRequest)
         {
             // For a plain Read the symbol's previous WritableValue is left untouched.
-            if (taskType == TargetTaskType.TaskType.Write)
+            if (taskType == TargetTaskType.TaskType.Write || taskType == TargetTaskType.TaskType.WriteWithCounters)
             {
                 symbol.WritableValue = valueToWrite;
             }

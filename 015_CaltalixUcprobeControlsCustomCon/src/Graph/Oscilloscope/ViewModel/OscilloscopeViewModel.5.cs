@@ -538,7 +538,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
             {
                 if (isResetCall)
                 {
-                    SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ScreenId, TargetTaskType.TaskType.Write, 0, valueToWrite, flushCollections);
+                    SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(assignedSymbol, this, ScreenId, TargetTaskType.TaskType.WriteWithCounters, 0, valueToWrite, flushCollections);
                 }
                 else
                 {
