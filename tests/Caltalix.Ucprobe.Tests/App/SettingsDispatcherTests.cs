@@ -17,7 +17,7 @@ namespace Caltalix.Ucprobe.Tests.App
     {
         // The serial and debugger interfaces carry WPF types, which Mono cannot load. The JTAG UART
         // interface saves no element of its own.
-        private static List<ISettings> Interfaces() => new List<ISettings> { new CloudOnlySettings(), new TCPIPSettings(), new JTAGUARTSettings() };
+        private static List<ISettings> Interfaces() => new List<ISettings> { new CloudOnlySettings(), new TCPIPSettings(), new JTAGUARTSettings(), new USBSettings() };
 
         [Fact]
         public void SavedSettingsAreReadBackOnTheNextStart()
@@ -27,6 +27,14 @@ namespace Caltalix.Ucprobe.Tests.App
             var tcp = (TCPIPSettings)saved.CommSettings.Interfaces.First(i => i is TCPIPSettings);
             tcp.RemoteHost = "10.1.2.3";
             tcp.RemotePort = "9931";
+            tcp.TimeOutValue = 7;
+            tcp.IsTimeOutEnabled = true;
+            tcp.IsRunningInSafeMode = true;
+            tcp.ErrorTimeIndex = 4;
+            var usb = (USBSettings)saved.CommSettings.Interfaces[3];
+            usb.DevicePath = @"\\?\usb#vid_1234";
+            usb.TimeOutValue = 9;
+            usb.IsTimeOutEnabled = false;
             saved.CommSettings.SelectedInterface = tcp;
             saved.CommSettings.SampleSpeed = 20;
             saved.GeneralSettings.IsCheckForUpdatesEnabled = false;
@@ -39,7 +47,8 @@ namespace Caltalix.Ucprobe.Tests.App
             loaded.LoadCommunicationSettings();
 
             Assert.Equal(SettingsType.TCPIPSettings, selected);
-            Assert.Equal("10.1.2.3:9931", ((TCPIPSettings)loaded.CommSettings.SelectedInterface).RemoteHost + ":" + ((TCPIPSettings)loaded.CommSettings.SelectedInterface).RemotePort);
+            Assert.Equal(tcp.Save().ToString(), loaded.CommSettings.SelectedInterface.Save().ToString());
+            Assert.Equal(usb.Save().ToString(), loaded.CommSettings.Interfaces[3].Save().ToString());
             Assert.Equal(20, loaded.CommSettings.SampleSpeed);
             Assert.False(loaded.GeneralSettings.IsCheckForUpdatesEnabled);
             Assert.Equal(saved.GeneralSettings.Save().ToString(), loaded.GeneralSettings.Save().ToString());

@@ -160,9 +160,25 @@ namespace Caltalix.Ucprobe.Common.Settings.Target {
         }
 
         /// <summary>
-        /// The parameters are accepted but not used, so this overload restores nothing from XML.
+        /// Restores the saved probe and its choices from the elements Save writes. The probe is
+        /// matched against the connected ones when ConnectedDebuggers is next read, which keeps the
+        /// choices only when the same probe is found. With no probe saved, nothing changes.
         /// </summary>
         public void Load(XElement deviceFirmware_Tag, XElement deviceIndex_Tag, XElement deviceName_Tag, XElement deviceProduct_Tag, XElement deviceSerialNumber_Tag, XElement deviceVendor_Tag, XElement deviceVendorId_Tag, XElement useSWJ_Tag, XElement debuggerMaxClockTag, XElement debuggerPortTag) {
+            if (String.IsNullOrEmpty((string)deviceName_Tag))
+                return;
+            SelectedDebugger = new CMSIS_DAP_Debugger(CMSIS_DAP_Wrapper.CMSIS_DAP_LIBRARY) {
+                DeviceFirmware = (string)deviceFirmware_Tag,
+                DeviceIndex = (int?)deviceIndex_Tag ?? -1,
+                DeviceName = (string)deviceName_Tag,
+                DeviceProduct = (string)deviceProduct_Tag,
+                DeviceSerialNumber = (string)deviceSerialNumber_Tag,
+                DeviceVendor = (string)deviceVendor_Tag,
+                DeviceVendorId = (string)deviceVendorId_Tag,
+                UseSWJ = (bool?)useSWJ_Tag ?? false,
+                DebuggerMaxClock = GetMaxClock((string)debuggerMaxClockTag),
+                DebuggerPort = GetPort((string)debuggerPortTag)
+            };
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Caltalix.Ucprobe.Common;
+using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Common.PathManager;
 using Caltalix.Ucprobe.Common.Settings;
 using Caltalix.Ucprobe.Common.Settings.Application;
@@ -179,20 +180,72 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Common
             }
         }
 
-        private static void LoadInterface(ISettings @interface, XElement configuration)
+        /// <summary>
+        /// Reads back what the interface's Save wrote, through its own setters. Each kind is read
+        /// in a method of its own, so reading one loads no other interface's class.
+        /// </summary>
+        private void LoadInterface(ISettings @interface, XElement configuration)
         {
             if (configuration == null)
                 return;
+            switch (@interface.GetSettingsType())
+            {
+                case SettingsType.SeggerJLinkSettings:
+                    LoadJLink(@interface, configuration);
+                    break;
+                case SettingsType.TCPIPSettings:
+                    LoadTcpIp(@interface, configuration);
+                    break;
+                case SettingsType.RS232Settings:
+                    LoadSerialPort(@interface, configuration);
+                    break;
+                case SettingsType.USBSettings:
+                    LoadUsb(@interface, configuration);
+                    break;
+                case SettingsType.CypressSettings:
+                    LoadCypress(@interface, configuration);
+                    break;
+                case SettingsType.CMSISDAPSettings:
+                    LoadCmsisDap(@interface, configuration);
+                    break;
+                case SettingsType.uVisionSettings:
+                    LoadUVision(@interface, configuration);
+                    break;
+            }
+        }
+
+        private void LoadJLink(ISettings @interface, XElement configuration)
+        {
+            var jlink = (SeggerJLinkSettings)@interface;
+            jlink.JLinkType = GetJLinkType((string)configuration.Element("type"));
+            jlink.SetSpeed((int?)configuration.Element("speed") ?? jlink.SpeedValue);
+
+            // The device is looked up in the list the library at its default place gives (which
+            // also sets that place as the folder); without the library no device is selected.
+            string device = (string)configuration.Element("device");
+            if (!string.IsNullOrEmpty(device))
+            {
+                jlink.SetTheDefaultSeggerJLinkDllFolder();
+                jlink.SetSelectedDevice(device, (string)configuration.Element("manufacturer"));
+            }
+            string path = (string)configuration.Element("path");
+            if (!string.IsNullOrEmpty(path))
+                jlink.DllFolder = path;
+        }
+
+        private static void LoadTcpIp(ISettings @interface, XElement configuration)
+        {
+            var tcp = (TCPIPSettings)@interface;
             // A host never set is saved empty, and the host setter refuses an empty value.
-            if (@interface is TCPIPSettings tcp && !string.IsNullOrEmpty((string)configuration.Element("host")))
+            if (!string.IsNullOrEmpty((string)configuration.Element("host")))
             {
                 tcp.RemoteHost = (string)configuration.Element("host");
                 tcp.RemotePort = (string)configuration.Element("port");
             }
-            else if (@interface.GetSettingsType() == SettingsType.RS232Settings)
-            {
-                LoadSerialPort(@interface, configuration);
-            }
+            tcp.TimeOutValue = (int?)configuration.Element("timeout") ?? tcp.TimeOutValue;
+            tcp.IsTimeOutEnabled = (bool?)configuration.Element("timeOutEnabled") ?? tcp.IsTimeOutEnabled;
+            tcp.IsRunningInSafeMode = (bool?)configuration.Element("isRunningInSafeMode") ?? tcp.IsRunningInSafeMode;
+            tcp.ErrorTimeIndex = (int?)configuration.Element("errorTimeIndex") ?? tcp.ErrorTimeIndex;
         }
 
         private static void LoadSerialPort(ISettings @interface, XElement configuration)
@@ -200,6 +253,58 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Common
             var rs232 = (RS232Settings)@interface;
             rs232.COMPort = (string)configuration.Element("com");
             rs232.BaudRate = (int?)configuration.Element("baud") ?? rs232.BaudRate;
+            rs232.SetDataBits((string)configuration.Element("dataBits"));
+            rs232.SetStopBits((string)configuration.Element("stopBits"));
+            rs232.SetHandShake((string)configuration.Element("handshake"));
+            rs232.SetParity((string)configuration.Element("parity"));
+            rs232.SetDtrEnabled((string)configuration.Element("dtrEnabled"));
+            rs232.SetRtsEnabled((string)configuration.Element("rtsEnabled"));
+            rs232.TimeOutValue = (int?)configuration.Element("timeout") ?? rs232.TimeOutValue;
+            rs232.IsTimeOutEnabled = (bool?)configuration.Element("timeOutEnabled") ?? rs232.IsTimeOutEnabled;
+            rs232.IsRunningInSafeMode = (bool?)configuration.Element("isRunningInSafeMode") ?? rs232.IsRunningInSafeMode;
+            rs232.ErrorTimeIndex = (int?)configuration.Element("errorTimeIndex") ?? rs232.ErrorTimeIndex;
+            rs232.IsCheckSum_Enabled = (bool?)configuration.Element("isCheckSum_Enabled") ?? rs232.IsCheckSum_Enabled;
+            rs232.Is_CustomBaudRate = (bool?)configuration.Element("is_CustomBaudRate") ?? rs232.Is_CustomBaudRate;
+            rs232.CustomBaudRate = (int?)configuration.Element("customBaudRate") ?? rs232.CustomBaudRate;
+        }
+
+        private static void LoadUsb(ISettings @interface, XElement configuration)
+        {
+            var usb = (USBSettings)@interface;
+            usb.DevicePath = (string)configuration.Element("devicePath") ?? usb.DevicePath;
+            usb.TimeOutValue = (uint?)configuration.Element("timeout") ?? usb.TimeOutValue;
+            usb.IsTimeOutEnabled = (bool?)configuration.Element("timeOutEnabled") ?? usb.IsTimeOutEnabled;
+        }
+
+        private static void LoadCypress(ISettings @interface, XElement configuration)
+        {
+            var cypress = (CypressSettings)@interface;
+            PSoCFamily family;
+            if (Enum.TryParse((string)configuration.Element("TargetFamily"), out family))
+                cypress.TargetFamily = family;
+            // The port comes first: choosing a port resets the interface and voltage for it.
+            cypress.SelectedPort = (string)configuration.Element("SelectedPort") ?? cypress.SelectedPort;
+            XElement debugger = configuration.Element("Debugger");
+            cypress.SetFrequency((string)debugger?.Element("Frequency"));
+            cypress.SetInterface((string)debugger?.Element("Interface"));
+            cypress.SetConnector((string)debugger?.Element("Connector"));
+            cypress.SetVoltage((string)debugger?.Element("Voltage"));
+        }
+
+        private static void LoadCmsisDap(ISettings @interface, XElement configuration)
+        {
+            ((CMSIS_DAPSettings)@interface).Load(configuration.Element("DeviceFirmware"), configuration.Element("DeviceIndex"),
+                configuration.Element("DeviceName"), configuration.Element("DeviceProduct"), configuration.Element("DeviceSerialNumber"),
+                configuration.Element("DeviceVendor"), configuration.Element("DeviceVendorId"), configuration.Element("UseSWJ"),
+                configuration.Element("DebuggerMaxClock"), configuration.Element("DebuggerPort"));
+        }
+
+        private static void LoadUVision(ISettings @interface, XElement configuration)
+        {
+            var uVision = (uVision_Settings)@interface;
+            uVision.Command = (string)configuration.Element("Command") ?? uVision.Command;
+            uVision.Port = (int?)configuration.Element("Port") ?? uVision.Port;
+            uVision.RunMode = uVision.SetRunMode((string)configuration.Element("RunMode"));
         }
 
         private static IList<ISettings> CreateInterfaces()
