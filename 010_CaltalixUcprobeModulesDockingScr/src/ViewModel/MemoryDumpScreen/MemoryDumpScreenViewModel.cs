@@ -829,9 +829,9 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.MemoryDumpScreen
                 SelectedInterface = selectedInterface
             };
 
-            // Every read is sent with a count of SymbolSchedulingNumber. Continuous refresh comes
-            // from the timer re-sending each request, not from the count.
-            SendSymbolsToDataSupervisor(tempSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.Read);
+            // Every read is a one-time read with a count of SymbolSchedulingNumber. Continuous
+            // refresh comes from the timer re-sending each request, not from the count.
+            SendSymbolsToDataSupervisor(tempSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         private void SendSymbolsToDataSupervisor(ProbeSymbol assignedSymbol, int count, TargetTaskType.TaskType task)

@@ -694,10 +694,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness
         private void AskForStatisticsCheck()
         {
             ProbeSymbol assignedSymbol = GetSymbolInformation(OSDbg_StatTaskEn_SymbolName, true, false);
-            // The statistics-enable symbol is sent once as a Write task with a count of
-            // SymbolSchedulingNumber. It is not polled. Its one reply in UpdateToolbarSymbols
-            // decides whether the charts start or stop.
-            SendSymbolsToDataSupervisor(assignedSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.Write);
+            // The statistics-enable symbol is read once, with a count of SymbolSchedulingNumber.
+            // It is not polled. Its one reply in UpdateToolbarSymbols decides whether the charts
+            // start or stop.
+            SendSymbolsToDataSupervisor(assignedSymbol, SymbolSchedulingNumber, TargetTaskType.TaskType.ReadWithCounter);
         }
 
         /// <summary>

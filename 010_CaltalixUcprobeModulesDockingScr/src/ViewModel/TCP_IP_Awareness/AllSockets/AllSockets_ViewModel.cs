@@ -1269,7 +1269,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Al
         {
             if (!NetSock_Tbl_Symbol.MemoryAddressInHex.Equals(MemoryAddressZero))
             {
-                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(NetSock_Tbl_Symbol, this, SymbolsGroup, TargetTaskType.TaskType.Read, 0, null, false, false, true);
+                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(NetSock_Tbl_Symbol, this, SymbolsGroup, TargetTaskType.TaskType.ReadWithCounter, 0, null, false, false, true);
             }
         }
 
@@ -1278,7 +1278,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Al
 
             if (!NetConn_Tbl_Symbol.MemoryAddressInHex.Equals(MemoryAddressZero))
             {
-                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(NetConn_Tbl_Symbol, this, SymbolsGroup, TargetTaskType.TaskType.Read, 0, null, false, false, true);
+                SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(NetConn_Tbl_Symbol, this, SymbolsGroup, TargetTaskType.TaskType.ReadWithCounter, 0, null, false, false, true);
             }
         }        
         #endregion
