@@ -17,6 +17,7 @@ namespace Caltalix.Ucprobe.Modules.Menu.ViewModel
     {
         private bool isRunning;
         private bool isInFullScreenMode;
+        private bool is_uVisionSelected;
         private DiagramVM selectedDiagram;
 
         #region Properties
@@ -115,7 +116,8 @@ namespace Caltalix.Ucprobe.Modules.Menu.ViewModel
 
         /// <summary>
         /// Workspace commands are only available while the application is stopped; Run and Stop
-        /// follow the run state.
+        /// follow the run state, and with uVision selected Run also needs the model's uVision run
+        /// check.
         /// </summary>
         internal void InitCommands()
         {
@@ -129,7 +131,7 @@ namespace Caltalix.Ucprobe.Modules.Menu.ViewModel
             SaveAllWorkspacesCommand = Add(o => ToolBarMenuModel.SaveAllWorkspaces(), IsStopped);
             CloseApplicationCommand = Add(o => ToolBarMenuModel.CloseApplication(), Always);
             FullScreenModeCommand = Add(o => IsInFullScreenMode = ToolBarMenuModel.FullScreenMode(), Always);
-            RunCommand = Add(o => ToolBarMenuModel.Run(), IsStopped);
+            RunCommand = Add(o => ToolBarMenuModel.Run(), CanRun);
             StopCommand = Add(o => ToolBarMenuModel.Stop(), o => IsRunning);
             ShowOptionsDialogCommand = Add(o => ToolBarMenuModel.ShowOptionsDialog(), IsStopped);
             ShowUserManualCommand = Add(o => ToolBarMenuModel.ShowUserManual(), Always);
@@ -210,11 +212,13 @@ namespace Caltalix.Ucprobe.Modules.Menu.ViewModel
 
         internal void InterfaceSelected_uVision()
         {
+            is_uVisionSelected = true;
             ToolBarMenuModel.InterfaceSelected_uVision();
         }
 
         internal void InterfaceSelected_Default()
         {
+            is_uVisionSelected = false;
             ToolBarMenuModel.InterfaceSelected_Default();
         }
 
@@ -232,6 +236,11 @@ namespace Caltalix.Ucprobe.Modules.Menu.ViewModel
         private bool IsStopped(object arg)
         {
             return !IsRunning;
+        }
+
+        private bool CanRun(object arg)
+        {
+            return !IsRunning && (!is_uVisionSelected || ToolBarMenuModel.CanExecute_Run_uVisionInterface());
         }
 
         private bool Always(object arg)
