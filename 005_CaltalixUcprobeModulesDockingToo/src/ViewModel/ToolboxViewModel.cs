@@ -578,10 +578,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.ViewModel
                     break;
                 // Added TreeView.
                 case "TreeViewControl":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.TreeViewControl);
-                    break;
+                // TreeView and 3D cube share one case, so both follow the TreeView's licence flag
+                // (the Cube3D bit has no licence id and is never granted).
                 case "Cube3DControl":
-                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.Cube3D);
+                    enabled = Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.LicenseObjects.AdvancedFeatures.HasFlag(Caltalix.Ucprobe.Infrastructure.License.LicenseDefinitions.AdvancedFeatures.TreeViewControl);
                     break;
 
                 default:
