@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using ComponentArt.Win.DataVisualization;
 
 namespace ComponentArt.Win.DataVisualization.Gauges
 {

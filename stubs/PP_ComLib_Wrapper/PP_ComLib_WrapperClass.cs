@@ -1,7 +1,6 @@
 // Stand-in for PP_ComLib_Wrapper.PP_ComLib_WrapperClass, the .NET wrapper of the PSoC Programmer
 // COM server. The COM server is not available here, so connecting throws and every call fails
 // with E_FAIL and an error text, as the wrapper does when no programmer library is installed.
-using System;
 using System.Runtime.InteropServices;
 
 namespace PP_ComLib_Wrapper

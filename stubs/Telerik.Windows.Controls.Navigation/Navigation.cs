@@ -1,6 +1,5 @@
 // Stand-in for Telerik UI for WPF (Telerik.Windows.Controls.Navigation): tree view, context menu
 // and menu items. Plain WPF bases, no drawing logic.
-using System.Collections;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;

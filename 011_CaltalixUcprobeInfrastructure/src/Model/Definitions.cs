@@ -11,7 +11,6 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
     using System.Windows.Media;
     using System.Xml.Linq;
 
-    using Caltalix.Ucprobe.Common.Definitions;
     using Caltalix.Ucprobe.Common;
     using ComponentArt.Win.DataVisualization.Gauges;
     using Caltalix.Ucprobe.Infrastructure.License;

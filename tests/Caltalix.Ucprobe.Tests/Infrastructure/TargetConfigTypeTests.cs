@@ -1,4 +1,3 @@
-using System;
 using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.TargetConfig.Models;
 using Xunit;
 

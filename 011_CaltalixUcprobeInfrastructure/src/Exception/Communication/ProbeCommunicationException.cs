@@ -1,4 +1,3 @@
-using System;
 using Caltalix.Ucprobe.Infrastructure.Model;
 
 namespace Caltalix.Ucprobe.Infrastructure.Exception.Communication

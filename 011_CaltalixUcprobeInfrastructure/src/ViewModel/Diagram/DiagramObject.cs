@@ -3,7 +3,6 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
     using System.ComponentModel;
     using System.Windows;
     using System.Windows.Media;
-    using Syncfusion.UI.Xaml.Diagram;
     using Syncfusion.UI.Xaml.Diagram.Controls;
 
     /// <summary>

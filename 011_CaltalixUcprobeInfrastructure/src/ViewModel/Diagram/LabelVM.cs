@@ -1,6 +1,5 @@
 namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
 {
-    using System.ComponentModel;
     using System.Windows;
     using System.Windows.Media;
     using Syncfusion.UI.Xaml.Diagram;

@@ -2,7 +2,6 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
 {
     using System.Collections.ObjectModel;
     using Caltalix.Ucprobe.Symbols.Common.Definition;
-    using System.ComponentModel;
     using System.Windows;
     using System.Windows.Media;
     using Syncfusion.UI.Xaml.Diagram;

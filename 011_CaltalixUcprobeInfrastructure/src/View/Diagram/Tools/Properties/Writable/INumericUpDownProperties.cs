@@ -1,11 +1,5 @@
 namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Writable
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.Windows;
-    using System.Windows.Media;
-    using System.Windows.Media.Imaging;
 
     /// <summary>
     /// The properties a numeric up-down control shows in its properties panel.

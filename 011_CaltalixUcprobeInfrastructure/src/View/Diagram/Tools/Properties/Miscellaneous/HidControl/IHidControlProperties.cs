@@ -2,10 +2,6 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
 {
     using System;
     using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.Windows;
-    using System.Windows.Media;
-    using System.Windows.Media.Imaging;
 
     /// <summary>
     /// The properties a HID control shows in its properties panel.

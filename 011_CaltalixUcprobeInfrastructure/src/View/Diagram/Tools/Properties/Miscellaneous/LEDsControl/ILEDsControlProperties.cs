@@ -1,11 +1,8 @@
 namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.LEDsControl
 {
     using System;
-    using System.Collections.Generic;
     using System.Collections.ObjectModel;
-    using System.Windows;
     using System.Windows.Media;
-    using System.Windows.Media.Imaging;
 
     /// <summary>
     /// The properties a LEDs control shows in its properties panel.

@@ -1,11 +1,7 @@
 namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscellaneous.RadioButtonsControl
 {
     using System;
-    using System.Collections.Generic;
     using System.Collections.ObjectModel;
-    using System.Windows;
-    using System.Windows.Media;
-    using System.Windows.Media.Imaging;
 
     /// <summary>
     /// The properties a radio buttons control shows in its properties panel.
