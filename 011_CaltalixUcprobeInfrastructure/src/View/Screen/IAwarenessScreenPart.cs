@@ -1,17 +1,14 @@
 namespace Caltalix.Ucprobe.Infrastructure.View.Screen
 {
     using System.Windows.Controls;
-    using Caltalix.Ucprobe.Common.Settings.Application;
     using Caltalix.Ucprobe.Infrastructure.Model;
     using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
 
     /// <summary>
     /// A part of an awareness screen: its kind, its view and the screen it belongs to.
     /// </summary>
-    public interface IAwarenessScreenPart
+    public interface IAwarenessScreenPart : IRunnableScreen, IKernelAwarenessScreenPart
     {
-        Definitions.KernelAwarenessPart KernelAwarenessPart { get; }
-
         Definitions.TCP_IP_Awareness_Part TcpIpAwarenessPart { get; }
 
         UserControl AwarenessView { get; set; }
@@ -28,13 +25,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Screen
 
         void ExecuteAutoFit();
 
-        void Start(CommunicationSettings settings, bool newOS_NetCode);
-
-        void Stop();
-
         void Reset();
-
-        void Delete();
 
         void OnChangedFilepaths(SymbolBrowserGetChangedFilepathsCommandResponse command);
     }
