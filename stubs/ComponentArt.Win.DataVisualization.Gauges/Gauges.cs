@@ -112,7 +112,12 @@ namespace ComponentArt.Win.DataVisualization.Gauges
     {
     }
 
-    /// <summary>Shows the value as digits, formatted by FormatString, each digit styled from DigitStyle.</summary>
+    /// <summary>A gauge that shows the value as a bar along a straight scale.</summary>
+    public class LinearGauge : ScaledGauge
+    {
+    }
+
+    /// <summary>Shows the value (or Text) as digits, formatted by FormatString, each digit styled from DigitStyle.</summary>
     public class NumericGauge : ScaledGauge
     {
         public static readonly DependencyProperty DigitStyleProperty =
@@ -120,6 +125,9 @@ namespace ComponentArt.Win.DataVisualization.Gauges
 
         public static readonly DependencyProperty FormatStringProperty =
             DependencyProperty.Register("FormatString", typeof(string), typeof(NumericGauge));
+
+        public static readonly DependencyProperty TextProperty =
+            DependencyProperty.Register("Text", typeof(string), typeof(NumericGauge));
 
         /// <summary>The style of each digit, keyed by the digit.</summary>
         public ResourceDictionary DigitStyle
@@ -132,6 +140,13 @@ namespace ComponentArt.Win.DataVisualization.Gauges
         {
             get => (string)GetValue(FormatStringProperty);
             set => SetValue(FormatStringProperty, value);
+        }
+
+        /// <summary>The text shown as digits, in place of the formatted Value.</summary>
+        public string Text
+        {
+            get => (string)GetValue(TextProperty);
+            set => SetValue(TextProperty, value);
         }
     }
 
