@@ -1,8 +1,10 @@
 // Stand-in for SciChart.Charting.Visuals.SciChartSurface.
 using System;
 using System.Collections.ObjectModel;
+using System.Windows;
 using System.Windows.Controls;
 using SciChart.Charting.ChartModifiers;
+using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting.Visuals.Annotations;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Visuals.RenderableSeries;
@@ -16,6 +18,21 @@ namespace SciChart.Charting.Visuals
     /// </summary>
     public class SciChartSurface : Control, IDisposable
     {
+        public static readonly DependencyProperty YAxesProperty =
+            DependencyProperty.Register("YAxes", typeof(AxisCollection), typeof(SciChartSurface));
+
+        public static readonly DependencyProperty ChartModifierProperty =
+            DependencyProperty.Register("ChartModifier", typeof(IChartModifier), typeof(SciChartSurface));
+
+        public static readonly DependencyProperty AnnotationsProperty =
+            DependencyProperty.Register("Annotations", typeof(AnnotationCollection), typeof(SciChartSurface));
+
+        public static readonly DependencyProperty SeriesSourceProperty =
+            DependencyProperty.Register("SeriesSource", typeof(ObservableCollection<IChartSeriesViewModel>), typeof(SciChartSurface));
+
+        public static readonly DependencyProperty ChartTitleProperty =
+            DependencyProperty.Register("ChartTitle", typeof(string), typeof(SciChartSurface));
+
         private static string runtimeLicenseKey;
         private int suspendCount;
 
@@ -55,13 +72,40 @@ namespace SciChart.Charting.Visuals
 
         public AxisCollection XAxes { get; set; }
 
-        public AxisCollection YAxes { get; set; }
+        public AxisCollection YAxes
+        {
+            get { return (AxisCollection)GetValue(YAxesProperty); }
+            set { SetValue(YAxesProperty, value); }
+        }
 
         public ObservableCollection<IRenderableSeries> RenderableSeries { get; set; }
 
-        public IChartModifier ChartModifier { get; set; }
+        public IChartModifier ChartModifier
+        {
+            get { return (IChartModifier)GetValue(ChartModifierProperty); }
+            set { SetValue(ChartModifierProperty, value); }
+        }
 
-        public AnnotationCollection Annotations { get; set; }
+        public AnnotationCollection Annotations
+        {
+            get { return (AnnotationCollection)GetValue(AnnotationsProperty); }
+            set { SetValue(AnnotationsProperty, value); }
+        }
+
+        /// <summary>
+        /// The series to show, each pairing a data series with its renderable series.
+        /// </summary>
+        public ObservableCollection<IChartSeriesViewModel> SeriesSource
+        {
+            get { return (ObservableCollection<IChartSeriesViewModel>)GetValue(SeriesSourceProperty); }
+            set { SetValue(SeriesSourceProperty, value); }
+        }
+
+        public string ChartTitle
+        {
+            get { return (string)GetValue(ChartTitleProperty); }
+            set { SetValue(ChartTitleProperty, value); }
+        }
 
         public IRenderSurface RenderSurface { get; set; }
 

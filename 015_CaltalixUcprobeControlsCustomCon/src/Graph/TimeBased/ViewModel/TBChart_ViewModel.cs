@@ -562,9 +562,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.ViewModel
                 }
             }
 
-            // This raises a change for "VisualSeries", a name that differs from the
-            // VisualSeriesCollectionObj property.
-            OnPropertyChanged("VisualSeries");
+            OnPropertyChanged("VisualSeriesCollectionObj");
         }
 
         public override void UpdateSymbolsInControl(IEnumerable<ProbeSymbol> symbols)

@@ -12,17 +12,54 @@ namespace SciChart.Charting.Visuals.Axes
     /// </summary>
     public abstract class AxisBase : ContentControl, IAxis
     {
+        public static readonly DependencyProperty VisibleRangeProperty =
+            DependencyProperty.Register("VisibleRange", typeof(IRange), typeof(AxisBase));
+
+        public static readonly DependencyProperty FlipCoordinatesProperty =
+            DependencyProperty.Register("FlipCoordinates", typeof(bool), typeof(AxisBase));
+
+        public static readonly DependencyProperty LabelProviderProperty =
+            DependencyProperty.Register("LabelProvider", typeof(ILabelProvider), typeof(AxisBase));
+
+        public static readonly DependencyProperty AxisTitleProperty =
+            DependencyProperty.Register("AxisTitle", typeof(string), typeof(AxisBase));
+
+        public static readonly DependencyProperty DrawLabelsProperty =
+            DependencyProperty.Register("DrawLabels", typeof(bool), typeof(AxisBase), new PropertyMetadata(true));
+
         public string Id { get; set; }
 
-        public IRange VisibleRange { get; set; }
+        public IRange VisibleRange
+        {
+            get { return (IRange)GetValue(VisibleRangeProperty); }
+            set { SetValue(VisibleRangeProperty, value); }
+        }
 
         public AxisAlignment AxisAlignment { get; set; }
 
-        public bool FlipCoordinates { get; set; }
+        public bool FlipCoordinates
+        {
+            get { return (bool)GetValue(FlipCoordinatesProperty); }
+            set { SetValue(FlipCoordinatesProperty, value); }
+        }
 
-        public ILabelProvider LabelProvider { get; set; }
+        public ILabelProvider LabelProvider
+        {
+            get { return (ILabelProvider)GetValue(LabelProviderProperty); }
+            set { SetValue(LabelProviderProperty, value); }
+        }
 
-        public string AxisTitle { get; set; }
+        public string AxisTitle
+        {
+            get { return (string)GetValue(AxisTitleProperty); }
+            set { SetValue(AxisTitleProperty, value); }
+        }
+
+        public bool DrawLabels
+        {
+            get { return (bool)GetValue(DrawLabelsProperty); }
+            set { SetValue(DrawLabelsProperty, value); }
+        }
 
         public double TitleFontSize { get; set; }
 
