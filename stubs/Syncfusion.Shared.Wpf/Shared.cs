@@ -59,6 +59,21 @@ namespace Syncfusion.Windows.Shared
         public static readonly DependencyProperty MaxValidationProperty =
             DependencyProperty.Register("MaxValidation", typeof(MaxValidation), typeof(DoubleTextBox));
 
+        public static readonly DependencyProperty ScrollIntervalProperty =
+            DependencyProperty.Register("ScrollInterval", typeof(double), typeof(DoubleTextBox), new PropertyMetadata(1.0));
+
+        public static readonly DependencyProperty IsScrollingOnCircleProperty =
+            DependencyProperty.Register("IsScrollingOnCircle", typeof(bool), typeof(DoubleTextBox));
+
+        public static readonly DependencyProperty EnableExtendedScrollingProperty =
+            DependencyProperty.Register("EnableExtendedScrolling", typeof(bool), typeof(DoubleTextBox));
+
+        public static readonly DependencyProperty EnableRangeAdornerProperty =
+            DependencyProperty.Register("EnableRangeAdorner", typeof(bool), typeof(DoubleTextBox));
+
+        public static readonly DependencyProperty UseNullOptionProperty =
+            DependencyProperty.Register("UseNullOption", typeof(bool), typeof(DoubleTextBox));
+
         private bool updating;
 
         public event ValueChangingEventHandler ValueChanging;
@@ -91,6 +106,39 @@ namespace Syncfusion.Windows.Shared
         {
             get => (MaxValidation)GetValue(MaxValidationProperty);
             set => SetValue(MaxValidationProperty, value);
+        }
+
+        /// <summary>The step of a scroll or arrow key.</summary>
+        public double ScrollInterval
+        {
+            get => (double)GetValue(ScrollIntervalProperty);
+            set => SetValue(ScrollIntervalProperty, value);
+        }
+
+        /// <summary>Scrolling past one end of the range continues from the other.</summary>
+        public bool IsScrollingOnCircle
+        {
+            get => (bool)GetValue(IsScrollingOnCircleProperty);
+            set => SetValue(IsScrollingOnCircleProperty, value);
+        }
+
+        public bool EnableExtendedScrolling
+        {
+            get => (bool)GetValue(EnableExtendedScrollingProperty);
+            set => SetValue(EnableExtendedScrollingProperty, value);
+        }
+
+        public bool EnableRangeAdorner
+        {
+            get => (bool)GetValue(EnableRangeAdornerProperty);
+            set => SetValue(EnableRangeAdornerProperty, value);
+        }
+
+        /// <summary>An empty text gives a null value.</summary>
+        public bool UseNullOption
+        {
+            get => (bool)GetValue(UseNullOptionProperty);
+            set => SetValue(UseNullOptionProperty, value);
         }
 
         protected override void OnTextChanged(TextChangedEventArgs e)
