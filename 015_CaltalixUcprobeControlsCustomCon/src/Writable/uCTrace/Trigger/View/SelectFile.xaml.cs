@@ -33,6 +33,15 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.uCTrace.Trigger.View
             #endregion
         }
 
+        /// <summary>
+        /// Shows the recording picked in the list (ContextMenuItemSelected, set on selection) in
+        /// its folder.
+        /// </summary>
+        private void ShowInFolderClick(object sender, System.Windows.RoutedEventArgs e)
+        {
+            (Tag as TraceTrigger).ShowRecordingInWindowsExplorerCommand.Execute(TriggerViewModel.ContextMenuItemSelected);
+        }
+
         public static void ShowUcTraceNotInsalledErrorMessage()
         {
             #region Code
