@@ -104,6 +104,19 @@ namespace Telerik.Windows.Controls
     {
     }
 
+    /// <summary>A level of a tree list's hierarchy; ItemsSource names each row's child items.</summary>
+    public class TreeListViewTableDefinition : DependencyObject
+    {
+        public static readonly DependencyProperty ItemsSourceProperty =
+            DependencyProperty.Register("ItemsSource", typeof(object), typeof(TreeListViewTableDefinition));
+
+        public object ItemsSource
+        {
+            get => GetValue(ItemsSourceProperty);
+            set => SetValue(ItemsSourceProperty, value);
+        }
+    }
+
     public class GridViewSortingEventArgs : EventArgs
     {
         public GridViewColumn Column { get; set; }
@@ -211,6 +224,9 @@ namespace Telerik.Windows.Controls
 
     public class RadTreeListView : GridViewDataControl
     {
+        /// <summary>The hierarchy levels: where each row's child rows come from.</summary>
+        public Collection<TreeListViewTableDefinition> ChildTableDefinitions { get; } = new Collection<TreeListViewTableDefinition>();
+
         /// <summary>Expands every hierarchy level; the stand-in shows no hierarchy.</summary>
         public void ExpandAllHierarchyItems()
         {
