@@ -1,5 +1,6 @@
 namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
 {
+    using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using Caltalix.Ucprobe.Symbols.Common.Definition;
     using System.Windows;
@@ -48,6 +49,14 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
         private bool isInRuntimeMode;
         private bool aspectRatio;
         private ObservableCollection<ProbeSymbol> symbols = new ObservableCollection<ProbeSymbol>();
+
+        /// <summary>
+        /// Each node carries one label, which the node and the diagram read as a LabelVM.
+        /// </summary>
+        public NodeVM()
+        {
+            Annotations = new List<IAnnotation> { new LabelVM() };
+        }
 
         public bool AllowSelect { get { return allowSelect; } set { Set(ref allowSelect, value); } }
 
