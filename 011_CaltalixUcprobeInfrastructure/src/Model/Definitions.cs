@@ -332,9 +332,15 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             ELLIPSE = Ellipse
         }
 
+        /// <summary>
+        /// The shapes a drawing node is made as, under the names the screen's drawing tools and
+        /// the toolbox's drawing entries give (each a path in SfDiagram's BasicShapes).
+        /// </summary>
         public enum DrawingShapeType
         {
-            None
+            None,
+            Rectangle,
+            Ellipse
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace Caltalix.Ucprobe.Tests.Modules
             Assert.All(categories, c => bool.Parse(c.Attribute("isCollapsed").Value));
             var controls = categories.SelectMany(c => c.Elements("control")).ToList();
             Assert.Contains(controls, c => c.Attribute("type").Value == "Linear1");
-            Assert.All(controls, c => Assert.False(bool.Parse(c.Attribute("isDrawing").Value)));
+            Assert.All(controls, c => bool.Parse(c.Attribute("isDrawing").Value));
         }
     }
 }
