@@ -1307,6 +1307,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.ViewModel
         internal void Init()
         {
             Categories = GetCategories();
+            // The view is bound before the categories are read, so it is told they are there.
+            OnPropertyChanged("Categories");
         }
 
         /// <summary>
