@@ -2,11 +2,13 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Writable
 {
     using System.Windows.Media;
     using System.Windows.Media.Imaging;
+    using Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls;
 
     /// <summary>
-    /// The properties a slider and an iPhone-style slider show in their properties panel.
+    /// The properties a slider and an iPhone-style slider show in their properties panel, beside
+    /// the range and scale of every control.
     /// </summary>
-    public interface IScaleControlProperties
+    public interface IScaleControlProperties : IControlProperties
     {
         string FileExtension1 { get; set; }
         string FileExtension2 { get; set; }
