@@ -136,17 +136,16 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             BitControl, BitmapCtrl, Bitmap = BitmapCtrl, CheckboxCtrl, CheckBoxControl = CheckboxCtrl, CommandTriggerCtrl,
             CompassControl, Compass = CompassControl, Cube3DControl, Cube3D = Cube3DControl,
             CustomXyGraph, CustomGraph = CustomXyGraph, CustomXYChart = CustomXyGraph, Cylinder,
-            DataBoolean, DataDecimal, DataHex, DataLEDs, DataMultipleLEDs, DataMultipleLEDsExt, DataMultipleProgressBar,
-            DataProgressBar, DataLoggerCtrl, DataLogger = DataLoggerCtrl, DataLogging = DataLoggerCtrl,
+            DataMultipleLEDs, DataMultipleLEDsExt, DataMultipleProgressBar, DataLoggerCtrl, DataLogger = DataLoggerCtrl, DataLogging = DataLoggerCtrl,
             Graph, XYGraph = Graph, HidControl, HIDControl = HidControl, HLinear, HalfDonut, Histogram,
             iPhoneSliderCtrl, IPhoneScale = iPhoneSliderCtrl, iPhoneSwitchCtrl, IPhoneSwitch = iPhoneSwitchCtrl,
-            LEDsControl, LEDs = LEDsControl, Linear, Numeric, DataNumericalIndicator = Numeric,
+            LEDsControl, LEDs = LEDsControl, Linear, DataProgressBar = Linear, Numeric, DataNumericalIndicator = Numeric,
             NumericUpDownCtrl, NumericUpDownControl = NumericUpDownCtrl, Oscilloscope, PushButtonCtrl, PushButton = PushButtonCtrl,
-            Quadrant, RgbPalette, RGBPalette = RgbPalette, Radial, RadioButtonsControl, RadioButtons = RadioButtonsControl,
-            RepeatButtonCtrl, ButtonMatrix = RepeatButtonCtrl, Semicircle, SliderCtrl, DataScale = SliderCtrl,
+            Quadrant, DataHex = Quadrant, RgbPalette, RGBPalette = RgbPalette, Radial, DataBoolean = Radial, RadioButtonsControl, RadioButtons = RadioButtonsControl,
+            RepeatButtonCtrl, ButtonMatrix = RepeatButtonCtrl, Semicircle, DataDecimal = Semicircle, SliderCtrl, DataScale = SliderCtrl,
             SliderHCtrl, DataFillPalette = SliderHCtrl, Sparkline, SpreadsheetCtrl, Spreadsheet = SpreadsheetCtrl,
             TbGraph, TBChart = TbGraph, TBCharts = TbGraph, TargetConfig, TerminalWindowCtrl, TerminalWindow = TerminalWindowCtrl,
-            TextButtonCtrl, TextTool = TextButtonCtrl, DataText = TextButtonCtrl, TextboxControl, Thermometer,
+            TextButtonCtrl, TextTool = TextButtonCtrl, DataText = TextButtonCtrl, TextboxControl, Thermometer, DataLEDs = Thermometer,
             ToggleButtonCtrl, ToggleButton = ToggleButtonCtrl, TreeViewCtrl, TreeView = TreeViewCtrl, TreeViewControl = TreeViewCtrl,
             TriggerCtrl, Trigger = TriggerCtrl
         }
@@ -332,9 +331,15 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
             ELLIPSE = Ellipse
         }
 
+        /// <summary>
+        /// The shapes a drawing node is made as, under the names the screen's drawing tools and
+        /// the toolbox's drawing entries give (each a path in SfDiagram's BasicShapes).
+        /// </summary>
         public enum DrawingShapeType
         {
-            None
+            None,
+            Rectangle,
+            Ellipse
         }
 
         /// <summary>
