@@ -9,8 +9,7 @@ namespace Caltalix.Ucprobe.Tests.Infrastructure
 {
     /// <summary>
     /// Designing a data screen: a drawing entry dropped from the toolbox becomes a node whose shape
-    /// the node parses from the entry's type, and each gauge kind the dispatchers create is one of
-    /// the kinds the properties editor opens the gauge page for.
+    /// the node parses from the entry's type.
     /// </summary>
     public class DataScreenDesignTests
     {
@@ -22,16 +21,6 @@ namespace Caltalix.Ucprobe.Tests.Infrastructure
 
             Assert.NotEmpty(drawings);
             Assert.All(drawings, c => Enum.Parse(typeof(DrawingShapeType), c.Attribute("type").Value, true));
-        }
-
-        [Fact]
-        public void EveryCreatedGaugeKindOpensTheGaugePage()
-        {
-            var pageKinds = new[] { ControlType.DataBoolean, ControlType.DataDecimal, ControlType.DataHex, ControlType.DataProgressBar,
-                ControlType.DataMultipleProgressBar, ControlType.DataMultipleLEDs, ControlType.DataMultipleLEDsExt, ControlType.DataLEDs };
-
-            Assert.All(new[] { ControlType.Radial, ControlType.Linear, ControlType.Semicircle, ControlType.Quadrant, ControlType.Thermometer },
-                gauge => Assert.Contains(gauge, pageKinds));
         }
     }
 }

@@ -432,7 +432,15 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen
                     UserControl view = null;
                     switch (currNode.InnerControl.ControlType)
                     {
-                        // These simple data controls share one generic properties page.
+                        // These simple data controls and the gauges share one generic properties page.
+                        case ControlType.Cylinder:
+                        case ControlType.HalfDonut:
+                        case ControlType.HLinear:
+                        case ControlType.Linear:
+                        case ControlType.Quadrant:
+                        case ControlType.Radial:
+                        case ControlType.Semicircle:
+                        case ControlType.Thermometer:
                         case ControlType.DataBoolean:
                         case ControlType.DataDecimal:
                         case ControlType.DataHex:
