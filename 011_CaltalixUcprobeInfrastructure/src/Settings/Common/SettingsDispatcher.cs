@@ -106,6 +106,11 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Common
         {
             XElement communication = ReadSettingsFile()?.Element("communication");
             ISettings selected = null;
+            // The J-Link device list comes from the library at its default place; it is filled
+            // whenever it is still empty, settings file or not, so that a saved device or one given
+            // on the command line (-d) can be selected.
+            foreach (var @interface in CommSettings.Interfaces.Where(i => i.GetSettingsType() == SettingsType.SeggerJLinkSettings))
+                FillJLinkDevices(@interface);
             if (communication != null)
             {
                 CommSettings.EndianMode = (string)communication.Attribute("endianMode") == "Big" ? EndiannessMode.BigEndian : EndiannessMode.LittleEndian;
@@ -220,17 +225,25 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Common
             jlink.JLinkType = GetJLinkType((string)configuration.Element("type"));
             jlink.SetSpeed((int?)configuration.Element("speed") ?? jlink.SpeedValue);
 
-            // The device is looked up in the list the library at its default place gives (which
-            // also sets that place as the folder); without the library no device is selected.
+            // The device is looked up in the list filled before; without the library no device is
+            // selected.
             string device = (string)configuration.Element("device");
             if (!string.IsNullOrEmpty(device))
-            {
-                jlink.SetTheDefaultSeggerJLinkDllFolder();
                 jlink.SetSelectedDevice(device, (string)configuration.Element("manufacturer"));
-            }
             string path = (string)configuration.Element("path");
             if (!string.IsNullOrEmpty(path))
                 jlink.DllFolder = path;
+        }
+
+        /// <summary>
+        /// Reads the device list from the library at its default place, which also sets that place
+        /// as the folder (a saved folder is read after this).
+        /// </summary>
+        private static void FillJLinkDevices(ISettings @interface)
+        {
+            var jlink = (SeggerJLinkSettings)@interface;
+            if (jlink.SupportedDevices == null || !jlink.SupportedDevices.Any())
+                jlink.SetTheDefaultSeggerJLinkDllFolder();
         }
 
         private static void LoadTcpIp(ISettings @interface, XElement configuration)
