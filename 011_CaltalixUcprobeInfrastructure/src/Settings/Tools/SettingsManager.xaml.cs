@@ -672,7 +672,10 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools
 
         private void TxtChanged(object sender, TextChangedEventArgs e)
         {
-
+            // As on the interface pages (ManageError), a proxy box whose value its binding refused
+            // disables OK until it is mended; the boxes change while the window is being built.
+            if (btnOK != null)
+                btnOK.IsEnabled = !Validation.GetHasError((TextBox)sender);
         }
 
         #endregion //Events
