@@ -8,7 +8,8 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools.Templates
     public partial class AnalogDevices_Template : UserControl
     {
         /// <summary>
-        /// Empty layout for the Analog Devices interface template; it holds no settings of its own.
+        /// The Analog Devices interface template only shows whether CCES is installed; it holds no
+        /// settings of its own.
         /// </summary>
         public AnalogDevices_Template()
         {

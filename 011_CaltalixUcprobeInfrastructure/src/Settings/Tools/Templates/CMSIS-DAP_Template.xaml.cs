@@ -8,8 +8,8 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools.Templates
     public partial class CMSISDAP_Template : UserControl
     {
         /// <summary>
-        /// The template's only control is the cboConnectedDebuggers combo box, and this code-behind
-        /// fills none of it.
+        /// The connected debuggers and the selected one's port, clock and SWJ choice are bound in
+        /// XAML; this code-behind fills none of it.
         /// </summary>
         public CMSISDAP_Template()
         {

@@ -16,8 +16,8 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools.Templates
 	public partial class Cypress_Template : UserControl
 	{
 		/// <summary>
-		/// The layout has no event handlers, so the control is only a toggle button and a frequency
-		/// combo box whose contents are set elsewhere.
+		/// The layout has no event handlers; its port, debugger choices and power toggle are bound in
+		/// XAML.
 		/// </summary>
 		public Cypress_Template()
 		{
