@@ -853,6 +853,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private void HideMessageError()
         {
             var view = AwarenessView as TimersView;
+            if (view != null)
+                view.grdError.Height = 0;
         }
 
         /// <summary>
