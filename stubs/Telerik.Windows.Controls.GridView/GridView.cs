@@ -209,8 +209,16 @@ namespace Telerik.Windows.Controls
         public bool CanUserReorderColumns { get; set; } = true;
     }
 
+    /// <summary>The child level of a tree list: ItemsSource names each row's collection of child rows.</summary>
+    public class TreeListViewTableDefinition : DependencyObject
+    {
+        public Binding ItemsSource { get; set; }
+    }
+
     public class RadTreeListView : GridViewDataControl
     {
+        public Collection<TreeListViewTableDefinition> ChildTableDefinitions { get; } = new Collection<TreeListViewTableDefinition>();
+
         /// <summary>Expands every hierarchy level; the stand-in shows no hierarchy.</summary>
         public void ExpandAllHierarchyItems()
         {
