@@ -36,6 +36,9 @@ namespace Telerik.Windows.Controls
         public static readonly DependencyProperty IsEditableProperty =
             DependencyProperty.Register("IsEditable", typeof(bool), typeof(RadTreeView));
 
+        public static readonly DependencyProperty ItemEditTemplateProperty =
+            DependencyProperty.Register("ItemEditTemplate", typeof(DataTemplate), typeof(RadTreeView));
+
         public object SelectedItem
         {
             get => GetValue(SelectedItemProperty);
@@ -54,6 +57,13 @@ namespace Telerik.Windows.Controls
         {
             get => (bool)GetValue(IsEditableProperty);
             set => SetValue(IsEditableProperty, value);
+        }
+
+        /// <summary>The template of an item's header while it is edited.</summary>
+        public DataTemplate ItemEditTemplate
+        {
+            get => (DataTemplate)GetValue(ItemEditTemplateProperty);
+            set => SetValue(ItemEditTemplateProperty, value);
         }
 
         protected override DependencyObject GetContainerForItemOverride() => new RadTreeViewItem();
