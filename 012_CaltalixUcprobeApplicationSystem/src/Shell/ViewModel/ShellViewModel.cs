@@ -503,8 +503,10 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Shell.ViewModel
             // priority.
             DockingManagerObject.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
             {
-                // Screens cannot be closed or hidden from their menus, which keeps every screen in
-                // the layout until DeleteScreen removes it.
+                // Screens are documents of the document container, so auto-hiding the dock
+                // windows at Run leaves them shown. They cannot be closed or hidden from their
+                // menus, which keeps every screen in the layout until DeleteScreen removes it.
+                DockingManager.SetState(screen, DockState.Document);
                 DockingManager.SetCanClose(screen, false);
                 DockingManager.SetShowCloseAllButThisMenuItem(screen, false);
                 DockingManager.SetShowCloseAllMenuItem(screen, false);
