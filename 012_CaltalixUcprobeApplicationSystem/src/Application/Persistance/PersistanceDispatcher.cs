@@ -635,9 +635,8 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
 
             if (screenObjects != null)
             {
-                var connectors = screenObjects.Element("connectors");
-
-                if (connectors != null)
+                // Each data screen saved its own connectors element, so each is read.
+                foreach (var connectors in screenObjects.Elements("connectors"))
                 {
                     var allConnectors = connectors.Elements("connector");
                     if (allConnectors != null && allConnectors.Any())
