@@ -536,8 +536,9 @@ namespace Caltalix.Ucprobe
         {
             LicenseDefinitions.IsBetaVersion = BETA_VERSION;
             LicenseDefinitions.CustomProbeVersion = CUSTOM_PROBE_VERSION;
-            // This is false on both paths, so attaching a debugger changes nothing.
-            LicenseDefinitions.UseNormalActivationProcess = false;
+            // The normal activation process shows the menu's activation button; under a debugger
+            // it is turned off.
+            LicenseDefinitions.UseNormalActivationProcess = true;
 
             if (Debugger.IsAttached)
             {
