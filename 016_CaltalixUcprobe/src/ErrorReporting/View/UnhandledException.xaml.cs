@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Windows;
 using System.Windows.Input;
 using Caltalix.Ucprobe.ErrorReporting.ViewModel;
@@ -36,12 +38,17 @@ namespace Caltalix.Ucprobe.ErrorReporting.View
             InitializeComponent();
         }
 
+        /// <summary>
+        /// The application keeps running only when the dialog answers true.
+        /// </summary>
         private void BtnIgnore_Click(object sender, RoutedEventArgs e)
         {
+            DialogResult = true;
         }
 
         private void BtnAbort_Click(object sender, RoutedEventArgs e)
         {
+            DialogResult = false;
         }
 
         private void BtnCopySummaryToCLipboard_Click(object sender, RoutedEventArgs e)
@@ -52,8 +59,12 @@ namespace Caltalix.Ucprobe.ErrorReporting.View
 
         private void TextBlockMouseUp(object sender, MouseButtonEventArgs e)
         {
-            // Opens the general errors help document at page 40.
-            Definitions.OpenPdf(Definitions.HelpPdfs.ClientGeneralErrors, 40);
+            // Opens the general errors help document at page 40, when it is installed in the Help
+            // folder beside the program; otherwise nothing happens.
+            if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Help", Definitions.HelpPdfs.ClientGeneralErrors + ".pdf")))
+            {
+                Definitions.OpenPdf(Definitions.HelpPdfs.ClientGeneralErrors, 40);
+            }
         }
     }
 }
