@@ -446,7 +446,9 @@ namespace Caltalix.Ucprobe.Infrastructure.Model
         public static void OpenPdf(HelpPdfs pdf, int page)
         {
             string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Help", pdf + ".pdf");
-            Process.Start(new Uri(path).AbsoluteUri + "#page=" + page);
+            // If the document is not installed, nothing happens, as for the user manual.
+            if (File.Exists(path))
+                Process.Start(new Uri(path).AbsoluteUri + "#page=" + page);
         }
 
         /// <summary>

@@ -36,12 +36,17 @@ namespace Caltalix.Ucprobe.ErrorReporting.View
             InitializeComponent();
         }
 
+        /// <summary>
+        /// The application keeps running only when the dialog answers true.
+        /// </summary>
         private void BtnIgnore_Click(object sender, RoutedEventArgs e)
         {
+            DialogResult = true;
         }
 
         private void BtnAbort_Click(object sender, RoutedEventArgs e)
         {
+            DialogResult = false;
         }
 
         private void BtnCopySummaryToCLipboard_Click(object sender, RoutedEventArgs e)
