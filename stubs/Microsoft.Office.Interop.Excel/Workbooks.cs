@@ -5,6 +5,8 @@ namespace Microsoft.Office.Interop.Excel
 {
     public interface Workbooks : IEnumerable
     {
+        Workbook Add(object Template = null);
+
         Workbook Open(string Filename, object UpdateLinks = null, object ReadOnly = null, object Format = null,
             object Password = null, object WriteResPassword = null, object IgnoreReadOnlyRecommended = null,
             object Origin = null, object Delimiter = null, object Editable = null, object Notify = null,
