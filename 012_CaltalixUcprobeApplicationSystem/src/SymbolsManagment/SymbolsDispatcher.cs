@@ -490,7 +490,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.SymbolsManagment
 
                     if (output.Length > 0)
                     {
-                        if (_target.EndianMode == EndiannessMode.LittleEndian)
+                        if (_target.EndianMode == EndiannessMode.BigEndian)
                         {
                             targetRequest.ControlUpdate.Value = OrderBytesBasedOnBigEndian(update.Symbol, output);
                         }
@@ -520,7 +520,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.SymbolsManagment
 
                 if (output.Length > 0)
                 {
-                    if (_target.EndianMode == EndiannessMode.LittleEndian)
+                    if (_target.EndianMode == EndiannessMode.BigEndian)
                     {
                         targetRequest.ControlUpdate.Value = OrderBytesBasedOnBigEndian(update.Symbol, output);
                     }
@@ -846,8 +846,9 @@ namespace Caltalix.Ucprobe.ApplicationSystem.SymbolsManagment
             }
             else if (!symbol.IsStruct && !symbol.IsArray)
             {
-                // Multi-byte scalars are byte-reversed into big-endian order for display. Types
-                // whose name contains "char *" are left in target order.
+                // A big-endian target's multi-byte scalars are byte-reversed into the host's
+                // (least significant first) order that the screens decode. Types whose name
+                // contains "char *" are left in target order.
                 if (!symbol.DataType.Contains("char *"))
                 {
                     Array.Reverse(value);

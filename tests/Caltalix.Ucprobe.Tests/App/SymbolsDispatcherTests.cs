@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Globalization;
+using System.Reflection;
 using System.Threading;
 using Caltalix.Ucprobe.ApplicationSystem.SymbolsManagment;
 using Caltalix.Ucprobe.Common;
@@ -8,6 +9,7 @@ using Caltalix.Ucprobe.Common.Definitions;
 using Caltalix.Ucprobe.Common.Settings.Application;
 using Caltalix.Ucprobe.Common.Settings.Interfaces;
 using Caltalix.Ucprobe.Common.Settings.Target;
+using Caltalix.Ucprobe.Communication.Common.Requests;
 using Caltalix.Ucprobe.Infrastructure.Model;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.EventAggregator;
 using Caltalix.Ucprobe.Infrastructure.Model.SymbolBrowser;
@@ -82,10 +84,25 @@ namespace Caltalix.Ucprobe.Tests.App
         }
 
         [Fact]
+        public void ABoardsValueIsShownAsThatNumber()
+        {
+            // The control's update goes through the WPF main window, which Mono lacks, so the value
+            // is taken where the dispatcher's read hands it on.
+            BitConverter.GetBytes(100u).CopyTo(board.Memory, 4);
+            var request = new ReadRequest(Symbol(Ram + 4, 4));
+
+            typeof(SymbolsDispatcher).GetMethod("PerformRead", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dispatcher, new object[] { request });
+
+            Assert.Equal("100", Definitions.GetFormattedValue(request.Symbol.DataType, 4, request.ControlUpdate.Value));
+        }
+
+        [Fact]
         public void AControlsWriteReachesTheTarget()
         {
-            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(Symbol(Ram + 4, 4), null, "AUX",
-                TargetTaskType.TaskType.Write, 0, BitConverter.GetBytes(0x12345678));
+            // As a writable control encodes the number it sends.
+            var symbol = Symbol(Ram + 4, 4);
+            SendSymbolsToSymbolsDispatcher.Instance.SendSymbolsToCommunications(symbol, null, "AUX",
+                TargetTaskType.TaskType.Write, 0, Definitions.GetByteInformation(symbol, 0x12345678));
 
             WaitFor(() => BitConverter.ToUInt32(board.Memory, 4) == 0x12345678);
             Assert.Equal(0x12345678u, BitConverter.ToUInt32(board.Memory, 4));

@@ -120,9 +120,10 @@ namespace Caltalix.Ucprobe.Tests.Communication
             send.SendSymbolsToCommunications(Variable("board/speed", "Speed", "unsigned short"), null, "AUX");
             Assert.True(Until(() => { lock (brokerLog) return brokerLog.ToString().Contains("ucprobe 1 board/temperature") && brokerLog.ToString().Contains("ucprobe 1 board/speed"); }));
 
-            // The screens hand the value most significant byte first.
-            send.SendSymbolsToCommunications(Variable("board/setpoint", "Setpoint", "unsigned int"), null, "AUX",
-                TargetTaskType.TaskType.Write, 0, new byte[] { 0, 0, 1, 44 });
+            // As a writable control encodes the number it sends.
+            var setpoint = Variable("board/setpoint", "Setpoint", "unsigned int");
+            send.SendSymbolsToCommunications(setpoint, null, "AUX",
+                TargetTaskType.TaskType.Write, 0, Definitions.GetByteInformation(setpoint, 300));
             Assert.True(Until(() => { lock (memory) return memory["Setpoint"] == "300"; }));
 
             dispatcher.Stop();

@@ -345,7 +345,7 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
                         String value_DataType = symbol.DataType;
                         byte[] value_ToWrite = symbol.WritableValue;
                         //Endinness
-                        if (mode == EndiannessMode.LittleEndian)
+                        if (mode == EndiannessMode.BigEndian)
                         {
                             Array.Reverse(value_ToWrite, 0, (int)value_ToWrite.Length);
                         }

@@ -211,8 +211,8 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.Cypress
         uint memoryAddress = symbol.MemoryAddress;
         int symbolSize = symbol.SizeInBytes2;
 
-        // if using least significant byte first, the bytes must be stored in the inverse order
-        if (EndianMode == EndiannessMode.LittleEndian)
+        // the value comes least significant byte first; a big-endian target stores it in the inverse order
+        if (EndianMode == EndiannessMode.BigEndian)
         {
           Array.Reverse(contents, 0, contents.Length);
         }

@@ -175,8 +175,8 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.JLink
         // get the memory address
         uint address = symbol.MemoryAddress;
 
-        // if using least significant byte first, the bytes must be stored in the inverse order
-        if (EndianMode == EndiannessMode.LittleEndian)
+        // the value comes least significant byte first; a big-endian target stores it in the inverse order
+        if (EndianMode == EndiannessMode.BigEndian)
         {
           Array.Reverse(buffer, 0, buffer.Length);
         }

@@ -420,7 +420,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
 
             // This reverses the caller's WritableValue array in place, so a second Write of the
             // same symbol would send the bytes in the original order.
-            if (EndianMode == EndiannessMode.LittleEndian) { Array.Reverse(data, 0, data.Length); }
+            if (EndianMode == EndiannessMode.BigEndian) { Array.Reverse(data, 0, data.Length); }
 
             try
             {

@@ -271,7 +271,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.USB
 
             // The reversal happens in place on the symbol's WritableValue array, so the symbol
             // keeps the reversed byte order after the call.
-            if (EndianMode == EndiannessMode.LittleEndian)
+            if (EndianMode == EndiannessMode.BigEndian)
             {
                 Array.Reverse(value, 0, value.Length);
             }
