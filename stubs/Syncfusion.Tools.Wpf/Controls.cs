@@ -2,10 +2,12 @@
 // ribbon parts, the ribbon window, the busy indicator and the tree view. Plain WPF bases, no
 // drawing logic.
 using System;
+using System.Collections;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Markup;
 using System.Windows.Media;
 
@@ -61,16 +63,56 @@ namespace Syncfusion.Windows.Tools.Controls
     {
     }
 
-    /// <summary>Holds tool bar trays around its content.</summary>
+    /// <summary>Shows its top tool bar tray above its content; the tray is its logical child, so it
+    /// inherits the DataContext.</summary>
     public class ToolBarManager : ContentControl
     {
         public static readonly DependencyProperty TopToolBarTrayProperty =
-            DependencyProperty.Register("TopToolBarTray", typeof(ToolBarTrayAdv), typeof(ToolBarManager));
+            DependencyProperty.Register("TopToolBarTray", typeof(ToolBarTrayAdv), typeof(ToolBarManager),
+                new PropertyMetadata(null, OnTopToolBarTrayChanged));
+
+        static ToolBarManager()
+        {
+            FrameworkElementFactory tray = new FrameworkElementFactory(typeof(ContentPresenter));
+            tray.SetValue(DockPanel.DockProperty, Dock.Top);
+            tray.SetBinding(ContentPresenter.ContentProperty,
+                new Binding("TopToolBarTray") { RelativeSource = RelativeSource.TemplatedParent });
+            FrameworkElementFactory panel = new FrameworkElementFactory(typeof(DockPanel));
+            panel.AppendChild(tray);
+            panel.AppendChild(new FrameworkElementFactory(typeof(ContentPresenter)));
+            TemplateProperty.OverrideMetadata(typeof(ToolBarManager),
+                new FrameworkPropertyMetadata(new ControlTemplate(typeof(ToolBarManager)) { VisualTree = panel }));
+        }
 
         public ToolBarTrayAdv TopToolBarTray
         {
             get => (ToolBarTrayAdv)GetValue(TopToolBarTrayProperty);
             set => SetValue(TopToolBarTrayProperty, value);
+        }
+
+        protected override IEnumerator LogicalChildren
+        {
+            get
+            {
+                ArrayList children = new ArrayList();
+                if (TopToolBarTray != null)
+                {
+                    children.Add(TopToolBarTray);
+                }
+                IEnumerator content = base.LogicalChildren;
+                while (content != null && content.MoveNext())
+                {
+                    children.Add(content.Current);
+                }
+                return children.GetEnumerator();
+            }
+        }
+
+        private static void OnTopToolBarTrayChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ToolBarManager manager = (ToolBarManager)d;
+            manager.RemoveLogicalChild(e.OldValue);
+            manager.AddLogicalChild(e.NewValue);
         }
     }
 

@@ -1,3 +1,4 @@
+using System.Windows.Controls;
 using System.Windows.Input;
 using Caltalix.Ucprobe.Infrastructure.License;
 using Caltalix.Ucprobe.Infrastructure.Styles;
@@ -10,11 +11,13 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.View
     /// Spreadsheet control view: the diagram element standing for the Excel workbook the view
     /// model drives.
     /// </summary>
-    public class SpreadsheetView : ProbeUserControl, IView, ISpreadsheetView
+    public class SpreadsheetView : ProbeUserControl, IView, ISpreadsheetView, IGauge
     {
         public SpreadsheetView(bool isEnabled)
         {
             IsEnabledWithCurrentLicense = isEnabled;
+            Width = 100;
+            Height = 100;
             this.Loaded += delegate { LicenseDefinitions.ControlView_Loaded(this, this); };
         }
 
@@ -49,6 +52,11 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.View
         public void SetBusyIndicator(bool isBusy)
         {
             Cursor = isBusy ? Cursors.Wait : null;
+        }
+
+        public Control Gauge
+        {
+            get { return this; }
         }
 
         public void DisableControl_ExcelNotInstalled()

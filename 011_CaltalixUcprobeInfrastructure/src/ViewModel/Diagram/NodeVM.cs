@@ -51,11 +51,13 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
         private ObservableCollection<ProbeSymbol> symbols = new ObservableCollection<ProbeSymbol>();
 
         /// <summary>
-        /// Each node carries one label, which the node and the diagram read as a LabelVM.
+        /// Each node carries one label, which the node and the diagram read as a LabelVM, and a
+        /// port collection, which the diagram walks when a node is dropped.
         /// </summary>
         public NodeVM()
         {
             Annotations = new List<IAnnotation> { new LabelVM() };
+            Ports = new ObservableCollection<NodePortViewModel>();
         }
 
         public bool AllowSelect { get { return allowSelect; } set { Set(ref allowSelect, value); } }

@@ -451,14 +451,15 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
 
                     if (!String.IsNullOrEmpty(filepath))
                     {
-                        // The old folder prefix is rewritten before the path is made absolute.
-                        // This lets it match the generated chip definition files branch in
-                        // AddSavedSymbolFilePath.
+                        // The old folder prefix is rewritten, and a chip definition file's
+                        // pseudo-path is kept as it is, so that it matches the generated chip
+                        // definition files branch in AddSavedSymbolFilePath. Other paths are made
+                        // absolute against the workspace's folder.
                         if (filepath.StartsWith("ddf's converted"))
                         {
                             filepath = filepath.Replace("ddf's converted", "Chip Definition Files");
                         }
-                        string filePath = Definitions.ToAbsolutePath(workspaceFilePath, filepath);
+                        string filePath = Regex.Match(filepath, "(?i)^chip definition files").Success ? filepath : Definitions.ToAbsolutePath(workspaceFilePath, filepath);
                         AddSavedSymbolFilePath(filePath, workspaceFilePath, externallyAdded,coreId,deviceIdEnum,storedFileType);
 
                     }
