@@ -10,7 +10,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Views.HalfDonut
     /// <summary>
     /// Interaction logic for HalfDonut1View.xaml
     /// </summary>
-    public partial class HalfDonut1View :  ProbeUserControl, IView
+    public partial class HalfDonut1View :  ProbeUserControl, IView, IGauge
     {
         /// <summary>
         /// The flag is stored before Loaded fires, so the license check run on load always sees the

@@ -8,11 +8,13 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.DataLogger.View
     /// <summary>
     /// Data logger control view.
     /// </summary>
-    public class DataLoggerView : ProbeUserControl, IView, ILicenseableObject
+    public class DataLoggerView : ProbeUserControl, IView, ILicenseableObject, IGauge
     {
         public DataLoggerView(bool isEnabled)
         {
             IsEnabledWithCurrentLicense = isEnabled;
+            Width = 100;
+            Height = 100;
             this.Loaded += delegate { LicenseDefinitions.ControlView_Loaded(this, this); };
         }
 
@@ -28,5 +30,14 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.DataLogger.View
             get { return DataContext as ViewModelBase; }
             set { DataContext = value; }
         }
+
+        #region IGauge Members
+
+        public System.Windows.Controls.Control Gauge
+        {
+            get { return this; }
+        }
+
+        #endregion
     }
 }

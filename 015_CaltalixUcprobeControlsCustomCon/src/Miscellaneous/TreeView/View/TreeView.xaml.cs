@@ -15,7 +15,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TreeView.View
     /// <summary>
     /// Interaction logic for TreeView.xaml
     /// </summary>
-    public partial class TreeView : UserControl, IView
+    public partial class TreeView : UserControl, IView, IGauge
     {
         public TreeView(bool isEnabled)
         {

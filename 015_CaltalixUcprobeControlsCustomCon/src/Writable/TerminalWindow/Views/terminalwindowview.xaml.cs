@@ -9,7 +9,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TerminalWindow.Views
     /// <summary>
     /// Interaction logic for TerminalWindow.xaml
     /// </summary>
-    public partial class TerminalWindowView : ProbeUserControl, IView
+    public partial class TerminalWindowView : ProbeUserControl, IView, IGauge
     {
         #region IView Members
 

@@ -12,7 +12,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.uCTrace.Trigger.View
     /// <summary>
     /// Interaction logic for TriggerView.xaml
     /// </summary>
-    public partial class TriggerView : IView
+    public partial class TriggerView : IView, IGauge
     {
         public TriggerView(bool isEnabled)
         {
