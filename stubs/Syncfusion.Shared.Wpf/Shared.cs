@@ -1,9 +1,14 @@
 // Stand-in for Syncfusion Essential Studio for WPF (Syncfusion.Shared.Wpf): the double text box,
-// the colour editor and the skin storage. Plain WPF bases, no drawing logic.
+// the colour editor and the skin storage. Plain WPF bases, no drawing logic. The colour editor shows
+// red, green and blue sliders (0-255, each with its number) above a swatch of the colour; moving a
+// slider sets Color (two-way, keeping its alpha) and raises ColorChanged, and its mouse down and up
+// reach the editor's own MouseDown and MouseUp handlers.
 using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
 using System.Windows.Media;
 
 namespace Syncfusion.Windows.Shared
@@ -161,13 +166,67 @@ namespace Syncfusion.Windows.Shared
         }
     }
 
-    /// <summary>Edits a colour.</summary>
+    /// <summary>Edits a colour: red, green and blue sliders above a swatch of the colour.</summary>
     public class ColorEdit : Control
     {
         public static readonly DependencyProperty ColorProperty =
             DependencyProperty.Register("Color", typeof(Color), typeof(ColorEdit),
                 new FrameworkPropertyMetadata(Colors.Black, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
-                    (d, e) => ((ColorEdit)d).ColorChanged?.Invoke(d, e)));
+                    (d, e) => ((ColorEdit)d).OnColorChanged(e)));
+
+        /// <summary>The red slider's value.</summary>
+        private static readonly DependencyProperty RedProperty =
+            DependencyProperty.Register("Red", typeof(double), typeof(ColorEdit), new PropertyMetadata(0.0, OnChannelChanged));
+
+        /// <summary>The green slider's value.</summary>
+        private static readonly DependencyProperty GreenProperty =
+            DependencyProperty.Register("Green", typeof(double), typeof(ColorEdit), new PropertyMetadata(0.0, OnChannelChanged));
+
+        /// <summary>The blue slider's value.</summary>
+        private static readonly DependencyProperty BlueProperty =
+            DependencyProperty.Register("Blue", typeof(double), typeof(ColorEdit), new PropertyMetadata(0.0, OnChannelChanged));
+
+        /// <summary>The swatch's brush, the colour as it is.</summary>
+        private static readonly DependencyProperty SwatchProperty =
+            DependencyProperty.Register("Swatch", typeof(Brush), typeof(ColorEdit));
+
+        /// <summary>Set while the sliders are being set from Color, so they do not write it back.</summary>
+        private bool syncing;
+
+        /// <summary>A mouse down or up that a slider part marked handled, let on to the editor's own handlers.</summary>
+        private bool rehandle;
+
+        /// <summary>Whether the handler that marks such an event handled again has been added.</summary>
+        private bool rehandlerAdded;
+
+        /// <summary>
+        /// Sets the template as a local value: a Control without one shows nothing. A slider's thumb
+        /// or track marks the mouse down and up handled, which would hide them from the MouseDown and
+        /// MouseUp handlers that a user of the editor hooks on it (the RGB palette uses them to hold
+        /// off the board's updates while a colour is being picked); the template's root lets them on
+        /// to the editor, and the editor marks them handled again after its own handlers ran.
+        /// </summary>
+        public ColorEdit()
+        {
+            var rows = new FrameworkElementFactory(typeof(DockPanel));
+            rows.AppendChild(ChannelRow("R", RedProperty));
+            rows.AppendChild(ChannelRow("G", GreenProperty));
+            rows.AppendChild(ChannelRow("B", BlueProperty));
+
+            var swatch = new FrameworkElementFactory(typeof(Border));
+            swatch.SetValue(Border.BackgroundProperty, new TemplateBindingExtension(SwatchProperty));
+            swatch.SetValue(Border.BorderBrushProperty, Brushes.Gray);
+            swatch.SetValue(Border.BorderThicknessProperty, new Thickness(1));
+            swatch.SetValue(MinHeightProperty, 16.0);
+            rows.AppendChild(swatch);
+
+            rows.AddHandler(Mouse.MouseDownEvent, new MouseButtonEventHandler(OnPartMouseButton), true);
+            rows.AddHandler(Mouse.MouseUpEvent, new MouseButtonEventHandler(OnPartMouseButton), true);
+
+            Template = new ControlTemplate(typeof(ColorEdit)) { VisualTree = rows };
+            SyncFromColor(Color);
+            Loaded += OnLoaded;
+        }
 
         /// <summary>Raised after Color changes.</summary>
         public event PropertyChangedCallback ColorChanged;
@@ -176,6 +235,117 @@ namespace Syncfusion.Windows.Shared
         {
             get => (Color)GetValue(ColorProperty);
             set => SetValue(ColorProperty, value);
+        }
+
+        /// <summary>A row docked on top: the channel's letter, a 0-255 slider and its number.</summary>
+        private static FrameworkElementFactory ChannelRow(string letter, DependencyProperty channel)
+        {
+            var label = new FrameworkElementFactory(typeof(TextBlock));
+            label.SetValue(TextBlock.TextProperty, letter);
+            label.SetValue(WidthProperty, 14.0);
+            label.SetValue(VerticalAlignmentProperty, VerticalAlignment.Center);
+            label.SetValue(DockPanel.DockProperty, Dock.Left);
+
+            var number = new FrameworkElementFactory(typeof(TextBlock));
+            number.SetBinding(TextBlock.TextProperty, new Binding
+            {
+                Path = new PropertyPath(channel),
+                RelativeSource = RelativeSource.TemplatedParent,
+                StringFormat = "0"
+            });
+            number.SetValue(MinWidthProperty, 24.0);
+            number.SetValue(TextBlock.TextAlignmentProperty, TextAlignment.Right);
+            number.SetValue(VerticalAlignmentProperty, VerticalAlignment.Center);
+            number.SetValue(DockPanel.DockProperty, Dock.Right);
+
+            var slider = new FrameworkElementFactory(typeof(Slider));
+            slider.SetValue(Slider.MinimumProperty, 0.0);
+            slider.SetValue(Slider.MaximumProperty, 255.0);
+            slider.SetValue(Slider.SmallChangeProperty, 1.0);
+            slider.SetValue(Slider.LargeChangeProperty, 16.0);
+            slider.SetValue(Slider.IsSnapToTickEnabledProperty, true);
+            slider.SetValue(Slider.TickFrequencyProperty, 1.0);
+            slider.SetValue(MinWidthProperty, 100.0);
+            slider.SetValue(VerticalAlignmentProperty, VerticalAlignment.Center);
+            slider.SetBinding(Slider.ValueProperty, new Binding
+            {
+                Path = new PropertyPath(channel),
+                RelativeSource = RelativeSource.TemplatedParent,
+                Mode = BindingMode.TwoWay
+            });
+
+            var row = new FrameworkElementFactory(typeof(DockPanel));
+            row.SetValue(DockPanel.DockProperty, Dock.Top);
+            row.AppendChild(label);
+            row.AppendChild(number);
+            row.AppendChild(slider);
+            return row;
+        }
+
+        private void OnColorChanged(DependencyPropertyChangedEventArgs e)
+        {
+            SyncFromColor((Color)e.NewValue);
+            ColorChanged?.Invoke(this, e);
+        }
+
+        /// <summary>Shows the colour on the sliders and the swatch.</summary>
+        private void SyncFromColor(Color color)
+        {
+            syncing = true;
+            try
+            {
+                SetValue(RedProperty, (double)color.R);
+                SetValue(GreenProperty, (double)color.G);
+                SetValue(BlueProperty, (double)color.B);
+            }
+            finally
+            {
+                syncing = false;
+            }
+            var swatch = new SolidColorBrush(color);
+            swatch.Freeze();
+            SetValue(SwatchProperty, swatch);
+        }
+
+        /// <summary>A slider moved by the user: the colour becomes the sliders' red, green and blue with its alpha.</summary>
+        private static void OnChannelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var edit = (ColorEdit)d;
+            if (edit.syncing)
+                return;
+            edit.Color = Color.FromArgb(edit.Color.A, Channel(edit, RedProperty), Channel(edit, GreenProperty),
+                Channel(edit, BlueProperty));
+        }
+
+        private static byte Channel(ColorEdit edit, DependencyProperty channel) =>
+            (byte)Math.Max(0.0, Math.Min(255.0, Math.Round((double)edit.GetValue(channel))));
+
+        /// <summary>
+        /// Adds, once loaded, the handler that marks a let-on event handled again: being added after
+        /// the handlers hooked on the editor in XAML, it runs after them.
+        /// </summary>
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            if (rehandlerAdded)
+                return;
+            rehandlerAdded = true;
+            AddHandler(Mouse.MouseDownEvent, new MouseButtonEventHandler(OnEditMouseButton), true);
+            AddHandler(Mouse.MouseUpEvent, new MouseButtonEventHandler(OnEditMouseButton), true);
+        }
+
+        /// <summary>At the template's root: a mouse down or up handled by a slider part goes on unhandled to the editor.</summary>
+        private void OnPartMouseButton(object sender, MouseButtonEventArgs e)
+        {
+            rehandle = e.Handled;
+            e.Handled = false;
+        }
+
+        /// <summary>On the editor, after its own handlers: what a slider part handled stays handled above the editor.</summary>
+        private void OnEditMouseButton(object sender, MouseButtonEventArgs e)
+        {
+            if (rehandle)
+                e.Handled = true;
+            rehandle = false;
         }
     }
 
