@@ -2,8 +2,12 @@
 // and menu items. The tree view shows its items as an indented tree of RadTreeViewItem containers
 // (expander, header from the ItemTemplate, children when expanded); a click or IsSelected selects
 // an item and sets SelectedItem; BeginEdit shows the ItemEditTemplate until Enter or lost focus.
-// The tree does not move items by drag and drop itself. Plain WPF bases, no drawing logic.
+// With IsDragDropEnabled its items are RadDragAndDropManager drag sources and drop targets: an item
+// dragged onto another item of the same tree lands before, inside or after it (from where the
+// pointer is in the header) and is moved between the ItemsSource lists. Plain WPF bases, no
+// drawing logic (no drop line or drag cue is drawn).
 using System;
+using System.Collections;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
@@ -15,6 +19,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
 using System.Windows.Threading;
+using Telerik.Windows.Controls.DragDrop;
 
 namespace Telerik.Windows.Controls
 {
@@ -39,7 +44,11 @@ namespace Telerik.Windows.Controls
     /// its header (a HierarchicalDataTemplate gives each item's children). A click on an item, or
     /// an item's IsSelected, selects it and sets SelectedItem to its data item (the item selected
     /// before is cleared); setting SelectedItem selects that item's container and expands the
-    /// parent that holds it.
+    /// parent that holds it. With IsDragDropEnabled each item container is a drag source and a
+    /// drop target of the RadDragAndDropManager, and the tree answers the manager for its own
+    /// items: a dragged item carries its data item, a drop on another item of the tree sets that
+    /// item's DropPosition and is allowed (handlers further up may still refuse), and the drop
+    /// moves the data item between the ItemsSource lists.
     /// </summary>
     public class RadTreeView : ItemsControl
     {
@@ -48,7 +57,8 @@ namespace Telerik.Windows.Controls
                 new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSelectedItemChanged));
 
         public static readonly DependencyProperty IsDragDropEnabledProperty =
-            DependencyProperty.Register("IsDragDropEnabled", typeof(bool), typeof(RadTreeView));
+            DependencyProperty.Register("IsDragDropEnabled", typeof(bool), typeof(RadTreeView),
+                new PropertyMetadata(false, OnIsDragDropEnabledChanged));
 
         public static readonly DependencyProperty IsEditableProperty =
             DependencyProperty.Register("IsEditable", typeof(bool), typeof(RadTreeView));
@@ -63,6 +73,9 @@ namespace Telerik.Windows.Controls
         public RadTreeView()
         {
             AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler(OnItemClick), true);
+            AddHandler(RadDragAndDropManager.DragQueryEvent, new EventHandler<DragDropQueryEventArgs>(OnItemDragQuery));
+            AddHandler(RadDragAndDropManager.DropQueryEvent, new EventHandler<DragDropQueryEventArgs>(OnItemDropQuery));
+            AddHandler(RadDragAndDropManager.DropInfoEvent, new EventHandler<DragDropEventArgs>(OnItemDropInfo));
         }
 
         public object SelectedItem
@@ -109,6 +122,7 @@ namespace Telerik.Windows.Controls
                 return;
             container.ParentTreeView = this;
             container.DataItem = item;
+            SetDragDrop(container, IsDragDropEnabled);
             if (SelectedItem != null && Equals(item, SelectedItem))
                 container.SetCurrentValue(RadTreeViewItem.IsSelectedProperty, true);
         }
@@ -213,6 +227,165 @@ namespace Telerik.Windows.Controls
             return false;
         }
 
+        private static void OnIsDragDropEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            RadTreeView tree = (RadTreeView)d;
+            tree.SetDragDropOfContainers(tree, (bool)e.NewValue);
+        }
+
+        /// <summary>Makes the generated containers under the parent drag sources and drop targets, or not.</summary>
+        private void SetDragDropOfContainers(ItemsControl parent, bool enabled)
+        {
+            foreach (object child in parent.Items)
+            {
+                if (parent.ItemContainerGenerator.ContainerFromItem(child) is RadTreeViewItem container)
+                {
+                    if (container.ParentTreeView == this)
+                        SetDragDrop(container, enabled);
+                    SetDragDropOfContainers(container, enabled);
+                }
+            }
+        }
+
+        private static void SetDragDrop(RadTreeViewItem container, bool enabled)
+        {
+            if (enabled)
+            {
+                RadDragAndDropManager.SetAllowDrag(container, true);
+                RadDragAndDropManager.SetAllowDrop(container, true);
+            }
+            else
+            {
+                container.ClearValue(RadDragAndDropManager.AllowDragProperty);
+                container.ClearValue(RadDragAndDropManager.AllowDropProperty);
+            }
+        }
+
+        /// <summary>An item of this tree is about to be dragged: it carries its data item, unless something answered before.</summary>
+        private void OnItemDragQuery(object sender, DragDropQueryEventArgs e)
+        {
+            if (!IsDragDropEnabled || e.QueryResult != null)
+                return;
+            if (e.Options.Source is RadTreeViewItem source && source.ParentTreeView == this)
+            {
+                e.Options.Payload = source.DataItem;
+                e.QueryResult = true;
+            }
+        }
+
+        /// <summary>
+        /// An item of this tree is dragged over another item of this tree: the destination's
+        /// DropPosition is set from the pointer's height in its header (top quarter Before, bottom
+        /// quarter After, else Inside) and the drop is allowed, unless the destination is the
+        /// dragged item or lies inside it. The event is marked handled; handlers registered for
+        /// handled events further up see it afterwards and may still refuse.
+        /// </summary>
+        private void OnItemDropQuery(object sender, DragDropQueryEventArgs e)
+        {
+            if (!IsOwnDrag(e.Options, out RadTreeViewItem source, out RadTreeViewItem destination))
+                return;
+            if (IsSameOrInside(destination, source))
+            {
+                e.QueryResult = false;
+            }
+            else
+            {
+                destination.SetCurrentValue(RadTreeViewItem.DropPositionProperty, destination.GetDropPosition(e.Options.RelativeDragPoint));
+                if (e.QueryResult != false)
+                    e.QueryResult = true;
+            }
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// The drop of an item of this tree on another of its items (raised only when the last
+        /// query said yes): the dragged data item leaves the list it is in and goes into the
+        /// destination's children (Inside, at the end; the destination is expanded) or into the
+        /// destination's list before or after it. Lists that are not a modifiable IList are left
+        /// as they are.
+        /// </summary>
+        private void OnItemDropInfo(object sender, DragDropEventArgs e)
+        {
+            if (e.Options.Status != DragStatus.DropComplete ||
+                !IsOwnDrag(e.Options, out RadTreeViewItem source, out RadTreeViewItem destination) ||
+                IsSameOrInside(destination, source))
+                return;
+
+            object item = source.DataItem;
+            IList sourceList = ItemsSourceList(ItemsControlFromItemContainer(source));
+            int sourceIndex = sourceList == null ? -1 : sourceList.IndexOf(item);
+            if (sourceIndex < 0)
+                return;
+
+            IList targetList;
+            int targetIndex;
+            DropPosition position = destination.DropPosition;
+            if (position == DropPosition.Inside)
+            {
+                targetList = ItemsSourceList(destination);
+                if (targetList == null)
+                    return;
+                targetIndex = targetList.Count;
+            }
+            else
+            {
+                targetList = ItemsSourceList(ItemsControlFromItemContainer(destination));
+                targetIndex = targetList == null ? -1 : targetList.IndexOf(destination.DataItem);
+                if (targetIndex < 0)
+                    return;
+                if (position == DropPosition.After)
+                    targetIndex++;
+            }
+
+            if (ReferenceEquals(sourceList, targetList))
+            {
+                if (sourceIndex < targetIndex)
+                    targetIndex--;
+                if (sourceIndex == targetIndex)
+                    return;
+            }
+
+            sourceList.RemoveAt(sourceIndex);
+            targetList.Insert(targetIndex, item);
+            if (position == DropPosition.Inside)
+                destination.SetCurrentValue(RadTreeViewItem.IsExpandedProperty, true);
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// Whether the options describe a drag that this tree started (the source is one of its
+        /// items carrying its own data item) with one of its items as the destination.
+        /// </summary>
+        private bool IsOwnDrag(DragDropOptions options, out RadTreeViewItem source, out RadTreeViewItem destination)
+        {
+            source = options.Source as RadTreeViewItem;
+            destination = options.Destination as RadTreeViewItem;
+            return IsDragDropEnabled &&
+                source != null && source.ParentTreeView == this &&
+                destination != null && destination.ParentTreeView == this &&
+                source.DataItem != null && Equals(options.Payload, source.DataItem);
+        }
+
+        /// <summary>Whether the container is the given item or one of the containers shown under it.</summary>
+        private bool IsSameOrInside(RadTreeViewItem container, RadTreeViewItem item)
+        {
+            ItemsControl element = container;
+            while (element != null && element != this)
+            {
+                if (element == item)
+                    return true;
+                element = ItemsControlFromItemContainer(element);
+            }
+            return false;
+        }
+
+        /// <summary>The ItemsSource of the tree or of an item, when it is a list that items can be moved in and out of.</summary>
+        private static IList ItemsSourceList(ItemsControl parent)
+        {
+            IList list = parent?.ItemsSource as IList;
+            return list == null || list.IsFixedSize || list.IsReadOnly ? null : list;
+        }
+
         /// <summary>
         /// A left click anywhere in an item's header selects that item (also a click that a check
         /// box or text box in the template handled); a click on the expander only expands.
@@ -244,7 +417,8 @@ namespace Telerik.Windows.Controls
     /// The container of one tree item: an expander (shown when it has children), its header
     /// (highlighted when selected) and, when expanded, its children indented below. BeginEdit shows
     /// the tree's ItemEditTemplate in place of the header until Enter or the editor loses focus,
-    /// and writes the edited text to its binding; Escape gives up the edit.
+    /// and writes the edited text to its binding; Escape gives up the edit. DropPosition says where
+    /// an item dragged over it would land (set by the tree while the drag is over it).
     /// </summary>
     public class RadTreeViewItem : HeaderedItemsControl
     {
@@ -263,6 +437,8 @@ namespace Telerik.Windows.Controls
         private static readonly ControlTemplate ItemTemplateOfContainer = CreateTemplate();
 
         private ContentPresenter headerPresenter;
+
+        private FrameworkElement headerBorder;
 
         private bool isEditing;
 
@@ -328,6 +504,7 @@ namespace Telerik.Windows.Controls
                 headerPresenter.IsKeyboardFocusWithinChanged -= OnHeaderFocusWithinChanged;
             }
             headerPresenter = GetTemplateChild("PART_Header") as ContentPresenter;
+            headerBorder = GetTemplateChild("PART_HeaderBorder") as FrameworkElement;
             if (headerPresenter != null)
             {
                 headerPresenter.PreviewKeyDown += OnHeaderPreviewKeyDown;
@@ -340,6 +517,23 @@ namespace Telerik.Windows.Controls
         {
             if (headerPresenter == null || !headerPresenter.IsKeyboardFocusWithin)
                 Focus();
+        }
+
+        /// <summary>
+        /// Where an item dropped at the point (relative to this item) lands: the top quarter of the
+        /// header is Before, the bottom quarter After, the rest Inside.
+        /// </summary>
+        internal DropPosition GetDropPosition(Point point)
+        {
+            if (headerBorder == null || headerBorder.ActualHeight <= 0)
+                return DropPosition.Inside;
+            double y = TranslatePoint(point, headerBorder).Y;
+            double height = headerBorder.ActualHeight;
+            if (y < height / 4)
+                return DropPosition.Before;
+            if (y > height * 3 / 4)
+                return DropPosition.After;
+            return DropPosition.Inside;
         }
 
         protected override DependencyObject GetContainerForItemOverride() => new RadTreeViewItem();
@@ -434,6 +628,9 @@ namespace Telerik.Windows.Controls
 
             FrameworkElementFactory headerBorder = new FrameworkElementFactory(typeof(Border), "PART_HeaderBorder");
             headerBorder.SetValue(Border.PaddingProperty, new Thickness(2, 0, 2, 0));
+            // Transparent so that the whole header row, not only its text and image, takes the
+            // press that starts a drag and the pointer of a drag over it.
+            headerBorder.SetValue(Border.BackgroundProperty, Brushes.Transparent);
             headerBorder.AppendChild(header);
 
             FrameworkElementFactory row = new FrameworkElementFactory(typeof(StackPanel));
