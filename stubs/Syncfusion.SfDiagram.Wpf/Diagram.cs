@@ -8,7 +8,8 @@
 // graph info's events; the selector from GetSelectorForItemOverride shows above the selection with
 // SelectedItems as its DataContext; a right click shows Menu.MenuItems as a context menu; the
 // CommandManager's key gestures run their commands. Connectors and groups are not drawn; zoom,
-// rulers, grid lines, snapping and the look of the selection stay plain.
+// rulers, grid lines, snapping and the look of the selection stay plain. The control's properties
+// bind one way unless a binding asks for two.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -352,6 +353,9 @@ namespace Syncfusion.UI.Xaml.Diagram
             base.OnApplyTemplate();
             UpdateParts();
         }
+
+        /// <summary>Whether the element is this node's resize grip (a template part has no Name of its own).</summary>
+        internal bool IsResizer(DependencyObject element) => ReferenceEquals(GetTemplateChild(ResizerPart), element);
 
         private void UpdateParts()
         {
@@ -1136,7 +1140,7 @@ namespace Syncfusion.UI.Xaml.Diagram
                         && view.Content is Control content && content.IsHitTestVisible;
                     return view;
                 }
-                if (current is FrameworkElement element && element.TemplatedParent is Node && element.Name == Node.ResizerPart)
+                if (current is FrameworkElement element && element.TemplatedParent is Node owner && owner.IsResizer(element))
                     onResizer = true;
                 if (current is ContentPresenter contentPresenter && contentPresenter.TemplatedParent is Node)
                     presenter = contentPresenter;
@@ -1223,7 +1227,7 @@ namespace Syncfusion.UI.Xaml.Diagram
 
         private static DependencyProperty Register(string name, Type type, object defaultValue, PropertyChangedCallback changed = null) =>
             DependencyProperty.Register(name, type, typeof(SfDiagram),
-                new FrameworkPropertyMetadata(defaultValue, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, changed));
+                new FrameworkPropertyMetadata(defaultValue, changed));
 
         #endregion
 
