@@ -11,6 +11,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.View.Common
     {
         public DWARF_Warning_Window()
         {
+            this.Result = ResultValue.None;
             InitializeComponent();
         }
 
