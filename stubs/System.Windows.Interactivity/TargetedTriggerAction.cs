@@ -4,11 +4,11 @@ namespace System.Windows.Interactivity
 {
     public abstract class TargetedTriggerAction<T> : DependencyObject where T : class
     {
-        public object Target { get; set; }
+        public object TargetObject { get; set; }
 
-        protected T TargetObject
+        protected T Target
         {
-            get { return Target as T; }
+            get { return TargetObject as T; }
         }
 
         protected abstract void Invoke(object parameter);

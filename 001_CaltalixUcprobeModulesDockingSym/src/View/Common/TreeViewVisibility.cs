@@ -11,7 +11,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.View.Common
         /// </summary>
         protected override void Invoke(object parameter)
         {
-            TargetObject.Visibility = Visibility.Visible;
+            Target.Visibility = Visibility.Visible;
         }
     }
 }
