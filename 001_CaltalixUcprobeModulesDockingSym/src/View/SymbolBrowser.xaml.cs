@@ -119,7 +119,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.View
             this.SetInitialColumnsWidth();
 
             //To get how much space left we calculate the gridview columns width 
-            double colGridWidth = GetCurrent_ColumnsWidth() + 34;
+            double colGridWidth = GetCurrent_ColumnsWidth(settings == SettingsType.CUSTOM_SYMBOL ? this.rdvCustomSymbols : this.rdvSymbols) + 34;
 
             // On the custom list every visible column counts, so colGrid is the sum of the visible
             // columns plus 34.
@@ -181,15 +181,14 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.View
         }
 
         /// <returns></returns>
-        private double GetCurrent_ColumnsWidth()
+        private double GetCurrent_ColumnsWidth(RadTreeListView list)
         {
             double totalWidth = 0;
 
-            foreach (GridViewDataColumn column in this.rdvSymbols.Columns)
+            foreach (GridViewDataColumn column in list.Columns)
             {
                 // Hidden columns are skipped, so hiding a column narrows the panel the next time
-                // SetLayout runs. Only rdvSymbols is measured, even when the custom layout is
-                // requested.
+                // SetLayout runs.
                 if (column.IsVisible)
                 {
                     totalWidth +=  column.ActualWidth; 
