@@ -239,14 +239,22 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.Model.Common
 
         private void btnApply_Click(object sender, RoutedEventArgs e)
         {
-            // The overlay is shown before parsing, so a parse failure below throws with the
-            // overlay already visible.
+            // Empty or non-numeric text in the From or To box stops a range placement here, before
+            // the overlay is shown; the boxes are seeded in InitRangePropeties so that they start
+            // valid. The other placements do not use the boxes.
+            int rangeMin;
+            int rangeMax;
+            bool rangeValid = int.TryParse(txtMin.Text, out rangeMin) & int.TryParse(txtMax.Text, out rangeMax);
+            if (!rangeValid && (rbtnRangeHorizontal.IsChecked == true || rbtnRangeVertical.IsChecked == true))
+            {
+                MessageBox.Show("Please enter valid numbers in the From and To boxes.");
+                return;
+            }
+
             gridStatus.Visibility = Visibility.Visible;
 
-            // int.Parse throws on empty or non-numeric text; the From and To boxes are seeded in
-            // InitRangePropeties so that they start valid.
-            RangeMin = int.Parse(txtMin.Text);
-            RangeMax = int.Parse(txtMax.Text);
+            RangeMin = rangeMin;
+            RangeMax = rangeMax;
             Elements = txtElements.Text;
 
             if (rbtnFullHorizontal.IsChecked == true)
