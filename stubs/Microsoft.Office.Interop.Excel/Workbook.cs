@@ -9,6 +9,8 @@ namespace Microsoft.Office.Interop.Excel
 
         Sheets Sheets { get; }
 
+        Sheets Worksheets { get; }
+
         void Save();
 
         void SaveAs(object Filename);

@@ -58,12 +58,16 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                     if (!string.IsNullOrEmpty(CurrentWorkspacePath))
                     {
                         // A plain save only writes the path attribute when the known workbook file
-                        // still exists and the save succeeds. Otherwise the element gets no path,
-                        // and CurrentWorkspacePath is left as it was.
+                        // still exists and the save succeeds. Otherwise the workbook goes through
+                        // Save As, which resets the path and CurrentWorkspacePath.
                         if (File.Exists(CurrentWorkspacePath) && Save_ExcelFile(CurrentWorkspacePath, activeWorkbook))
                         {
                             string relPath = Definitions.ToRelativePath(fileName, CurrentWorkspacePath);
                             xElement.SetAttributeValue("path", relPath);
+                        }
+                        else
+                        {
+                            SaveAs_Spreadsheet(fileName, activeWorkbook, file, xElement);
                         }
                     }
                     else
@@ -401,7 +405,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
         {
             var result = new List<ProbeSymbol>();
 
-            foreach (Worksheet sheet in ExcelWrapper.ActiveWorkbook.Sheets)
+            foreach (Worksheet sheet in ExcelWrapper.ActiveWorkbook.Worksheets)
             {
                 try
                 {
