@@ -241,15 +241,15 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
             var model = ControlModel as SpreadsheetModel;
             if (model != null)
             {
-                // A name with exactly one '_' whose second part is an integer is read as an array
-                // element, e.g. "buf_4" gives element 4 of "buf". Any other name with one '_'
-                // yields null, and names with zero or several '_' are looked up whole.
-                var names = name.Split('_');
+                // A name whose part after the last '_' is an integer is read as an array
+                // element, e.g. "buf_4" gives element 4 of "buf". If that does not resolve, or
+                // the name has no such suffix, the name is looked up whole.
+                int separatorIndex = name.LastIndexOf('_');
 
-                if (names.Count() == 2)
+                if (separatorIndex > 0)
                 {
-                    string lib = names[0];
-                    string variable = names[1];
+                    string lib = name.Substring(0, separatorIndex);
+                    string variable = name.Substring(separatorIndex + 1);
                     int arrayElementIndex;
 
                     if (string.IsNullOrEmpty(lib) == false && int.TryParse(variable, out arrayElementIndex) == true)
@@ -265,7 +265,8 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                         }
                     }
                 }
-                else
+
+                if (result == null)
                 {
                     result = model.GetSymbolInformationCommand(name, false, false);
                 }
