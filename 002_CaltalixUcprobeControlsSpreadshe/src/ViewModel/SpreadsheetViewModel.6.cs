@@ -129,7 +129,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel {
                         // otherwise the cell gets an empty string.
                         if (sizeInBytes == 1)
                         {
-                            newValue = DataValue[0].ToString(CultureInfo.InvariantCulture);
+                            newValue = unchecked((sbyte)DataValue[0]).ToString(CultureInfo.InvariantCulture);
                         }
                     }
                     else if (currentDataType.Equals("unsigned char") || currentDataType.Equals("char"))
