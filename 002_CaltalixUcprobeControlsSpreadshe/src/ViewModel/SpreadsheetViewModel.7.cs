@@ -135,7 +135,9 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 if (member.IsStruct && !member.IsArray)
                 {
                     var level1 = level + 1;
-                    AddStructureMembers(startCell, activeSheet, activeWorkbook, member, ref rowCount, level1, out endRange, baseMemoryAddress, isLoadingWorkspace);
+                    Range nestedEndRange;
+                    AddStructureMembers(startCell, activeSheet, activeWorkbook, member, ref rowCount, level1, out nestedEndRange, baseMemoryAddress, isLoadingWorkspace);
+                    lastCell = activeSheet.Cells[rowStartRow + rowCount - 1, rowStartColumn + 2] as Range;
                 }
             }
 
