@@ -33,8 +33,8 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                                                           Excel.Worksheet         activeSheet,
                                                           Excel.Workbook          activeWorkbook)
         {
-            // Interactive is turned back on only at the end of the method. An early return or an
-            // exception leaves Excel blocking user input.
+            // Interactive is turned back on at the end of the method or on a cancel. An exception
+            // leaves Excel blocking user input.
             ExcelWrapper.ExcelApplication.Interactive = false; // Disable Excel Application. This will make the worker faster.
 
             // The symbol name is written as a title in the start cell. The elements begin one row
@@ -53,10 +53,9 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 if (worker.CancellationPending)
                 {
                     doWorkEventArgs.Cancel = true;
-                    // Returning here skips the later line that sets Interactive back to true, so
-                    // Excel input stays disabled after a cancel. The title cell is already
-                    // written, but it has no merge or borders, and the symbol is not added to
-                    // AddedSymbols.
+                    // The title cell is already written, but it has no merge or borders, and the
+                    // symbol is not added to AddedSymbols.
+                    ExcelWrapper.ExcelApplication.Interactive = true;
                     return;
                 }
 
@@ -117,7 +116,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                                        Excel.Worksheet      activeSheet,
                                        Excel.Workbook       activeWorkbook)
         {
-            // Interactive is re-enabled only if the loop finishes.
+            // Interactive is re-enabled when the loop finishes or is cancelled.
             ExcelWrapper.ExcelApplication.Interactive = false; // Disable Excel Application. This will make the worker faster.
 
             int activeCellRow     = activeCell.Row;
@@ -129,6 +128,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 if (worker.CancellationPending)
                 {
                     doWorkEventArgs.Cancel = true;
+                    ExcelWrapper.ExcelApplication.Interactive = true;
                     return;
                 }
 
@@ -191,6 +191,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 if (worker.CancellationPending)
                 {
                     doWorkEventArgs.Cancel = true;
+                    ExcelWrapper.ExcelApplication.Interactive = true;
                     return;
                 }
 
@@ -246,7 +247,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                                             Excel.Worksheet      activeSheet,
                                             Excel.Workbook       activeWorkbook)
         {
-            // Interactive is re-enabled only if every entry parses and no cancel happens.
+            // Interactive is re-enabled only if every entry parses.
             ExcelWrapper.ExcelApplication.Interactive = false; // Disable Excel Application. This will make the worker faster.
 
             // Elements are written in the order listed, one column each, duplicates included. So
@@ -261,6 +262,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 if (worker.CancellationPending)
                 {
                     doWorkEventArgs.Cancel = true;
+                    ExcelWrapper.ExcelApplication.Interactive = true;
                     return;
                 }
 
