@@ -57,9 +57,10 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
         internal void AddElementsHorizontalArrayOfStructures(ProbeSymbol symbol, String elements, BackgroundWorker worker, DoWorkEventArgs doWorkEventArgs, Microsoft.Office.Interop.Excel.Range activeCell, Microsoft.Office.Interop.Excel.Worksheet activeSheet, Microsoft.Office.Interop.Excel.Workbook activeWorkbook)
         {
             // Excel stays locked while this worker writes cells. The Interactive flag is set back
-            // to true only at the normal end. A cancellation return or an exception leaves Excel
-            // non-interactive.
+            // to true whenever the method exits, including a cancellation return or an exception.
             ExcelWrapper.ExcelApplication.Interactive = false;
+            try
+            {
             // Elements is a comma-separated list of array indexes. Each entry must parse as an
             // Int32, or Int32.Parse throws and the loop stops part way.
             String[] elementsList = elements.Split(',');
@@ -120,7 +121,11 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
             MergeAndCenter(completeRange);
             SetBorders(completeRange, XlBorderWeight.xlThick);
             AddedSymbols.Add(symbol);
-            ExcelWrapper.ExcelApplication.Interactive = true;
+            }
+            finally
+            {
+                ExcelWrapper.ExcelApplication.Interactive = true;
+            }
         }
 
 
@@ -128,6 +133,8 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
         internal void AddElementsVertical(ProbeSymbol symbol, String elements, BackgroundWorker worker, DoWorkEventArgs doWorkEventArgs, Microsoft.Office.Interop.Excel.Range activeCell, Microsoft.Office.Interop.Excel.Worksheet activeSheet, Microsoft.Office.Interop.Excel.Workbook activeWorkbook)
         {
             ExcelWrapper.ExcelApplication.Interactive = false;
+            try
+            {
             String[] elementsList = elements.Split(',');
             int i = 0;
             int currentRow = activeCell.Row;
@@ -159,12 +166,18 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 }
             }
             AddedSymbols.Add(symbol);
-            ExcelWrapper.ExcelApplication.Interactive = true;
+            }
+            finally
+            {
+                ExcelWrapper.ExcelApplication.Interactive = true;
+            }
         }
 
         internal void AddElementsVerticalArrayOfStructures(ProbeSymbol symbol, String elements, BackgroundWorker worker, DoWorkEventArgs doWorkEventArgs, Microsoft.Office.Interop.Excel.Range activeCell, Microsoft.Office.Interop.Excel.Worksheet activeSheet, Microsoft.Office.Interop.Excel.Workbook activeWorkbook)
         {
             ExcelWrapper.ExcelApplication.Interactive = false;
+            try
+            {
             String[] elementsList = elements.Split(',');
             activeCell.set_Value(System.Type.Missing, symbol.Name);
             activeCell.Font.Bold = true;
@@ -213,7 +226,11 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
             //Default border setting
             SetBorders(completeRange, XlBorderWeight.xlThick);
             AddedSymbols.Add(symbol);
-            ExcelWrapper.ExcelApplication.Interactive = true;
+            }
+            finally
+            {
+                ExcelWrapper.ExcelApplication.Interactive = true;
+            }
         }
 
         internal void ConcatenateArray(ProbeSymbol symbol, BackgroundWorker worker, DoWorkEventArgs doWorkEventArgs, Microsoft.Office.Interop.Excel.Range activeCell, Microsoft.Office.Interop.Excel.Worksheet activeSheet, Microsoft.Office.Interop.Excel.Workbook activeWorkbook)
