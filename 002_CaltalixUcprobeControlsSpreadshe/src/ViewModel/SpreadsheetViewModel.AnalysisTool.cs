@@ -18,8 +18,8 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
         /// </summary>
         internal void AddFullHorizontalArrayOfStructures(ProbeSymbol symbol, BackgroundWorker worker, DoWorkEventArgs doWorkEventArgs, Range activeCell, Worksheet activeSheet, Workbook activeWorkbook)
         {
-            // Excel input is blocked while cells are written and is turned back on only when the
-            // loop runs to the end.
+            // Excel input is blocked while cells are written and is turned back on when the loop
+            // runs to the end or the work is cancelled.
             ExcelWrapper.ExcelApplication.Interactive = false;
             int iLengthOfArray = symbol.GetArrayTotalLength();
 
@@ -35,6 +35,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 if (worker.CancellationPending)
                 {
                     doWorkEventArgs.Cancel = true;
+                    ExcelWrapper.ExcelApplication.Interactive = true;
                     return;
                 }
 
@@ -96,6 +97,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 if (worker.CancellationPending)
                 {
                     doWorkEventArgs.Cancel = true;
+                    ExcelWrapper.ExcelApplication.Interactive = true;
                     return;
                 }
 
@@ -138,6 +140,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 if (worker.CancellationPending)
                 {
                     doWorkEventArgs.Cancel = true;
+                    ExcelWrapper.ExcelApplication.Interactive = true;
                     return;
                 }
 
@@ -198,6 +201,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 if (worker.CancellationPending)
                 {
                     doWorkEventArgs.Cancel = true;
+                    ExcelWrapper.ExcelApplication.Interactive = true;
                     return;
                 }
 
