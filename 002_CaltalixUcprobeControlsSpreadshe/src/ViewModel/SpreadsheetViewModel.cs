@@ -757,11 +757,15 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                             Symbol = symbol
                         };
 
+                        // RunWorkerAsync throws if this worker is already running, so a
+                        // compile-unit drop made while one is still in progress is skipped.
+                        if (_workerCompileUnit.IsBusy)
+                        {
+                            continue;
+                        }
+
                         SetBusyIndicator(true);
 
-                        // RunWorkerAsync throws if this worker is already running. A second
-                        // compile-unit drop while one is still in progress reaches this call
-                        // again.
                         _workerCompileUnit.RunWorkerAsync(properties);
                     }
 
@@ -883,13 +887,13 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 AddedSymbols.Remove(symbolToRemove);
                 // Cells are removed for the symbol itself and for every descendant path.
                 // Descendants are matched after ".", "_" or "[", so struct members and array
-                // elements go with their parent. The match is Contains, not StartsWith, so any
-                // path that holds the removed path followed by one of those separators also
+                // elements go with their parent. The match is StartsWith, so only a path that
+                // begins with the removed path followed by one of those separators also
                 // matches.
                 Cells.RemoveAll(s => { return s.Symbol.Path.Equals(symbolToRemove.Path); });
-                Cells.RemoveAll(s => { return s.Symbol.Path.Contains(symbolToRemove.Path + "."); });
-                Cells.RemoveAll(s => { return s.Symbol.Path.Contains(symbolToRemove.Path + "_"); });
-                Cells.RemoveAll(s => { return s.Symbol.Path.Contains(symbolToRemove.Path + "["); });
+                Cells.RemoveAll(s => { return s.Symbol.Path.StartsWith(symbolToRemove.Path + ".", StringComparison.Ordinal); });
+                Cells.RemoveAll(s => { return s.Symbol.Path.StartsWith(symbolToRemove.Path + "_", StringComparison.Ordinal); });
+                Cells.RemoveAll(s => { return s.Symbol.Path.StartsWith(symbolToRemove.Path + "[", StringComparison.Ordinal); });
                 // Deleting a Name here removes it from the workbook. The match uses the
                 // bracket-free form built above, by exact name or by the same "." and "_"
                 // separators.
@@ -899,11 +903,11 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                     {
                         name.Delete();
                     }
-                    else if (name.Name.Contains(path + "."))
+                    else if (name.Name.StartsWith(path + ".", StringComparison.Ordinal))
                     {
                         name.Delete();
                     }
-                    else if (name.Name.Contains(path + "_"))
+                    else if (name.Name.StartsWith(path + "_", StringComparison.Ordinal))
                     {
                         name.Delete();
                     }
@@ -1115,9 +1119,9 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                                 // changing the shared symbol.
                                 ProbeSymbol symbolFromMemory = model.GetSymbolInformationCommand(symbolPath, false, false);
 
-                                ProbeSymbol arrayElementSymbol = symbolFromMemory.Clone() as ProbeSymbol;
+                                ProbeSymbol arrayElementSymbol = symbolFromMemory != null ? symbolFromMemory.Clone() as ProbeSymbol : null;
                                 
-                                if (isAnArrayElementAttribute != null && elementIndexAttribute != null)
+                                if (arrayElementSymbol != null && isAnArrayElementAttribute != null && elementIndexAttribute != null)
                                 {
                                     // this is added for cases of saving a workspace with added array elements of a scalar
                                     bool isAnArrayElement = bool.Parse(isAnArrayElementAttribute.Value);
@@ -1139,8 +1143,8 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                                     arrayElementSymbol.SetArrayProperties(isAnArrayElement, index);
                                 }
                                 
-                                // This check comes after Clone and SetArrayProperties have already
-                                // been called on the looked-up symbol.
+                                // Clone and SetArrayProperties run only for a found symbol; this
+                                // check guards the remaining steps.
                                 if (symbolFromMemory != null && arrayElementSymbol != null)
                                 {
                                     // The clone takes its struct and pointer flags from the
@@ -1177,7 +1181,8 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                             if (!string.IsNullOrEmpty(symbolPath))
                             {
                                 ProbeSymbol probeSymbol = model.GetSymbolInformationCommand(symbolPath, false, false);
-                                Set_CustomProperties(isCustomSymbolAttr, mask_EnabledAttr, mask_Start_BitAttr, mask_Mask_End_BitAttr, probeSymbol);
+                                if (probeSymbol != null)
+                                    Set_CustomProperties(isCustomSymbolAttr, mask_EnabledAttr, mask_Start_BitAttr, mask_Mask_End_BitAttr, probeSymbol);
 
                                 // Address "N/A" means the symbol has no memory location to read,
                                 // so it is left out. The dedupe by path lets several saved members
@@ -1199,7 +1204,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                             // A plain path with IsAnArrayElement and ElementIndex attributes is an
                             // element of a scalar array. The saved index is applied to the
                             // looked-up symbol directly, without cloning it.
-                            if (isAnArrayElementAttribute != null && elementIndexAttribute != null)
+                            if (probeSymbol != null && isAnArrayElementAttribute != null && elementIndexAttribute != null)
                             {
                                 // this is added for cases of saving a workspace with added array elements of a scalar
                                 bool isAnArrayElement = bool.Parse(isAnArrayElementAttribute.Value);
@@ -1217,7 +1222,8 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
 
                                 probeSymbol.SetArrayProperties(isAnArrayElement, index);
                             }
-                            Set_CustomProperties(isCustomSymbolAttr, mask_EnabledAttr, mask_Start_BitAttr, mask_Mask_End_BitAttr, probeSymbol);
+                            if (probeSymbol != null)
+                                Set_CustomProperties(isCustomSymbolAttr, mask_EnabledAttr, mask_Start_BitAttr, mask_Mask_End_BitAttr, probeSymbol);
 
                             if (probeSymbol != null && !probeSymbol.MemoryAddressInHex.Equals("N/A"))
                             {
