@@ -41,8 +41,8 @@ namespace Caltalix.Ucprobe.Common.Definitions {
         /// Array of extensions.
         /// </returns>
         public static string[] GetFileExtensions(FileType fileType) {
-            // FileType.None returns an empty array, while an undefined enum value returns null, so
-            // callers passing it straight to CreateFilterForExtensions will throw on null.
+            // FileType.None returns a wildcard that matches every file, while an undefined enum value
+            // returns null, so callers passing it straight to CreateFilterForExtensions will throw on null.
             var extensions = new string[] {};
             switch (fileType) {
                 case FileType.ELF_File:
@@ -75,7 +75,7 @@ namespace Caltalix.Ucprobe.Common.Definitions {
                         .Concat(GetFileExtensions(FileType.CSF_File)).Concat(GetFileExtensions(FileType.MQTT_File)).ToArray();
                     break;
                 case FileType.None:
-                    extensions = new string[] {};
+                    extensions = new[] { "*" };
                     break;
                 default:
                     extensions = null;
@@ -121,8 +121,7 @@ namespace Caltalix.Ucprobe.Common.Definitions {
                     description = "All Supported Symbol Files";
                     break;
 
-                // None and undefined values share the "All Files" label, even though None gives no
-                // extensions.
+                // None and undefined values share the "All Files" label.
                 case FileType.None:
                 default:
                     description = "All Files";
