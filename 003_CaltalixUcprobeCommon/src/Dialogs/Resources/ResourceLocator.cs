@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Resources;
 using System.Reflection;
 using System.ComponentModel;
+using System.Runtime.InteropServices;
 
 namespace Caltalix.Ucprobe.Common.Dialogs.Resources {
     /// <summary>
@@ -58,7 +59,7 @@ namespace Caltalix.Ucprobe.Common.Dialogs.Resources {
         #region Methods
         #region Public
         /// <summary>
-        /// The HBITMAP from GetHbitmap is not released here. Freeze lets the result be used from
+        /// The HBITMAP from GetHbitmap is released once the copy is made. Freeze lets the result be used from
         /// other threads.
         /// </summary>
         public static BitmapSource GetBitmapSource(Bitmap bitmap) {
@@ -66,7 +67,12 @@ namespace Caltalix.Ucprobe.Common.Dialogs.Resources {
 
             BitmapSizeOptions sizeOptions = BitmapSizeOptions.FromEmptyOptions();
 
-            BitmapSource retval = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bitmapHandle, IntPtr.Zero, Int32Rect.Empty, sizeOptions);
+            BitmapSource retval;
+            try {
+                retval = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bitmapHandle, IntPtr.Zero, Int32Rect.Empty, sizeOptions);
+            } finally {
+                DeleteObject(bitmapHandle);
+            }
 
             retval.Freeze();
 
@@ -76,13 +82,16 @@ namespace Caltalix.Ucprobe.Common.Dialogs.Resources {
         public override object ProvideValue(IServiceProvider serviceProvider) {
             IProvideValueTarget provider = serviceProvider.GetService(typeof(IProvideValueTarget)) as IProvideValueTarget;
             // A null TargetObject causes null to be returned. A DependencyProperty on a target
-            // that is not a DependencyObject, such as a shared template setup, also gets null.
+            // that is not a DependencyObject, such as a shared template setup, gets the extension
+            // itself so that it is evaluated again when the template is applied.
             if (provider.TargetObject != null) {
                 wpfControlProperty = provider.TargetProperty;
 
                 if ((provider.TargetObject is DependencyObject || !(wpfControlProperty is DependencyProperty))) {
                     return GetValue();
                 }
+
+                return this;
             }
 
             return null;
@@ -90,6 +99,9 @@ namespace Caltalix.Ucprobe.Common.Dialogs.Resources {
         #endregion
 
         #region Private
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         private ResourceManager GetResourceManager() {
             return Language.Dialogs.ResourceManager;
@@ -111,7 +123,7 @@ namespace Caltalix.Ucprobe.Common.Dialogs.Resources {
                     bitmap = System.Windows.Media.Imaging.BitmapFrame.Create(stream);
                 }
             } else if (value is System.Drawing.Bitmap) {
-                bitmap = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap((value as System.Drawing.Bitmap).GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                bitmap = GetBitmapSource(value as System.Drawing.Bitmap);
 
                 bitmap.Freeze();
             }
