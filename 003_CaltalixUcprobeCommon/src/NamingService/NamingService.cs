@@ -10,6 +10,7 @@ namespace Caltalix.Ucprobe.Common.NamingService {
         #region Fields
         private static readonly Object Locker = new Object();
         private Dictionary<string, RegistrableStats> registrables;
+        private HashSet<Tuple<string, string>> usedNames;
 
         #endregion
         public NamingService() {
@@ -38,6 +39,7 @@ namespace Caltalix.Ucprobe.Common.NamingService {
                     RegistrableStats registrable = registrables[registrableType];
 
                     registrable.DeregisterName(value.GetRegisteredName());
+                    usedNames.Remove(Tuple.Create(registrableType, value.GetRegisteredName()));
                 }
             }
         }
@@ -46,6 +48,7 @@ namespace Caltalix.Ucprobe.Common.NamingService {
 
         private void InitFields() {
             registrables = new Dictionary<string, RegistrableStats>();
+            usedNames = new HashSet<Tuple<string, string>>();
         }
 
         private int GetRegistrablePrefixCount(IRegistrable value) {
@@ -62,18 +65,22 @@ namespace Caltalix.Ucprobe.Common.NamingService {
         /// <summary>
         /// The next number is the count of live names with this prefix plus one. For example, with
         /// two "Ch" names live this gives "Ch3". After a name in the middle is freed, the count
-        /// drops, so the result can equal a name still in use. RegisterName then ignores it, but it
-        /// is still returned.
+        /// drops, so the number keeps rising until it gives a name that is not in use.
         /// </summary>
         private string GetAvailableName(IRegistrable value) {
 
 
             int prefixCount = GetRegistrablePrefixCount(value);
-            prefixCount = prefixCount + 1;
-            return value.GetObjectPrefix() + prefixCount.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            string name;
+            do {
+                prefixCount = prefixCount + 1;
+                name = value.GetObjectPrefix() + prefixCount.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            } while (usedNames.Contains(Tuple.Create(value.GetRegistrableType(), name)));
+            return name;
         }
 
         private void AddName(string name, string registrableType, string prefix) {
+            usedNames.Add(Tuple.Create(registrableType, name));
             if (registrables.ContainsKey(registrableType)) {
                 registrables[registrableType].RegisterName(name, prefix);
             } else {
