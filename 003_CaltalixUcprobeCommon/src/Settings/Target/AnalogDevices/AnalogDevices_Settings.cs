@@ -233,9 +233,9 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.AnalogDevices
 
         private bool Check_Installed_CCES(out string cces_Version)
         {
-            // Ordered by the version string, not Product_Version, so "10.0" ranks below "2.5".
+            // Ordered by Product_Version, so "10.0" ranks above "2.5".
             var last_CCES = this.Installed_CCES_Instances.
-                OrderByDescending(p => p.Version).
+                OrderByDescending(p => p.Product_Version).
                 FirstOrDefault();
 
             // A product without a version attribute has a null Product_Version and fails this
