@@ -76,6 +76,10 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
                                               Int32 regID, out UInt32 dataArray);
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+        private delegate int DAP_RegReadRepeatBlock(IntPtr pHandle, Int32 DAP_ID, UInt32 numRepeats,
+                                                    Int32 regID, [Out] UInt32[] dataArray);
+
+        [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate int DAP_RegReadWaitForValue();
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
@@ -229,6 +233,12 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
         }
 
         private static DAP_RegReadRepeat DAP_RegReadRepeat_Command
+        {
+            get;
+            set;
+        }
+
+        private static DAP_RegReadRepeatBlock DAP_RegReadRepeatBlock_Command
         {
             get;
             set;
@@ -712,6 +722,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
             DAP_RegReadBlock_Command                    = (DAP_RegReadBlock)Marshal.GetDelegateForFunctionPointer(DAP_RegReadBlock_ptr, typeof(DAP_RegReadBlock));
             DAP_RegWriteRepeat_Command                  = (DAP_RegWriteRepeat)Marshal.GetDelegateForFunctionPointer(DAP_RegWriteRepeat_ptr, typeof(DAP_RegWriteRepeat));
             DAP_RegReadRepeat_Command                   = (DAP_RegReadRepeat)Marshal.GetDelegateForFunctionPointer(DAP_RegReadRepeat_ptr, typeof(DAP_RegReadRepeat));
+            DAP_RegReadRepeatBlock_Command              = (DAP_RegReadRepeatBlock)Marshal.GetDelegateForFunctionPointer(DAP_RegReadRepeat_ptr, typeof(DAP_RegReadRepeatBlock));
             DAP_RegReadWaitForValue_Command             = (DAP_RegReadWaitForValue)Marshal.GetDelegateForFunctionPointer(DAP_RegReadWaitForValue_ptr, typeof(DAP_RegReadWaitForValue));            
             DAP_Target_Command                          = (DAP_Target)Marshal.GetDelegateForFunctionPointer(DAP_Target_ptr, typeof(DAP_Target));            
         }
@@ -954,10 +965,10 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
             }
            
             // Read DRW-Register:
-            UInt32 val;
-            // The native call returns a single UInt32 through val, even though nMany >> 2 repeats
-            // are requested. Only those four bytes are copied into data.
-            ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_RegReadRepeat_Command(DeviceHandle, DAP_Ix, nMany >> 2, 0x07, out val);
+            var val = new UInt32[nMany >> 2];
+            // The native call fills one UInt32 in val for each of the nMany >> 2 repeats
+            // requested. All of those bytes are copied into data.
+            ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_RegReadRepeatBlock_Command(DeviceHandle, DAP_Ix, nMany >> 2, 0x07, val);
             ret = RDDI_DAP_CheckStatus(ret);
 
             if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
@@ -978,8 +989,8 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
 
             // BitConverter uses the host byte order, which on Windows desktop x86 and x64 is
             // little-endian.
-            var tmpArray = BitConverter.GetBytes(val);
-            buff.AddRange(tmpArray);             
+            foreach (var word in val)
+                buff.AddRange(BitConverter.GetBytes(word));
             data       = new List<Byte>(buff.Count);
             data.AddRange(buff);
 
