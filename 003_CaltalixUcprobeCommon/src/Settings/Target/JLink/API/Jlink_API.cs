@@ -1212,20 +1212,21 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.JLink.API
 
             var result = false;
             
-            // The previously loaded library is released before the new one is loaded, so switching
-            // paths does not keep two copies of the module loaded by this instance.
-            Detach();
-
-            // The path is stored before the load is attempted. A later Detach therefore calls
-            // FreeLibrary whenever a non-empty path was set, even if LoadLibrary returned zero for
-            // it.
-            _newestJLinkArmDllPath = value;
-            _loadedDllHandle = LoadLibrary(_newestJLinkArmDllPath);
+            // The new library is loaded first. The previously loaded library is released only once
+            // the new one has loaded, so a path that fails leaves the current module and its
+            // delegates in place.
+            IntPtr newHandle = LoadLibrary(value);
 
             // A zero handle means LoadLibrary could not load the file at that path, so no export
             // lookup is attempted.
-            if (_loadedDllHandle != IntPtr.Zero)
+            if (newHandle != IntPtr.Zero)
             {
+                Detach();
+
+                // The path and handle are stored only after a successful load.
+                _newestJLinkArmDllPath = value;
+                _loadedDllHandle = newHandle;
+
                 // The out strings are reassigned by InitFunctionsDelegates, which leaves them
                 // empty.
                 result = InitFunctionsDelegates(out title, out errorMessage);                
@@ -1246,6 +1247,9 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.JLink.API
             if (!string.IsNullOrEmpty(_newestJLinkArmDllPath))
             {
                 FreeLibrary(_loadedDllHandle);
+                // Cleared so that a later SetDllPath does not free this handle a second time,
+                // which would unload the module it has just loaded.
+                _newestJLinkArmDllPath = null;
             }
         }
 
