@@ -959,7 +959,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.JLink
         /// </summary>
         public void SetSpeed(int value)
         {
-            this.SelectedSpeed = this.SupportedSpeeds.FirstOrDefault(s => s.Value == value);
+            this.SelectedSpeed = this.SupportedSpeeds.FirstOrDefault(s => s.Value == value) ?? this.SupportedSpeeds[0];
 
             if (this.SelectedSpeed == null)
             {
