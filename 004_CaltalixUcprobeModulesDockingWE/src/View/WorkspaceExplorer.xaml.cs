@@ -27,10 +27,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.View
             // Registered with handledEventsToo set to true, so the drop rules below still run when
             // the tree view has already marked the DropQuery as handled.
             AddHandler(RadDragAndDropManager.DropQueryEvent, new EventHandler<DragDropQueryEventArgs>(RadTreeView_DropQuery), true);
-            // A class handler fires for every RadTreeViewItem in the application, not only the
-            // items in this tree. It is registered again each time a WorkspaceExplorer is
-            // constructed.
-            EventManager.RegisterClassHandler(typeof(RadTreeViewItem), UIElement.MouseRightButtonDownEvent, new MouseButtonEventHandler(TreeViewItemMouseRightButtonDown));
+            // Registered on this tree only, so right-clicks on items in other trees are not affected.
+            rtvWorkspaceExplorer.AddHandler(UIElement.MouseRightButtonDownEvent, new MouseButtonEventHandler(TreeViewItemMouseRightButtonDown), true);
 
             // Visibility and enablement are read from the licence only once, here. A licence
             // change after construction is not reflected.
@@ -168,16 +166,17 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.View
                 lastRightClickedItem.IsSelected = false;
             }
 
-            var treeViewItem = sender as RadTreeViewItem;
+            var source = e.OriginalSource as DependencyObject;
+            var treeViewItem = source != null ? source.ParentOfType<RadTreeViewItem>() : null;
             if (treeViewItem != null)
             {
                 treeViewItem.IsSelected = true;
                 lastRightClickedItem = treeViewItem;
                 treeViewItem.Focus();
+                
+                // Marked handled only when the click was on a RadTreeViewItem.
+                e.Handled = true;
             }
-            
-            // Marked handled even when the sender is not a RadTreeViewItem.
-            e.Handled = true;
         }
 
         /// <summary>
