@@ -883,6 +883,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
                     this.WorkspaceExplorerModel.Delete(screen.UniqueID);
                 }
 
+                this.SelectedNode = null;
+                this.OnPropertyChanged("SelectedNode");
                 this.RaiseCanExecuteChanged();
                 this.NotifyWorkspaceChanged();
             }
@@ -890,8 +892,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
 
         /// <summary>
         /// Collects the selected node and every descendant, pre-order, before detaching the
-        /// selected node from its parent or from the root list. The selected field still refers to
-        /// the removed node afterwards.
+        /// selected node from its parent or from the root list. The caller clears the selection
+        /// afterwards.
         /// </summary>
         private IEnumerable<INode> DeleteSelectNode()
         {
