@@ -43,6 +43,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.ViewModel
 
         private List<ControlCategory> GetCategories(XElement xElement)
         {
+            if (xElement == null)
+            {
+                return new List<ControlCategory>();
+            }
             return xElement.Elements("category").Select(cat => GetCategory(cat)).ToList();
         }
 
