@@ -99,19 +99,19 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File
                 Func<ISymbolElem, string> getSymbolPath = null;
                 getSymbolPath = (symbol) =>
                 {
-                    // Caches the name in Path on first visit; ancestors are reused, so a parent's
-                    // cached Path is its own name, not its full path.
+                    // Caches the name in Path on first visit; the result is built from each
+                    // ancestor's name, so a parent's Path already holding its full path is not reused.
                     if (string.IsNullOrEmpty(symbol.Path))
                     {
                         symbol.Path = symbol.Name;
                     }
                     if (symbol.Parent == null)
                     {
-                        return symbol.Path;
+                        return symbol.Name;
                     }
                     else
                     {
-                        return (getSymbolPath(symbol.Parent) + "." + symbol.Path);
+                        return (getSymbolPath(symbol.Parent) + "." + symbol.Name);
                     }
                 };
                 for (int i = 0; i < allSymbols.Count; i++)
