@@ -343,6 +343,8 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.ELF
 
                 if (proc.Start())
                 {
+                    StreamReader standardError = proc.StandardError;
+                    System.Threading.ThreadPool.QueueUserWorkItem(_ => standardError.ReadToEnd());
                     standardOutput = proc.StandardOutput;
                 }
             }
@@ -1233,7 +1235,9 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.ELF
                         }
                     }
 
-                    foreach (var child in node_Type.Children)
+                    // Subranges are read last to first, because each dimension is inserted at the
+                    // front of the list.
+                    foreach (var child in Enumerable.Reverse(node_Type.Children))
                     {
                         result = Set_Symbol_ArrayDimension(currentSymbol, child, pointerSizeConfigured, pointerSize, nodeParent,
                                                             filePath, compileUnit, producer, language, selfCall, data);
