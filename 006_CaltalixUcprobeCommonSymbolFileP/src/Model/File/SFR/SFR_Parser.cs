@@ -126,7 +126,7 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.SFR
                                     [\r\n\s]*               # find white space before:
                                     sfr \s* = \s*           # sfr = 
                                     "" [^""]+ ""            # 'someVarName'
-                                    [^\r]+                  # continue selecting until end of line
+                                    [^\r\n]+                # continue selecting until end of line
                                 )+                      # repeat selecting more lines that start with sfr = ....
                             )";
             
