@@ -2,6 +2,7 @@ using System;
 using System.Runtime.Serialization;
 
 namespace Caltalix.Ucprobe.Licensing.Shared.Models {
+    [Serializable]
     public class HandledException : System.Exception {
         public HandledException() { }
 
