@@ -349,7 +349,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.KernelAwarenessScreen.C
         {
             get
             {
-                if (Name != null)
+                if (HPTWaiting != null)
                 {
                     return GetHPTWaitingFormattedValue();
                 }
