@@ -1301,11 +1301,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.KernelAwarenessScreen.C
                 result = cpuUsageValue * VersionMultiplier;
 
                 // A version reading of 0 is treated as unknown and keeps the scaling by
-                // VersionMultiplier. Only a known version below 30201 takes the divide branch.
+                // VersionMultiplier. Only a known version below 30201 keeps the raw whole percent.
                 // With the multiply, a raw 4250 gives 42.5.
                 if (Definitions.OSDbg_VersionNumber != 0 && Definitions.OSDbg_VersionNumber < 30201)
                 {
-                    result = cpuUsageValue / VersionMultiplier;
+                    result = cpuUsageValue;
                 }
 
                 // For the idle task the colours are inverted: a low idle share means a busy CPU.
@@ -1368,7 +1368,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.KernelAwarenessScreen.C
 
                 if (Definitions.OSDbg_VersionNumber != 0 && Definitions.OSDbg_VersionNumber < 30201)
                 {
-                    result = cpuUsageMaxValue / VersionMultiplier;
+                    result = cpuUsageMaxValue;
                 }
             }
 
