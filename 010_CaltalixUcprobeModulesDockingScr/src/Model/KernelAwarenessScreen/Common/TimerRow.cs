@@ -117,9 +117,9 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.KernelAwarenessScreen.C
                     return;
                 }
 
-                // Unlike Name, a null value here, once a value is already stored, reaches
-                // SequenceEqual, which throws ArgumentNullException.
-                if (!timerMode.SequenceEqual<Byte>(value))
+                // As with Name, a null value after the first assignment is ignored, so the
+                // last bytes are kept.
+                if (value != null && !timerMode.SequenceEqual<Byte>(value))
                 {
                     timerMode= value;
                     base.OnPropertyChanged("TimerModeFormattedValue");
@@ -186,7 +186,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.KernelAwarenessScreen.C
                     return;
                 }
 
-                if (!state.SequenceEqual<Byte>(value))
+                if (value != null && !state.SequenceEqual<Byte>(value))
                 {
                     state = value;
                     base.OnPropertyChanged("StateFormattedValue");
@@ -254,7 +254,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.KernelAwarenessScreen.C
                     return;
                 }
 
-                if (!remain.SequenceEqual<Byte>(value))
+                if (value != null && !remain.SequenceEqual<Byte>(value))
                 {
                     remain = value;
                     base.OnPropertyChanged("RemainFormattedValue");
@@ -309,7 +309,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.KernelAwarenessScreen.C
                     return;
                 }
 
-                if (!dly.SequenceEqual<Byte>(value))
+                if (value != null && !dly.SequenceEqual<Byte>(value))
                 {
                     dly = value;
                     base.OnPropertyChanged("DlyFormattedValue");
@@ -358,7 +358,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.KernelAwarenessScreen.C
                     return;
                 }
 
-                if (!period.SequenceEqual<Byte>(value))
+                if (value != null && !period.SequenceEqual<Byte>(value))
                 {
                     period = value;
                     base.OnPropertyChanged("PeriodFormattedValue");
@@ -406,7 +406,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.KernelAwarenessScreen.C
                     return;
                 }
 
-                if (!callbackPtr.SequenceEqual<Byte>(value))
+                if (value != null && !callbackPtr.SequenceEqual<Byte>(value))
                 {
                     callbackPtr = value;
                     base.OnPropertyChanged("CallbackPtrFormattedValue");
@@ -463,7 +463,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.KernelAwarenessScreen.C
                     return;
                 }
 
-                if (!callbackPtrArg.SequenceEqual<Byte>(value))
+                if (value != null && !callbackPtrArg.SequenceEqual<Byte>(value))
                 {
                     callbackPtrArg = value;
                     base.OnPropertyChanged("CallbackPtrArgFormattedValue");
