@@ -332,7 +332,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.DataScreen
         {
             // Converts the drop position from this control's coordinates into the diagram page's
             // coordinates, so the new node appears under the cursor at any scroll or zoom.
-            return this.TranslatePoint(e.Options.RelativeDragPoint, this.MainDiagram.Page);
+            return this.TranslatePoint(Mouse.GetPosition(this), this.MainDiagram.Page);
         }
 
         private void OnDropQuery(object sender, DragDropQueryEventArgs e)
