@@ -114,10 +114,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
 
         /// <summary>
         /// Only the first four bytes are formatted, and each is followed by a space. A size larger
-        /// than the array throws IndexOutOfRangeException.
+        /// than the array is limited to the array length.
         /// </summary>
         private void Set_HEX_Representation(string type, int size, byte[] value)
         {
+            size = Math.Min(size, value.Length);
             var sb = new StringBuilder();
             if (size >= 1)
             {
