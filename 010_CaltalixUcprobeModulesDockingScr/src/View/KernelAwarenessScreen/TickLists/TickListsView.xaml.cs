@@ -46,7 +46,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Ti
         /// </summary>
         public Infrastructure.View.Screen.IAwarenessScreenPart ViewModelReference
         {
-            get { return this.DataContext as ViewModel.KernelAwarenessScreen.Mutexes.MutexesViewModel; }
+            get { return this.DataContext as Infrastructure.View.Screen.IAwarenessScreenPart; }
             set { this.DataContext = value; }
         }
 
