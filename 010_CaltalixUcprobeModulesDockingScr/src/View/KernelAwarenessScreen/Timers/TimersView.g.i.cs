@@ -161,7 +161,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Ti
         
         public Caltalix.Ucprobe.Infrastructure.View.Screen.IAwarenessScreenPart ViewModelReference {
             get {
-                return DataContext as MutexesViewModel;
+                return DataContext as Caltalix.Ucprobe.Infrastructure.View.Screen.IAwarenessScreenPart;
             }
             set {
                 DataContext = value;
