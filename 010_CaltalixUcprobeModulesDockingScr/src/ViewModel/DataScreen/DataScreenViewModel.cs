@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Windows;
@@ -168,7 +169,9 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen
         /// </summary>
         protected override void OnCutCommand(object obj)
         {
+            List<CustomDiagramNode> selectedNodes = NodeCollection.Where(o => o.IsSelected).ToList();
             Copy_Selected_Objects();
+            selectedNodes.ForEach(o => o.IsSelected = true);
             Delete_Selected_Objects();
         }
 
@@ -1246,8 +1249,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen
 
         /// <summary>
         /// Applies each connector property attribute only when it is present and parses. Anything
-        /// missing or unparseable leaves the connector's current value. Number parsing follows the
-        /// current culture, matching how the values were written by SetAttributeValue's string
+        /// missing or unparseable leaves the connector's current value. Number parsing uses the
+        /// invariant culture, matching how the values were written by SetAttributeValue's string
         /// conversion.
         /// </summary>
         private void SetConnector_Properties(CustomDiagramConnector newConnector, XElement propAttr)
@@ -1294,7 +1297,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen
                 newConnector.BezierSmoothness = bezierSmoothness;
             }
             double bridgeSpace;
-            if (strBridgeSpace != null && double.TryParse(strBridgeSpace.Value, out bridgeSpace))
+            if (strBridgeSpace != null && double.TryParse(strBridgeSpace.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out bridgeSpace))
             {
                 newConnector.BridgeSpace = bridgeSpace;
             }
@@ -1304,7 +1307,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen
                 newConnector.Constraints = constraints;
             }
             double cornerRadius;
-            if (strCornerRadius != null && double.TryParse(strCornerRadius.Value, out cornerRadius))
+            if (strCornerRadius != null && double.TryParse(strCornerRadius.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out cornerRadius))
             {
                 newConnector.CornerRadius = cornerRadius;
             }
@@ -1313,7 +1316,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen
                 newConnector.Decorator = strDecorator.Value;
             }
             double hitPadding;
-            if (strHitPadding != null && double.TryParse(strHitPadding.Value, out hitPadding))
+            if (strHitPadding != null && double.TryParse(strHitPadding.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out hitPadding))
             {
                 newConnector.HitPadding = hitPadding;
             }
@@ -1323,7 +1326,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen
                 newConnector.Type = type;
             }
             double thickness;
-            if (strThickness != null && double.TryParse(strThickness.Value, out thickness))
+            if (strThickness != null && double.TryParse(strThickness.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out thickness))
             {
                 newConnector.Thickness = thickness;
             }
@@ -1344,7 +1347,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen
                 newConnector.DashDot = strDashDot.Value;
             }
             double opacity;
-            if (strOpacity != null && double.TryParse(strOpacity.Value, out opacity))
+            if (strOpacity != null && double.TryParse(strOpacity.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out opacity))
             {
                 newConnector.Opacity = opacity;
             }
@@ -1458,7 +1461,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen
                 }
             }
             double rotateAngle;
-            if (strRotateAngle != null && double.TryParse(strRotateAngle.Value, out rotateAngle))
+            if (strRotateAngle != null && double.TryParse(strRotateAngle.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out rotateAngle))
             {
                 newConnector.RotateAngle = rotateAngle;
             }
@@ -1520,7 +1523,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen
                 newConnector.SourceNodeID = dSourceNodeId;
             }
             double padding;
-            if (strPadding != null && double.TryParse(strPadding.Value, out padding))
+            if (strPadding != null && double.TryParse(strPadding.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out padding))
             {
                 newConnector.SourcePadding = padding;
             }
@@ -1636,7 +1639,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.DataScreen
                 newConnector.TargetNodeID = dTgtNodeId;
             }
             double padding;
-            if (strPadding != null && double.TryParse(strPadding.Value, out padding))
+            if (strPadding != null && double.TryParse(strPadding.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out padding))
             {
                 newConnector.TargetPadding = padding;
             }
