@@ -171,7 +171,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 				var index = DataSource.IndexOf(dataObject);
 			    // The row is replaced only when the displayed text changes. This way a steady
 			    // constant, polled over and over, does not cause a redraw each time.
-			    if (!updatedDataObject.FormattedValue.ToString().Equals(dataObject.DataObjectValue.ToString())) {
+			    if (dataObject.DataObjectValue == null || !updatedDataObject.FormattedValue.ToString().Equals(dataObject.DataObjectValue.ToString())) {
 			        DataSource[index] = updatedDataObject;
 			    }
 			}
