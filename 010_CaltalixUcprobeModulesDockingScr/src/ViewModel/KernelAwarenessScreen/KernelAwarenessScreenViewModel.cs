@@ -1162,10 +1162,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
             double value;
             if (Double.TryParse(update.FormattedValue.ToString(), out value))
             {
-              // The peak value is always divided by 100, with no version check like the one
-              // applied to the current usage. This means older kernels show the peak in a
-              // different scale from the current value.
+              // The peak value is scaled with the same version check that is applied to the
+              // current usage, so both values are shown in the same scale.
               value /= 100;
+              if (OSDbg_VersionNumber != 0)
+              if (OSDbg_VersionNumber < 30201)
+                value *= 100;
               CpuUsageMaxValue = value;
 
               // Update the CPUUsage chart
