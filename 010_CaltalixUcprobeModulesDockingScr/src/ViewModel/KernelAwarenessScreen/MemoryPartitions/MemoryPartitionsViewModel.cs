@@ -224,8 +224,14 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     // 32-bit pointer. It throws if fewer than 4 bytes arrive.
                     _genericLinkedList.CurrentElementMemoryAddress = BitConverter.ToUInt32(update.Value, 0);
                     // The head pointer starts a new walk of the list: the row index goes back to 0
-                    // and the first element's structure is requested from that address.
-                    AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, update.Symbol.Device_Id, update.Symbol.Processor_Id);
+                    // and the first element's structure is requested from that address. A pointer
+                    // that comes after this run's count but before the structure size is asked for
+                    // again, since an element read with size 0 never comes back. Before the count,
+                    // it is a reply left over from the run before a Reset and is not repeated.
+                    if (AwarenessCount_SymbolName_Configured && !AwarenessStructureSize_SymbolName_Configured)
+                        AskForInitialPointer();
+                    else
+                        AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, update.Symbol.Device_Id, update.Symbol.Processor_Id);
                 }
                 else if (update.Symbol.Name.Equals(NextTCBRequestIdentifier))
                 {
