@@ -213,6 +213,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         if (Rows.Count != updatedRowsCount)
                         {
                             Reset();
+                            return;
                         }
                     }
                     // The count is requested again every time it arrives, so it is polled for as
