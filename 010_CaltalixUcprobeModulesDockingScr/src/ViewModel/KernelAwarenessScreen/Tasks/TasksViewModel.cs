@@ -120,6 +120,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private bool AwarenessLinkedListPointer_Configured;
         private bool autoFittedColumns;
         private bool is_Running;
+        private bool dbgNamePtrAvailable;
         #endregion
 
         public Infrastructure.Model.Definitions.KernelAwarenessPart KernelAwarenessPart
@@ -250,11 +251,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 else if (update.Symbol.Name.Equals(BspCpuClockFreqInMhzSymbolPath) ||
                          update.Symbol.Name.Equals(CpuClockFreqInMhzSymbolPath))
                 {
-                    // The raw value is read as a little-endian 32-bit count in hertz and turned
-                    // into MHz. For example, 72000000 becomes 72.0. BitConverter throws if fewer
-                    // than 4 bytes arrive.
+                    // The raw value is read as a little-endian 32-bit count. The timestamp value is
+                    // in hertz and turned into MHz, for example 72000000 becomes 72.0; the board
+                    // value is already in MHz. BitConverter throws if fewer than 4 bytes arrive.
                     clockFreqMhzValue = (float) BitConverter.ToUInt32(update.Value, 0);
-                    clockFreqMhzValue = clockFreqMhzValue/MhzUnitConverter;
+                    if (update.Symbol.Name.Equals(CpuClockFreqInMhzSymbolPath))
+                        clockFreqMhzValue = clockFreqMhzValue/MhzUnitConverter;
                     ResolvedCPUFrequency_Configured = true;
                 }
                 else if (update.Symbol.Name.Equals(OSDbg_StatTaskEn_SymbolName))
@@ -561,7 +563,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         _genericLinkedList.AddSymbol(symbol, NamePtr_SymbolName);
 
                     symbol = AwarenessModel.GetSymbolInformation(AwarenessGenericStructure_SymbolName + "." + DbgNamePtr_SymbolName);
-                    if (symbol != null && symbol.IsValid)
+                    dbgNamePtrAvailable = symbol != null && symbol.IsValid;
+                    if (dbgNamePtrAvailable)
                         _genericLinkedList.AddSymbol(symbol, DbgNamePtr_SymbolName);
 
                     // DbgNextPtr supplies the link to the next TCB. If it is missing, the list has
@@ -732,6 +735,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         {
             _genericLinkedList.CurrentStructureElement = structure;
             var updatedValues = _genericLinkedList.GetStructureValues();
+            var nameRequested = false;
 
             foreach (var updatedValue in updatedValues)
             {
@@ -747,6 +751,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 }
                 else if (updatedValue.Name.Equals(NamePtr_SymbolName))
                 {
+                    nameRequested = true;
                     AskForName(r, deviceId, processorId);
                 }
                 else if (updatedValue.Name.Equals(DbgNamePtr_SymbolName))
@@ -757,6 +762,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 {
                     SetUpdateForStructureMembers(r, deviceId, processorId);
                 }
+            }
+
+            if (!dbgNamePtrAvailable && !nameRequested)
+            {
+                currentRowIx++;
+                AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, deviceId, processorId);
             }
         }
 
@@ -825,6 +836,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         currentRow.NameSize = StringLenghtDefaultNumBytes;
                         currentRow.NameType = update.Symbol.DataType;
                         currentRow.Name = update.Value;
+                        if (!dbgNamePtrAvailable)
+                        {
+                            currentRowIx++;
+                            AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, deviceId, processorId);
+                        }
                         break;
                     case ResolvedDbgName_SymbolName:
                         currentRow.PendingOnSize = StringLenghtDefaultNumBytes;
@@ -987,7 +1003,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         }
         /// <summary>
         /// Uses CPU_TS_TmrFreq_Hz unless its address resolves to "N/A", in which case
-        /// BSP_CPU_ClkFreq_MHz is used. Both are then scaled as hertz in Update.
+        /// BSP_CPU_ClkFreq_MHz is used. Only the first is scaled from hertz in Update.
         /// </summary>
         private string GetCpuFreqSymbolName()
         {
