@@ -89,8 +89,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.MemoryDumpScreen
             {
                 if (_units != value)
                 {
-                    // Only the existing rows get the new unit size. Rows rebuilt later by
-                    // SetCurrentRows are created without this value.
+                    // The existing rows get the new unit size here. Rows rebuilt later by
+                    // SetCurrentRows take it from AddRows.
                     _units = value;
                     OnChangeUnits();
                     SetColumnsVisibility();
@@ -292,7 +292,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.MemoryDumpScreen
 
             InitCommands();
             InitTimer();
-            // The rows built by SetCurrentRows start with their own Units and representation. This
+            // The rows built by SetCurrentRows take the current Units and representation. This
             // call runs before the rows exist, so it has no effect on them.
             OnChangeUnits();
             SetColumnsVisibility();
@@ -499,11 +499,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.MemoryDumpScreen
 
                                 if (SymbolsConfigured.Any())
                                 {
-                                    // First throws if no loaded symbol has the saved path, for
-                                    // example when that symbol failed to resolve. The catch below
-                                    // then swallows it and leaves SelectedSymbol unset. Earlier
-                                    // settings and the symbols already added are kept.
-                                    SelectedSymbol = SymbolsConfigured.First(s => s.Path.Equals(_savedSelectedSymbol));
+                                    // FirstOrDefault gives null if no loaded symbol has the saved
+                                    // path, for example when that symbol failed to resolve, and
+                                    // SelectedSymbol then stays unset. Earlier settings and the
+                                    // symbols already added are kept.
+                                    SelectedSymbol = SymbolsConfigured.FirstOrDefault(s => s.Path.Equals(_savedSelectedSymbol));
                                     _savedSelectedSymbol = String.Empty;
                                 }
 
@@ -747,7 +747,9 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.MemoryDumpScreen
                 CurrentData.Add(new MemDump_Row()
                 {
                     MemoryAddress = indexInHex,
-                    BytesConfigured = bytes
+                    BytesConfigured = bytes,
+                    Units = Units,
+                    DataRepresentation = DataRepresentation
                 });
             }
         }
