@@ -342,8 +342,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
             {
                 // OSPtrSize is passed as the size here, not MemAddressSize.
                 object objValue = Definitions.GetFormattedValue(MemAddressType, OSPtrSize, MemAddress);
-                int parsedValue;
-                if (int.TryParse(objValue.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out parsedValue))
+                long parsedValue;
+                if (long.TryParse(objValue.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out parsedValue))
                 {
                     if (parsedValue == 0)
                     {
@@ -388,13 +388,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
                 // dropped, e.g. 7 free of 9 gives 77, not 77.8.
                 res = (100 * nFree) / nBlks;
 
-                // Free space colours: below 70 is red, 90 and above is green, and anything in
-                // between is yellow.
-                if (res < 70)
+                // Free space colours mirror the used meter: 10 or less is red, above 30 is green,
+                // and anything in between is yellow.
+                if (res <= 10)
                 {
                     ColorAvailable = Definitions.RedSolidColor;
                 }
-                else if (res >= 90)
+                else if (res > 30)
                 {
                     ColorAvailable = Definitions.GreenSolidColor;
                 }
@@ -466,10 +466,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
             if (MemAddressType != null && MemAddress != null)
             {
                 object objTick = Definitions.GetFormattedValue(MemAddressType, OSPtrSize, MemAddress);
-                int parsedValue;
-                // The address must fit in an int to be shown; one that does not parse shows as an
+                long parsedValue;
+                // The address must fit in a long to be shown; one that does not parse shows as an
                 // empty string.
-                if (int.TryParse(objTick.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out parsedValue))
+                if (long.TryParse(objTick.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out parsedValue))
                 {
                     string res;
 
