@@ -174,7 +174,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 					_waitingOnValue = value;
 					OnPropertyChanged("WaitingOnValue");
 				}
-				else if (!_waitingOnValue.Equals(value))
+				else if (!value.Equals(_waitingOnValue))
 				{
 					_waitingOnValue = value;
 					OnPropertyChanged("WaitingOnValue");
