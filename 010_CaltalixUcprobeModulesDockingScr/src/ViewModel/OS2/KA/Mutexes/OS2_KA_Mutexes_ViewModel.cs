@@ -465,8 +465,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mutexes
                 var offset = i * Awareness_Object_Size;
                 var symbolMemoryAddress = update.Symbol.MemoryAddress + offset;
                 // Keeps the computed address within the target's pointer width. With 2-byte
-                // pointers, 0x12345 becomes 0x2345. With 4 bytes the value is cast to int, so
-                // addresses at or above 0x80000000 become negative before the cast to long. Any
+                // pointers, 0x12345 becomes 0x2345. With 4 bytes the value is cast to UInt32, so
+                // the low 32 bits are kept and stay non-negative after the cast to long. Any
                 // other pointer size leaves the address unchanged.
                 if (OSPtrSizeValue == 2)
                 {
@@ -474,7 +474,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mutexes
                 }
                 else if (OSPtrSizeValue == 4)
                 {
-                    symbolMemoryAddress = (int)symbolMemoryAddress;
+                    symbolMemoryAddress = (UInt32)symbolMemoryAddress;
                 }
                 // Copies one element's bytes so UpdateRow can read member offsets relative to 0
                 // instead of to the table start.
