@@ -747,9 +747,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA
         private void SetSymbolsUsedOnTheStrip()
         {
             versionNbrSymbol = GetSymbolInformation(VersionNbr_Name, true, false);
-            // The null check on the next line comes after this dereference, so a null symbol would
-            // already have thrown here.
-            if (!versionNbrSymbol.MemoryAddressInHex.Equals(MemoryAddressZero))
+            // A symbol that is not found in the loaded symbol files is skipped as well.
+            if (versionNbrSymbol != null && !versionNbrSymbol.MemoryAddressInHex.Equals(MemoryAddressZero))
             {
                 if (versionNbrSymbol != null) AddedSymbols.Add(versionNbrSymbol);
             }
