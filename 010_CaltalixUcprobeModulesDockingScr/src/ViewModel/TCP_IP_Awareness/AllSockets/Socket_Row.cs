@@ -799,10 +799,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Al
                     formattedParameter = 0;
                 }
 
-                // Reading State_FormattedValue here uses the _currentConnId left from the previous
-                // evaluation. Once it is -1 the state reads "FREE", so a zero id keeps the row
+                // The parsed id is stored before State_FormattedValue is read, so the state text
+                // comes from the raw state value. A zero id with a "FREE" state keeps the row
                 // connectionless. A zero id while the state shows anything else counts as a real
                 // connection 0.
+                this._currentConnId = formattedParameter;
                 if (formattedParameter == 0 && this.State_FormattedValue.Equals("FREE"))
                 {
                     this._currentConnId = -1;
