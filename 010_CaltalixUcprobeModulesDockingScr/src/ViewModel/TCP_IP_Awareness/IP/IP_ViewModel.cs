@@ -1375,13 +1375,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.IP
             // The three tables are searched in the order received, transmitted, then errors, and
             // the first match wins. If no table holds the path, dataSource stays null and the
             // method returns null.
-            searchDataObject = IP_Rx_DataSource.FirstOrDefault(dataObject => dataObject.SymbolPath.Equals(path));
+            searchDataObject = IP_Rx_DataSource.FirstOrDefault(dataObject => string.Equals(dataObject.SymbolPath, path));
             if (searchDataObject == null)
             {
-                searchDataObject = IP_Tx_DataSource.FirstOrDefault(dataObject => dataObject.SymbolPath.Equals(path));
+                searchDataObject = IP_Tx_DataSource.FirstOrDefault(dataObject => string.Equals(dataObject.SymbolPath, path));
                 if (searchDataObject == null)
                 {
-                    searchDataObject = IP_Errs_DataSource.FirstOrDefault(dataObject => dataObject.SymbolPath.Equals(path));
+                    searchDataObject = IP_Errs_DataSource.FirstOrDefault(dataObject => string.Equals(dataObject.SymbolPath, path));
                     if (searchDataObject != null)
                     {
                         dataSource = IP_Errs_DataSource;
