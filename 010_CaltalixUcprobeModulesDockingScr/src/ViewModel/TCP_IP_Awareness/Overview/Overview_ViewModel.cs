@@ -363,8 +363,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Ov
         }
 
         /// <summary>
-        /// This has no notification of its own. The Ethernet receive discard setter raises the
-        /// change event for it.
+        /// This has no notification of its own. Update raises the change event for it, and so
+        /// does the Ethernet receive discard setter.
         /// </summary>
         public int Net_StatCtrs_IFs_Ether_RxPktCtr_Value { get; set; }
 
@@ -591,19 +591,23 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.Ov
                         Net_StatCtrs_IFs_TxPktCtr_Value = convertedUpdatedValue;
                         break;
                     // The four interface counters below are auto-properties and raise no change
-                    // notification on their own. Only the matching discard setter raises it, so
-                    // their displayed value refreshes when the discard value arrives.
+                    // notification on their own. Each case raises it here, and the matching
+                    // discard setter raises it again when the discard value arrives.
                     case Net_StatCtrs_IFs_Ether_RxPktCtr_Symbol_Name:
                         Net_StatCtrs_IFs_Ether_RxPktCtr_Value = convertedUpdatedValue;
+                        OnPropertyChanged("Net_StatCtrs_IFs_Ether_RxPktCtr_Value");
                         break;
                     case Net_StatCtrs_IFs_Ether_TxPktCtr_Symbol_Name:
                         Net_StatCtrs_IFs_Ether_TxPktCtr_Value = convertedUpdatedValue;
+                        OnPropertyChanged("Net_StatCtrs_IFs_Ether_TxPktCtr_Value");
                         break;
                     case Net_StatCtrs_IFs_WiFi_RxPktCtr_Symbol_Name:
                         Net_StatCtrs_IFs_WiFi_RxPktCtr_Value = convertedUpdatedValue;
+                        OnPropertyChanged("Net_StatCtrs_IFs_WiFi_RxPktCtr_Value");
                         break;
                     case Net_StatCtrs_IFs_WiFi_TxPktCtr_Symbol_Name:
                         Net_StatCtrs_IFs_WiFi_TxPktCtr_Value = convertedUpdatedValue;
+                        OnPropertyChanged("Net_StatCtrs_IFs_WiFi_TxPktCtr_Value");
                         break;
                     // The discard setters run after, and on top of, whatever the matching packet
                     // counter last stored.
