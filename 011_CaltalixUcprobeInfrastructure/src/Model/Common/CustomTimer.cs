@@ -21,12 +21,18 @@ namespace Caltalix.Ucprobe.Infrastructure.Model.Common
         /// </summary>
         private IntPtr phNewTimer;
 
+        /// <summary>
+        /// Keeps the callback delegate alive while the native timer may call it.
+        /// </summary>
+        private WaitOrTimerDelegate timerCallback;
+
 		/// <summary>
 		/// This command enables the Timer by setting it's parameters and the Callbakc to be issue with its expiration
 		/// </summary>
 		public void Start(UInt32 dueTime, UInt32 period, WaitOrTimerDelegate callbackDelegate)
 		{
 			IntPtr Parameter = IntPtr.Zero;
+			timerCallback = callbackDelegate;
 
             // Uses the default timer queue. Flags are 0.
             if (!NativeMethods.CreateTimerQueueTimer(out phNewTimer, IntPtr.Zero,
