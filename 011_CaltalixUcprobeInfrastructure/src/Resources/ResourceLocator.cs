@@ -10,6 +10,7 @@ using System.Reflection;
 using System.Resources;
 using System.Drawing;
 using System.ComponentModel;
+using System.Runtime.InteropServices;
 using Caltalix.Ucprobe.Infrastructure.Resources.Language;
 
 namespace Caltalix.Ucprobe.Infrastructure.Resources
@@ -79,7 +80,15 @@ namespace Caltalix.Ucprobe.Infrastructure.Resources
             // Create source
             IntPtr hBmp = bitmap.GetHbitmap();
             BitmapSizeOptions sizeOptions = BitmapSizeOptions.FromEmptyOptions();
-            BitmapSource result = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBmp, IntPtr.Zero, System.Windows.Int32Rect.Empty, sizeOptions);
+            BitmapSource result;
+            try
+            {
+                result = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBmp, IntPtr.Zero, System.Windows.Int32Rect.Empty, sizeOptions);
+            }
+            finally
+            {
+                DeleteObject(hBmp);
+            }
             result.Freeze();
 
             return result;
@@ -111,6 +120,10 @@ namespace Caltalix.Ucprobe.Infrastructure.Resources
 
         #region Private methods
 
+        [DllImport("gdi32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         private ResourceManager GetResourceManager()
         {
             return Language.Infrastructure.ResourceManager;
@@ -137,15 +150,23 @@ namespace Caltalix.Ucprobe.Infrastructure.Resources
                     image.Save(stream);
                     stream.Seek(0, SeekOrigin.Begin);
 
-                    source = BitmapFrame.Create(stream);
+                    source = BitmapFrame.Create(stream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
                 }
             }
             else if (value is Bitmap)
             {
-                source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap((value as Bitmap).GetHbitmap(),
-                                                                                        IntPtr.Zero,
-                                                                                        System.Windows.Int32Rect.Empty,
-                                                                                        BitmapSizeOptions.FromEmptyOptions());
+                IntPtr hBmp = (value as Bitmap).GetHbitmap();
+                try
+                {
+                    source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBmp,
+                                                                                            IntPtr.Zero,
+                                                                                            System.Windows.Int32Rect.Empty,
+                                                                                            BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    DeleteObject(hBmp);
+                }
                 source.Freeze();
             }
     
