@@ -39,9 +39,9 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools.Templates
 					if (objectDataContext != null && (objectDataContext is SettingsManager))
 					{
 						SettingsManager refSettingsManager = (objectDataContext as SettingsManager);
-						// Only the box that just changed is checked, so a valid edit in one box
-						// re-enables OK even while the other still has an error.
-						if (Validation.GetHasError(txtOnHandled))
+						// Every text box in this template is checked, so OK stays disabled
+						// while any of them still has an error.
+						if (Validation.GetHasError(txtOnHandled) || AnyTextBoxHasError(this))
 							refSettingsManager.btnOK.IsEnabled = false;
 						else
 							refSettingsManager.btnOK.IsEnabled = true;
@@ -50,6 +50,19 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Tools.Templates
 			}
 			catch
 			{ }
+		}
+
+		private static bool AnyTextBoxHasError(DependencyObject parent)
+		{
+			foreach (object child in LogicalTreeHelper.GetChildren(parent))
+			{
+				DependencyObject dep = child as DependencyObject;
+				if (dep == null)
+					continue;
+				if ((dep is TextBox && Validation.GetHasError(dep)) || AnyTextBoxHasError(dep))
+					return true;
+			}
+			return false;
 		}
 
 		private void sliderSpeed_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
