@@ -34,7 +34,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Converters
              // A parsed value sets all four corners alike, and null gives a zero radius.
              if (s != null)
              {
-                 if (double.TryParse(s, out d))
+                 if (double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d) || double.TryParse(s, out d))
                  {
                      c = new CornerRadius(d);
                  }
