@@ -30,7 +30,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Converters
 
              // Null gives 0.0. Text that does not parse leaves the source unchanged, so half-typed
              // input is not written back.
-             if (s != null && !Double.TryParse(s, out d))
+             if (s != null && !Double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d) && !Double.TryParse(s, out d))
              {
                  return Binding.DoNothing;
              }
