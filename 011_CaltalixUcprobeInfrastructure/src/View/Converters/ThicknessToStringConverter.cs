@@ -33,7 +33,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Converters
 
             // Null or text that does not parse is written back as a zero thickness, and a parsed
             // value sets all four sides alike.
-            if (s != null && double.TryParse(s, out d))
+            if (s != null && (double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d) || double.TryParse(s, out d)))
             {
                 t = new Thickness(d);
             }
