@@ -57,10 +57,12 @@ namespace Caltalix.Ucprobe.Infrastructure.View.CustomControls.HeaderGroups
             _SecondaryHeader.ParentGridView = this.AssociatedObject;
 
             // The name must match the template part exactly, spelling included.
-            AssociatedObject.ChildrenOfType<Grid>()
+            var _HeaderGrid = AssociatedObject.ChildrenOfType<Grid>()
                 .Where(c => c.Name == "HierrarchyBackground")
-                .FirstOrDefault()
-                .Children.Add(_SecondaryHeader);
+                .FirstOrDefault();
+            if (_HeaderGrid.Children.OfType<SecondaryHeader>().Any())
+                return;
+            _HeaderGrid.Children.Add(_SecondaryHeader);
 
             // The secondary header goes in the second row of that grid, under the grid's own
             // header.
