@@ -140,7 +140,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.CustomControls.SymbolSettings
                     // end bit is set after that so it is not overwritten by the reset.
                     Set_Symbol_Properties(Symbol.Mask_Start_Bit, Symbol.Mask_End_Bit);
                     Init_StartBits_Collection();
-                    Init_Available_EndBits_Collection(End_Bit);
+                    Init_Available_EndBits_Collection(Start_Bit);
                     Init_BitCollections();
                     Set_Selected_Bits();
                 }
