@@ -92,6 +92,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.CustomControls.Helper
         /// </summary>
         private static void OnPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
+            (d as RibbonGallery).SelectedItemChanged -= new PropertyChangedCallback(rg_SelectedItemChanged);
             (d as RibbonGallery).SelectedItemChanged += new PropertyChangedCallback(rg_SelectedItemChanged);
         }
 
@@ -101,6 +102,8 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.CustomControls.Helper
 
             ICommand command = SelectCommand(d);
             // The command always receives the selected item's string form, not the item itself.
+            if (e.NewValue == null)
+                return;
             string selectedItem = e.NewValue.ToString();
             if (command != null)
                 command.Execute(selectedItem);
