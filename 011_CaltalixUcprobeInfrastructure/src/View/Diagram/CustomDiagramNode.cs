@@ -42,7 +42,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram
 
         #region Private members
         bool symbolFilesChanged = false;
-        List<SymbolBrowserGetChangedFilepathsCommandResponse> changedSymbolFiles;
+        List<SymbolBrowserGetChangedFilepathsCommandResponse> changedSymbolFiles = new List<SymbolBrowserGetChangedFilepathsCommandResponse>();
         bool _isEnabledWithCurrentLicense= false;
         bool _updateWhenVisible;
         NodeView nodeView;
@@ -350,7 +350,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram
             if (unitWidth != null)
             {
                 double uW;
-                if (double.TryParse(unitWidth.Value, out uW))
+                if (double.TryParse(unitWidth.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out uW))
                 {
                     UnitWidth = uW;
                 }
@@ -369,7 +369,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram
             if (unitHeight != null)
             {
                 double uH;
-                if (double.TryParse(unitHeight.Value, out uH))
+                if (double.TryParse(unitHeight.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out uH))
                 {
                     UnitHeight = uH;
                 }
@@ -2073,18 +2073,21 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram
             if (symbol.ParentCollection != null &&
                 symbol.ParentCollection.Any())
             {
-                // List.Reverse reverses ParentCollection in place, so the symbol's own collection
-                // stays reversed after this call. Calling it again flips the order back. The loop
-                // then treats the first resolved entry as the outermost struct.
+                // ParentCollection builds a new list, nearest parent first, on every read, so this
+                // Reverse leaves the list the loop reads untouched. The loop then treats the first
+                // resolved entry, the struct that holds the symbol, as the main folder.
                 symbol.ParentCollection.Reverse();
 
                 foreach (var item in symbol.ParentCollection)
                 {
                     var itemCopy = item.Clone() as ProbeSymbol;
 
-                    // The result is used without a null check. If the parent path no longer
-                    // resolves, Set_SymbolProperties is called on null.
+                    // If a parent path no longer resolves, the member cannot be resolved either.
                     ProbeSymbol updatedItem = GetSymbolInformationCommand(item.OriginalPath, false, false);
+                    if (updatedItem == null)
+                    {
+                        return null;
+                    }
                     updatedItem.Set_SymbolProperties(itemCopy);
 
                     symbols.Add(updatedItem);
