@@ -22,8 +22,9 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram
             var item = depObj as RibbonMenuItem;
             if (item != null)
             {
-                // A handler is added on every change of the property, so setting it again
-                // subscribes again and one click runs the command once per subscription.
+                // Any earlier handler is removed before adding, so setting the property again
+                // keeps one subscription and one click runs the command once.
+                item.Click -= Listview_Click;
                 item.Click += Listview_Click;
             }
         }
