@@ -277,21 +277,27 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls
 
         /// <summary>
         /// Bindings are OneWay, so this method is the only path back to Properties, and unparseable
-        /// text is skipped. The maximum is set before the minimum, and each is checked against the
-        /// other's current value. Example: with a range of 0..10, entering -10..-5 rejects -5 as a
-        /// maximum because it is not above 0, then accepts -10, giving -10..10.
+        /// text is skipped. The minimum is set first when the entered maximum is not above the current
+        /// minimum, and each is checked against the other's current value. Example: with a range of
+        /// 0..10, entering -10..-5 sets -10 as the minimum, then -5 as the maximum, giving -10..-5.
         /// </summary>
         public void Update_Values()
         {
             double value;
+            double min;
             int num;
+            bool hasMin = double.TryParse(ctrRangeMin.Text, out min);
+            if (hasMin && double.TryParse(ctrRangeMax.Text, out value) && value <= RangeMin)
+            {
+                RangeMin = min;
+            }
             if (double.TryParse(ctrRangeMax.Text, out value))
             {
                 RangeMax = value;
             }
-            if (double.TryParse(ctrRangeMin.Text, out value))
+            if (hasMin)
             {
-                RangeMin = value;
+                RangeMin = min;
             }
             if (double.TryParse(ctrScalingFactor.Text, out value))
             {
