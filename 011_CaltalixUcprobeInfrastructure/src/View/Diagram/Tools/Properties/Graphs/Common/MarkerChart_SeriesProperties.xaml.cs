@@ -199,7 +199,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs.C
         private void PointSizeValue_ValueChanged(object sender, RadRangeBaseValueChangedEventArgs e) {
             // The spinner can change before any series is selected or for a series with no marker;
             // both cases are ignored.
-            if (this.SelectedSeries != null && this.SelectedSeries.PointMarker != null) {
+            if (this.SelectedSeries != null && this.SelectedSeries.PointMarker != null && this.pointSizeValue.Value.HasValue) {
                 // Width and Height both get the spinner value, so markers stay square, e.g. 7
                 // gives a 7 by 7 marker.
                 this.SelectedSeries.PointMarker.Width = this.pointSizeValue.Value.Value;
