@@ -117,7 +117,10 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
             }
 
             //Set the first rows is and column to be invisible
-            EventCriteria[0].IsAndColumnVisibility = Visibility.Hidden;
+            if (EventCriteria.Count > 0)
+            {
+                EventCriteria[0].IsAndColumnVisibility = Visibility.Hidden;
+            }
             // The first task row cannot be deleted, which keeps the task list from becoming empty.
             // The first condition row hides its AND/OR box because it has no condition before it.
             TasksToBeExecutedCollection[0].IsDeleteButtonVisisble = Visibility.Hidden;
