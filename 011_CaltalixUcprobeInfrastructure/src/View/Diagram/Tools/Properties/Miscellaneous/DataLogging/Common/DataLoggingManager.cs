@@ -139,7 +139,14 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
         {
             // Rebuilds all settings objects and clears the node's symbols first, so values from
             // the previous configuration do not mix with the loaded ones. If loading then throws,
-            // the manager is left with these fresh defaults.
+            // the manager is left with these fresh defaults. A running logger is stopped before
+            // the rebuild.
+            if (isRunning)
+            {
+                isRunning = false;
+                Output.Stop();
+                DataLogger.Stop();
+            }
             InitProperties(WorkspacePath);
             var dataLoggingConfig = XDocument.Load(fileName);
             var dataLoggingSection = dataLoggingConfig.Element("datalogging");
