@@ -311,11 +311,13 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
                         }
                         else
                         {
+                            OutputFile = string.Empty;
                             SetDefaultFile();
                         }
                     }
                     else
                     {
+                        OutputFile = string.Empty;
                         SetDefaultFile();
                     }
                 }
@@ -375,17 +377,13 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
                         }
 
                         string validFile = string.Empty;
-                        // The counter goes up whenever a file name contains both the base name and
-                        // the current suffix. Because the files are scanned only once, a gap or an
-                        // unsorted listing can stop the count early.
-                        foreach (var aux in files)
+                        // The counter goes up while a file with the base name and the current
+                        // suffix already exists.
+                        validFile = "_" + fileCounter.ToString("D3");
+                        while (File.Exists(path + Path.DirectorySeparatorChar + file + validFile + ".csv"))
                         {
+                            fileCounter++;
                             validFile = "_" + fileCounter.ToString("D3");
-
-                            if (file != null && (aux.Contains(validFile) && aux.Contains(file)))
-                            {
-                                fileCounter++;
-                            }
                         }
 
                         if (string.IsNullOrEmpty(validFile))
