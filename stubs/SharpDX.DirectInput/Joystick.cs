@@ -23,6 +23,10 @@ namespace SharpDX.DirectInput
         {
         }
 
+        public void Unacquire()
+        {
+        }
+
         public void Poll()
         {
         }

@@ -291,7 +291,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
                 // Counts from 0 to 1, so each Dispatcher.Invoke must release it before the loop
                 // waits for the next state; this handles one UI update at a time.
                 Semaphore sem = new Semaphore(0, 1);
-                // The loop ends only when the popup closes. The task never unacquires the device.
+                // The loop ends only when the popup closes. The task then unacquires the device.
                 while (isOpen)
                 {
                     device.Poll();
@@ -322,6 +322,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
                     }
 
                 }
+                device.Unacquire();
                 sem.Dispose();
             });
 
