@@ -205,6 +205,8 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.RangeColors
                 // Changing the range count rebuilds the stops, whereas the mapping, transition and
                 // colour setters only reload them.
                 ControlViewModel.InitColorStopsCollection();
+                OnPropertyChanged("StopsConfiguration");
+                OnPropertyChanged("SelectedStop");
             }
         }
 
