@@ -746,7 +746,7 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
             SnapSettings = new SnapSettings
             {
                 SnapConstraints = SnapConstraints.All,
-                SnapToObject = Syncfusion.UI.Xaml.Diagram.SnapToObject.All
+                SnapToObject = Syncfusion.UI.Xaml.Diagram.SnapToObject.None
             };
 
             ScrollSettings = new ScrollSettings
@@ -1086,14 +1086,14 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
                 }
 
             }
-            if (PortVisibility == PortVisibility.Hover)
+            if (PortVisibility == PortVisibility.Hover && args.Source is CustomDiagramNode)
             {
                 foreach (var port in (args.Source as CustomDiagramNode).Ports as ObservableCollection<NodePortViewModel>)
                 {
                     port.PortVisibility = PortVisibility.Hover;
                 }
             }
-            if (PortVisibility == PortVisibility.Visible)
+            if (PortVisibility == PortVisibility.Visible && args.Source is CustomDiagramNode)
             {
                 foreach (var port in (args.Source as CustomDiagramNode).Ports as ObservableCollection<NodePortViewModel>)
                 {
@@ -1186,15 +1186,26 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram
         {
             if (param.ToString().Equals("Orthogonal"))
             {
-                (SelectedItems as CustomDiagramConnector).Type = ConnectType.Orthogonal;
+                SetSelectedConnectorType(ConnectType.Orthogonal);
             }
             else if (param.ToString().Equals("StraightLine"))
             {
-                (SelectedItems as CustomDiagramConnector).Type = ConnectType.Straight;
+                SetSelectedConnectorType(ConnectType.Straight);
             }
             else if (param.ToString().Equals("CubicBezier"))
             {
-                (SelectedItems as CustomDiagramConnector).Type = ConnectType.Bezier;
+                SetSelectedConnectorType(ConnectType.Bezier);
+            }
+        }
+
+        private void SetSelectedConnectorType(ConnectType type)
+        {
+            foreach (var connector in ConnectorCollection)
+            {
+                if (connector.IsSelected)
+                {
+                    connector.Type = type;
+                }
             }
         }
 
