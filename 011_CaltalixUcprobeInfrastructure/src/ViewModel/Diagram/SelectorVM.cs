@@ -57,6 +57,9 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram {
             OnPropertyChanged("IsGraphSeries_Allowed");
             OnPropertyChanged("IsCurrentNode_Locked");
             OnPropertyChanged("SelectedNode");
+            foreach (var command in new[] { DashDotCommand, DecoratorCommand, PickerCommand, ShrinkFont, GrowFont, ThicknessCommand }.OfType<Microsoft.Practices.Prism.Commands.DelegateCommand<object>>()) {
+                command.RaiseCanExecuteChanged();
+            }
         }
 
         /// <summary>
@@ -500,14 +503,15 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram {
             }
         }
         /// <summary>
-        /// A double tap adds the item to SelectedItems without checking for duplicates. An item
-        /// that was already selected then appears twice, and a single unselect removes only one
-        /// copy.
+        /// A double tap adds the item to SelectedItems only if it is not already there, so a
+        /// single unselect removes it.
         /// </summary>
         private void DiagramInfo_ItemDoubleTappedEvent(object sender, DiagramEventArgs args) {
             var diagramObject = args.Item as DiagramObject;
             if (diagramObject != null) {
-                SelectedItems.Add(diagramObject);
+                if (!SelectedItems.Contains(diagramObject)) {
+                    SelectedItems.Add(diagramObject);
+                }
                 UpdateSelectedKind();
                 if (OnDoubleClickEvent != null) {
                     OnDoubleClickEvent(diagramObject);
