@@ -374,8 +374,8 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         }
 
         /// <summary>
-        /// Save, DontSave and None all close the workspace, and only Cancel keeps it. If the sender
-        /// is not the expected window type, the workspace is closed anyway.
+        /// DontSave and None close the workspace, Save closes it once it is saved, and Cancel keeps
+        /// it. If the sender is not the expected window type, the workspace is closed anyway.
         /// </summary>
         private void ConfirmWindowOnCloseWorkspaceClosed(object sender, EventArgs e)
         {
@@ -389,9 +389,12 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                         break;
                     case ConfirmSaveWorkspaceWindow.WindowResult.Save:
                         // The save runs through the shared menu system. With no path yet, the Save
-                        // As dialog appears, and if that is cancelled the workspace still closes.
+                        // As dialog appears, and if that is cancelled the workspace stays open.
                         ApplicationSystem.MenuToolbarSystem.SaveWorkspace();
-                        CloseCurrentWorkspace();
+                        if (ApplicationSystem.PersistanceDispatcher.IsWorkspaceSaved)
+                        {
+                            CloseCurrentWorkspace();
+                        }
                         break;
                     case ConfirmSaveWorkspaceWindow.WindowResult.None:
                     case ConfirmSaveWorkspaceWindow.WindowResult.DontSave:
