@@ -95,13 +95,12 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
         private void OnStatusBarRequestCommand(StatusBarRequestCommand command)
         {
-            // The message is set on a thread-pool task, so the publisher is not blocked. When
-            // several messages arrive close together, their order on the status bar is not
-            // guaranteed.
-            Task.Factory.StartNew(() =>
+            // The message is queued on the UI dispatcher, so the publisher is not blocked. When
+            // several messages arrive close together, they are shown in the order received.
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(new System.Action(() =>
             {
                 SetMessage(command.Position, command.Message, command.Status);
-            }, TaskCreationOptions.PreferFairness);
+            }));
         }
 
         #endregion - Private Methods -
