@@ -438,8 +438,8 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                         s.SetAttributeValue("ExternallyAdded", true);
                     }
 
-                    s.SetAttributeValue("Core_Identifier", symbolFile.Root.Processor_Id);
-                    s.SetAttributeValue("Device_Identifier", symbolFile.Root.Device_Id); 
+                    s.SetAttributeValue("Core_Identifier", symbolFile.Root != null ? symbolFile.Root.Processor_Id : symbolFile.Processor_Id);
+                    s.SetAttributeValue("Device_Identifier", symbolFile.Root != null ? symbolFile.Root.Device_Id : symbolFile.Device_Id); 
                 }
                 else if (symbolFile.FileType == FileType.CDF_File)
                 {
@@ -517,7 +517,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
             var result = false;
 
-            if ((symbolFile.Current_Data != null) && (symbolFile.All_Symbols != null))
+            if ((symbolFile != null) && (symbolFile.Current_Data != null) && (symbolFile.All_Symbols != null))
             {
                 var all_Symbols = (Dictionary<String, ProbeSymbol>)symbolFile.All_Symbols;
 
@@ -1328,7 +1328,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
                 if (symbolFiles.Any())
                 {
-                    foreach (var symbolFile in symbolFiles.Where(f => f.Processor_Id == new_Processor_Value))
+                    foreach (var symbolFile in symbolFiles.Where(f => f.Root != null && f.Processor_Id == new_Processor_Value))
                     {
                         symbolFile.Root.OnRootPropertiesChanged -= OnRootPropertiesChanged;
                         symbolFile.Root.Processor_Id = old_Processor_Value;
@@ -1344,7 +1344,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
                     if (symbolFiles.Any())
                     {
-                        foreach (var symbolFile in symbolFiles.Where(f => f.Processor_Id == new_Processor_Value))
+                        foreach (var symbolFile in symbolFiles.Where(f => f.Root != null && f.Processor_Id == new_Processor_Value))
                         {
                             symbolFile.Root.OnRootPropertiesChanged -= OnRootPropertiesChanged;
                             symbolFile.Root.Processor_Id = Get_Available_Processor_Id(new_Device_Value);
@@ -1357,7 +1357,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
             // Copies the corrected root ids back onto every SymbolFile and rebuilds their symbol
             // keys. Lookups that use the "Device.Processor.name" key then match the new
             // assignment.
-            foreach(var symbolFile in SymbolFiles)
+            foreach(var symbolFile in SymbolFiles.Where(f => f.Root != null))
             {
                 symbolFile.Processor_Id = symbolFile.Root.Processor_Id;
                 symbolFile.Device_Id = symbolFile.Root.Device_Id;
@@ -1518,6 +1518,8 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
                 if (File.Exists(filepath))
                 {
+                    var existing = SymbolFiles.FirstOrDefault(s => s.FilePath.Equals(filepath));
+                    var deviceId = existing != null ? existing.Device_Id : CCES_Device_Id.Device0;
                     var fileType = Remove_SymbolFile(filepath, out coreId, disposeWatcher: true);
 
                     if (fileType != FileType.None)
@@ -1525,7 +1527,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                         // When the worker is already busy, the re-add runs synchronously on the
                         // watcher thread. When it is not busy, the worker is started and the lock
                         // is released before parsing completes.
-                        Add_SymbolFile(fileType, filepath, useWorker: true, isRefreshCall: true, coreId: coreId, configureWatcher: true, automaticCoreName: true);
+                        Add_SymbolFile(fileType, filepath, useWorker: true, isRefreshCall: true, coreId: coreId, configureWatcher: true, automaticCoreName: false, device_Id: deviceId);
                     }
                 }
             }
