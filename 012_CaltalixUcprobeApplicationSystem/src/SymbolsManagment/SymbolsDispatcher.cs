@@ -592,7 +592,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.SymbolsManagment
 
             // A cyclic read goes out if at least one of its attached controls is valid. An empty
             // list gives false, so the read is skipped.
-            foreach (var uReq in updatesRequest)
+            foreach (var uReq in updatesRequest.ToArray())
             {
                 isValid = GetIsValid(uReq);
                 if (isValid)
@@ -613,7 +613,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.SymbolsManagment
             var updateControlsRequest = targetRequest.UpdatesRequest;
             var controlUpdate = targetRequest.ControlUpdate;
 
-            foreach (var updateControlRequest in updateControlsRequest)
+            foreach (var updateControlRequest in updateControlsRequest.ToArray())
             {
                 PerformUpdateControlRequest(controlUpdate, updateControlRequest);
             }
@@ -735,7 +735,9 @@ namespace Caltalix.Ucprobe.ApplicationSystem.SymbolsManagment
                         };
 
                         // A write with counters runs at once on the caller's thread instead of
-                        // being queued, and it still goes through the shared lock.
+                        // being queued. It takes no lock: the oscilloscope also sends it from a
+                        // control's update, while the polling task waits on that update holding
+                        // the lock, so taking the lock here would deadlock.
                         PerformWriteOperation(internalWriteRequest);
                         break;
                     }
