@@ -210,7 +210,7 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
             {
                 try
                 {
-                    Client = new MqttClient(Current_Broker.HostName, Current_Broker.Port, Current_Broker.UseSSL, MqttSslProtocols.TLSv1_0, Remote_Cert_Callback, Local_Cert_Callback);
+                    Client = new MqttClient(Current_Broker.HostName, Current_Broker.Port, Current_Broker.UseSSL, MqttSslProtocols.TLSv1_2, Remote_Cert_Callback, Local_Cert_Callback);
 
                     //Events
                     Client.ConnectionClosed -= new MqttClient.ConnectionClosedEventHandler(Client_ConnectionClosed);
@@ -255,6 +255,10 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
                             Client.MqttMsgPublishReceived += new MqttClient.MqttMsgPublishEventHandler(Client_MqttMsgPublishReceived);
                             Client.MqttMsgSubscribed += new MqttClient.MqttMsgSubscribedEventHandler(Client_MqttMsgSubscribed);
                             Client.MqttMsgUnsubscribed += new MqttClient.MqttMsgUnsubscribedEventHandler(Client_MqttMsgUnsubscribed);
+                            foreach (Topic t in Current_Broker.Topic_Members)
+                            {
+                                t.IsSubscribed = false;
+                            }
                             break;
                         case MqttMsgConnack.CONN_REFUSED_IDENT_REJECTED:
                             throw new ProbeCommunicationException
@@ -315,7 +319,7 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
                     if (topic == null)
                     {
                         topic = new Topic { Name = symbol.TopicName, IsSubscribed = false };
-                        Current_Broker.Topic_Members.Add(topic);
+                        lock (Current_Broker.Topic_Members) Current_Broker.Topic_Members.Add(topic);
                     }
 
                     topic.AddUpdateControlRequest(_uList);
@@ -354,7 +358,7 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
                         if (topic == null)
                         {
                             topic = new Topic { Name = symbol.TopicName, IsSubscribed = false };
-                            Current_Broker.Topic_Members.Add(topic);
+                            lock (Current_Broker.Topic_Members) Current_Broker.Topic_Members.Add(topic);
                         }
 
                         //Topic no subscribed?
@@ -394,9 +398,9 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
                 String Buffer = String.Empty;
                 if (Regex.Match(dataType, @"(?i)(byte|char)").Success)
                 {
-                    if (dataType.Contains("sign"))
+                    if (dataType.Contains("sign") && !dataType.Contains("unsi"))
                     {
-                        Buffer = Convert.ToSByte(valueToWrite[0]).ToString();
+                        Buffer = unchecked((sbyte)valueToWrite[0]).ToString();
                     }
                     else
                     {
@@ -469,7 +473,7 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
                         {
                             String[] topics = new string[] { topic.Name };
 
-                            topic.Updates_List.Clear();
+                            lock (topic.Updates_List) topic.Updates_List.Clear();
                             Client.Unsubscribe(topics);
 
                             topic.IsSubscribed = false;
@@ -486,7 +490,9 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
 
                     if (!String.IsNullOrEmpty(received))
                     {
-                        foreach (Topic topic in Current_Broker.Topic_Members)
+                        Topic[] topicsSnapshot;
+                        lock (Current_Broker.Topic_Members) topicsSnapshot = Current_Broker.Topic_Members.ToArray();
+                        foreach (Topic topic in topicsSnapshot)
                         {
                             if (topic.Name.Equals(e.Topic))
                             {
@@ -569,14 +575,16 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
 
             internal void Update(String msg)
             {
-                foreach (UpdateControlRequest _uRequest in Updates_List)
+                UpdateControlRequest[] requests;
+                lock (Updates_List) requests = Updates_List.ToArray();
+                foreach (UpdateControlRequest _uRequest in requests)
                 {
                     ProbeSymbol symbol = _uRequest.Symbol;
                     if (symbol != null)
                     {
                         //Get Name and value
                         String nameToGet = symbol.Name;
-                        String valueToGet = Regex.Match(msg, Regex.Escape(nameToGet) + "\"?\\s*:\\s*\"?([^\",}]+)").Groups[1].Value;
+                        String valueToGet = Regex.Match(msg, "(?<![^\\s{,\"])" + Regex.Escape(nameToGet) + "\"?\\s*:\\s*\"?([^\",}]+)").Groups[1].Value;
 
                         //Convert value
                         if (!String.IsNullOrEmpty(valueToGet))
@@ -597,7 +605,7 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
                 {
                     if (!Updates_List.Any(u => u.ObjectToUpdate == _uRequest.ObjectToUpdate))
                     {
-                        Updates_List.Add(_uRequest);
+                        lock (Updates_List) Updates_List.Add(_uRequest);
                     }
                 }
             }
@@ -629,7 +637,7 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
                 byte[] valueTemp = null;
                 if (Regex.Match(dataType, @"(?i)(byte|char)").Success)
                 {
-                    if (dataType.Contains("sign"))
+                    if (dataType.Contains("sign") && !dataType.Contains("unsi"))
                     {
                         sbyte result;
                         if (sbyte.TryParse(valueToGet, out result))
