@@ -271,8 +271,13 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.AnalogDevices
                     // the full chunks.
                     CheckForPendingBytesInSplittedSymbosl(originalSymbol, spaceAvailable, spaceRequested, originalSymbolPacketResult, numSymbolsPulled, processorId);
 
-                    // A chunk that returned nothing is skipped rather than failing the read, so
-                    // the byte array can be shorter than the symbol.
+                    // A chunk that returned nothing fails the read, so the byte array always
+                    // matches the symbol size.
+                    if (originalSymbolPacketResult.Count != (int)spaceRequested)
+                    {
+                        symbolUpdate = null;
+                        return false;
+                    }
                     SymbolUpdate output = Common.Common.CreateSymbolUpdate(originalSymbol, originalSymbolPacketResult.ToArray());
 
                     symbolUpdate = output;
@@ -300,9 +305,8 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.AnalogDevices
 
                 if (!pendingBytes.Equals(0))
                 {
-                    // The remainder starts after the chunks that actually succeeded, not after the
-                    // planned count.
-                    uint memoryAddress = originalSymbol.MemoryAddress + (uint)(spaceAvailable * splitsCount);
+                    // The remainder starts after the planned count of full chunks.
+                    uint memoryAddress = originalSymbol.MemoryAddress + (uint)(spaceAvailable * Math.Floor(spaceRequested / spaceAvailable));
                     int sizeToRead = pendingBytes;
                     NumBytesSent += sizeToRead;
                     TX_Count++;
