@@ -194,6 +194,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS
             if (Wrapper.DisconnectFromTarget(out _))
             {
                 SetStatusBarMessage(Caltalix.Ucprobe.Common.Settings.AppSettings.MessagePosition.Position_7, $"{Settings.SelectedDebugger.DeviceProduct} is disconnected.", false);
+                _allowCommunication = false;
                 return true;
             }else          
                 return false;
@@ -291,15 +292,18 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS
             // back. For example, offset 2 with size 2 overwrites bytes 2..3 of the first word.
             Array.Copy(contents, 0L, dataToWrite, memoryOffset, symbolSize);
 
-            // Only the first 4 bytes are turned into the word that gets written. Bytes that fall
-            // past the first word are not sent by this call.
-            var uBytesToWrite = BitConverter.ToUInt32(dataToWrite, 0);
-
-            // A single word write at the aligned address. The errorCode comes from the wrapper
-            // when this fails.
-            if (!Wrapper.WriteIntoTarget(alignmedMemoryAddress, uBytesToWrite, out errorCode))
+            // Each covering word is turned into a value and written back in turn.
+            for (int it = 0; it < count4Alignment; it++)
             {
-                return false;
+                var uBytesToWrite = BitConverter.ToUInt32(dataToWrite, it * TRANSFER_SIZE);
+
+                // A single word write at the aligned address. The errorCode comes from the wrapper
+                // when this fails.
+                if (!Wrapper.WriteIntoTarget(alignmedMemoryAddress, uBytesToWrite, out errorCode))
+                {
+                    return false;
+                }
+                alignmedMemoryAddress += 4;
             }
 
             errorCode = RDDI_DAP_ERROR_CODE.RDDI_SUCCESS;
