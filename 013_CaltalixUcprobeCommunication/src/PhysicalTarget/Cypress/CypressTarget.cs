@@ -288,7 +288,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.Cypress
       int checkPortState = Cypress_Interface.IsPortOpen(out status, out strError);
       if (SUCCEEDED(checkPortState))
       {
-        return true;
+        return status != 0;
       }
       ManagerCypressError(strError);
       return false;
