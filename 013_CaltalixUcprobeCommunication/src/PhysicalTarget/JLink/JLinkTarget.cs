@@ -55,6 +55,8 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.JLink
     /// </summary>
     private volatile bool _communicationAllowed;
 
+    private volatile string _driverError;
+
     #region PROPERTIES
 
     private Jlink_API JlinkAPI { get; set; }
@@ -118,6 +120,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.JLink
           {
             IntPtr ptr = (IntPtr) source;
             // A pending driver error blocks every access, and nothing is counted.
+            ThrowPendingDriverError();
             if (JlinkAPI.HasErrorCommand() != 0)
             {
               symbolUpdate = null;
@@ -184,6 +187,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.JLink
         fixed (byte* source = buffer)
         {
           IntPtr ptr = (IntPtr) source;
+          ThrowPendingDriverError();
           if (JlinkAPI.HasErrorCommand() != 0)
           {
             return false;
@@ -217,6 +221,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.JLink
       if (JlinkAPI.SetDllPath(DllFilePath, out errMsg, out errTitle))
       {
         JlinkAPI.ClrErrorCommand();
+        _driverError = null;
         // Handlers are kept on JlinkAPI so the delegates stay referenced while the driver may call
         // them.
         JlinkAPI.OpenExJLinkErrFnctCommand = JLinkErrHandler;
@@ -334,12 +339,22 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.JLink
     }
 
     /// <summary>
-    /// Every driver error becomes a ProbeCommunicationException thrown from this callback.
+    /// A driver error is kept here and thrown as a ProbeCommunicationException by the next Read or
+    /// Write, since an exception must not cross the driver's native frames.
     /// </summary>
     private void JLinkErrHandler(IntPtr err_msg)
     {
-      var err_value = Jlink_API.ExtensionMethods.ToStr(err_msg);
-      ThrowErrorMessage("JLink Driver Error", err_value);
+      _driverError = Jlink_API.ExtensionMethods.ToStr(err_msg);
+    }
+
+    private void ThrowPendingDriverError()
+    {
+      var err_value = _driverError;
+      if (err_value != null)
+      {
+        _driverError = null;
+        ThrowErrorMessage("JLink Driver Error", err_value);
+      }
     }
 
     /// <summary>
