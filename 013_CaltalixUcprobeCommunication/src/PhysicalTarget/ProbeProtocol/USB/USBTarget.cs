@@ -195,7 +195,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.USB
                         this._timeOutOcurred += 1;
 
                         // Verify if the max number of timeouts occurred was reached before disconnect from the target
-                        if (this._timeOutOcurred <= this.TimeOut)
+                        if (this._timeOutOcurred <= this.TimeOut / DEFAULT_USB_TIMEOUT)
                         {
                             SetStatusBarMessage(MessagePosition.ThirdLeft, "Reconnecting");
                             // Reconnecting swallows the exception, so the method falls through and
@@ -230,7 +230,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.USB
                         this._timeOutOcurred += 1;
 
                         // Verify if the max number of timeouts occurred was reached before disconnect from the target
-                        if (this._timeOutOcurred <= this.TimeOut)
+                        if (this._timeOutOcurred <= this.TimeOut / DEFAULT_USB_TIMEOUT)
                         {
                             SetStatusBarMessage(MessagePosition.ThirdLeft, "Reconnecting");
                             OnTimedOutOccured(usbException);
