@@ -589,7 +589,6 @@ namespace Caltalix.Ucprobe.Controls.Common
         /// <param name="command">Command which contains Target and Action fields.</param>
         private void PerformAdd_Oscilloscope_ScreenAction(ControlDispatcherRequestCommand command)
         {
-            command.Oscilloscope_Screen.DeleteScreen();
             OscilloscopeScreens.Add(command.Oscilloscope_Screen);
             command.Oscilloscope_Screen = null;
         }
@@ -626,7 +625,6 @@ namespace Caltalix.Ucprobe.Controls.Common
 
         private void PerformAdd_MemoryDump_ScreenAction(ControlDispatcherRequestCommand command)
         {
-            command.MemoryDumpScreen.DeleteScreen();
             MemoryDumpScreens.Add(command.MemoryDumpScreen);
             command.MemoryDumpScreen = null;
         }
