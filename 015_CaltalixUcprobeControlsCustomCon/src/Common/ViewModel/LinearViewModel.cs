@@ -234,9 +234,9 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel
         {
             get
             {
-                // The getter returns the shared gauge default, not the field, so the value written
-                // by the setter is not what bindings or the saved XML read back.
-                return CustomControl.DefaultDecimalPlaces_Gauges;
+                // The getter returns the field, so the value written by the setter is what
+                // bindings and the saved XML read back.
+                return decimalPlaces;
             }
             set
             {
@@ -410,7 +410,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel
             // A null ScalingFormat removes the attribute instead of writing an empty one.
             xDefinitions.SetAttributeValue("ScalingFormat", ScalingFormat);
             xDefinitions.SetAttributeValue("LeadingZeroes", LeadingZeroes);
-            // Saves the getter's shared default, not the value last set.
+            // Saves the value last set.
             xDefinitions.SetAttributeValue("DecimalPlaces", DecimalPlaces);
 
             xDefinitions.SetAttributeValue("Width", ControlView.Width);
@@ -505,8 +505,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel
             ScalingFormat = CustomControl.DefaultScaleFormat;
 
             LeadingZeroes = CustomControl.DefaultLeadingZeroes;
-            // Goes through the setter, so the field holds the default even though the getter never
-            // reads it.
+            // Goes through the setter, so the field holds the default that the getter reads.
             DecimalPlaces = CustomControl.DefaultDecimalPlaces_Gauges;
         }
 
