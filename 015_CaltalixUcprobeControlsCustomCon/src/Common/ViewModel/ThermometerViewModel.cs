@@ -241,14 +241,12 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel
         {
             get
             {
-                // Always returns the gauge default, so the stored value is never read back and the
-                // saved XML always holds the default.
-                return CustomControl.DefaultDecimalPlaces_Gauges;
+                // Returns the stored value, which is also what the saved XML holds.
+                return decimalPlaces;
             }
             set
             {
-                // Compared against the field, so notifications can fire while the getter still
-                // reports the default.
+                // Compared against the field; an equal value raises no notification.
                 if (decimalPlaces != value)
                 {
                     decimalPlaces = value;
@@ -472,7 +470,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel
             ScalingOffset = CustomControl.DefaultOffsetValue;
             ScalingFormat = CustomControl.DefaultScaleFormat;
             LeadingZeroes = CustomControl.DefaultLeadingZeroes;
-            // Reaches only the field; DecimalPlaces still reads back as the default.
+            // Stored in the field, so DecimalPlaces reads back as the default until changed.
             DecimalPlaces = CustomControl.DefaultDecimalPlaces_Gauges;
         }
         #endregion
