@@ -60,7 +60,7 @@ namespace Foo
             string stringValue = (string)value;
             double number = 0;
             if (stringValue != null
-                && !double.TryParse(stringValue, out number))
+                && !double.TryParse(stringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out number) && !double.TryParse(stringValue, out number))
             {
                 // Unparsable text leaves the source unchanged instead of writing a bad value.
                 return (Binding.DoNothing);
