@@ -414,9 +414,8 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.CustomXYGraph.ViewModel
                             }
                         }
 
-                        // The lengths must match because InitDefaultValues sizes the series from a
-                        // single array. A longer partner array would index past the pre-filled
-                        // slots.
+                        // The lengths must match because element i of one array is plotted
+                        // against element i of the other.
                         if (serie.SymbolForXAxis.GetArrayTotalLength() != serie.SymbolForYAxis.GetArrayTotalLength())
                         {
                             ConfigurationError = true;
@@ -1041,15 +1040,21 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.CustomXYGraph.ViewModel
             {
                 case PlotMode.Burst:
                     // The series is sized from whichever configured symbol is a whole array, with
-                    // X checked first. In the index-table case, only one axis has an array, and
-                    // that array sets the length.
+                    // X checked first. When both axes hold whole arrays, the longer array sets the
+                    // length.
                     if (CurrentSerie.SymbolForXAxisConfigured && CurrentSerie.SymbolForXAxis.IsArray && !CurrentSerie.SymbolForXAxis.IsAnArrayElement)
                     {
-                        // Create a FIFO DataSeries with capacity equal to the X-Array total length plus and extra element to differentiate when you need to wrap to zero
-                        xyValues.FifoCapacity = CurrentSerie.SymbolForXAxis.GetArrayTotalLength() + 1;
+                        var length = CurrentSerie.SymbolForXAxis.GetArrayTotalLength();
+                        if (CurrentSerie.SymbolForYAxisConfigured && CurrentSerie.SymbolForYAxis.IsArray && !CurrentSerie.SymbolForYAxis.IsAnArrayElement)
+                        {
+                            length = Math.Max(length, CurrentSerie.SymbolForYAxis.GetArrayTotalLength());
+                        }
+
+                        // Create a FIFO DataSeries with capacity equal to the longest array total length plus and extra element to differentiate when you need to wrap to zero
+                        xyValues.FifoCapacity = length + 1;
 
                         // Append values to the DataSeries
-                        for (var index = 0; index < CurrentSerie.SymbolForXAxis.GetArrayTotalLength(); index++)
+                        for (var index = 0; index < length; index++)
                         {
                             xyValues.Append(0.0, 0.0);
                         }
