@@ -187,7 +187,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
         {
             double value;
 
-            if (Double.TryParse(dataValue.ToString(CultureInfo.InvariantCulture), out value))
+            if (Double.TryParse(dataValue.ToString(CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
             {
                 double memoryAddresses = value;
                 double samplingFrequency = CurrentSamplingFrequency;
@@ -280,7 +280,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
         {
             double value;
 
-            if (Double.TryParse(dataValue.ToString(CultureInfo.InvariantCulture), out value))
+            if (Double.TryParse(dataValue.ToString(CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
             {
                 double memoryAddresses = value;
                 double samplingFrequency = CurrentSamplingFrequency;
