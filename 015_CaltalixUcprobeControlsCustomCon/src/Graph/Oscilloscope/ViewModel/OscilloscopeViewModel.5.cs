@@ -515,6 +515,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
                 {
                     // Channels is indexed from zero while channel indexes start at 1, so index - 1
                     // selects the channel whose status changed.
+                    selectedChannel.IsTriggerSource = false;
                     Channels[index - 1].IsTriggerSource = true;
                 }
                 else
