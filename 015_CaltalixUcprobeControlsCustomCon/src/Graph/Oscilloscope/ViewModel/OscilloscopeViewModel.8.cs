@@ -310,11 +310,6 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
                 if (fileName != null && Regex.IsMatch(fileName + ".csv", @"(.+)_\d{3}\.csv"))
                 {
                     fileName = Regex.Match(fileName + ".csv", @"(.+)_\d{3}\.csv").Groups[1].Value;
-
-                    if (File.Exists(fileDir + Path.DirectorySeparatorChar + fileName + ".csv"))
-                    {
-                        File.Delete(fileDir + Path.DirectorySeparatorChar + fileName + ".csv");
-                    }
                 }
 
                 var directoryName = Path.GetDirectoryName(lastUsedFileName);
@@ -417,7 +412,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel
 
                         foreach (var channelItem in currentValues)
                         {
-                            currentValue.Add(channelItem.Value[i].ToString());
+                            currentValue.Add(channelItem.Value[i].ToString(CultureInfo.InvariantCulture));
                         }
 
                         lines.Add(string.Format(CsvFormat, GetSampleTime(baseDateTime, i), string.Join(",", currentValue)));
