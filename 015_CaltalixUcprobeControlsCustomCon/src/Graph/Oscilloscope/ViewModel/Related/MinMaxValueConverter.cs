@@ -12,12 +12,12 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.Oscilloscope.ViewModel.
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             var stringValue = string.Empty;
-            // Any other number of values gives an empty string. Non-string items make the cast
-            // throw.
+            // Any other number of values gives an empty string. Non-string items are shown as
+            // empty.
             if (values.Length == 2)
             {
-                var maxValue = (string)values[0];
-                var minValue = (string) values[1];
+                var maxValue = values[0] as string;
+                var minValue = values[1] as string;
                 stringValue = maxValue + " / " + minValue;
             }
 
