@@ -189,7 +189,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.Model
         {
             // Updates are turned back on before stopping, so the graph never stays frozen after
             // Stop, whatever SetUpdateAllowed(false) was set earlier.
-            xyGraphBase.SetUpdateAllowed(true);
+            SetUpdateAllowed(true);
 
             _timer.Stop();
 
