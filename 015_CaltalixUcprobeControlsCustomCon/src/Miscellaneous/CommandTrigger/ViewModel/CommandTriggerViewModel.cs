@@ -108,7 +108,10 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CommandTrigger.
 
 		public void StopExecuting()
 		{
-			isAnimatingView = false;
+			Dispatcher.BeginInvoke(new Action(() =>
+			{
+				isAnimatingView = false;
+			}));
 		}
 
 		public void Arm()
@@ -400,6 +403,8 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CommandTrigger.
 
 			var task = Task.Factory.StartNew(() =>
 			{
+				try
+				{
 				foreach (var taskToExecute in taskToExecuteClone)
 				{
 					System.Threading.Thread.Sleep(taskToExecute.DelayTime);
@@ -467,8 +472,12 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CommandTrigger.
 							throw new NotSupportedException();
 					}
 				}
-				StopExecuting();
-				IsExecuting = false;
+				}
+				finally
+				{
+					StopExecuting();
+					IsExecuting = false;
+				}
 			});
 		}
 
