@@ -114,7 +114,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.CompassControl.
             // for example, going from 350 to 10 gives a = -340 and b = 20, so the needle moves
             // +20.
             Double a = (actualValue - angle) % 360;
-            Double b = (actualValue - 360 - angle) % 360;
+            Double b = a > 0 ? a - 360 : a + 360;
 
             Double angle_to_add;
             if (Math.Abs(a) < Math.Abs(b))
