@@ -335,10 +335,10 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
                         case CfgDataType.Real:
                             try
                             {
-                                // Parsing uses the current culture, so the decimal separator
-                                // depends on the user's settings; a 4-byte real is written as a
+                                // Parsing uses the invariant culture, so the decimal separator
+                                // is always a dot; a 4-byte real is written as a
                                 // single-precision float.
-                                var v = float.Parse(symbolToSendToTarget.ParsedSymbol.ValueToWrite);
+                                var v = float.Parse(symbolToSendToTarget.ParsedSymbol.ValueToWrite, CultureInfo.InvariantCulture);
                                 symbolToSendToTarget.DataToWrite = BitConverter.GetBytes(v);
                             }
                             catch
@@ -388,7 +388,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
                             try
                             {
                                 // An 8-byte real is written as a double.
-                                var v = Double.Parse(symbolToSendToTarget.ParsedSymbol.ValueToWrite);
+                                var v = Double.Parse(symbolToSendToTarget.ParsedSymbol.ValueToWrite, CultureInfo.InvariantCulture);
                                 symbolToSendToTarget.DataToWrite = BitConverter.GetBytes(v);
                             }
                             catch
