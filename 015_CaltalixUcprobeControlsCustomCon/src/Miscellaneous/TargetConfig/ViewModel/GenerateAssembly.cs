@@ -47,7 +47,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
             File.WriteAllText("prog.cs" , code);
             CompilerResults results = compiler.CompileAssemblyFromFile(parameters, "prog.cs");
 
-            var errors  = results.Errors.Cast<CompilerError>().ToList();
+            var errors  = results.Errors.Cast<CompilerError>().Where(x => !x.IsWarning).ToList();
             if ( errors.Count == 0 )
                 return results.CompiledAssembly;
 
@@ -243,7 +243,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
                   symPath = symPath +"," + replacement;
 
                 return string.Format("_____Program._____Write( string.Format({0}) , {1}, {2} , \"{3}\" )", symPath, value, 
-                    IEnumerableToString(GetAllParents(fileFullPath)) , comments);
+                    IEnumerableToString(GetAllParents(fileFullPath)) , comments.Replace("\\", "\\\\").Replace("\"", "\\\""));
             });
 
             //2. Preprocess all reads
@@ -380,7 +380,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
 
             //sometime the Path.Combine produces results like c:\folder\sub\..\home.c, it would be better make it presentable
             //by pushing \.. and its sister left side folder away
-            for (string temp1 = Regex.Replace( temp , @"[^\\]+\\\.\./" , "")  ; temp1 != temp ; temp = temp1, temp1 = Regex.Replace( temp , @"[^\\]+\\\.\./" , "") );
+            for (string temp1 = Regex.Replace( temp , @"[^\\]+\\\.\.[\\/]" , "")  ; temp1 != temp ; temp = temp1, temp1 = Regex.Replace( temp , @"[^\\]+\\\.\.[\\/]" , "") );
             
             return temp;
         }
