@@ -190,6 +190,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
             // from SemPause so that it can reach an abort check.
             if (isProgramExecuting)
             {
+                abortProgram = true;
                 if (isInPause)
                 {
                     try
@@ -198,7 +199,6 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
                     }
                     catch { }
                 }
-                abortProgram = true;
             }
             IsRunning = false;
             // Resets every leaf row to waiting, so the next start shows no stale results. Group
@@ -301,6 +301,11 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
                 if (Debugger.IsAttached)
                 {
                     Debugger.Break();
+                }
+                if (update != null && update.Symbol != null && update.Symbol.Name == "wait_wait")
+                {
+                    this.onReadValue = null;
+                    try { semOnRead.Release(); } catch { }
                 }
             }
         }
