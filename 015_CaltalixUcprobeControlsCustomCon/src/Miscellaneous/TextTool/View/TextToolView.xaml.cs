@@ -88,7 +88,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TextTool.View
             // The text is cleared and then restored around the change of decorations, so the
             // existing text is drawn again with the new decorations.
             var value = txtValue.Text;
-            txtValue.TextDecorations.Clear(); 
+            txtValue.TextDecorations = null;
             txtValue.Text = string.Empty;
             txtValue.TextDecorations = textDecorationCollection;  
             txtValue.Text = value;
