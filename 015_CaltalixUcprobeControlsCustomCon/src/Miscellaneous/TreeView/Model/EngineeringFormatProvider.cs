@@ -35,6 +35,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TreeView.Model
                 // /////////////////////////////////////////////////////////////////// 
                 // STEP 2: Attempt to convert the input value to a numeric value. 
                 // /////////////////////////////////////////////////////////////////// 
+                if (arg == null) return String.Empty;
                 TypeConverter tc = TypeDescriptor.GetConverter(arg);
                 if (tc.CanConvertTo(typeof(double)))
                 {
