@@ -397,7 +397,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TreeView.Model
             {
                 if (symbolSize == 1)
                 {
-                    result = DataValue[0].ToString(CultureInfo.InvariantCulture);
+                    result = format == TreeViewModel.TreeFormat.Hexadecimal ? "0x" + DataValue[0].ToString("X2") : unchecked((sbyte)DataValue[0]).ToString(CultureInfo.InvariantCulture);
                 }
             }
             #endregion
@@ -566,15 +566,15 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TreeView.Model
                     case TreeViewModel.TreeFormat.Hexadecimal:
                         if (Symbol.SizeInBytes == 1)
                         {
-                            result = "0x" + dataValue.ToString("X2");
+                            result = "0x" + CommonTools.ByteToUnsignedInt(DataValue, symbolSize).ToString("X2");
                         }
                         else if (Symbol.SizeInBytes == 2)
                         {
-                            result = "0x" + dataValue.ToString("X4");
+                            result = "0x" + CommonTools.ByteToUnsignedInt(DataValue, symbolSize).ToString("X4");
                         }
                         else
                         {
-                            result = "0x" + dataValue.ToString("X8");
+                            result = "0x" + CommonTools.ByteToUnsignedInt(DataValue, symbolSize).ToString("X8");
                         }
                         break;
                     case TreeViewModel.TreeFormat.Octal:
@@ -624,15 +624,15 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TreeView.Model
                     case TreeViewModel.TreeFormat.Hexadecimal:
                         if (Symbol.SizeInBytes == 1)
                         {
-                            result = "0x" + dataValue.ToString("X2");
+                            result = "0x" + CommonTools.ByteToUnsignedInt(DataValue, symbolSize).ToString("X2");
                         }
                         else if (Symbol.SizeInBytes == 2)
                         {
-                            result = "0x" + dataValue.ToString("X4");
+                            result = "0x" + CommonTools.ByteToUnsignedInt(DataValue, symbolSize).ToString("X4");
                         }
                         else
                         {
-                            result = "0x" + dataValue.ToString("X8");
+                            result = "0x" + CommonTools.ByteToUnsignedInt(DataValue, symbolSize).ToString("X8");
                         }
                         break;
                     case TreeViewModel.TreeFormat.Octal:
