@@ -86,16 +86,21 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Model
                 {
                     throw new NotFiniteNumberException();
                 }
-                // Works on the long's two's complement, so for negative values the bits above the
-                // width are all set; clearing one there leaves the value out of range and the
-                // setter clamps it.
-                BitArray bits = new BitArray(BitConverter.GetBytes(valueNumeric));
+                // Works on the unsigned form within the width (as SetByte does), so the sign bit
+                // is handled as an ordinary bit and converted back to signed afterwards.
+                BitArray bits = new BitArray(BitConverter.GetBytes(valueNumeric < 0 ? valueNumeric - MinValue - MinValue : valueNumeric));
                 bits[index] = value;
                 byte[] resByteArray = new byte[8];
                 bits.CopyTo(resByteArray, 0);
                 
+                long ret = BitConverter.ToInt64(resByteArray, 0);
+                if (ret > MaxValue)
+                {
+                    // Back to signed: a result above MaxValue loses 2^(8*numberOfBytes).
+                    ret = (ret + MinValue) + MinValue;
+                }
                 // Goes through the property so the result is clamped and valueHex is refreshed.
-                ValueNumeric = BitConverter.ToInt64(resByteArray, 0);
+                ValueNumeric = ret;
             }
         }
 
