@@ -264,10 +264,10 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.ViewModel
 
             // if some property is new, create a copy 
             // replace the old one with it
-            if (sizeInBytes != control.NumberOfBytes ||
-                isSigned != control.IsSigned ||
-                showHexDisplay != control.IsHexDisplayVisible ||
-                showDecDisplay != control.IsDecimalDisplayVisible)
+            if (SizeInBytes != control.NumberOfBytes ||
+                IsSigned != control.IsSigned ||
+                ShowHexDisplay != control.IsHexDisplayVisible ||
+                ShowDecDisplay != control.IsDecimalDisplayVisible)
             {
 
                 BitControl cloned = null;
@@ -282,10 +282,13 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.ViewModel
                 }
 
                 mutliple = (sizeInBytes ?? 1.0 - control.NumberOfBytes) / control.NumberOfBytes;
-                cloned.NumberOfBytes = sizeInBytes ?? 1;
-                cloned.IsSigned = isSigned ?? false;
-                cloned.IsHexDisplayVisible = showHexDisplay ?? true;
-                cloned.IsDecimalDisplayVisible = showDecDisplay ?? true;
+                bool signedValue = IsSigned;
+                bool hexVisible = ShowHexDisplay;
+                bool decVisible = ShowDecDisplay;
+                cloned.NumberOfBytes = SizeInBytes;
+                cloned.IsSigned = signedValue;
+                cloned.IsHexDisplayVisible = hexVisible;
+                cloned.IsDecimalDisplayVisible = decVisible;
 
                 control.ReplaceControl(cloned);
                 // A replaced control needs time to appear in the diagram, so the value restore
