@@ -12,8 +12,8 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Views
     public partial class Bytes : ProbeUserControl
     { 
         /// <summary>
-        /// Upper bound on bytes for protection masks; GetDisabledBits always returns 8 * 7 = 56
-        /// flags however many bytes are shown.
+        /// Bytes covered by protection masks at least; GetDisabledBits returns 8 * 7 = 56
+        /// flags, or 8 per byte when more bytes are shown.
         /// </summary>
         private const int MAX_NUM_BYTES = 7;
 
@@ -37,7 +37,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Views
         public bool[] GetDisabledBits()
         {
             // Unused tail entries stay false; with two bytes only flags 0 to 15 are filled.
-            bool[] bits = new bool[8 * MAX_NUM_BYTES];
+            bool[] bits = new bool[Math.Max(8 * MAX_NUM_BYTES, 8 * byteControls.Length)];
             int idx = 0;
 
             for (int i = 0; i < byteControls.Length; i++)
