@@ -28,6 +28,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Views
 
         public event OnValueChangedEventHandler OnValueChanged;
         private Image[] commas;
+        private bool isLayoutDone;
 
         /// <summary>
         /// Layout is finished only on Loaded, because NumberOfBytes and IsSigned must already be
@@ -35,6 +36,12 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Views
         /// </summary>
         private void UserControlLoaded(object sender, RoutedEventArgs e)
         {
+            if (isLayoutDone)
+            {
+                return;
+            }
+            isLayoutDone = true;
+
             boxes = new List<SingleValueDisplay>();
             boxes.Add(b0);
             boxes.Add(b1);
