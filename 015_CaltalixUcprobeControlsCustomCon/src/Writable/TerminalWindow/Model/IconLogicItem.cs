@@ -79,7 +79,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TerminalWindow.Model
                         // happens to start with "http" loads from disk.
                         if (System.IO.File.Exists(path.Trim())) //C:\icon.png
                         {
-                            BitmapImage bitmap = new BitmapImage(new Uri(this.path.Trim()));
+                            BitmapImage bitmap = new BitmapImage(new Uri(System.IO.Path.GetFullPath(this.path.Trim())));
                             this.Icon = bitmap;
                         }
                         else if (Regex.Match(path.Trim(), "(?im)^http.+?\\.(png|jpg|gif)$").Success) //http://urlWithIconImage.png
