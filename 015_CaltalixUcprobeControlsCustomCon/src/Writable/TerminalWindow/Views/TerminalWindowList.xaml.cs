@@ -102,6 +102,8 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TerminalWindow.Views
         public void AppendMessageToLastItem(string msg)
         {
             // Appending changes only Message; no item is added to the list.
+            if (workingItem == null)
+                return;
             workingItem.Message += msg;
             this.listView1.ScrollIntoView(workingItem);
         }
