@@ -195,7 +195,8 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TerminalWindow.Views
                     {
                         if (historyIndex < -1)
                             historyIndex++;
-                        txtCommand.Text = tempHistory;
+                        if (tempHistory != null)
+                            txtCommand.Text = tempHistory;
                         return;
                     }
 
