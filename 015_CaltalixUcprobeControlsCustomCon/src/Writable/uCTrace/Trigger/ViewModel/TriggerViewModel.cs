@@ -359,9 +359,8 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.uCTrace.Trigger.View
                     Base_TraceTrigs_Trig_NamePtr,
                     Base_TraceTrigs_Trig_Armed,
                     Base_TraceTrigs_Trig_Status
-                        }.Where(x=>string.IsNullOrEmpty(x.MemoryAddressInHex) || 
-                        System.Text.RegularExpressions.Regex.Match(x.MemoryAddressInHex,"(?i)n/a").Success).FirstOrDefault()
-                    != null)
+                        }.Any(x=>x == null || string.IsNullOrEmpty(x.MemoryAddressInHex) || 
+                        System.Text.RegularExpressions.Regex.Match(x.MemoryAddressInHex,"(?i)n/a").Success))
                 {
                     //Show the error indicator if there's any symbol missing.
                     ((this.ControlView as TriggerView).errorTriggerControl1).Visibility = System.Windows.Visibility.Visible;
