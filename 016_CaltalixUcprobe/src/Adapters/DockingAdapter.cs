@@ -16,11 +16,19 @@ namespace Caltalix.Ucprobe.Adapters
 
         protected override void Adapt(IRegion region, DockingManager regionTarget)
         {
-            // On every change the whole view list is rescanned and only missing elements are
-            // added; removed views are never taken out of the manager.
+            // On every change removed views are taken out of the manager, then the whole view
+            // list is rescanned and only missing elements are added.
             region.Views.CollectionChanged +=
                 (s, e) =>
                     {
+                        if (e.OldItems != null)
+                        {
+                            foreach (FrameworkElement element in e.OldItems)
+                            {
+                                regionTarget.Children.Remove(element);
+                            }
+                        }
+
                         // The cast throws if a view that is not a FrameworkElement is added to the
                         // region.
                         foreach (FrameworkElement element in region.Views.Cast<FrameworkElement>())
