@@ -116,6 +116,11 @@ namespace Caltalix.Ucprobe.Adapters
             // ToList takes a copy first, since removing panes while enumerating would change the
             // sequence being walked.
             this.regionTarget.EnumeratePanes().ToList().ForEach(p => p.RemoveFromParent());
+            // Panes the user moved into another group keep their place; adding them here would throw.
+            foreach (RadDocumentPane element in this.region.Views.OfType<RadDocumentPane>().Where(p => p.Parent == null))
+            {
+                this.regionTarget.Items.Add(element);
+            }
         }
     }
 }
