@@ -109,9 +109,17 @@ namespace Caltalix.Ucprobe.Adapters
 
         private void ResetRegion(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // A reset removes the individual panes, not the groups, so empty groups can be left in
-            // the container.
-            this.regionTarget.EnumeratePanes().ToList().ForEach(p => p.RemoveFromParent());
+            // A reset removes the pane groups from the layout and adds the region's current groups
+            // back to this container.
+            this.regionTarget.EnumeratePanes().Select(p => p.Parent).OfType<RadPaneGroup>()
+                .Concat(this.regionTarget.Items.OfType<RadPaneGroup>())
+                .Distinct().ToList().ForEach(g => g.RemoveFromParent());
+
+            // Groups hosted outside this container keep their place; adding them here would throw.
+            foreach (RadPaneGroup paneGroup in this.region.Views.OfType<RadPaneGroup>().Where(g => g.Parent == null))
+            {
+                this.regionTarget.Items.Add(paneGroup);
+            }
         }
     }
 }
