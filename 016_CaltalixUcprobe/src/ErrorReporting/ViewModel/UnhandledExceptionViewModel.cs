@@ -224,7 +224,7 @@ namespace Caltalix.Ucprobe.ErrorReporting.ViewModel
             if (string.IsNullOrWhiteSpace(culture))
                 culture = "NULL";
             string innerException = "NULL";
-            if (exception.InnerException != null)
+            if (exception != null && exception.InnerException != null)
             {
                 innerException = exception.InnerException.ToString();
                 if (string.IsNullOrWhiteSpace(innerException))
@@ -243,9 +243,9 @@ namespace Caltalix.Ucprobe.ErrorReporting.ViewModel
             excData += "\r\n\r\nOsMajorVersion: " + model.OsMajorVersion ?? "NULL";
             excData += "\r\n\r\nOsMinorVersion: " + model.OsMinorVersion ?? "NULL";
             excData += "\r\n\r\nOsPlataform: " + model.OsPlataform ?? "NULL";
-            excData += "\r\n\r\nError Message: " + exception.Message ?? "NULL";
+            excData += "\r\n\r\nError Message: " + (exception != null ? exception.Message : null) ?? "NULL";
             excData += "\r\n\r\nInnerException: " + innerException;
-            excData += "\r\n\r\nStackTrace: " + exception.StackTrace ?? "NULL";
+            excData += "\r\n\r\nStackTrace: " + (exception != null ? exception.StackTrace : null) ?? "NULL";
 
             // Clipboard access can fail when another process holds it; the copy is then quietly
             // skipped.
