@@ -52,9 +52,9 @@ namespace Caltalix.Ucprobe.Tests.Symbols
             }
         }
 
-        static string CompileElf(string dwarf)
+        static string CompileElf(string dwarf, string cSource = CSource)
         {
-            string source = Write("app.c", CSource);
+            string source = Write("app.c", cSource);
             string elf = Path.Combine(Path.GetDirectoryName(source), "app.elf");
             Run("gcc", "-g " + dwarf + " -O0 -o \"" + elf + "\" \"" + source + "\"");
             return elf;
@@ -118,6 +118,19 @@ namespace Caltalix.Ucprobe.Tests.Symbols
             Assert.Equal(2, y.SizeInBytes);
             Assert.Equal(originAddress + 4, y.MemoryAddress);
             Assert.Same(y, all["origin.y"]);
+        }
+
+        [Fact]
+        public void ElfTwoDimensionalArrayKeepsItsDeclaredDimensionOrder()
+        {
+            string elf = CompileElf("-gdwarf-4", "int grid[2][3];\nint main(void) { return grid[1][2]; }\n");
+            Dictionary<string, ProbeSymbol> all;
+
+            ProbeSymbol root = Parse(FileType.ELF_File, elf, out all);
+
+            ProbeSymbol grid = Child(Assert.Single(root.SubSymbols), "grid");
+            Assert.Equal("int [2][3]", grid.DataType);
+            Assert.Equal(new[] { 2, 3 }, grid.ArrayDimensions);
         }
 
         [Fact]
