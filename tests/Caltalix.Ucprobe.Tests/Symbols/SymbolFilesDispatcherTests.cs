@@ -192,6 +192,25 @@ namespace Caltalix.Ucprobe.Tests.Symbols
         }
 
         [Fact]
+        public void CustomSymbolFileGivesFullPathsInNestedGroups()
+        {
+            string csf = Write("custom.csf",
+                "<CustomSymbols>\r\n" +
+                "  <GroupOfSymbols><GroupName>motor</GroupName>\r\n" +
+                "    <GroupOfSymbols><GroupName>axis</GroupName><Symbols>\r\n" +
+                "      <Symbol><Name>speed</Name><DataType Size=\"4\">int</DataType><MemoryAddress>0x20000010</MemoryAddress></Symbol>\r\n" +
+                "    </Symbols></GroupOfSymbols>\r\n" +
+                "  </GroupOfSymbols>\r\n</CustomSymbols>\r\n");
+            Dictionary<string, ProbeSymbol> all;
+
+            ProbeSymbol root = Parse(FileType.CSF_File, csf, out all);
+
+            ProbeSymbol axis = Assert.Single(Child(root, "motor").SubSymbols);
+            Assert.Equal("motor.axis", axis.Path);
+            Assert.Equal("motor.axis.speed", Assert.Single(axis.SubSymbols).Path);
+        }
+
+        [Fact]
         public void CustomSymbolFileWithAnotherRootIsRefused()
         {
             string csf = Write("custom.csf", "<Symbols><Symbol><Name>speed</Name></Symbol></Symbols>");
