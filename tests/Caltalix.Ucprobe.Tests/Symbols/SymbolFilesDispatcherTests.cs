@@ -246,6 +246,23 @@ namespace Caltalix.Ucprobe.Tests.Symbols
         }
 
         [Fact]
+        public void SfrFileWithLineFeedsGivesOnePeripheralPerSection()
+        {
+            string sfr = Write("stm.sfr",
+                "; Timer Group\n" +
+                "sfr = \"TIM_CR\", \"Memory\", 0x40000000, 4, base=16\n" +
+                "; Uart Group\n" +
+                "sfr = \"UART_DR\", \"Memory\", 0x40001000, 4, base=16\n");
+            Dictionary<string, ProbeSymbol> all;
+
+            ProbeSymbol root = Parse(FileType.SFR_File, sfr, out all);
+
+            Assert.Equal(new[] { "Timer", "Uart" }, root.SubSymbols.Select(s => s.Name));
+            Assert.Equal("TIM_CR", Assert.Single(Child(root, "Timer").SubSymbols).Name);
+            Assert.Equal("UART_DR", Assert.Single(Child(root, "Uart").SubSymbols).Name);
+        }
+
+        [Fact]
         public void SvdFileGivesPeripheralsRegistersAndFields()
         {
             string svd = Write("demo.svd",
