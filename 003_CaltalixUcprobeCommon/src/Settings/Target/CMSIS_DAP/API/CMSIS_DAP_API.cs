@@ -865,11 +865,13 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
                 return ret;
 
             // Write DRW-Register:
-            var ptrData = BitConverter.GetBytes(value);
+            var ptrData = new List<Byte>();
+            for (var i = 0; i < nMany >> 2; i++)
+                ptrData.AddRange(BitConverter.GetBytes(value));
             // The transfer count is in words, so nMany 0x10 gives four DRW writes. Register 0x07
             // is the DRW slot that WriteAP would reach as 4 + (0x0C >> 2). The same 32-bit value
             // is written to every word.
-            ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_RegWriteRepeat_Command(DeviceHandle, DAP_Ix, nMany >> 2, 0x07, ptrData);
+            ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_RegWriteRepeat_Command(DeviceHandle, DAP_Ix, nMany >> 2, 0x07, ptrData.ToArray());
             ret = RDDI_DAP_CheckStatus(ret);
 
             if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)            
