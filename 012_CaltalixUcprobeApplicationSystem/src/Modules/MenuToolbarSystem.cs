@@ -115,7 +115,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         public override void OpenWorkspace()
         {
             // The result stays None when nothing needs saving, so the open dialog still appears.
-            // Only an explicit Cancel stops the open.
+            // An explicit Cancel stops the open, and so does a Save whose Save As is cancelled.
             ConfirmSaveWorkspaceWindow.WindowResult result = ConfirmSaveWorkspaceWindow.WindowResult.None;
             
             if (ApplicationSystem.PersistanceDispatcher.WorkspaceNeedsToBeSaved)
@@ -123,6 +123,10 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                 // The confirm window's Closed handler saves on a Save result before this returns.
                 // That save finishes before the new file is chosen.
                 result = ShowWindowToConfirmSaveOverTheWorkspace();
+                if (result == ConfirmSaveWorkspaceWindow.WindowResult.Save && !ApplicationSystem.PersistanceDispatcher.IsWorkspaceSaved)
+                {
+                    result = ConfirmSaveWorkspaceWindow.WindowResult.Cancel;
+                }
             }
 
             if (result != ConfirmSaveWorkspaceWindow.WindowResult.Cancel)
@@ -447,7 +451,10 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
                         break;
                     case ConfirmSaveWorkspaceWindow.WindowResult.Save:
                         ApplicationSystem.MenuToolbarSystem.SaveWorkspace();
-                        AddDefaultWorkspace();
+                        if (ApplicationSystem.PersistanceDispatcher.IsWorkspaceSaved)
+                        {
+                            AddDefaultWorkspace();
+                        }
                         break;
                     case ConfirmSaveWorkspaceWindow.WindowResult.None:
                     case ConfirmSaveWorkspaceWindow.WindowResult.DontSave:
