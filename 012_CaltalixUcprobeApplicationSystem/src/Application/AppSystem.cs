@@ -531,6 +531,12 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application
                 {
                     case ConfirmSaveWorkspaceWindow.WindowResult.Save:
                         MenuToolbarSystem.SaveWorkspace();
+                        // A cancelled Save As keeps the main window open, as Cancel does.
+                        if (!PersistanceDispatcher.IsWorkspaceSaved)
+                        {
+                            confirmSaveWorkspaceWindow.CancelEvent.Cancel = true;
+                            break;
+                        }
                         ShutDownApplication(confirmSaveWorkspaceWindow.CancelEvent);
                         break;
                     case ConfirmSaveWorkspaceWindow.WindowResult.Cancel:
