@@ -35,5 +35,19 @@ namespace Caltalix.Ucprobe.Tests.Common
             service.Deregister(second);
             Assert.Equal("Ch2", service.Register(new Item("Graph")));
         }
+
+        [Fact]
+        public void FreeingTheFirstNameDoesNotHandOutOneStillInUse()
+        {
+            var service = new Caltalix.Ucprobe.Common.NamingService.NamingService();
+            var first = new Item("Graph");
+            var second = new Item("Graph");
+            first.Name = service.Register(first);
+            second.Name = service.Register(second);
+
+            service.Deregister(first);
+
+            Assert.NotEqual(second.Name, service.Register(new Item("Graph")));
+        }
     }
 }
