@@ -45,9 +45,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.AllSock
         /// </summary>
         public IAwarenessScreenPart ViewModelReference
         {
-            // The getter casts to SemaphoresViewModel, so a different IAwarenessScreenPart
-            // assigned here reads back as null.
-            get { return DataContext as SemaphoresViewModel; }
+            get { return DataContext as IAwarenessScreenPart; }
             set { DataContext = value; }
         }
         #endregion Properties 
