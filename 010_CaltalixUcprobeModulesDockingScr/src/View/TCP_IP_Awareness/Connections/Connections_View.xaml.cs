@@ -32,7 +32,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness.Connect
         /// </summary>
         public IAwarenessScreenPart ViewModelReference
         {
-            get { return DataContext as ViewModel.KernelAwarenessScreen.Semaphores.SemaphoresViewModel; }
+            get { return DataContext as IAwarenessScreenPart; }
             set { DataContext = value; }
         }
     }
