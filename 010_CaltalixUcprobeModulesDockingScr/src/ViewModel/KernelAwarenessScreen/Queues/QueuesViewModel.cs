@@ -173,6 +173,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         if (Rows.Count != newCount)
                         {
                             Reset();
+                            return;
                         }
                     }
 
