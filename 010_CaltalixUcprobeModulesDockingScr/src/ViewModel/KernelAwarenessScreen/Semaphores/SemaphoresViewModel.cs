@@ -259,6 +259,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         if (Rows.Count != num)
                         {
                             Reset();
+                            return;
                         }
                     }
 
