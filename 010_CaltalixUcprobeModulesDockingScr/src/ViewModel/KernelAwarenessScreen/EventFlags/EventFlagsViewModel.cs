@@ -322,6 +322,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         if (Rows.Count != newDetectedRowsCount)
                         {
                             Reset();
+                            return;
                         }
                     }
 
