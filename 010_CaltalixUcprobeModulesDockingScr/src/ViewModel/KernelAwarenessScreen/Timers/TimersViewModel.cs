@@ -250,6 +250,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                             if (Rows.Count != newRowsCount)
                             {
                                 Reset();
+                                return;
                             }
                         }
 
