@@ -237,7 +237,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         // Stop/Start. Reset does nothing until a Start has found all required
                         // symbols.
                         if (Rows.Count != newTaskCount)
+                        {
                             Reset();
+                            return;
+                        }
                     }
                     // OSTaskQty is asked for again after every reply, so the count is polled for
                     // as long as the screen runs.
