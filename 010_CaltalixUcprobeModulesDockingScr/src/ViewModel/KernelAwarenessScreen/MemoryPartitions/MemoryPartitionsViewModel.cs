@@ -206,7 +206,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         // A mismatch restarts the whole screen through Stop and Start, and all
                         // flags and the linked-list state are cleared.
                         if (Rows.Count != newRowsCount)
+                        {
                             Reset();
+                            return;
+                        }
                             
                     }
                     AskForAwarenessFeatureCount();
