@@ -297,8 +297,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
         private string GetOSEventPtrFormattedValue()
         {
             object objOSEventPtr = Definitions.GetFormattedValue(OSEventPtrType, OSEventPtrSize, OSEventPtr);
-            int ptr;
-            if (!int.TryParse(objOSEventPtr.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out ptr))
+            uint ptr;
+            if (!uint.TryParse(objOSEventPtr.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out ptr))
             {
                 ptr = 0;
             }
