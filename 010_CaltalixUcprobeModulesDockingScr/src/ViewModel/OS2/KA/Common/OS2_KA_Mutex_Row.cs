@@ -440,11 +440,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
         private string GetOSEventPtrFormattedValue()
         {
             string _formattedValue;
-            int _result;
+            uint _result;
             var value = Definitions.GetFormattedValue(OSEventPtrType, OSEventPtrSize, OSEventPtr, false);
 
-            // Values that do not parse as int become 0. For a pointer, that means an empty cell.
-            if (!int.TryParse(value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out _result))
+            // Values that do not parse as uint become 0. For a pointer, that means an empty cell.
+            if (!uint.TryParse(value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out _result))
             {
                 _result = 0;
             }
