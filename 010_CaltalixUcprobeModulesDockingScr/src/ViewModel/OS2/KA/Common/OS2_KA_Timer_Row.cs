@@ -363,10 +363,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 		/// <returns></returns>
 		private string GetCallbackFormattedValue()
 		{
-			int callbackAux;
+			uint callbackAux;
 			// The callback and its argument are pointers, so they print with four hex digits for a
 			// 2-byte pointer size and eight otherwise; zero still prints as an address here.
-			if (!Int32.TryParse(Definitions.GetFormattedValue(CallbackType, CallbackSize, Callback, false).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out callbackAux))
+			if (!UInt32.TryParse(Definitions.GetFormattedValue(CallbackType, CallbackSize, Callback, false).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out callbackAux))
 				callbackAux = 0;
 			if (this.OSPtrSize == 2)
 				return "0x" + callbackAux.ToString("X4");
@@ -380,8 +380,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 		/// <returns></returns>
 		private string GetCallbackArgFormattedValue()
 		{
-			int callbackArgAux;
-			if (!Int32.TryParse(Definitions.GetFormattedValue(CallbackArgType, CallbackArgSize, CallbackArg, false).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out callbackArgAux))
+			uint callbackArgAux;
+			if (!UInt32.TryParse(Definitions.GetFormattedValue(CallbackArgType, CallbackArgSize, CallbackArg, false).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out callbackArgAux))
 				callbackArgAux = 0;
 			if (this.OSPtrSize == 2)
 				return "0x" + callbackArgAux.ToString("X4");
