@@ -413,9 +413,9 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Semaphores
                 }
                 else if (OSPtrSizeValue == 4)
                 {
-                    // With 4-byte pointers the low 32 bits are kept and read as signed, so an
-                    // address at or above 0x80000000 is stored as a negative long.
-                    awarenessObjectAddress = (Int32)awarenessObjectAddress;
+                    // With 4-byte pointers the low 32 bits are kept and read as unsigned, so an
+                    // address at or above 0x80000000 stays positive.
+                    awarenessObjectAddress = (UInt32)awarenessObjectAddress;
                 }
                 // update.Value must hold at least configuredRowsCount * Awareness_Object_Size
                 // bytes, or Array.Copy throws. If the size has not arrived yet it is 0, every
