@@ -260,8 +260,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.EventFlags
                 else if (OSPtrSizeValue == 4)
                 {
                     // On a 32-bit target the address is cut to 32 bits. A value at or above
-                    // 0x80000000 becomes a negative long after this cast.
-                    symbolMemoryAddress = (int)symbolMemoryAddress;
+                    // 0x80000000 stays positive after this cast.
+                    symbolMemoryAddress = (uint)symbolMemoryAddress;
                 }
 
                 // The copy needs update.Value to hold at least configuredRowsCount times
