@@ -412,7 +412,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.MsgQ
                 }
                 else if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize4_ValueInBytes)
                 {
-                    symbolsmemAddr = (int) symbolsmemAddr;
+                    symbolsmemAddr = (uint) symbolsmemAddr;
                 }
 
                 // This throws if the table value holds fewer than configuredRowsCount entries of
