@@ -390,7 +390,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mailboxes
                 }
                 else if (OSPtrSizeValue == 4)
                 {
-                    symbolMemoryAddress = (int) symbolMemoryAddress;
+                    symbolMemoryAddress = (uint) symbolMemoryAddress;
                 }
 
                 // This throws if the update holds fewer than configuredRowsCount *
