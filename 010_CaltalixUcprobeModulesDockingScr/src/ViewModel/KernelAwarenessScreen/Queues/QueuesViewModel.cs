@@ -197,7 +197,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     // The head pointer is read as 4 little-endian bytes, which assumes a 32-bit
                     // target address.
                     _genericLinkedList.CurrentElementMemoryAddress = BitConverter.ToUInt32(update.Value, 0);
-                    AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, update.Symbol.Device_Id, update.Symbol.Processor_Id);
+                    // Before the structure size is known the element would be read with size 0 and never
+                    // come back, so the pointer is asked for again. Before this run's count, the pointer
+                    // is a reply left over from the run before a Reset and is not repeated.
+                    if (AwarenessCount_SymbolName_Configured && !AwarenessStructureSize_SymbolName_Configured)
+                        AskForInitialPointer();
+                    else
+                        AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, update.Symbol.Device_Id, update.Symbol.Processor_Id);
                     return;
                 }
                 else if (update.Symbol.Name.Equals(NextTCBRequestIdentifier)) // Block to read the received structure + next TCB response
