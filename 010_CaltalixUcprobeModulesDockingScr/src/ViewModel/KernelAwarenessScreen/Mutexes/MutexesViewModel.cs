@@ -238,7 +238,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     // The walk is a chain of requests. Each element is read at its address, its
                     // name strings are resolved, and only then is the next element asked for. See
                     // the ResolvedDbgName case in SetUpdateForStructureMembers.
-                    AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, update.Symbol.Device_Id, update.Symbol.Processor_Id);
+                    // Before the structure size is known the element would be read with size 0 and never
+                    // come back, so the pointer is asked for again. Before this run's count, the pointer
+                    // is a reply left over from the run before a Reset and is not repeated.
+                    if (AwarenessCount_SymbolName_Configured && !AwarenessStructureSize_SymbolName_Configured)
+                        AskForInitialPointer();
+                    else
+                        AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, update.Symbol.Device_Id, update.Symbol.Processor_Id);
                 }
                 else if (update.Symbol.Name.Equals(NextTCBRequestIdentifier))
                 {
