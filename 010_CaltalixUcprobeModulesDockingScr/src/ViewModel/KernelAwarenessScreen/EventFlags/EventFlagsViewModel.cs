@@ -348,8 +348,14 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                             // The pointer is read as 4 bytes, so this walk assumes 32-bit target
                             // addresses; an update shorter than 4 bytes makes BitConverter throw.
                             _genericLinkedList.CurrentElementMemoryAddress = BitConverter.ToUInt32(update.Value, 0);
-                            AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, update.Symbol.Device_Id,
-                                              update.Symbol.Processor_Id);
+                            // Before the structure size is known the element would be read with size 0 and never
+                            // come back, so the pointer is asked for again. Before this run's count, the pointer
+                            // is a reply left over from the run before a Reset and is not repeated.
+                            if (AwarenessCount_SymbolName_Configured && !AwarenessStructureSize_SymbolName_Configured)
+                                AskForInitialPointer();
+                            else
+                                AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, update.Symbol.Device_Id,
+                                                  update.Symbol.Processor_Id);
                         }
                         else
                             if (update.Symbol.Name.Equals(NextTCBRequestIdentifier))
