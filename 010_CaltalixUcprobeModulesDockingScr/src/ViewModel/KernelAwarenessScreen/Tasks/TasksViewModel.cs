@@ -305,7 +305,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     // Each new head pointer restarts the walk at row 0.
                     currentRowIx = 0;
                     _genericLinkedList.CurrentElementMemoryAddress = BitConverter.ToUInt32(update.Value, 0);
-                    AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, update.Symbol.Device_Id, update.Symbol.Processor_Id);
+                    // Before the structure size is known the element would be read with size 0 and never
+                    // come back, so the pointer is asked for again. Before this run's count, the pointer
+                    // is a reply left over from the run before a Reset and is not repeated.
+                    if (AwarenessCount_SymbolName_Configured && !AwarenessStructureSize_SymbolName_Configured)
+                        AskForInitialPointer();
+                    else
+                        AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, update.Symbol.Device_Id, update.Symbol.Processor_Id);
                 }
                 else
                 {
