@@ -482,10 +482,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 		{
 			if ((StkPtrType != null) && (StkPtr != null))
 			{
-				int stkPtrValueAux;
-				if(! Int32.TryParse(Definitions.GetFormattedValue(StkPtrType, OSPtrSize, StkPtr, false).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out stkPtrValueAux))
+				uint stkPtrValueAux;
+				if(! UInt32.TryParse(Definitions.GetFormattedValue(StkPtrType, OSPtrSize, StkPtr, false).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out stkPtrValueAux))
 					stkPtrValueAux = 0;
-				integerValue = stkPtrValueAux;
+				integerValue = (int)stkPtrValueAux;
 				// A 2-byte pointer size prints four hex digits and any other size eight, for
 				// example 0x1234 against 0x00001234.
 				if (this.OSPtrSize == 2)
@@ -505,10 +505,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 		{
 			if ((StkBaseType != null) && (StkBase != null))
 			{
-				int stkBaseValueAux;
-				if (!Int32.TryParse(Definitions.GetFormattedValue(StkBaseType, OSPtrSize, StkBase, false).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out stkBaseValueAux))
+				uint stkBaseValueAux;
+				if (!UInt32.TryParse(Definitions.GetFormattedValue(StkBaseType, OSPtrSize, StkBase, false).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out stkBaseValueAux))
 					stkBaseValueAux = 0;
-				integerValue = stkBaseValueAux;
+				integerValue = (int)stkBaseValueAux;
 				if (this.OSPtrSize == 2)
 					return "0x" + stkBaseValueAux.ToString("X4");
 				else
@@ -547,13 +547,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 		{
 			if ((StkBottomType != null) && (StkBottom != null))
 			{
-				int stkBottomValueAux;
-				if (!Int32.TryParse(Definitions.GetFormattedValue(StkBottomType, OSPtrSize, StkBottom, false).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out stkBottomValueAux))
+				uint stkBottomValueAux;
+				if (!UInt32.TryParse(Definitions.GetFormattedValue(StkBottomType, OSPtrSize, StkBottom, false).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out stkBottomValueAux))
 					stkBottomValueAux = 0;
 				// We do not need to multiply with StkWidth because is a
 				// memory address, and this way is already in bytes.
 				// This is not the number of entries or used memory
-				return stkBottomValueAux; 
+				return (int)stkBottomValueAux; 
 			}
 			else
 			{
