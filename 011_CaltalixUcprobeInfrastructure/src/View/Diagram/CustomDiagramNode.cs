@@ -503,7 +503,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram
                 var result = node.Attribute("RotateAngle").Value;
 
                 double rotateAngle;
-                if (!string.IsNullOrEmpty(result) && double.TryParse(result, out rotateAngle))
+                if (!string.IsNullOrEmpty(result) && double.TryParse(result, NumberStyles.Float, CultureInfo.InvariantCulture, out rotateAngle))
                 {
                     this.RotateAngle = rotateAngle;
                 }
@@ -605,7 +605,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram
             double th;
             if (thickness != null &&
                 !string.IsNullOrEmpty(thickness.Value) &&
-                double.TryParse(thickness.Value, out th))
+                double.TryParse(thickness.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out th))
             {
                 Thickness = th;
             }
@@ -636,7 +636,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram
             double op;
             if (opacity != null &&
                 !string.IsNullOrEmpty(opacity.Value) &&
-                double.TryParse(opacity.Value, out op))
+                double.TryParse(opacity.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out op))
             {
                 Opacity = op;
             }
@@ -759,7 +759,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram
                 try
                 {
                     TypeConverter converter = new ThicknessConverter();
-                    System.Windows.Thickness margin = (System.Windows.Thickness)converter.ConvertFromString(lblMargin);
+                    System.Windows.Thickness margin = (System.Windows.Thickness)converter.ConvertFromInvariantString(lblMargin);
 
                     this.LabelMargin = margin;
                 }
