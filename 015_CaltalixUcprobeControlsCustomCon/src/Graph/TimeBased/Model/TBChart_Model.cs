@@ -166,7 +166,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Graph.TimeBased.Model
             //==============================
             // Init IsUpdateAllowed to true.
             //==============================
-            xyGraphBase.SetUpdateAllowed(true);
+            SetUpdateAllowed(true);
         }
 
         //-------------------------
