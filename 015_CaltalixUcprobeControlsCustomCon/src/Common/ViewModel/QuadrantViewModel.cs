@@ -146,13 +146,9 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel
             }
         }
 
-        /// <summary>
-        /// The getter always returns the gauge default, so a value assigned here is kept but never
-        /// read back or saved.
-        /// </summary>
         public int DecimalPlaces
         {
-            get { return CustomControl.DefaultDecimalPlaces_Gauges; }
+            get { return decimalPlaces; }
             set
             {
                 if (decimalPlaces != value)
