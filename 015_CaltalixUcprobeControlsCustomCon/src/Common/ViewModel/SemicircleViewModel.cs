@@ -245,14 +245,10 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel
         {
             get
             {
-                // The getter always returns the gauge default, so a value stored by the setter
-                // never comes back out; GetXMLStructure therefore always writes the default.
-                return CustomControl.DefaultDecimalPlaces_Gauges;
+                return decimalPlaces;
             }
             set
             {
-                // Compared against the backing field, not the getter, so a change notification can
-                // fire while DecimalPlaces still reads the default.
                 if (decimalPlaces != value)
                 {
                     decimalPlaces = value;
@@ -486,7 +482,6 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Common.ViewModel
             ScalingOffset = CustomControl.DefaultOffsetValue;
             ScalingFormat = CustomControl.DefaultScaleFormat;
             LeadingZeroes = CustomControl.DefaultLeadingZeroes;
-            // Stores only into the field; the getter returns the default regardless.
             DecimalPlaces = CustomControl.DefaultDecimalPlaces_Gauges;
         }
         #endregion
