@@ -131,6 +131,75 @@ namespace Caltalix.Ucprobe.Tests.Communication
         }
 
         [Fact]
+        public void WritesAnUnsignedAndASignedChar()
+        {
+            var memory = new Dictionary<string, string>();
+            var board = new MqttClient("127.0.0.1", port, false, MqttSslProtocols.None, null, null);
+            board.MqttMsgPublishReceived += (s, e) =>
+            {
+                var pair = Regex.Match(Encoding.UTF8.GetString(e.Message), "\"(\\w+)\":\"([^\"]*)\"");
+                lock (memory) memory[pair.Groups[1].Value] = pair.Groups[2].Value;
+            };
+            board.Connect("board", null, null, false, 0, false, null, null, true, 60);
+            board.Subscribe(new[] { "board/chars" }, new byte[] { 1 });
+            Assert.True(Until(() => { lock (brokerLog) return brokerLog.ToString().Contains("board 1 board/chars"); }));
+
+            var dispatcher = App.SymbolsDispatcherTests.Started(new CloudOnlySettings());
+            var send = SendSymbolsToSymbolsDispatcher.Instance;
+
+            // One-byte variables: an unsigned one above 127 and a negative signed one.
+            var level = Variable("board/chars", "Level", "unsigned char");
+            var offset = Variable("board/chars", "Offset", "signed char");
+            level.SizeInBytes = offset.SizeInBytes = 1;
+            send.SendSymbolsToCommunications(level, null, "AUX",
+                TargetTaskType.TaskType.Write, 0, Definitions.GetByteInformation(level, 200));
+            send.SendSymbolsToCommunications(offset, null, "AUX",
+                TargetTaskType.TaskType.Write, 0, Definitions.GetByteInformation(offset, -5));
+            Assert.True(Until(() => { lock (memory) return memory.ContainsKey("Level") && memory.ContainsKey("Offset"); }));
+            Assert.Equal("200", memory["Level"]);
+            Assert.Equal("-5", memory["Offset"]);
+
+            dispatcher.Stop();
+            board.Disconnect();
+        }
+
+        [Fact]
+        public void ASubscribedTopicIsSubscribedAgainAfterTheBrokerRestarts()
+        {
+            var link = Link();
+            CommCapabilities capabilities;
+            Assert.True(link.OpenTarget(out capabilities));
+            var temperature = Variable("board/temperature", "Temperature", "int");
+            link.Read(Request(temperature));
+            Assert.True(Until(() => { lock (brokerLog) return brokerLog.ToString().Contains("ucprobe 1 board/temperature"); }));
+
+            // The broker goes down and comes back on the same port, without the old subscriptions.
+            broker.Kill();
+            broker.WaitForExit(5000);
+            Assert.True(Until(() => !link.IsTargetOpened()));
+            var restartLog = new StringBuilder();
+            var restarted = new Process { StartInfo = new ProcessStartInfo("mosquitto", "-c " + Path.Combine(folder, "mosquitto.conf")) { UseShellExecute = false, RedirectStandardError = true } };
+            restarted.ErrorDataReceived += (s, e) => { lock (restartLog) restartLog.AppendLine(e.Data); };
+            restarted.Start();
+            restarted.BeginErrorReadLine();
+            try
+            {
+                Assert.True(Until(() => { try { using (new TcpClient("127.0.0.1", port)) return true; } catch (SocketException) { return false; } }));
+
+                // The next read connects again and must subscribe to the topic on the new session.
+                link.Read(Request(temperature));
+                Assert.True(Until(() => { lock (restartLog) return restartLog.ToString().Contains("ucprobe 1 board/temperature"); }));
+                link.CloseTarget();
+            }
+            finally
+            {
+                restarted.Kill();
+                restarted.WaitForExit(5000);
+                restarted.Dispose();
+            }
+        }
+
+        [Fact]
         public void UnreachableBrokerRaisesAProbeCommunicationError()
         {
             broker.Kill();
