@@ -34,6 +34,11 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Views
         /// </summary>
         private void UserControlLoaded(object sender, RoutedEventArgs e)
         {
+            // Loaded fires again when the control is put back into the tree; the layout, the
+            // value and the mouse handlers are set up only once.
+            if (boxes != null)
+                return;
+
             this.maxIndex = NumberOfBytes * 2;
 
             boxes = new List<SingleValueDisplay>();
