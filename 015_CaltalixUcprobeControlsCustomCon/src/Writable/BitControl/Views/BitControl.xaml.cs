@@ -185,6 +185,11 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Views
         {
             LicenseDefinitions.ControlView_Loaded(this, this);
 
+            // Loaded fires again when the control is put back into the tree; the value and the
+            // handlers are set up only once.
+            if (CurValue != null)
+                return;
+
             bytesContrl.IsSigned = IsSigned;
             bytesContrl.NumberOfBytes = NumberOfBytes;
             bytesContrl.OnValueChanged += BytesContrlOnValueChanged;
