@@ -476,7 +476,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
                 valueToWrite = "\"" + valueToWrite + "\"";
             }
             else
-                valueToWrite = valueToWrite.ToString();
+                valueToWrite = Convert.ToString(valueToWrite, System.Globalization.CultureInfo.InvariantCulture);
 
             symbolToSendToTarget = new SymbolToSendToTarget() { Status = ParsedSymbolStatus.WaitingForSymbol, DataToWriteType = CfgDataType.Undefined, Group = curChild.Group, IsRead = false };
 
