@@ -42,6 +42,16 @@ namespace Caltalix.Ucprobe.Tests.Controls
         }
 
         [Fact]
+        public void SettingTheSignBitWrapsInsteadOfSaturating()
+        {
+            var value = new CustomInt(1, true) { ValueNumeric = -1 };
+            value[7] = false;
+            Assert.Equal(127, value.ValueNumeric);
+            value[7] = true;
+            Assert.Equal(-1, value.ValueNumeric);
+        }
+
+        [Fact]
         public void SettingAByteKeepsTheSign()
         {
             var value = new CustomInt(2, true) { ValueNumeric = 5 };
