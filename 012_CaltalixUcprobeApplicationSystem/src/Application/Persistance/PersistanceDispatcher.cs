@@ -1235,9 +1235,9 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
             Point location = new Point();
 
             double offsetXDouble, offsetYDouble; 
-            // Both offsets are parsed with the current culture. If either one fails, the node is
-            // placed at (0,0).
-            if ( Double.TryParse(offsetX,out offsetXDouble) && Double.TryParse(offsetY, out offsetYDouble))
+            // Both offsets are parsed in the invariant form the node saves them in. If either one
+            // fails, the node is placed at (0,0).
+            if ( Double.TryParse(offsetX, NumberStyles.Float, CultureInfo.InvariantCulture, out offsetXDouble) && Double.TryParse(offsetY, NumberStyles.Float, CultureInfo.InvariantCulture, out offsetYDouble))
             {
                 location = new Point(offsetXDouble, offsetYDouble);
             }
