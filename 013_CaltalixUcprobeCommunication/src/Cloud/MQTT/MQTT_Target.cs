@@ -601,7 +601,7 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
 
             internal void AddUpdateControlRequest(List<UpdateControlRequest> update_ToControlList)
             {
-                foreach (UpdateControlRequest _uRequest in update_ToControlList)
+                foreach (UpdateControlRequest _uRequest in update_ToControlList.ToArray())
                 {
                     if (!Updates_List.Any(u => u.ObjectToUpdate == _uRequest.ObjectToUpdate))
                     {
