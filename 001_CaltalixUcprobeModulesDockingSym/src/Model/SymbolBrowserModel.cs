@@ -112,11 +112,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.Model
       }
     }
 
-    /// <summary>
-    /// The view model's method name is spelled "UpdateLayuot", and this call must match that
-    /// spelling.
-    /// </summary>
-    public override void UpdateLayout(ApplicationState state) { SB_ViewModel.UpdateLayuot(state); }
+    public override void UpdateLayout(ApplicationState state) { SB_ViewModel.UpdateLayout(state); }
 
     public override void SetLayout(SettingsType settings) { SB_ViewModel.SetLayout(settings); }
 

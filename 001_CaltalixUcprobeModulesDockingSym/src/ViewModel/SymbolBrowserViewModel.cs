@@ -443,7 +443,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.ViewModel
         /// Only NotValid and Running change the view's enabled state; other states leave it as it
         /// is. The calls are skipped until the view has been created.
         /// </summary>
-        internal void UpdateLayuot(Definitions.ApplicationState state)
+        internal void UpdateLayout(Definitions.ApplicationState state)
         {
             switch (state)
             {

@@ -231,7 +231,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.Model
 
         public override void UpdateLayout(ApplicationState state)
         {
-            ViewModel.UpdateLayuot(state);
+            ViewModel.UpdateLayout(state);
         }
 
         public override void SwitchToScreen(string key)

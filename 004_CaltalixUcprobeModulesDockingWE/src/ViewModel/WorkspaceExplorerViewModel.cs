@@ -177,7 +177,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
         /// Keeps the explorer disabled while the application starts and enables it when it becomes
         /// ready; other states leave it as it is.
         /// </summary>
-        internal void UpdateLayuot(ApplicationState state)
+        internal void UpdateLayout(ApplicationState state)
         {
             switch (state)
             {

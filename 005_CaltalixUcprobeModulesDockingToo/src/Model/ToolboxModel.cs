@@ -50,7 +50,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.Model
         /// <param name="state"></param>
         public override void UpdateLayout(ApplicationState state)
         {
-            ViewModel.UpdateLayuot(state);
+            ViewModel.UpdateLayout(state);
         }
 
         /// <summary>

@@ -1319,7 +1319,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.ViewModel
         /// Enables or disables the palette from the connection state. Any other state leaves
         /// IsEnabled unchanged. Nothing happens if the view is not a Toolbox.
         /// </summary>
-        internal void UpdateLayuot(ApplicationState state)
+        internal void UpdateLayout(ApplicationState state)
         {
             switch (state)
             {

@@ -56,7 +56,7 @@ namespace Caltalix.Ucprobe.Modules.Menu.Model
 
         public override void UpdateLayout(ApplicationState state)
         {
-            ViewModel.UpdateLayuot(state);
+            ViewModel.UpdateLayout(state);
         }
 
         public override void SetFullScreenMode(bool isInFullScreenMode)

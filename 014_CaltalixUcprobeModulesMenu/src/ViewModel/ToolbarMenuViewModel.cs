@@ -167,7 +167,7 @@ namespace Caltalix.Ucprobe.Modules.Menu.ViewModel
         /// <summary>
         /// Started and Stopped switch the run state; other states leave it as it is.
         /// </summary>
-        internal void UpdateLayuot(ApplicationState state)
+        internal void UpdateLayout(ApplicationState state)
         {
             switch (state)
             {
