@@ -236,14 +236,14 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
             commands.Add(this.AddMemoryScreenCommand);
 
             this.AddKernelScreenCommand = new DelegateCommand<object>(
-                this.ExeuteAddKernelAwarenessScreenCommand,
+                this.ExecuteAddKernelAwarenessScreenCommand,
                 this.CanExecuteAddKernelAwarenessScreenCommand);
 
             commands.Add(this.AddKernelScreenCommand);
 
             this.AddOS2KernelScreenCommand = new DelegateCommand<object>(
                 this.ExecuteAddOS2KernelScreenCommand,
-                this.CaExecuteAddOS2KernelScreenCommand);
+                this.CanExecuteAddOS2KernelScreenCommand);
 
             commands.Add(this.AddOS2KernelScreenCommand);
 
@@ -611,7 +611,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
         /// Any argument whose text is "OS-V" picks the OSV screen type; null or any other value
         /// keeps the OS3 type. For example, a menu passing "OS-V" yields OSV_KernelAwareness.
         /// </summary>
-        private void ExeuteAddKernelAwarenessScreenCommand(object arg)
+        private void ExecuteAddKernelAwarenessScreenCommand(object arg)
         {
             var torcsMode = ScreenType.OS3KernelAwareness;
 
@@ -803,7 +803,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
             }
         }
 
-        private bool CaExecuteAddOS2KernelScreenCommand(object arg)
+        private bool CanExecuteAddOS2KernelScreenCommand(object arg)
         {
             return true;
         }
