@@ -613,11 +613,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
         /// </summary>
         private void ExecuteAddKernelAwarenessScreenCommand(object arg)
         {
-            var torcsMode = ScreenType.OS3KernelAwareness;
+            var screenType = ScreenType.OS3KernelAwareness;
 
             if (arg != null && arg.ToString().Equals("OS-V"))
             {
-                torcsMode = ScreenType.OSV_KernelAwareness;
+                screenType = ScreenType.OSV_KernelAwareness;
             }
 
             if (this.SelectedNode != null && this.SelectedNode.NodeType == NodeType.Screen)
@@ -629,7 +629,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
             // must be selected first; the selection may already have been cleared above.
             if (this.WorkspaceExplorerModel.CanAddKernelAwarenessScreen())
             {
-                this.WorkspaceExplorerModel.AddKernelAwarenessScreen(torcsMode);
+                this.WorkspaceExplorerModel.AddKernelAwarenessScreen(screenType);
 
                 this.NotifyWorkspaceChanged();
             }
@@ -637,7 +637,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
             {
                 var message = "Please select the symbol file from the symbol browser before adding the µC/OS-III Kernel Awareness Screen.";
 
-                if (torcsMode == ScreenType.OSV_KernelAwareness)
+                if (screenType == ScreenType.OSV_KernelAwareness)
                 {
                     message = "Please select the symbol file from the symbol browser before adding the Micriµm OS Kernel Screen. ";
                 }
@@ -737,11 +737,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
 
         private void Execute_Add_TCP_IP_Screen(object arg)
         {
-            var torcsMode = ScreenType.OS3TCP_IP_Awareness;
+            var screenType = ScreenType.OS3TCP_IP_Awareness;
 
             if (arg != null && arg.ToString().Equals("OS-V"))
             {
-                torcsMode = ScreenType.OSV_TCP_IP_Awareness;
+                screenType = ScreenType.OSV_TCP_IP_Awareness;
             }
 
             if (this.SelectedNode != null && this.SelectedNode.NodeType == NodeType.Screen)
@@ -753,7 +753,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
             // TCP/IP screen types and their messages.
             if (this.WorkspaceExplorerModel.CanAddTCP_IP_AwarenessScreen())
             {
-                this.WorkspaceExplorerModel.AddTCP_IP_AwarenessScreen(torcsMode);
+                this.WorkspaceExplorerModel.AddTCP_IP_AwarenessScreen(screenType);
 
                 this.NotifyWorkspaceChanged();
             }
@@ -761,7 +761,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
             {
                 var message = "Please select the symbol file from the symbol browser before adding the µC/TCP-IP Awareness screen.";
 
-                if (torcsMode == ScreenType.OSV_TCP_IP_Awareness)
+                if (screenType == ScreenType.OSV_TCP_IP_Awareness)
                 {
                     message = "Please select the symbol file from the symbol browser before adding the Micriµm OS Net (TCP/IP) screen.";
                 }
