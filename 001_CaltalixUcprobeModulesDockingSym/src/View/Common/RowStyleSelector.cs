@@ -6,7 +6,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.View.Common
 {
     public sealed class RowStyleSelector : StyleSelector
     {
-        public Style IsComplexTypeSyle { get; set; }
+        public Style IsComplexTypeStyle { get; set; }
         public Style IsArrayTypeStyle { get; set; }
         public Style IsSymbolFileStyle {get; set;}
         public Style NormalSymbolStyle {get;set;}
@@ -21,7 +21,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.View.Common
                 if (row.IsArray)
                     return IsArrayTypeStyle;
                 else if (row.IsStruct)
-                    return IsComplexTypeSyle;
+                    return IsComplexTypeStyle;
                 else if(row.IsSymbolFile)
                     return IsSymbolFileStyle;
             }
