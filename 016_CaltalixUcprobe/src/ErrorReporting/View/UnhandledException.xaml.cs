@@ -52,7 +52,7 @@ namespace Caltalix.Ucprobe.ErrorReporting.View
         private void BtnCopySummaryToCLipboard_Click(object sender, RoutedEventArgs e)
         {
             // ViewModel can be null here, in which case this call throws NullReferenceException.
-            ViewModel.CopyExcpetionToClipboard();
+            ViewModel.CopyExceptionToClipboard();
         }
 
         private void TextBlockMouseUp(object sender, MouseButtonEventArgs e)

@@ -211,7 +211,7 @@ namespace Caltalix.Ucprobe.ErrorReporting.ViewModel
         /// Relies on the model set by the constructor. Blank text fields are written as "NULL" so
         /// every label in the copied text has a value.
         /// </summary>
-        internal void CopyExcpetionToClipboard()
+        internal void CopyExceptionToClipboard()
         {
             var excData = "";
             string symbolFile = model.SymbolFile;
