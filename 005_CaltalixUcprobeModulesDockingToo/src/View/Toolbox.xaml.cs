@@ -136,13 +136,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.View
                     case DragStatus.DragComplete:
                         // If the payload was already replaced or is not a ProbeControl, it is
                         // passed on unchanged.
-                        var controlName = e.Options.Payload as ProbeControl;
-                        if (controlName != null)
+                        var probeControl = e.Options.Payload as ProbeControl;
+                        if (probeControl != null)
                         {
                             // At completion the receiver gets a plain string of the form
                             // "Type,IsDrawing", for example "Gauge,True", instead of the
                             // ProbeControl object; the receiver must split on the comma.
-                            e.Options.Payload = controlName.Type + "," + controlName.IsDrawing.ToString();
+                            e.Options.Payload = probeControl.Type + "," + probeControl.IsDrawing.ToString();
                         }
                         break;
                     case DragStatus.DropImpossible:
