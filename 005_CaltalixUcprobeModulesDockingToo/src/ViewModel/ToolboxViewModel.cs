@@ -66,8 +66,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.ViewModel
 
             category.Controls = GetControls(element);
 
-            var typeAttrib2 = element.Attribute("type");
-            category.Image = typeAttrib2 != null ? GetCategoryImage(typeAttrib2.Value) : null;
+            category.Image = typeAttrib != null ? GetCategoryImage(typeAttrib.Value) : null;
 
             var collapsedAttrib = element.Attribute("isCollapsed");
             // A missing isCollapsed attribute means collapsed. Any value other than "true" or
@@ -177,13 +176,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Toolbox.ViewModel
                 // controls use a bitmap icon.
                 if (isDrawing)
                 {
-                    var typeAttrib2 = element.Attribute("type");
-                    control.Shape_Path = typeAttrib2 != null ? GetControlPath(typeAttrib2.Value) : null;
+                    control.Shape_Path = typeAttrib != null ? GetControlPath(typeAttrib.Value) : null;
                 }
                 else
                 {
-                    var typeAttrib2 = element.Attribute("type");
-                    control.Image = typeAttrib2 != null ? GetControlImage(typeAttrib2.Value) : null;
+                    control.Image = typeAttrib != null ? GetControlImage(typeAttrib.Value) : null;
                 }
 
                 control.IsDrawing = isDrawing;
