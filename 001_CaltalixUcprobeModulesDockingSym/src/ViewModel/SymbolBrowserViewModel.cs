@@ -776,13 +776,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.ViewModel
         {
             if (CustomSymbols.Any())
             {
-                return Get_CustomSymbolsFilePath(fileName, isSaveAsCall);
+                return Get_CustomSymbolsXMLStructure(fileName, isSaveAsCall);
             }
 
             return null;
         }
 
-        private XElement Get_CustomSymbolsFilePath(string fileName, bool isSaveAsCall)
+        private XElement Get_CustomSymbolsXMLStructure(string fileName, bool isSaveAsCall)
         {
             var xRoot = new XElement("customSymbols");
 
