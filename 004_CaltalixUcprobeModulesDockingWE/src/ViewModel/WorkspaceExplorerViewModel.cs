@@ -875,10 +875,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.WE.ViewModel
 
                 // DeleteSelectNode already gathers the whole subtree into a list, so removing the
                 // node from the tree does not affect the enumeration that follows.
-                var screensToDeleteFromDictionay = this.DeleteSelectNode()
+                var screensToDeleteFromDictionary = this.DeleteSelectNode()
                     .Where(node => node.NodeType == NodeType.Screen);
 
-                foreach (var screen in screensToDeleteFromDictionay)
+                foreach (var screen in screensToDeleteFromDictionary)
                 {
                     this.WorkspaceExplorerModel.Delete(screen.UniqueID);
                 }
