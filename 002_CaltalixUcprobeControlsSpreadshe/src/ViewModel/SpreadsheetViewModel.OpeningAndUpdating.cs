@@ -32,7 +32,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
             var range = rangeInSymbolsDefinitions;
             // The name is pointed at column 2 of the row that holds the symbol definition, not at
             // the passed cell itself, so the defined name always resolves to that column's cell.
-            string rangeAddressLocal = range.Worksheet.Rows[range.Row].Columns[2].AddressLocal;
+            string rangeAddressLocal = range.Worksheet.Rows[range.Row].Columns[SymbolValueColumnIx].AddressLocal;
             // Brackets are not allowed in workbook names, so "arr[3]" becomes "arr_3";
             // GetSymbolToAddFromCurrentSpreadsheet splits on '_' to turn it back into an array
             // element.

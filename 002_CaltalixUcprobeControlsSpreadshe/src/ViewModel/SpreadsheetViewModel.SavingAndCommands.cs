@@ -299,11 +299,11 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 #region Start (Stop visible)
 
                 StartButtonEnabled = false;
-                StartButtonOpacity = 0.5;
+                StartButtonOpacity = OPACITY_DISABLED;
                 StopButtonEnabled = true;
-                StopButtonOpacity = 1;
+                StopButtonOpacity = OPACITY_ENABLED;
                 SnapshotButtonEnabled = true;
-                SnapshotButtonOpacity = 1.0;
+                SnapshotButtonOpacity = OPACITY_ENABLED;
                 if (MainSpreadsheetView != null) MainSpreadsheetView.InitAnimation();
                 StatusMessage = STARTED_STATUS;
 
@@ -314,11 +314,11 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 #region Stop (Start visible)
 
                 StartButtonEnabled = true;
-                StartButtonOpacity = 1.0;
+                StartButtonOpacity = OPACITY_ENABLED;
                 StopButtonEnabled = false;
-                StopButtonOpacity = 0.5;
+                StopButtonOpacity = OPACITY_DISABLED;
                 SnapshotButtonEnabled = false;
-                SnapshotButtonOpacity = 0.5;
+                SnapshotButtonOpacity = OPACITY_DISABLED;
                 if (MainSpreadsheetView != null) MainSpreadsheetView.StopAnimation();
                 StatusMessage = STOPPED_STATUS;
 

@@ -109,7 +109,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 {
                     rootSymbolRange.Value = member.Name;
                     //Add the indentation
-                    rootSymbolRange.InsertIndent(2 * level);
+                    rootSymbolRange.InsertIndent(IndentLevelFactor * level);
                 }
 
                 AddSymbolToSpreadsheet(member, symbolValueRange, false, isLoadingWorkspace, activeSheet, activeWorkbook, false);

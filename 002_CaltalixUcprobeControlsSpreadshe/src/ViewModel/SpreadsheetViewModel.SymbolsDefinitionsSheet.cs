@@ -31,15 +31,15 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 // Column 2 is the cell that shows the live value; the tracked SpreadsheetCell is
                 // bound to it.
                 Range lastRow =
-                    ( Range )SymbolsDefinitionsSheet.Rows[ symbolRow.Row ].Columns[ 2 ];
+                    ( Range )SymbolsDefinitionsSheet.Rows[ symbolRow.Row ].Columns[ SymbolValueColumnIx ];
                 var spreadsheetCell = new SpreadsheetCell( symbol, lastRow, ScreenId, this );
                 string name = SetCustomName( symbol, lastRow, activeWorkbook );
 
                 //Set cell custom name.
-                SymbolsDefinitionsSheet.Rows[ symbolRow.Row ].Columns[ 2 ].Value = string.Empty;
-                SymbolsDefinitionsSheet.Rows[ symbolRow.Row ].Columns[ 1 ].Value = name;
+                SymbolsDefinitionsSheet.Rows[ symbolRow.Row ].Columns[ SymbolValueColumnIx ].Value = string.Empty;
+                SymbolsDefinitionsSheet.Rows[ symbolRow.Row ].Columns[ CustomNameColumnIx ].Value = name;
 
-                SymbolsDefinitionsSheet.Rows[ symbolRow.Row ].Columns[ 3 ].Value = symbol.Path;
+                SymbolsDefinitionsSheet.Rows[ symbolRow.Row ].Columns[ SymbolPathColumnIx ].Value = symbol.Path;
                 Cells.Add( spreadsheetCell );
                 return name;
             }
@@ -126,7 +126,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
         {
             // This relies on the row layout written when the symbol is recorded: custom name in
             // column 1, value in column 2, path in column 3.
-            string name = ( cell.CellToUpdate.Worksheet.Rows[ cell.CellToUpdate.Row ].Columns[ 1 ] ).Value;
+            string name = ( cell.CellToUpdate.Worksheet.Rows[ cell.CellToUpdate.Row ].Columns[ CustomNameColumnIx ] ).Value;
             return name;
         }
 
