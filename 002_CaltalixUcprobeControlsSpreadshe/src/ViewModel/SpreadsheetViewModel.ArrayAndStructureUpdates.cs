@@ -117,7 +117,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                     int symbolSize = spreadsheetCell.Symbol.SizeInBytes2;
                     // Offset of the member inside the structure's bytes, e.g. member at 0x2008 in
                     // a structure at 0x2000 gives 8.
-                    uint offset = (uint)spreadsheetCell.Symbol.MemoryAddress - update.Symbol.MemoryAddress;
+                    uint offset = spreadsheetCell.Symbol.MemoryAddress - update.Symbol.MemoryAddress;
 
                     // Members that would read past the bytes received are skipped, e.g. offset 8
                     // with size 4 needs at least 12 bytes.

@@ -998,7 +998,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
         {
             if (!ExcelWrapper.IsExcelInstalled())
             {
-                return ((IControlViewModel)this).ControlModel;
+                return ControlModel;
             }
             // Excel is set non-interactive while the workbook is opened and the symbols are
             // restored, and re-enabled before the method returns. An exception in between skips
@@ -1065,7 +1065,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
 
             ExcelWrapper.ExcelApplication.Interactive = true;
 
-            return ((IControlViewModel)this).ControlModel;
+            return ControlModel;
         }
 
         /// <summary>
@@ -1079,7 +1079,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
         {
             IEnumerable<XElement> symbolNodes = symbols.Elements("symbol");
             List<ProbeSymbol> probeSymbols = new List<ProbeSymbol>();
-            SpreadsheetModel model = ((IControlViewModel)this).ControlModel as SpreadsheetModel;
+            SpreadsheetModel model = ControlModel as SpreadsheetModel;
 
             List<string> addedSymbols = new List<string>();
             if (model != null)
