@@ -435,9 +435,8 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel {
             {
                 ExcelWrapper.ExcelApplication.Interactive = false;
 
-                var cll = activeCell;
                 Range lastCell;
-                AddStructureFromStartCell(symbol, cll, activeSheet, activeWorkbook, out lastCell, isLoadingProcess);
+                AddStructureFromStartCell(symbol, activeCell, activeSheet, activeWorkbook, out lastCell, isLoadingProcess);
                 AddedSymbols.Add(symbol);
 
                 ExcelWrapper.ExcelApplication.Interactive = true;

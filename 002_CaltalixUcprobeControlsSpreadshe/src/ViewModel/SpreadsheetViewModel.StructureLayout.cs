@@ -134,9 +134,8 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 // row.
                 if (member.IsStruct && !member.IsArray)
                 {
-                    var level1 = level + 1;
                     Range nestedEndRange;
-                    AddStructureMembers(startCell, activeSheet, activeWorkbook, member, ref rowCount, level1, out nestedEndRange, baseMemoryAddress, isLoadingWorkspace);
+                    AddStructureMembers(startCell, activeSheet, activeWorkbook, member, ref rowCount, level + 1, out nestedEndRange, baseMemoryAddress, isLoadingWorkspace);
                     lastCell = activeSheet.Cells[rowStartRow + rowCount - 1, rowStartColumn + 2] as Range;
                 }
             }
