@@ -206,7 +206,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
 
                     if (arrayElementSymbol != null)
                     {
-                        AddStructureFromStartCell(arrayElementSymbol, (dynamic)actualCell, (Microsoft.Office.Interop.Excel.Worksheet)activeSheet, (Microsoft.Office.Interop.Excel.Workbook)activeWorkbook, out elementRange, false);
+                        AddStructureFromStartCell(arrayElementSymbol, actualCell, activeSheet, activeWorkbook, out elementRange, false);
                     }
 
                     //move pivot to next row
