@@ -1092,7 +1092,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                     XAttribute isCustomSymbolAttr = symbol.Attribute("IsCustomSymbol");
                     XAttribute mask_EnabledAttr = symbol.Attribute("Mask_Enabled");
                     XAttribute mask_Start_BitAttr = symbol.Attribute("Mask_Start_Bit");
-                    XAttribute mask_Mask_End_BitAttr = symbol.Attribute("Mask_End_Bit");
+                    XAttribute mask_End_BitAttr = symbol.Attribute("Mask_End_Bit");
 
                     if (pathAttribute == null)
                         pathAttribute = symbol.Attribute("path");
@@ -1154,7 +1154,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                                     arrayElementSymbol.IsPointer = symbolFromMemory.IsPointer;
                                     Definitions.SetDataStructureSymbolInSubSymbolsCollection(ref arrayElementSymbol, symbolFromMemory);
 
-                                    Set_CustomProperties(isCustomSymbolAttr, mask_EnabledAttr, mask_Start_BitAttr, mask_Mask_End_BitAttr, arrayElementSymbol);
+                                    Set_CustomProperties(isCustomSymbolAttr, mask_EnabledAttr, mask_Start_BitAttr, mask_End_BitAttr, arrayElementSymbol);
 
                                     // Symbols without a resolved address ("N/A") are skipped. The
                                     // raw path text is tracked so the same element saved twice is
@@ -1182,7 +1182,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                             {
                                 ProbeSymbol probeSymbol = model.GetSymbolInformationCommand(symbolPath, false, false);
                                 if (probeSymbol != null)
-                                    Set_CustomProperties(isCustomSymbolAttr, mask_EnabledAttr, mask_Start_BitAttr, mask_Mask_End_BitAttr, probeSymbol);
+                                    Set_CustomProperties(isCustomSymbolAttr, mask_EnabledAttr, mask_Start_BitAttr, mask_End_BitAttr, probeSymbol);
 
                                 // Address "N/A" means the symbol has no memory location to read,
                                 // so it is left out. The dedupe by path lets several saved members
@@ -1223,7 +1223,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                                 probeSymbol.SetArrayProperties(isAnArrayElement, index);
                             }
                             if (probeSymbol != null)
-                                Set_CustomProperties(isCustomSymbolAttr, mask_EnabledAttr, mask_Start_BitAttr, mask_Mask_End_BitAttr, probeSymbol);
+                                Set_CustomProperties(isCustomSymbolAttr, mask_EnabledAttr, mask_Start_BitAttr, mask_End_BitAttr, probeSymbol);
 
                             if (probeSymbol != null && !probeSymbol.MemoryAddressInHex.Equals("N/A"))
                             {
@@ -1244,7 +1244,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
         /// Copies the optional custom and bit-mask attributes onto a restored symbol. An attribute
         /// that is absent or does not parse leaves the symbol's current value unchanged.
         /// </summary>
-        private void Set_CustomProperties(XAttribute isCustomSymbolAttr, XAttribute mask_EnabledAttr, XAttribute mask_Start_BitAttr, XAttribute mask_Mask_End_BitAttr, ProbeSymbol symbol)
+        private void Set_CustomProperties(XAttribute isCustomSymbolAttr, XAttribute mask_EnabledAttr, XAttribute mask_Start_BitAttr, XAttribute mask_End_BitAttr, ProbeSymbol symbol)
         {
             //IsCustomSymbol
             bool isCustomSymbol;
@@ -1267,7 +1267,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
             }
             //Mask_End_Bit
             int mask_End_Bit;
-            if (mask_Mask_End_BitAttr != null && int.TryParse(mask_Mask_End_BitAttr.Value, out mask_End_Bit))
+            if (mask_End_BitAttr != null && int.TryParse(mask_End_BitAttr.Value, out mask_End_Bit))
             {
                 symbol.Mask_End_Bit = mask_End_Bit;
             }
