@@ -113,7 +113,7 @@ namespace Caltalix.Ucprobe.Symbols.Common.Definition
             if (IsArray)
             {
                 ArrayDimensions = new List<int>();
-                ArrayDimensions.Add((int)value.Count);
+                ArrayDimensions.Add(value.Count);
             }
 
             //Add top level structures and arrays to common collection
