@@ -105,8 +105,8 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.CDF
         private List<SymbolElem> Configure_UnCastSymbols(List<SymbolElem> cdf_Symbols)
         {
             // Parent Path
-            Action<SymbolElem> foo = null;
-            foo = (x) =>
+            Action<SymbolElem> setParentLinks = null;
+            setParentLinks = (x) =>
             {
                 if (string.IsNullOrEmpty(x.Path))
                 {
@@ -115,7 +115,7 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.CDF
                 foreach (var item in x.Children)
                 {
                     item.Parent = x;
-                    foo(item);
+                    setParentLinks(item);
                 }
                 return;
             };
@@ -125,24 +125,24 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.CDF
                 // paths unchanged.
                 item.Path = (item.Name ?? "").Replace(" ", "").Replace("/", "").Replace("\\", "");
                 // recurse
-                foo(item);
+                setParentLinks(item);
             }
 
             // Children Path
-            Action<SymbolElem> foo2 = null;
-            foo2 = (x) =>
+            Action<SymbolElem> setChildPaths = null;
+            setChildPaths = (x) =>
             {
                 foreach (var item in x.Children)
                 {
                     item.Path = x.Path + "." + item.Name;
                     // recurse
-                    foo2(item);
+                    setChildPaths(item);
                 }
                 return;
             };
             foreach (var item in cdf_Symbols)
             {
-                foo2(item);
+                setChildPaths(item);
             }
 
             
