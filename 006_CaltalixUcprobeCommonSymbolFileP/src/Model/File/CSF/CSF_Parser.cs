@@ -246,8 +246,8 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.CSF
                 {
                     return null;
                 }
-                ulong temp = ulong.Parse(info);
-                symbol.MemoryAddress = temp.ToString("X");
+                ulong address = ulong.Parse(info);
+                symbol.MemoryAddress = address.ToString("X");
             }
             else
             {
@@ -263,23 +263,23 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.CSF
             {
                 return null;
             }
-            int temp1;
+            int size;
             // A Size that is present but not an int is ignored, and the size stays at its default.
-            if (int.TryParse(sizeAttr.Value, out temp1))
+            if (int.TryParse(sizeAttr.Value, out size))
             {
-                symbol.Size = temp1;
+                symbol.Size = size;
             }
 
             if (isArrayAttr != null)
             {
-                bool temp2;
+                bool isArray;
                 // Lets "1" and "0" be read as booleans. Because the replacement works inside the
                 // text, values such as "10" turn into strings bool.TryParse rejects, and the
                 // attribute is then ignored.
-                if (bool.TryParse((isArrayAttr.Value ?? "").Replace("1","True").Replace("0", "False"), out temp2))
+                if (bool.TryParse((isArrayAttr.Value ?? "").Replace("1","True").Replace("0", "False"), out isArray))
                 {
                     int n;
-                    if (temp2 && arrayLengthAttr != null && int.TryParse(arrayLengthAttr.Value, out n))
+                    if (isArray && arrayLengthAttr != null && int.TryParse(arrayLengthAttr.Value, out n))
                     {
                         symbol.Count = n;
                         symbol.IsArrayType = true;
@@ -295,12 +295,12 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.CSF
 
             if (isPointerAttr != null)
             {
-                bool temp2;
-                if (bool.TryParse((isPointerAttr.Value??"").Replace("1", "True").Replace("0", "False"), out temp2))
+                bool isPointer;
+                if (bool.TryParse((isPointerAttr.Value??"").Replace("1", "True").Replace("0", "False"), out isPointer))
                 {
                     // A type that already ends in "*" is left unchanged, and in that case
                     // IsPointer is not set.
-                    if (temp2 && !Regex.Match(symbol.DataType, @"\*\s*$").Success)
+                    if (isPointer && !Regex.Match(symbol.DataType, @"\*\s*$").Success)
                     {
                         symbol.IsPointer = true;
                         symbol.DataType = symbol.DataType.Trim() + " *";
