@@ -581,7 +581,7 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.ELF
             NodeContent previous = null;
             // Only variables whose location uses an absolute address (DW_OP_addr) are listed as
             // top-level candidates. Locals on the stack or in registers are not.
-            string import_White_Space = "DW_OP_addr\\s*:\\s*(\\w+)";
+            string absoluteAddressPattern = "DW_OP_addr\\s*:\\s*(\\w+)";
 
             while (i < fileContent.Count)
             {
@@ -623,7 +623,7 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.ELF
                         if (node_Current.Encoding == DW_TAG_ELEM.DW_TAG_variable)
                         {
                             var location = Get_Node_Attribute(DW_AT_ELEM.DW_AT_location, node_Current.Content);
-                            if (Regex.Match(location, import_White_Space).Success)
+                            if (Regex.Match(location, absoluteAddressPattern).Success)
                             {
                                 variableNames.Add(node_Current);
                             }
