@@ -17,26 +17,26 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.JLink
         }
 
         /// <summary> Initializes a new instance of the <see cref="JLinkSupportedDevice"/> class. </summary>
-        /// <param name="test_struct_complex">The device information structure.</param>
-        public JLinkSupportedDevice(Jlink_API.JLINKARM_DEVICE_INFO test_struct_complex)
+        /// <param name="deviceInfo">The device information structure.</param>
+        public JLinkSupportedDevice(Jlink_API.JLINKARM_DEVICE_INFO deviceInfo)
         {
             // Every field is copied so the instance no longer depends on the device information
             // structure after construction.
-            this.SizeOfStruct = test_struct_complex.SizeOfStruct;
-            this.Name = test_struct_complex.sName;
-            this.CoreId = test_struct_complex.CoreId;
-            this.FlashAddr = test_struct_complex.FlashAddr;
-            this.RAMAddr = test_struct_complex.RAMAddr;
-            this.EndianMode = test_struct_complex.EndianMode;
-            this.FlashSize = test_struct_complex.FlashSize;
-            this.RAMSize = test_struct_complex.RAMSize;
-            this.Manu = test_struct_complex.sManu;
+            this.SizeOfStruct = deviceInfo.SizeOfStruct;
+            this.Name = deviceInfo.sName;
+            this.CoreId = deviceInfo.CoreId;
+            this.FlashAddr = deviceInfo.FlashAddr;
+            this.RAMAddr = deviceInfo.RAMAddr;
+            this.EndianMode = deviceInfo.EndianMode;
+            this.FlashSize = deviceInfo.FlashSize;
+            this.RAMSize = deviceInfo.RAMSize;
+            this.Manu = deviceInfo.sManu;
             // Arrays are reference types, so this instance shares the structure's flash area array
             // rather than holding its own copy. Entries whose SizeOfSector is 0 are unused banks.
-            this.FlashArea = test_struct_complex.aFlashArea;
+            this.FlashArea = deviceInfo.aFlashArea;
             // The RAM area array is shared the same way. Unused banks have SizeOfSector 0.
-            this.RAMArea = test_struct_complex.aRAMArea;
-            this.Core = test_struct_complex.Core;
+            this.RAMArea = deviceInfo.aRAMArea;
+            this.Core = deviceInfo.Core;
             // Must stay after the Core assignment above, since the label is derived from Core.
             // Later changes to Core do not refresh FormattedCore.
             this.FormattedCore = Jlink_API.GetCoreString(this.Core);
