@@ -129,11 +129,11 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.AnalogDevices
             var interfaceType = XName.Get("interface");
             var configurationType = XName.Get("configuration");
             XElement protocol = new XElement(interfaceType);
-            XElement updateFrequency = new XElement(configurationType);
+            XElement configuration = new XElement(configurationType);
 
             protocol.SetAttributeValue("type", "analog_devices");
             protocol.SetAttributeValue("selected", this.IsSelected);
-            protocol.Add(updateFrequency);
+            protocol.Add(configuration);
 
             return protocol;
         }
