@@ -16,7 +16,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target
     {
         #region private definitions
 
-        private const int DefaultTimeOutValue = (int)1;
+        private const int DefaultTimeOutValue = 1;
 
         private const Int32 DEFAULT_DataBits = 8;
         private const StopBits DEFAULT_StopBits = StopBits.One;

@@ -1073,7 +1073,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
             // Write address bank select register
             if (((adr ^ Debug_Header_Definitions.AP_Bank) & 0xF0) != 0x00)
             {
-                   ret = RDDI_DAP_WriteDP(0x08, (UInt32)(Debug_Header_Definitions.AP_Sel | (adr & 0xF0u)));
+                   ret = RDDI_DAP_WriteDP(0x08, Debug_Header_Definitions.AP_Sel | (adr & 0xF0u));
 
                 // If the SELECT write fails, the cache is left unchanged, but the AP register
                 // write below still runs and its result is returned alone.

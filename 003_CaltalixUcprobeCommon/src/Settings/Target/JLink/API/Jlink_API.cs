@@ -1354,7 +1354,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.JLink.API
                 {
                     // The pointer must be non-zero and point to a zero-terminated byte string.
                     // Reading stops only at the first zero byte.
-                    byte* p = (byte*)(void*)pointer;
+                    byte* p = (byte*)pointer;
                     // Each byte is widened directly to a char, so byte values above 0x7F become
                     // the characters with the same code, for example 0xE9 becomes 'é'. This is not
                     // an ASCII or code-page decode.
