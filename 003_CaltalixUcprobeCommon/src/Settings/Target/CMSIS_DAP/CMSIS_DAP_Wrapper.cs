@@ -210,9 +210,8 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP
                         {
                             // Only indices whose device info could be read produce an entry, so
                             // list position and DeviceIndex can differ when an index is skipped.
-                            int ix = deviceIndex;
                             DeviceInfoObject deviceInfo;
-                            if (CMSIS_API.RDDI_GetDeviceInfo(out deviceInfo, ix))
+                            if (CMSIS_API.RDDI_GetDeviceInfo(out deviceInfo, deviceIndex))
                             {
                                 // The debugger keeps the relative library path constant, not the
                                 // full path used to load the library.
@@ -223,7 +222,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP
                                 cmsisDAP.DeviceProduct = deviceInfo.Product;
                                 cmsisDAP.DeviceSerialNumber = deviceInfo.SerialNumber;
                                 cmsisDAP.DeviceVendorId = deviceInfo.Vendor;
-                                cmsisDAP.DeviceIndex = ix;
+                                cmsisDAP.DeviceIndex = deviceIndex;
                                 _availableDebuggers.Add(cmsisDAP);
                             }
                         }
