@@ -1184,7 +1184,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.JLink.API
             // Any mode other than EndiannessMode.LittleEndian maps to 1, the big-endian value expected
             // by JLINKARM_SetEndian. The value returned by the native call, which is the previous
             // endianness, is discarded.
-            int endian = (endianMode == EndiannessMode.LittleEndian) ? 0 : 1;
+            int endian = (endianMode == EndiannessMode.LittleEndian) ? LITTLE_ENDIAN : BIG_ENDIAN;
             // SetEndianCommand is null until a library has been loaded and bound, so calling this
             // method before SetDllPath does nothing instead of throwing.
             if (SetEndianCommand != null)

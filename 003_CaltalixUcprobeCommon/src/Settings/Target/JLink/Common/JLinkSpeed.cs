@@ -16,11 +16,11 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.JLink.Common
             {
                 // The values 0 and 65535 are checked before numeric formatting, so they never
                 // appear as kHz figures.
-                if (this.Value == 0)
+                if (this.Value == SeggerJLinkSettings.JLINKARM_SPEED_AUTO)
                 {
                     return "Auto";
                 }
-                else if (this.Value == 65535)
+                else if (this.Value == SeggerJLinkSettings.JLINKARM_SPEED_ADAPTIVE)
                 {
                     return "Adaptive";
                 }
