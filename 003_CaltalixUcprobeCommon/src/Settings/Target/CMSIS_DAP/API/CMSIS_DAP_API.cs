@@ -493,7 +493,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
             var dap_stat    = 0u;
 
             // Read Stat
-            var ret =(API_Definitions.RDDI_DAP_ERROR_CODE) DAP_ReadReg_Command(DeviceHandle, DAP_ID, 0x01, out dap_stat);
+            var ret =(API_Definitions.RDDI_DAP_ERROR_CODE) DAP_ReadReg_Command(DeviceHandle, DAP_ID, RDDI_DAP_Header_Definitions.DAP_REG_DP_0x4, out dap_stat);
                 
             if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                 return ret;
@@ -509,14 +509,14 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
                 // to register 0x01. The other low bits are cleared by this write. For example, a
                 // status of 0x00000001 becomes a write of 0x00000030.
                 dap_val  |= 0x30;             
-                ret       = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_WriteReg_Command(DeviceHandle, DAP_ID, 0x01, dap_val);
+                ret       = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_WriteReg_Command(DeviceHandle, DAP_ID, RDDI_DAP_Header_Definitions.DAP_REG_DP_0x4, dap_val);
 
                 if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                     return ret;
             }
 
             // Check that power is granted
-            ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_ReadReg_Command(DeviceHandle, DAP_ID, 0x01, out dap_stat);
+            ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_ReadReg_Command(DeviceHandle, DAP_ID, RDDI_DAP_Header_Definitions.DAP_REG_DP_0x4, out dap_stat);
 
             if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                 return ret;
@@ -526,12 +526,12 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
 
             if (dap_val != (dap_stat & 0xF0000000))
             {
-                ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_WriteReg_Command(DeviceHandle, DAP_ID, 0x01, dap_val);
+                ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_WriteReg_Command(DeviceHandle, DAP_ID, RDDI_DAP_Header_Definitions.DAP_REG_DP_0x4, dap_val);
 
                 if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                     return ret;
 
-                ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_ReadReg_Command(DeviceHandle, DAP_ID, 0x01, out dap_stat);
+                ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_ReadReg_Command(DeviceHandle, DAP_ID, RDDI_DAP_Header_Definitions.DAP_REG_DP_0x4, out dap_stat);
 
                 if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                     return ret;
@@ -599,7 +599,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
             Debug_Header_Definitions.RWPage     = 0x400; // 1024
 
             // Select the AP and bank 0 through the DP SELECT register.
-            if (RDDI_DAP_WriteDP(0x08, Debug_Header_Definitions.AP_Sel) == API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
+            if (RDDI_DAP_WriteDP(Debug_Header_Definitions.DP_SELECT, Debug_Header_Definitions.AP_Sel) == API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                 Debug_Header_Definitions.AP_Bank = 0x00;                                                        // Init the AP_Bank variable with the right value.                 
 
             if((Debug_Header_Definitions.CSW_Val & 0x07) != 0x01)
@@ -608,7 +608,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
                 // result of this AP write is ignored.
                 Debug_Header_Definitions.CSW_Val &= ~0x07u;
                 Debug_Header_Definitions.CSW_Val |= 0x01;        // Select the data size on the MEM-AP
-                RDDI_DAP_WriteAP(0x00, Debug_Header_Definitions.CSW_Val);
+                RDDI_DAP_WriteAP(Debug_Header_Definitions.AP_CSW, Debug_Header_Definitions.CSW_Val);
             }
 
             return;
@@ -772,27 +772,27 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
                      // The identify selector 1 to 6 picks the string the adapter reports. The
                      // buffer capacity of 256 is passed as the length, so the two must change
                      // together.
-                     ret = (API_Definitions.RDDI_DAP_ERROR_CODE)CMSIS_DAP_Identify_Command(DeviceHandle, ix, 1, strBld, 256);
+                     ret = (API_Definitions.RDDI_DAP_ERROR_CODE)CMSIS_DAP_Identify_Command(DeviceHandle, ix, RDDI_DAP_CMSIS_Header_Definitions.RDDI_CMSIS_DAP_ID_VENDOR, strBld, 256);
                     break;
 
                 case RDDI_DAP_CMSIS_Header_Definitions.DeviceInfo.Product:
-                     ret = (API_Definitions.RDDI_DAP_ERROR_CODE)CMSIS_DAP_Identify_Command(DeviceHandle, ix, 2, strBld, 256);
+                     ret = (API_Definitions.RDDI_DAP_ERROR_CODE)CMSIS_DAP_Identify_Command(DeviceHandle, ix, RDDI_DAP_CMSIS_Header_Definitions.RDDI_CMSIS_DAP_ID_PRODUCT, strBld, 256);
                     break;
 
                 case RDDI_DAP_CMSIS_Header_Definitions.DeviceInfo.SerialNumber:
-                     ret = (API_Definitions.RDDI_DAP_ERROR_CODE)CMSIS_DAP_Identify_Command(DeviceHandle, ix, 3, strBld, 256);
+                     ret = (API_Definitions.RDDI_DAP_ERROR_CODE)CMSIS_DAP_Identify_Command(DeviceHandle, ix, RDDI_DAP_CMSIS_Header_Definitions.RDDI_CMSIS_DAP_ID_SER_NUM, strBld, 256);
                     break;
 
                 case RDDI_DAP_CMSIS_Header_Definitions.DeviceInfo.FirmwareVersion:
-                     ret = (API_Definitions.RDDI_DAP_ERROR_CODE)CMSIS_DAP_Identify_Command(DeviceHandle, ix, 4, strBld, 256);
+                     ret = (API_Definitions.RDDI_DAP_ERROR_CODE)CMSIS_DAP_Identify_Command(DeviceHandle, ix, RDDI_DAP_CMSIS_Header_Definitions.RDDI_CMSIS_DAP_ID_FW_VER, strBld, 256);
                     break;
 
                 case RDDI_DAP_CMSIS_Header_Definitions.DeviceInfo.DeviceVendor:
-                     ret = (API_Definitions.RDDI_DAP_ERROR_CODE)CMSIS_DAP_Identify_Command(DeviceHandle, ix, 5, strBld, 256);
+                     ret = (API_Definitions.RDDI_DAP_ERROR_CODE)CMSIS_DAP_Identify_Command(DeviceHandle, ix, RDDI_DAP_CMSIS_Header_Definitions.RDDI_CMSIS_DAP_ID_DEVICE_VENDOR, strBld, 256);
                      break;
 
                 case RDDI_DAP_CMSIS_Header_Definitions.DeviceInfo.DeviceName:
-                     ret = (API_Definitions.RDDI_DAP_ERROR_CODE)CMSIS_DAP_Identify_Command(DeviceHandle, ix, 6, strBld, 256);
+                     ret = (API_Definitions.RDDI_DAP_ERROR_CODE)CMSIS_DAP_Identify_Command(DeviceHandle, ix, RDDI_DAP_CMSIS_Header_Definitions.RDDI_CMSIS_DAP_ID_DEVICE_NAME, strBld, 256);
                      break;
 
                 default:
@@ -837,7 +837,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
             // registers.
             if (Debug_Header_Definitions.AP_Bank != 0x00)
             {
-                ret = RDDI_DAP_WriteDP(0x08, Debug_Header_Definitions.AP_Sel);
+                ret = RDDI_DAP_WriteDP(Debug_Header_Definitions.DP_SELECT, Debug_Header_Definitions.AP_Sel);
 
                 if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                     return ret;
@@ -852,14 +852,14 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
                 Debug_Header_Definitions.CSW_Val &= ~0x37u;
                 Debug_Header_Definitions.CSW_Val |=  0x12;
 
-                ret = RDDI_DAP_WriteAP(0x00, Debug_Header_Definitions.CSW_Val);
+                ret = RDDI_DAP_WriteAP(Debug_Header_Definitions.AP_CSW, Debug_Header_Definitions.CSW_Val);
 
                 if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                     return ret;
             }
 
             // Write TAR-Register:
-            ret = RDDI_DAP_WriteAP(0x04, adr);
+            ret = RDDI_DAP_WriteAP(Debug_Header_Definitions.AP_TAR, adr);
 
             if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                 return ret;
@@ -871,7 +871,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
             // The transfer count is in words, so nMany 0x10 gives four DRW writes. Register 0x07
             // is the DRW slot that WriteAP would reach as 4 + (0x0C >> 2). The same 32-bit value
             // is written to every word.
-            ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_RegWriteRepeat_Command(DeviceHandle, DAP_Ix, nMany >> 2, 0x07, ptrData.ToArray());
+            ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_RegWriteRepeat_Command(DeviceHandle, DAP_Ix, nMany >> 2, RDDI_DAP_Header_Definitions.DAP_AP_REG_DRW, ptrData.ToArray());
             ret = RDDI_DAP_CheckStatus(ret);
 
             if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)            
@@ -928,7 +928,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
             // register setup must be made in both.
             if (Debug_Header_Definitions.AP_Bank != 0)
             {
-                ret = RDDI_DAP_WriteDP(0x08, Debug_Header_Definitions.AP_Sel);
+                ret = RDDI_DAP_WriteDP(Debug_Header_Definitions.DP_SELECT, Debug_Header_Definitions.AP_Sel);
 
                 if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                 {
@@ -946,7 +946,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
                 Debug_Header_Definitions.CSW_Val &= ~0x37u;
                 Debug_Header_Definitions.CSW_Val |=  0x12;
 
-                ret = RDDI_DAP_WriteAP(0x00, Debug_Header_Definitions.CSW_Val);
+                ret = RDDI_DAP_WriteAP(Debug_Header_Definitions.AP_CSW, Debug_Header_Definitions.CSW_Val);
 
                 if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                 {
@@ -957,7 +957,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
             }
 
             // Write TAR-Register:
-            ret = RDDI_DAP_WriteAP(0x04, adr);
+            ret = RDDI_DAP_WriteAP(Debug_Header_Definitions.AP_TAR, adr);
 
             if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
             {
@@ -970,7 +970,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
             var val = new UInt32[nMany >> 2];
             // The native call fills one UInt32 in val for each of the nMany >> 2 repeats
             // requested. All of those bytes are copied into data.
-            ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_RegReadRepeatBlock_Command(DeviceHandle, DAP_Ix, nMany >> 2, 0x07, val);
+            ret = (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_RegReadRepeatBlock_Command(DeviceHandle, DAP_Ix, nMany >> 2, RDDI_DAP_Header_Definitions.DAP_AP_REG_DRW, val);
             ret = RDDI_DAP_CheckStatus(ret);
 
             if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
@@ -1073,7 +1073,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
             // Write address bank select register
             if (((adr ^ Debug_Header_Definitions.AP_Bank) & 0xF0) != 0x00)
             {
-                   ret = RDDI_DAP_WriteDP(0x08, Debug_Header_Definitions.AP_Sel | (adr & 0xF0u));
+                   ret = RDDI_DAP_WriteDP(Debug_Header_Definitions.DP_SELECT, Debug_Header_Definitions.AP_Sel | (adr & 0xF0u));
 
                 // If the SELECT write fails, the cache is left unchanged, but the AP register
                 // write below still runs and its result is returned alone.
@@ -1104,7 +1104,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
                 case API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_DAP_OPERATION_TIMEOUT: // Timeout
                      // A timeout sends abort value 0x01. Once the abort succeeds, it is reported
                      // as the memory error so the DP helpers retry once.
-                     ret = RDDI_DAP_Abort(0x01);
+                     ret = RDDI_DAP_Abort(Debug_Header_Definitions.DAPABORT);
                       
                     if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                         return ret;
@@ -1138,7 +1138,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
         {
             API_Definitions.RDDI_DAP_ERROR_CODE ret;
             UInt32 dp_stat;
-            ret = RDDI_DAP_ReadDP(0x04, out dp_stat);
+            ret = RDDI_DAP_ReadDP(Debug_Header_Definitions.DP_CTRL_STAT, out dp_stat);
 
             if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                 return ret;
@@ -1175,9 +1175,9 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
                      break;
 
                case SelectedPort.JTAG:
-                    if ((dp_stat & 0x20) != 0x00)
+                    if ((dp_stat & Debug_Header_Definitions.STICKYERR) != 0x00)
                     {
-                         ret = RDDI_DAP_WriteDP(0x04, dp_stat);
+                         ret = RDDI_DAP_WriteDP(Debug_Header_Definitions.DP_CTRL_STAT, dp_stat);
 
                          if (ret != API_Definitions.RDDI_DAP_ERROR_CODE.RDDI_SUCCESS)
                              return ret;
@@ -1200,7 +1200,7 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.CMSIS_DAP.API
         {
             // Register number 0x08 is the number passed to DAP_WriteReg here. The value chooses
             // which abort or clear flags are written.
-            return (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_WriteReg_Command(DeviceHandle, DAP_Ix, 0x08, val);
+            return (API_Definitions.RDDI_DAP_ERROR_CODE)DAP_WriteReg_Command(DeviceHandle, DAP_Ix, RDDI_DAP_Header_Definitions.DAP_REG_DP_ABORT, val);
         }
     }
     #pragma warning restore 169
