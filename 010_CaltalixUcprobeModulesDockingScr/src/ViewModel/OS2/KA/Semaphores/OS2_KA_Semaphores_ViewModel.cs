@@ -164,12 +164,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Semaphores
                     isRowsCountConfigured = true;
                     // FormattedValue must be plain integer text here and in the branches below;
                     // anything else makes Int32.Parse throw.
-                    configuredRowsCount = Int32.Parse(((object)update.FormattedValue).ToString());
+                    configuredRowsCount = Int32.Parse(update.FormattedValue.ToString());
                     AddRows(configuredRowsCount);
                 }
                 else
                 {
-                    Int32 value = Int32.Parse(((object)update.FormattedValue).ToString());
+                    Int32 value = Int32.Parse(update.FormattedValue.ToString());
                     if (value != configuredRowsCount)
                     {
                         configuredRowsCount = value;
@@ -184,15 +184,15 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Semaphores
             }
             else if (s.Name.Equals(AwarenessObject_Tasks_Count_SymbolName))
             {
-                TasksCount = Int32.Parse(((object)update.FormattedValue).ToString());
+                TasksCount = Int32.Parse(update.FormattedValue.ToString());
             }
             else if (s.Name.Equals(AwarenessObject_Size_SymbolName))
             {
-                Awareness_Object_Size = Int32.Parse(((object)update.FormattedValue).ToString());
+                Awareness_Object_Size = Int32.Parse(update.FormattedValue.ToString());
             }
             else if (s.Name.Equals(OSPtrSize))
             {
-               OSPtrSizeValue = Int32.Parse(((object)update.FormattedValue).ToString());
+               OSPtrSizeValue = Int32.Parse(update.FormattedValue.ToString());
             }
             else if (s.Path.Contains(Resolved_String))
             {
