@@ -420,7 +420,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
                 this.currentItem = this.Mem_Segments[this.currentRowIx];
                 uint value;
                 // Values that do not parse as unsigned integers are stored as 0.
-                var formattedValue = uint.TryParse(update.FormattedValue.ToString(), out value) ? (uint)value : 0;
+                var formattedValue = uint.TryParse(update.FormattedValue.ToString(), out value) ? value : 0;
                 switch (update.Symbol.Name)
                 {
                     case ResolvedName_SymbolName:

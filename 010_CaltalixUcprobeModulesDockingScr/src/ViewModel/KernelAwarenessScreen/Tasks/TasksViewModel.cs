@@ -345,7 +345,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         {
             // A local copy of the handler is taken so that a subscriber removed between the null
             // test and the call cannot cause a null reference.
-            PropertyChangedEventHandler handler = (this as TasksViewModel).PropertyChanged;
+            PropertyChangedEventHandler handler = PropertyChanged;
             if (handler == null)
                 return;
 

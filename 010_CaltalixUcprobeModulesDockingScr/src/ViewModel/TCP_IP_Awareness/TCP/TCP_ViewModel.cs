@@ -377,7 +377,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.TCP_IP_Awareness.TC
         /// <returns>The View</returns>
         public UserControl GetView()
         {
-            return AwarenessView as UserControl;
+            return AwarenessView;
         }
 
         public void OnChangedFilepaths(SymbolBrowserGetChangedFilepathsCommandResponse command)

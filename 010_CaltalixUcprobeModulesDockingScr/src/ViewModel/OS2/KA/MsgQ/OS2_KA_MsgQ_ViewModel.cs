@@ -317,7 +317,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.MsgQ
 
         public UserControl GetView()
         {
-            return (UserControl) (AwarenessView);
+            return AwarenessView;
         }
 
         public void OnChangedFilepaths(SymbolBrowserGetChangedFilepathsCommandResponse command)
