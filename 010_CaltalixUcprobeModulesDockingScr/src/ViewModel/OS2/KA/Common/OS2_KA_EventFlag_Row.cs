@@ -182,7 +182,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 
                 // A 2-byte pointer shows four hex digits, every other size shows eight, e.g.
                 // 0x1A2B against 0x00001A2B.
-                if (OSPtrSize == 2)
+                if (OSPtrSize == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                 {
                     res = "0x" + MemoryAddress.ToString("X4");
                 }

@@ -280,7 +280,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
             {
                 string res;
 
-                if (OSPtrSize == 2)
+                if (OSPtrSize == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                 {
                     res = "0x" + MemoryAddress.ToString("X4");
                 }
@@ -473,7 +473,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
                 {
                     string res;
 
-                    if (OSPtrSize == 2)
+                    if (OSPtrSize == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                     {
                         res = "0x" + parsedValue.ToString("X4");
                     }

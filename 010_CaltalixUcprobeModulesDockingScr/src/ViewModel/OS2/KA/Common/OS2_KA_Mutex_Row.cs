@@ -313,7 +313,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 
                 // A two-byte target pointer is padded to four hex digits. Any other size is padded
                 // to eight. For example, 0x1A2B is shown as "0x1A2B" or "0x00001A2B".
-                if (OSPtrSize == 2)
+                if (OSPtrSize == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                 {
                     _symbolMemoryAddress = "0x" + MemoryAddress.ToString("X4");
                 }

@@ -305,7 +305,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
             {
                 string res;
 
-                if (OSPtrSize == 2)
+                if (OSPtrSize == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                 {
                     res = "0x" + MemoryAddress.ToString("X4");
                 }
@@ -374,7 +374,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 
                 // This follows the same width rule as SymbolMemoryAddress: four digits for 2-byte
                 // pointers, otherwise eight.
-                if (OSPtrSize == 2)
+                if (OSPtrSize == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                 {
                     res = "0x" + ptr.ToString("X4");
                 }

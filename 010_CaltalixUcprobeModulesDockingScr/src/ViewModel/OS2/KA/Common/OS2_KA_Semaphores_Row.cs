@@ -290,7 +290,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 
                 // Two-byte pointers are shown with four hex digits, and every other size with
                 // eight.
-                if (OSPtrSize == 2)
+                if (OSPtrSize == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                 {
                     _symbolMemoryAddress = "0x" + MemoryAddress.ToString("X4");
                 }

@@ -488,7 +488,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 				integerValue = (int)stkPtrValueAux;
 				// A 2-byte pointer size prints four hex digits and any other size eight, for
 				// example 0x1234 against 0x00001234.
-				if (this.OSPtrSize == 2)
+				if (this.OSPtrSize == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
 					return "0x" + stkPtrValueAux.ToString("X4");
 				else
 					return "0x" + stkPtrValueAux.ToString("X8");
@@ -509,7 +509,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 				if (!UInt32.TryParse(Definitions.GetFormattedValue(StkBaseType, OSPtrSize, StkBase, false).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out stkBaseValueAux))
 					stkBaseValueAux = 0;
 				integerValue = (int)stkBaseValueAux;
-				if (this.OSPtrSize == 2)
+				if (this.OSPtrSize == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
 					return "0x" + stkBaseValueAux.ToString("X4");
 				else
 					return "0x" + stkBaseValueAux.ToString("X8");
@@ -734,7 +734,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 		private string GetEndAddressFormattedValue()
 		{
 			int stkBottomIntValue = GetStkBottomFormattedValue();
-			if (this.OSPtrSize == 2)
+			if (this.OSPtrSize == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
 				return "0x" + stkBottomIntValue.ToString("X4");
 			else
 				return "0x" + stkBottomIntValue.ToString("X8");

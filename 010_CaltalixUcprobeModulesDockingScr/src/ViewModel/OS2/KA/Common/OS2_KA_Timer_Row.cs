@@ -368,7 +368,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 			// 2-byte pointer size and eight otherwise; zero still prints as an address here.
 			if (!UInt32.TryParse(Definitions.GetFormattedValue(CallbackType, CallbackSize, Callback, false).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out callbackAux))
 				callbackAux = 0;
-			if (this.OSPtrSize == 2)
+			if (this.OSPtrSize == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
 				return "0x" + callbackAux.ToString("X4");
 			else
 				return "0x" + callbackAux.ToString("X8");
@@ -383,7 +383,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
 			uint callbackArgAux;
 			if (!UInt32.TryParse(Definitions.GetFormattedValue(CallbackArgType, CallbackArgSize, CallbackArg, false).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out callbackArgAux))
 				callbackArgAux = 0;
-			if (this.OSPtrSize == 2)
+			if (this.OSPtrSize == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
 				return "0x" + callbackArgAux.ToString("X4");
 			else
 				return "0x" + callbackArgAux.ToString("X8");

@@ -1124,12 +1124,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
                                         {
                                             // The name pointer is widened to long; for 2-byte
                                             // pointers, 0x1234 gives address 0x1234.
-                                            if (OSPtrSizeValue == 2)
+                                            if (OSPtrSizeValue == OSPtrSize2_ValueInBytes)
                                             {
                                                 UInt16 memoryAddressToName = BitConverter.ToUInt16(tcbEvent, 0);
                                                 this.AskForPointer(_symbolForName_Events, memoryAddressToName, index);
                                             }
-                                            else if (OSPtrSizeValue == 4)
+                                            else if (OSPtrSizeValue == OSPtrSize4_ValueInBytes)
                                             {
 
                                                 UInt32 memoryAddressToName = BitConverter.ToUInt32(tcbEvent, 0);

@@ -250,14 +250,14 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.EventFlags
                 int startingIndex = index * this.Awareness_Object_Size;
                 long symbolMemoryAddress = (long)update.Symbol.MemoryAddress + startingIndex; //The address of the table + the offset calculated in the control value
 
-                if (OSPtrSizeValue == 2)
+                if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                 {
                     // On a 16-bit target the address wraps to the pointer width. For example, a
                     // table at 0xFFF0 with 0x20-byte records gives row 1 at 0x10010, which is
                     // shown as 0x0010.
                     symbolMemoryAddress = (ushort)symbolMemoryAddress;
                 }
-                else if (OSPtrSizeValue == 4)
+                else if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize4_ValueInBytes)
                 {
                     // On a 32-bit target the address is cut to 32 bits. A value at or above
                     // 0x80000000 stays positive after this cast.
@@ -325,13 +325,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.EventFlags
                                     // OSPtrSizeValue leaves the name unread.
                                     if (!currentRow.IsNameConfigured && _symbolForName != null)
                                     {
-                                        if (OSPtrSizeValue == 2)
+                                        if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                                         {
                                             ushort pointer = BitConverter.ToUInt16(value, 0);
                                             AskForPointer(_symbolForName, pointer, index);
 
                                         }
-                                        else if (OSPtrSizeValue == 4)
+                                        else if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize4_ValueInBytes)
                                         {
                                             uint pointer = BitConverter.ToUInt32(value, 0);
                                             AskForPointer(_symbolForName, pointer, index);

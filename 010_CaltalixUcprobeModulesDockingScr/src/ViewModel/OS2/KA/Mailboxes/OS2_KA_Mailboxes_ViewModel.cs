@@ -383,12 +383,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mailboxes
                 // The address is truncated to the target pointer width so it compares equal to
                 // pointer values read from the target; with a 2-byte pointer, 0x12345 becomes
                 // 0x2345. Any other pointer size leaves it unchanged.
-                if (OSPtrSizeValue == 2)
+                if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                 {
                     // The cast keeps the value a long; only the high bits are dropped.
                     symbolMemoryAddress = (ushort) symbolMemoryAddress;
                 }
-                else if (OSPtrSizeValue == 4)
+                else if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize4_ValueInBytes)
                 {
                     symbolMemoryAddress = (uint) symbolMemoryAddress;
                 }
@@ -454,12 +454,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mailboxes
                                     }
                                     // A name pointer is read only for 2- or 4-byte pointers; with
                                     // any other width the name is never requested.
-                                    if (OSPtrSizeValue == 2)
+                                    if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                                     {
                                         var pointerOSEventName = BitConverter.ToUInt16(symbolBytes, 0);
                                         AskForPointer(_symbolForName, pointerOSEventName, index);
                                     }
-                                    else if (OSPtrSizeValue == 4)
+                                    else if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize4_ValueInBytes)
                                     {
                                         var pointerOSEventName = BitConverter.ToUInt32(symbolBytes, 0);
                                         AskForPointer(_symbolForName, pointerOSEventName, index);

@@ -481,13 +481,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.MemoryPartit
                                
                                 if ( !currentRow.IsNameConfigured && this._symbolForName != null )
                                 {
-                                    if (OSPtrSizeValue == 2)
+                                    if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                                     {
                                         var adressValueInShort = BitConverter.ToUInt16(symbolValue, 0);
 
                                         this.AskForPointer(this._symbolForName, adressValueInShort, index);
                                     }
-                                    else if (OSPtrSizeValue == 4)
+                                    else if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize4_ValueInBytes)
                                     {
                                         var adressValueInInt = BitConverter.ToUInt32(symbolValue, 0);
 

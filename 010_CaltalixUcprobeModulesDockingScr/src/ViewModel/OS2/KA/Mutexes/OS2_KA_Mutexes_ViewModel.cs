@@ -468,11 +468,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mutexes
                 // pointers, 0x12345 becomes 0x2345. With 4 bytes the value is cast to UInt32, so
                 // the low 32 bits are kept and stay non-negative after the cast to long. Any
                 // other pointer size leaves the address unchanged.
-                if (OSPtrSizeValue == 2)
+                if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                 {
                     symbolMemoryAddress = (UInt16)symbolMemoryAddress;
                 }
-                else if (OSPtrSizeValue == 4)
+                else if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize4_ValueInBytes)
                 {
                     symbolMemoryAddress = (UInt32)symbolMemoryAddress;
                 }
@@ -533,12 +533,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mutexes
                                     continue;
                                 }
                                 // Pointer sizes other than 2 or 4 issue no name read.
-                                if (OSPtrSizeValue == 2)
+                                if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                                 {
                                     UInt16 memoryAddressFromPointer = BitConverter.ToUInt16(resultValue, 0);
                                     AskForPointer(_symbolForName, memoryAddressFromPointer, index);
                                 }
-                                else if (OSPtrSizeValue == 4)
+                                else if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize4_ValueInBytes)
                                 {
                                     UInt32 memoryAddressFromPointer = BitConverter.ToUInt32(resultValue, 0);
                                     AskForPointer(_symbolForName, memoryAddressFromPointer, index);

@@ -404,14 +404,14 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Semaphores
                 // table base to give the object's target address.
                 int index = (i*Awareness_Object_Size);
                 long awarenessObjectAddress = (update.Symbol.MemoryAddress + index);
-                if (OSPtrSizeValue == 2)
+                if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                 {
                     // With 2-byte target pointers the row address is cut to its low 16 bits to
                     // match the target's address space. For example, a table at 0xFFF0 with an
                     // object size of 16 puts row 1 at 0x10000, which becomes 0x0000.
                     awarenessObjectAddress = (UInt16)awarenessObjectAddress;
                 }
-                else if (OSPtrSizeValue == 4)
+                else if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize4_ValueInBytes)
                 {
                     // With 4-byte pointers the low 32 bits are kept and read as unsigned, so an
                     // address at or above 0x80000000 stays positive.
@@ -468,12 +468,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Semaphores
                                 // unset.
                                 if (!currentRow.IsNameConfigured && _symbolForName != null)
                                 {
-                                    if (OSPtrSizeValue == 2)
+                                    if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                                     {
                                         UInt16 tcbNameValue = BitConverter.ToUInt16(symbolValue, 0);
                                         AskForPointer(_symbolForName, tcbNameValue, index);
                                     }
-                                    else if (OSPtrSizeValue == 4)
+                                    else if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize4_ValueInBytes)
                                     {
                                         UInt32 tcbNameValue = BitConverter.ToUInt32(symbolValue, 0);
                                         AskForPointer(_symbolForName, tcbNameValue, index);

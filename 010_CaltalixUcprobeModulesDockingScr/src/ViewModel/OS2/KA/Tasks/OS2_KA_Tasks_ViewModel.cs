@@ -442,12 +442,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Tasks {
                                 // Only 2- and 4-byte pointers are decoded. With any other
                                 // OSPtrSize the name is never requested, and the row stays
                                 // unnamed.
-                                if (OSPtrSizeValue == 2) {
+                                if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes) {
                                     UInt16 memaddresTask = BitConverter.ToUInt16(currentValue, 0);
 
                                     AskForPointer(_symbolForName, memaddresTask, index);
 
-                                } else if (OSPtrSizeValue == 4) {
+                                } else if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize4_ValueInBytes) {
                                     UInt32 memaddresTask = BitConverter.ToUInt32(currentValue, 0);
                                     AskForPointer(_symbolForName, memaddresTask, index);
                                 } 
@@ -485,9 +485,9 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Tasks {
                                 // still runs, with address 0.
                                 UInt32 memoryAddress = 0x00;
 
-                                if (OSPtrSizeValue == 2) {
+                                if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes) {
                                     memoryAddress = BitConverter.ToUInt16(currentValue, 0);
-                                } else if (OSPtrSizeValue == 4) {
+                                } else if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize4_ValueInBytes) {
                                     memoryAddress = BitConverter.ToUInt32(currentValue, 0);
                                 }
 

@@ -450,13 +450,13 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Timers
                                 // Only 2-byte and 4-byte pointers are followed. For any other
                                 // width, no name is read. BitConverter uses the host's byte order,
                                 // so the target is assumed to match it.
-                                if (OSPtrSizeValue == 2)
+                                if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize2_ValueInBytes)
                                 {
                                     var value = BitConverter.ToUInt16(dataInOffset, 0);
 
                                     AskForPointer(_symbolForName, value, index);
                                 }
-                                else if (OSPtrSizeValue == 4)
+                                else if (OSPtrSizeValue == OS2_KA_UtilMethods.OSPtrSize4_ValueInBytes)
                                 {
                                     var value = BitConverter.ToUInt32(dataInOffset, 0);
 
