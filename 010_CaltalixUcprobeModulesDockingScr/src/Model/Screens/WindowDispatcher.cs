@@ -348,8 +348,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.Model.Screens
                     var memdump = screen as MemoryDumpScreenModel;
                     if (memdump != null)
                     {
-                        XElement demdumpNode = memdump.GetXMLStructure(fileName, isSaveAsCall);
-                        scrNode.Add(demdumpNode);
+                        XElement memdumpNode = memdump.GetXMLStructure(fileName, isSaveAsCall);
+                        scrNode.Add(memdumpNode);
                     }
                 }
                 else if (screen.ScreenType == ScreenType.KA_Awareness || screen.ScreenType == ScreenType.ATOMIC_Awareness)

@@ -33,7 +33,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
 
         private const double ENABLED_OPACITY = 1.0;
 
-        private const string DISABLED_TOOPTIP = "The ISR viewer is unavailable.";
+        private const string DISABLED_TOOLTIP = "The ISR viewer is unavailable.";
 
         // ISR variables properties management
         private const string ISR_STK_DEFAULT_NAME = "OSCfg_ISRStk[]";
@@ -355,7 +355,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
         internal void Set_EnabledStatus(bool status, Definitions.GetSymbolInformationDelegate getSymbolInformation)
         {
             this.Opacity = status ? ENABLED_OPACITY : DISABLED_OPACITY;
-            this.ToolTip = status ? null : DISABLED_TOOPTIP;
+            this.ToolTip = status ? null : DISABLED_TOOLTIP;
             this.IsEnabled = status;
 
             if (status)

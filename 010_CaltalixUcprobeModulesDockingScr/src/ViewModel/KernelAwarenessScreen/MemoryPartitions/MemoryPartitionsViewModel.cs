@@ -526,11 +526,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         {
             // The pointer value is read as a 32-bit address, and a fixed 32 characters are fetched
             // from that address.
-            uint addrress = BitConverter.ToUInt32(update.Value, 0);
+            uint address = BitConverter.ToUInt32(update.Value, 0);
             var originalSymb = AwarenessModel.GetSymbolInformation("OSDbg_Mem" + "." + NamePtr_SymbolName, true, false);
             var symbol = new ProbeSymbol(SymbolsDefinitions.SymbolType.OfflineMode)
             {
-                MemoryAddressInHex = addrress.ToString("X", CultureInfo.InvariantCulture),
+                MemoryAddressInHex = address.ToString("X", CultureInfo.InvariantCulture),
                 SizeInBytes = StringLengthDefaultNumChars,
                 DataType = originalSymb.DataType,
                 Name = ResolvedName_SymbolName,

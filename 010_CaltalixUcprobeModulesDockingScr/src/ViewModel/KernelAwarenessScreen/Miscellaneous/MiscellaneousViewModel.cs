@@ -153,7 +153,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         #region Scheduler Headers Constants
 
         private const string SchedulerHeader = "Scheduler";
-        private const string MiscellaneousRoundRobinEnabledubHeader = "Round Robin Enabled?";
+        private const string MiscellaneousRoundRobinEnabledHeader = "Round Robin Enabled?";
         private const string MiscellaneousLockNestingCounterHeader = "Lock Nesting Counter";
         private const string MiscellaneousMaxLockTimeHeader = "Maximum Lock Time";
 
@@ -1397,7 +1397,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 
             dataObject = new AwarenessDataObject
                 {
-                    Header = MiscellaneousRoundRobinEnabledubHeader,
+                    Header = MiscellaneousRoundRobinEnabledHeader,
                 };
 
             this.SetSymbolInformation(this.oSSchedRoundRobinEnSymbol, ref dataObject, false, this.oSSchedRoundRobinEnSymbolAdded);

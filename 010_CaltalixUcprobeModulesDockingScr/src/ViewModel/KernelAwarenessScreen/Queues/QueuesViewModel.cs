@@ -35,7 +35,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         const string ResolvedName_SymbolName = "ResolvedName";
         const string ResolvedDbgName_SymbolName = "ResolvedDbgName";
         const int StringLengthDefaultNumChars = 32;
-        const int StringLenghtDefaultNumBytes = 4; //size of a ptr
+        const int StringLengthDefaultNumBytes = 4; //size of a ptr
         const string NextTCBRequestIdentifier = "NEXT_Q";
         // Correspond to the names of the members of the OS_Q structure used in the genericlinkedList
         const string NamePtr_SymbolName = "NamePtr";
@@ -551,12 +551,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     case ResolvedName_SymbolName:
                         // The shown size for the name is the fixed 4, not the length of the string
                         // that was read.
-                        currentRow.NameSize = StringLenghtDefaultNumBytes;
+                        currentRow.NameSize = StringLengthDefaultNumBytes;
                         currentRow.NameType = update.Symbol.DataType;
                         currentRow.Name = update.Value;
                         break;
                     case ResolvedDbgName_SymbolName:
-                        currentRow.HPTWaitingSize = StringLenghtDefaultNumBytes;
+                        currentRow.HPTWaitingSize = StringLengthDefaultNumBytes;
                         currentRow.HPTWaitingType = update.Symbol.DataType;
                         currentRow.HPTWaiting = update.Value;
                         // The name of the highest-priority waiter is taken as the last reply for a

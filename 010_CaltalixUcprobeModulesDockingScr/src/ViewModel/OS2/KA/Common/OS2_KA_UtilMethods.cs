@@ -840,12 +840,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
                 {
                     TaskMatch matchResult = allMatches[i];
 
-                    long memoryAdress = matchResult.MemoryAdress;
+                    long memoryAddress = matchResult.MemoryAddress;
 
                     int priority = matchResult.Priority;
 
 
-                    AskForPointer_TaskName(_symbolForName_Tasks, memoryAdress, priority, rowIxThatDidTheRequest, allMatchesCount, i);
+                    AskForPointer_TaskName(_symbolForName_Tasks, memoryAddress, priority, rowIxThatDidTheRequest, allMatchesCount, i);
                 }
             }
             else
@@ -1486,18 +1486,18 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
         /// <summary>
         /// This allows us to construct our match result...
         /// </summary>
-        /// <param name="memoryddress"> We need the memory address for when we ask for the OSTCBName Task name... </param>
+        /// <param name="memoryAddress"> We need the memory address for when we ask for the OSTCBName Task name... </param>
         /// <param name="priority"> This is the Task priority that we want to show after we parse... </param>
-        internal TaskMatch(long memoryddress, int priority)
+        internal TaskMatch(long memoryAddress, int priority)
         {
-            MemoryAdress = memoryddress;
+            MemoryAddress = memoryAddress;
             Priority = priority;
         }
 
         /// <summary>
         /// We need the memory address for when we ask for the OSTCBName Task name...
         /// </summary>
-        internal long MemoryAdress { get; set; }
+        internal long MemoryAddress { get; set; }
 
         /// <summary>
         /// This is the Task priority that we want to show after we parse...

@@ -588,12 +588,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Mailboxes
         {
             // Member offsets are taken relative to the table start. This relies on the member
             // addresses describing entry 0 of the table.
-            var firstMemoryAdddress = _awareness_Table_Symbol.MemoryAddress;
+            var firstMemoryAddress = _awareness_Table_Symbol.MemoryAddress;
             foreach (ProbeSymbol awarenessMember in _awareness_Table_Symbol.StructureMembers)
             {
                 // Offset is cast to uint, so a member address below the table start would wrap to
                 // a very large value and then fail the bounds check in UpdateRow.
-                var symbolOffset = awarenessMember.MemoryAddress - firstMemoryAdddress;
+                var symbolOffset = awarenessMember.MemoryAddress - firstMemoryAddress;
                 var symbolName = awarenessMember.Name;
                 var symbolSize = awarenessMember.SizeInBytes;
                 var symbolType = awarenessMember.DataType;

@@ -236,7 +236,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Tasks {
                     // when the first count arrives, and a row created before those values arrive
                     // gets whatever values are current at that point.
                     AskForOSPtrSize();
-                    AskForTaskStkWidht();
+                    AskForTaskStkWidth();
                     AskForAwarenessObjectCount();
                     AskForAwarenessObjectSize();
                     AskForAwarenessObjectTable();
@@ -247,7 +247,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Tasks {
                     
                 }
             } else {
-                AskForTaskStkWidht();
+                AskForTaskStkWidth();
                 AskForAwarenessObjectSize();
             }
 
@@ -593,7 +593,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Tasks {
             SendSymbolsToDataSupervisor(_awareness_Table_Symbol);
         }
 
-        private void AskForTaskStkWidht() {
+        private void AskForTaskStkWidth() {
             SendSymbolsToDataSupervisor(_tasks_StkWidth_Symbol, 1, TaskType.ReadWithCounter);
         }
 
