@@ -115,8 +115,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness
 
             // When the DataContext is not a TCP_IP_Awareness_ViewModel, tab changes are not
             // reported at all.
-            var viewModelKernel = ViewModelReference as TCP_IP_Awareness_ViewModel;
-            if (viewModelKernel != null && item != null)
+            var tcpIpViewModel = ViewModelReference as TCP_IP_Awareness_ViewModel;
+            if (tcpIpViewModel != null && item != null)
             {
                 // Overview is the fallback. A tab whose ContentControl holds no view, or a view
                 // type not listed below, is reported as Overview.
@@ -152,7 +152,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.TCP_IP_Awareness
 
                         // Only reached when the ScrollViewer and the inner ContentControl are both
                         // found. Otherwise the selection change is not reported.
-                        viewModelKernel.SetEnabledFeature(selected);
+                        tcpIpViewModel.SetEnabledFeature(selected);
                     }
                         
                 }
