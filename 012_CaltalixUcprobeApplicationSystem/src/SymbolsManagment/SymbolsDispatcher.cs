@@ -365,9 +365,10 @@ namespace Caltalix.Ucprobe.ApplicationSystem.SymbolsManagment
 
         private void PerformRequest(ITargetRequest currentRequest)
         {
-            // The lock serialises target access between the polling task and PerformWriteOperation
-            // calls that come straight from OnCommunicationRequestCommand. Checking again under
-            // the lock keeps requests from going out after Stop has begun.
+            // Only the polling task takes this lock. Writes with counters, which
+            // OnCommunicationRequestCommand sends straight to PerformWriteOperation, do not take it
+            // (taking it would deadlock the oscilloscope's reset write), so they are not serialised
+            // with polling. Checking the flag again here stops requests going out after Stop.
             lock (Locker)
             {
                 if (_target.IsTargetOpened() && _allowConnection)
