@@ -232,7 +232,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS
                     else
                         return false;
 
-                    alignmedMemoryAddress += 4;
+                    alignmedMemoryAddress += TRANSFER_SIZE;
                 }
                 else
                 {
@@ -275,7 +275,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS
                         errorCode = RDDI_DAP_ERROR_CODE.RDDI_FAILED;
                         return false;
                     }
-                    alignmedMemoryAddress += 4;
+                    alignmedMemoryAddress += TRANSFER_SIZE;
                 }
                 else
                 {
@@ -303,7 +303,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS
                 {
                     return false;
                 }
-                alignmedMemoryAddress += 4;
+                alignmedMemoryAddress += TRANSFER_SIZE;
             }
 
             errorCode = RDDI_DAP_ERROR_CODE.RDDI_SUCCESS;
