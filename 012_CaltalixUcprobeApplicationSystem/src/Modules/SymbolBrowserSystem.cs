@@ -519,7 +519,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 
             if ((symbolFile != null) && (symbolFile.Current_Data != null) && (symbolFile.All_Symbols != null))
             {
-                var all_Symbols = (Dictionary<String, ProbeSymbol>)symbolFile.All_Symbols;
+                var all_Symbols = symbolFile.All_Symbols;
 
                 result = SF_Dispatcher.Load_Symbol_Properties(symbol, 
                                                               symbolFile.Current_Data, 

@@ -351,7 +351,7 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
                         //Endinness
                         if (mode == EndiannessMode.BigEndian)
                         {
-                            Array.Reverse(value_ToWrite, 0, (int)value_ToWrite.Length);
+                            Array.Reverse(value_ToWrite, 0, value_ToWrite.Length);
                         }
 
                         //Topic not created?
@@ -486,7 +486,7 @@ namespace Caltalix.Ucprobe.Communication.Cloud.MQTT
             {
                 if ((e != null) && !String.IsNullOrEmpty(e.Topic))
                 {
-                    String received = System.Text.Encoding.Default.GetString(e.Message, 0, (int)e.Message.Length);
+                    String received = System.Text.Encoding.Default.GetString(e.Message, 0, e.Message.Length);
 
                     if (!String.IsNullOrEmpty(received))
                     {

@@ -162,7 +162,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.CMSIS
             {
                 if (Wrapper.OpenTarget(out cmsisError))
                 {
-                    if (Wrapper.ConnectToTarget((int)Settings.SelectedDebugger.DeviceIndex,
+                    if (Wrapper.ConnectToTarget(Settings.SelectedDebugger.DeviceIndex,
                                                 ConnectionOptions,
                                                 out _,
                                                 out string resultBuffer,
