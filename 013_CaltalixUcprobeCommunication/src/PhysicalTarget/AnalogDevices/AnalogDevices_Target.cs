@@ -269,7 +269,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.AnalogDevices
 
                     // Reads the remainder that does not fill a whole chunk and appends it after
                     // the full chunks.
-                    CheckForPendingBytesInSplittedSymbosl(originalSymbol, spaceAvailable, spaceRequested, originalSymbolPacketResult, numSymbolsPulled, processorId);
+                    CheckForPendingBytesInSplittedSymbols(originalSymbol, spaceAvailable, spaceRequested, originalSymbolPacketResult, numSymbolsPulled, processorId);
 
                     // A chunk that returned nothing fails the read, so the byte array always
                     // matches the symbol size.
@@ -296,7 +296,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.AnalogDevices
             return false;
         }
 
-        private void CheckForPendingBytesInSplittedSymbosl(ProbeSymbol originalSymbol, double spaceAvailable, double spaceRequested, List<byte> originalSymbolPacketResult, int splitsCount, ushort processorId)
+        private void CheckForPendingBytesInSplittedSymbols(ProbeSymbol originalSymbol, double spaceAvailable, double spaceRequested, List<byte> originalSymbolPacketResult, int splitsCount, ushort processorId)
         {
             if (_communicationAllowed)
             {

@@ -707,7 +707,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
                         MemoryAddressInHex = originalSymbol.MemoryAddressInHex,
                     };
                     // Counts only the full chunks. The remainder is read separately by
-                    // CheckForPendingBytesInSplittedSymbosl.
+                    // CheckForPendingBytesInSplittedSymbols.
                     var splitsCount = Math.Floor(spaceRequested / spaceAvailable);
                     var numSpittedSymbolsSent = 0;
                     NumSymbolsSent++;
@@ -741,7 +741,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
                     }
                     // The remainder is read from an offset based on the number of chunks that
                     // succeeded, so a skipped chunk moves the remainder's address.
-                    CheckForPendingBytesInSplittedSymbosl(originalSymbol, spaceAvailable, spaceRequested, originalSymbolPacketResult, numSpittedSymbolsSent);
+                    CheckForPendingBytesInSplittedSymbols(originalSymbol, spaceAvailable, spaceRequested, originalSymbolPacketResult, numSpittedSymbolsSent);
 
                     var update = Common.Common.CreateSymbolUpdate(originalSymbol, originalSymbolPacketResult.ToArray(), 0);
                     symbolUpdate = update;
@@ -807,7 +807,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
             return false;
         }
 
-        private void CheckForPendingBytesInSplittedSymbosl(ProbeSymbol originalSymbol, Double spaceAvailable, Double spaceRequested, List<Byte> originalSymbolPacketResult, Int32 splitsCount)
+        private void CheckForPendingBytesInSplittedSymbols(ProbeSymbol originalSymbol, Double spaceAvailable, Double spaceRequested, List<Byte> originalSymbolPacketResult, Int32 splitsCount)
         {
             // Bytes left after the full chunks. Example: 130 % 56 gives 18.
             var spacePending = spaceRequested % spaceAvailable;

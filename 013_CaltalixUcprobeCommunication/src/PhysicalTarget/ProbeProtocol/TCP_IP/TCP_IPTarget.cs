@@ -456,7 +456,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.TCP_IP
                     // This is the number of full-size chunks. For example, with 240 bytes of space
                     // and a 600-byte symbol it is Math.Floor(600 / 240) = 2. That reads 480 bytes
                     // here, and the remaining 120 are fetched by
-                    // CheckForPendingBytesInSplittedSymbosl.
+                    // CheckForPendingBytesInSplittedSymbols.
                     var spaceAvailableThatWillBeConsumed = Math.Floor(spaceRequested / spaceAvailable);
                     var spaceRequestsUsed = 0;
                     // A split read still counts as one symbol sent, even though it takes several
@@ -500,7 +500,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.TCP_IP
                     // The remainder read has to come after the full chunks. The bytes are appended
                     // in address order, so the assembled buffer matches the symbol's memory
                     // layout.
-                    CheckForPendingBytesInSplittedSymbosl(originalSymbol, spaceAvailable, spaceRequested, originalSymbolPacketResult, spaceRequestsUsed);
+                    CheckForPendingBytesInSplittedSymbols(originalSymbol, spaceAvailable, spaceRequested, originalSymbolPacketResult, spaceRequestsUsed);
 
                     symbolUpdate = Common.Common.CreateSymbolUpdate(originalSymbol, originalSymbolPacketResult.ToArray(), 0);
                     _timeOutOcurred = 0;
@@ -526,7 +526,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.TCP_IP
             return false;
         }
 
-        private void CheckForPendingBytesInSplittedSymbosl(ProbeSymbol originalSymbol, double spaceAvailable,
+        private void CheckForPendingBytesInSplittedSymbols(ProbeSymbol originalSymbol, double spaceAvailable,
             double spaceRequested, System.Collections.Generic.List<byte> originalSymbolPacketResult,
             int splitsCount)
         {

@@ -545,7 +545,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.USB
                     }
 
                     // If bytes are already enough, no need to go through this.
-                    CheckForPendingBytesInSplittedSymbosl(originalSymbol, spaceAvailable, spaceRequested, originalSymbolPacketResult, splitedSymbolsCount);
+                    CheckForPendingBytesInSplittedSymbols(originalSymbol, spaceAvailable, spaceRequested, originalSymbolPacketResult, splitedSymbolsCount);
 
                     // Update value
                     symbolUpdate = Common.Common.CreateSymbolUpdate(originalSymbol, originalSymbolPacketResult.ToArray());
@@ -575,7 +575,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.USB
         /// <param name="spaceRequested">Space requested by the symbol</param>
         /// <param name="originalSymbolPacketResult">Original Symbol Packet Result list created by the method ReadSymbolWhenIsTooLargeForTXBuffer</param>
         /// <param name="splitsCount">Number of splits occurred</param>
-        private void CheckForPendingBytesInSplittedSymbosl(ProbeSymbol originalSymbol,
+        private void CheckForPendingBytesInSplittedSymbols(ProbeSymbol originalSymbol,
             double spaceAvailable, double spaceRequested,
             List<byte> originalSymbolPacketResult, int splitsCount)
         {
