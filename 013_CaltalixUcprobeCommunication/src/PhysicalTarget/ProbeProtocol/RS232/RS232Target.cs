@@ -119,11 +119,11 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
 
             // This event is only signalled by DataReceived and reset after each read. The wait for
             // a reply goes through SerialPortWatcher, not this event.
-            manualResetEvent = new AutoResetEvent(false);
+            dataReceivedEvent = new AutoResetEvent(false);
             isFirstTime = true;
             IsRunningInSafeMode = false;
         }
-        AutoResetEvent manualResetEvent;
+        AutoResetEvent dataReceivedEvent;
 
         /// <summary>
         /// Only RS232Settings are applied. Any other settings type leaves every field unchanged and
@@ -1132,7 +1132,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
         Boolean isFirstTime;
         private void SerialPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            manualResetEvent.Set();
+            dataReceivedEvent.Set();
             
         }
 
@@ -1150,7 +1150,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
 
             var dataRx = new Byte[expectedReceivedPacketSize];
             _serialPort.Read(dataRx, 0, expectedReceivedPacketSize);
-            manualResetEvent.Reset();
+            dataReceivedEvent.Reset();
             return dataRx;
         }
         SerialPortWatcher _portWatcher;
