@@ -168,7 +168,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.TCP_IP
                     {
                         // 10060 is the Winsock connection time-out code. Only time-outs are
                         // retried; every other error is converted and thrown immediately.
-                        if ((int)probeCommunication.ErrorCode == 10060)
+                        if (probeCommunication.ErrorCode == ProbeCommunicationException.SocketErrorCodes.TimedOut)
                         {
                             _timeOutOcurred++;
                             // Reconnection is attempted while the count stays at or below TimeOut.
@@ -204,7 +204,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.TCP_IP
                 {
                     if (!IsRunningInSafeMode)
                     {
-                        if (socketError.ErrorCode == 10060)
+                        if (socketError.ErrorCode == (int)ProbeCommunicationException.SocketErrorCodes.TimedOut)
                         {
                             _timeOutOcurred++;
                             if (_timeOutOcurred <= TimeOut)
