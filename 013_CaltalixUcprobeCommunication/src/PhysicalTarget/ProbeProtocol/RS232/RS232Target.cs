@@ -843,7 +843,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
                 // follow the setting.
                 var packet = _probeProtocol.CreateQuery(ProbeProtocol.QueryType.PROBE_COM_QUERY_VERSION, true);
                 // Every query reply carries a 4-byte value after the usual overhead.
-                var minPacketSize2Receiver = _probeProtocol.CalcPacketOverheadInBytes() + _probeProtocol.CalcPacketOverheadInBytesInReadResponse() + 4;
+                var minPacketSize2Receiver = _probeProtocol.CalcPacketOverheadInBytes() + _probeProtocol.CalcPacketOverheadInBytesInReadResponse() + ProbeProtocol.QueryResponseSize;
 
                 TX_Count++;
 
@@ -914,7 +914,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
             try
             {
                 var packet = _probeProtocol.CreateQuery(ProbeProtocol.QueryType.PROBE_COM_QUERY_MAX_RX_SIZE, IsCheckSumEnabled);
-                var minPacketSize2Receiver = _probeProtocol.CalcPacketOverheadInBytes() + _probeProtocol.CalcPacketOverheadInBytesInReadResponse() + 4;              
+                var minPacketSize2Receiver = _probeProtocol.CalcPacketOverheadInBytes() + _probeProtocol.CalcPacketOverheadInBytesInReadResponse() + ProbeProtocol.QueryResponseSize;              
 
                 TX_Count++;
 
@@ -985,7 +985,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
             try
             {
                 var packet = _probeProtocol.CreateQuery(ProbeProtocol.QueryType.PROBE_COM_QUERY_MAX_TX_SIZE, IsCheckSumEnabled);
-                var minPacketSize2Receiver = _probeProtocol.CalcPacketOverheadInBytes() + _probeProtocol.CalcPacketOverheadInBytesInReadResponse() + 4;
+                var minPacketSize2Receiver = _probeProtocol.CalcPacketOverheadInBytes() + _probeProtocol.CalcPacketOverheadInBytesInReadResponse() + ProbeProtocol.QueryResponseSize;
 
                 TX_Count++;
 
@@ -1057,7 +1057,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
             try
             {
                 var packet = _probeProtocol.CreateQuery(ProbeProtocol.QueryType.PROBE_COM_QUERY_ENDIANNESS_TEST, IsCheckSumEnabled);
-                var minPacketSize2Receiver = _probeProtocol.CalcPacketOverheadInBytes() + _probeProtocol.CalcPacketOverheadInBytesInReadResponse() + 4;
+                var minPacketSize2Receiver = _probeProtocol.CalcPacketOverheadInBytes() + _probeProtocol.CalcPacketOverheadInBytesInReadResponse() + ProbeProtocol.QueryResponseSize;
 
                 TX_Count++;
 
