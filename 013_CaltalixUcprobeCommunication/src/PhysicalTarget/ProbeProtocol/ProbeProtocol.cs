@@ -187,8 +187,8 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol
             // SetPacketDataSectionLength would give.
             int querySize = querFormat.Length + querType.Length;
             byte[] querySizeArray = BitConverter.GetBytes((Int16)querySize);
-            query[4] = querySizeArray[0];
-            query[5] = querySizeArray[1];
+            query[HeaderDataSectionLengthStartByte] = querySizeArray[0];
+            query[HeaderDataSectionLengthStartByte + 1] = querySizeArray[1];
             query[8] = querFormat[0];
             query[9] = querFormat[1];
             query[10] = querType[0];
