@@ -107,13 +107,13 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
             var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.ELF_File) > 0;
             // Full and simple kernel awareness screens count together, so one of either kind
             // blocks adding another.
-            var alreadyCreated = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
+            var noneCreatedYet = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
                 screen => screen.ScreenType == ScreenType.KernelAwarenessScreen || screen.ScreenType == ScreenType.KernelAwarenessScreen_Simple) ==
                                  0;
             // Non-short-circuit & means all three checks are always evaluated, so the symbol-file
             // count and the screen scan both run even when disconnected.
             return ApplicationSystem.ApplicationState == ApplicationState.ConnectedAndClient &
-                   symbolFileIsLoaded & alreadyCreated;
+                   symbolFileIsLoaded & noneCreatedYet;
         }
         public override void AddOS2KernelAwarenessScreen()
         {
@@ -123,10 +123,10 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         public override bool CanAddOS2KernelAwarenessScreen()
         {
             var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.ELF_File) > 0;
-            var alreadyCreated = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
+            var noneCreatedYet = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
                 screen => screen.ScreenType == ScreenType.OS2KernelAwarenessScreen) == 0;
             return ApplicationSystem.ApplicationState == ApplicationState.ConnectedAndClient &
-                   symbolFileIsLoaded & alreadyCreated;
+                   symbolFileIsLoaded & noneCreatedYet;
         }
         public override void AddTCP_IP_AwarenessScreen(ScreenType type)
         {
@@ -136,10 +136,10 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         {
             var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.ELF_File) > 0;
             // Full and simple TCP/IP awareness screens share one limit, as with kernel awareness.
-            var alreadyCreated = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
+            var noneCreatedYet = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
                 screen => screen.ScreenType == ScreenType.TCP_IP_AwarenessScreen || screen.ScreenType == ScreenType.TCP_IP_AwarenessScreen_Simple) == 0;
             return ApplicationSystem.ApplicationState == ApplicationState.ConnectedAndClient &
-                   symbolFileIsLoaded & alreadyCreated;
+                   symbolFileIsLoaded & noneCreatedYet;
         }
         public override void AddUSB_AwarenessScreen()
         {
@@ -149,10 +149,10 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         public override bool CanAddUSB_AwarenessScreen()
         {
             var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.ELF_File) > 0;
-            var alreadyCreated = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
+            var noneCreatedYet = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
                 screen => screen.ScreenType == ScreenType.USB_AwarenessScreen) == 0;
             return ApplicationSystem.ApplicationState == ApplicationState.ConnectedAndClient &
-                   symbolFileIsLoaded & alreadyCreated;
+                   symbolFileIsLoaded & noneCreatedYet;
         }
         public override void AddLib_AwarenessScreen()
         {
@@ -162,10 +162,10 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Modules
         public override bool CanAddLib_AwarenessScreen()
         {
             var symbolFileIsLoaded = ApplicationSystem.SymbolBrowserSystem.Get_SymbolFile_Count(FileType.ELF_File) > 0;
-            var alreadyCreated = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
+            var noneCreatedYet = ApplicationSystem.ScreensSystem.CurrentUserScreens.Count(
                 screen => screen.ScreenType == ScreenType.Lib_AwarenessScreen) == 0;
             return ApplicationSystem.ApplicationState == ApplicationState.ConnectedAndClient &
-                   symbolFileIsLoaded & alreadyCreated;
+                   symbolFileIsLoaded & noneCreatedYet;
         }
         /// <summary>
         /// Unlike the other Can checks, this one shows a modal alert, so calling it as a plain
