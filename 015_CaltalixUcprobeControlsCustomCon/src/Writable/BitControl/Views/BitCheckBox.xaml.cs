@@ -99,10 +99,10 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.Views
 
             // Watches the root grid's height so the label font follows the control's size.
             System.ComponentModel.DependencyPropertyDescriptor dpd = System.ComponentModel.DependencyPropertyDescriptor.FromProperty(System.Windows.FrameworkElement.ActualHeightProperty, typeof(Grid));
-            dpd.AddValueChanged(root, Foo);
+            dpd.AddValueChanged(root, OnRootActualHeightChanged);
         }
 
-        void Foo(object sender, EventArgs e)
+        void OnRootActualHeightChanged(object sender, EventArgs e)
         {
             // Font is 27% of the shorter side, for example 40 x 30 gives 8.1; a zero size falls
             // back to 12.
