@@ -102,10 +102,9 @@ namespace Caltalix.Ucprobe.Symbols.Common.Definition
                 string mStart = value.BitStart.ToString();
                 string mEnd = value.BitEnd.ToString();
 
-                // This appends the range in "[BitStart...BitEnd]" order. For example, BitStart 3
-                // and BitEnd 5 turn "uint32_t" into "uint32_t [5...3]"? No: mEnd is BitEnd and
-                // mStart is BitStart, so the result is "uint32_t [5...3]" only when BitEnd is 5.
-                // Either way, DisplayName prints its own suffix from the Mask_* fields instead.
+                // This appends the range in "[BitEnd...BitStart]" order. For example, BitStart 3
+                // and BitEnd 5 turn "uint32_t" into "uint32_t [5...3]". DisplayName prints its own
+                // suffix from the Mask_* fields instead.
                 DataType = DataType + " [" + mEnd + "..." + mStart + "]";
             }
 
