@@ -95,11 +95,12 @@ namespace Caltalix.Ucprobe.Tests.Communication
             return request;
         }
 
-        [Fact]
-        public void ReadsTwoSymbolsAndWritesOne()
+        /// <summary>
+        /// The stand-in board: it keeps its variables by name in memory from the JSON the program
+        /// publishes on the topic, and is returned once the broker has its subscription.
+        /// </summary>
+        MqttClient Board(string topic, Dictionary<string, string> memory)
         {
-            // The board keeps its variables by name and takes the JSON the program publishes.
-            var memory = new Dictionary<string, string> { { "Setpoint", "0" } };
             var board = new MqttClient("127.0.0.1", port, false, MqttSslProtocols.None, null, null);
             board.MqttMsgPublishReceived += (s, e) =>
             {
@@ -107,8 +108,17 @@ namespace Caltalix.Ucprobe.Tests.Communication
                 lock (memory) memory[pair.Groups[1].Value] = pair.Groups[2].Value;
             };
             board.Connect("board", null, null, false, 0, false, null, null, true, 60);
-            board.Subscribe(new[] { "board/setpoint" }, new byte[] { 1 });
-            Assert.True(Until(() => { lock (brokerLog) return brokerLog.ToString().Contains("board 1 board/setpoint"); }));
+            board.Subscribe(new[] { topic }, new byte[] { 1 });
+            Assert.True(Until(() => { lock (brokerLog) return brokerLog.ToString().Contains("board 1 " + topic); }));
+            return board;
+        }
+
+        [Fact]
+        public void ReadsTwoSymbolsAndWritesOne()
+        {
+            // The board keeps its variables by name and takes the JSON the program publishes.
+            var memory = new Dictionary<string, string> { { "Setpoint", "0" } };
+            var board = Board("board/setpoint", memory);
 
             // The controls hand their symbols to the program's symbols dispatcher.
             var dispatcher = App.SymbolsDispatcherTests.Started(new CloudOnlySettings());
@@ -134,15 +144,7 @@ namespace Caltalix.Ucprobe.Tests.Communication
         public void WritesAnUnsignedAndASignedChar()
         {
             var memory = new Dictionary<string, string>();
-            var board = new MqttClient("127.0.0.1", port, false, MqttSslProtocols.None, null, null);
-            board.MqttMsgPublishReceived += (s, e) =>
-            {
-                var pair = Regex.Match(Encoding.UTF8.GetString(e.Message), "\"(\\w+)\":\"([^\"]*)\"");
-                lock (memory) memory[pair.Groups[1].Value] = pair.Groups[2].Value;
-            };
-            board.Connect("board", null, null, false, 0, false, null, null, true, 60);
-            board.Subscribe(new[] { "board/chars" }, new byte[] { 1 });
-            Assert.True(Until(() => { lock (brokerLog) return brokerLog.ToString().Contains("board 1 board/chars"); }));
+            var board = Board("board/chars", memory);
 
             var dispatcher = App.SymbolsDispatcherTests.Started(new CloudOnlySettings());
             var send = SendSymbolsToSymbolsDispatcher.Instance;
