@@ -282,13 +282,10 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.ViewModel
                 }
 
                 mutliple = (sizeInBytes ?? 1.0 - control.NumberOfBytes) / control.NumberOfBytes;
-                bool signedValue = IsSigned;
-                bool hexVisible = ShowHexDisplay;
-                bool decVisible = ShowDecDisplay;
                 cloned.NumberOfBytes = SizeInBytes;
-                cloned.IsSigned = signedValue;
-                cloned.IsHexDisplayVisible = hexVisible;
-                cloned.IsDecimalDisplayVisible = decVisible;
+                cloned.IsSigned = IsSigned;
+                cloned.IsHexDisplayVisible = ShowHexDisplay;
+                cloned.IsDecimalDisplayVisible = ShowDecDisplay;
 
                 control.ReplaceControl(cloned);
                 // A replaced control needs time to appear in the diagram, so the value restore
