@@ -260,7 +260,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.ViewModel
 
             int wait = 0;
 
-            double mutliple = 1.0;
+            double multiple = 1.0;
 
             // if some property is new, create a copy 
             // replace the old one with it
@@ -281,7 +281,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.ViewModel
                     cloned = control;
                 }
 
-                mutliple = (sizeInBytes ?? 1.0 - control.NumberOfBytes) / control.NumberOfBytes;
+                multiple = (sizeInBytes ?? 1.0 - control.NumberOfBytes) / control.NumberOfBytes;
                 cloned.NumberOfBytes = SizeInBytes;
                 cloned.IsSigned = IsSigned;
                 cloned.IsHexDisplayVisible = ShowHexDisplay;
@@ -303,7 +303,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.BitControl.ViewModel
                     {
                         CustomDiagramNode node = ((BitControlModel)this.ControlModel).GetNode();
 
-                        node.UnitWidth *= mutliple;
+                        node.UnitWidth *= multiple;
                     }
                 }
             }
