@@ -83,7 +83,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
             return null;
         }
  
-        public static System.Reflection.MethodInfo SubstcibeEventsToAssembly(Assembly ass , Action<string, object, IEnumerable<string> , string > onWrite , Func<string, IEnumerable<string> , object > onRead , Action<string , int , IEnumerable<string>> onSleep ,
+        public static System.Reflection.MethodInfo SubscribeEventsToAssembly(Assembly ass , Action<string, object, IEnumerable<string> , string > onWrite , Func<string, IEnumerable<string> , object > onRead , Action<string , int , IEnumerable<string>> onSleep ,
             Action<string, IEnumerable<string>> onPause , Action<string, IEnumerable<string>> onAbort , Action<string, IEnumerable<string>> onError )
         {
             // The compiled host program is found by a type name that contains "_____Program". The

@@ -334,7 +334,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
             var ass = GenerateAssembly.Generate(prop_ConfigurationFiles, out compilerError);
             if (compilerError == null && ass != null)
             {
-                mainMethod = GenerateAssembly.SubstcibeEventsToAssembly(ass, OnWrite, OnRead, OnSleep, OnPause, OnAbort, (e, groups) =>
+                mainMethod = GenerateAssembly.SubscribeEventsToAssembly(ass, OnWrite, OnRead, OnSleep, OnPause, OnAbort, (e, groups) =>
                 {
                     // "Abort" and "Infinite Loop" are the messages thrown by OnAbort and by the
                     // preview call limit. They are expected ends of a run, so they get no error
