@@ -54,14 +54,14 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
             // Splitting with a count equal to the first error's line leaves everything after that
             // line joined into the last element, so only lines before the error are walked.
             string[] lines           = code.Replace("\r" , "" ).Split(new []{'\n'} , errors.FirstOrDefault().Line );
-            int      previousBackage = 0;
+            int      lineInFile      = 0;
             string   oldFileName     = "";
 
             // Walks upward from the line just above the error until the nearest file banner; the
             // number of lines stepped over becomes the line number reported inside that file.
             for (int i = lines.Length - 2; i >= 0 ; i--)
             {
-                previousBackage++;
+                lineInFile++;
                 // Matches the opening banner written by PreprocessFile, where the file name sits
                 // between runs of '=' with single spaces around it. The closing banner has its
                 // characters replaced by '_', so it never matches here.
@@ -76,7 +76,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
             error = new CompilerError
             {
                 FileName  = oldFileName,
-                Line      = previousBackage,
+                Line      = lineInFile,
                 ErrorText = errors.First().ErrorText
             };
 
