@@ -17,7 +17,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TerminalWindow.Views
     {
         private TerminalWindowViewModel viewModelReference;
         private string tempHistory;
-        private bool someBool;
+        private bool isTextSetByKeyHandler;
 
         #region Dependency Properties
 
@@ -110,7 +110,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TerminalWindow.Views
             // Marks the coming TextChanged as caused by this handler, so that it does not reset
             // the browsing state. Keys other than Enter, Up and Down clear the mark again at the
             // end.
-            someBool = true;
+            isTextSetByKeyHandler = true;
             if (e.Key == Key.Return)
             {
                 string commandText = txtCommand.Text;
@@ -205,7 +205,7 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TerminalWindow.Views
             }
 
             //ELSE IF ANOTHER KEY IS PRESSED, KEEP QUIET.
-            else someBool = false;
+            else isTextSetByKeyHandler = false;
 
 
            
@@ -213,11 +213,11 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TerminalWindow.Views
 
         private void TxtCommandTextChanged(object sender, TextChangedEventArgs e)
         {
-            //Get 'someBool' True when a up , down key was pressed.
-            if (someBool)
+            //Get 'isTextSetByKeyHandler' True when a up , down key was pressed.
+            if (isTextSetByKeyHandler)
             {
                 // Ignores the text change caused by Up or Down, and clears the mark.
-                someBool = false;
+                isTextSetByKeyHandler = false;
                 return;
             }
 
