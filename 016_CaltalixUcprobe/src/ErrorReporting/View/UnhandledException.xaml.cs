@@ -49,7 +49,7 @@ namespace Caltalix.Ucprobe.ErrorReporting.View
             DialogResult = false;
         }
 
-        private void BtnCopySummaryToCLipboard_Click(object sender, RoutedEventArgs e)
+        private void BtnCopySummaryToClipboard_Click(object sender, RoutedEventArgs e)
         {
             // ViewModel can be null here, in which case this call throws NullReferenceException.
             ViewModel.CopyExceptionToClipboard();
