@@ -336,16 +336,22 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.RangeColors
         public void Update_Values()
         {
             double result;
-            // Max is applied before min. Widening both limits in one edit works only if the new
-            // max exceeds the old min. Text that fails to parse leaves that limit unchanged.
+            double min;
+            // Min is applied first when the new max is not above the old min, so a range moved
+            // wholly below the old one is kept. Text that fails to parse leaves that limit unchanged.
+            bool hasMin = double.TryParse(ctrRangeMin.Text, out min);
+            if (hasMin && double.TryParse(ctrRangeMax.Text, out result) && result <= RangeMin)
+            {
+                RangeMin = min;
+            }
             if (double.TryParse(ctrRangeMax.Text, out result))
             {
                 RangeMax = result;
             }
 
-            if (double.TryParse(ctrRangeMin.Text, out result))
+            if (hasMin)
             {
-                RangeMin = result;
+                RangeMin = min;
             }
         }
 
