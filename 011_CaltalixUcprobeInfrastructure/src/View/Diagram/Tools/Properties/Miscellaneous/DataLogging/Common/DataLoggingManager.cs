@@ -140,7 +140,8 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
             // Rebuilds all settings objects and clears the node's symbols first, so values from
             // the previous configuration do not mix with the loaded ones. If loading then throws,
             // the manager is left with these fresh defaults. A running logger is stopped before
-            // the rebuild.
+            // the rebuild and started again with the loaded configuration.
+            bool wasRunning = isRunning;
             if (isRunning)
             {
                 isRunning = false;
@@ -151,6 +152,8 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
             var dataLoggingConfig = XDocument.Load(fileName);
             var dataLoggingSection = dataLoggingConfig.Element("datalogging");
             LoadDataLoggingConfiguration(dataLoggingSection);
+            if (wasRunning)
+                Start();
         }
 
         public void RemoveSymbolsToControl(IEnumerable<Caltalix.Ucprobe.Symbols.Common.Definition.ProbeSymbol> symbols)
