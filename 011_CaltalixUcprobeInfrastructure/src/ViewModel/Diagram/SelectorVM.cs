@@ -63,8 +63,8 @@ namespace Caltalix.Ucprobe.Infrastructure.ViewModel.Diagram {
         }
 
         /// <summary>
-        /// Every toolbar command can execute only while the application state is Stopped. A newly
-        /// set AppState only affects commands whose CanExecute is queried again.
+        /// Every toolbar command can execute only while the application state is Stopped.
+        /// CheckCommandStatus makes them query CanExecute again when AppState changes.
         /// </summary>
         private void InitCommands() {
             DashDotCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand<object>(OnDashDotCommand, args => CheckAppState());
