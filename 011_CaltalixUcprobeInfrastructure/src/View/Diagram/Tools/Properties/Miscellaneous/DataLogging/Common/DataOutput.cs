@@ -376,23 +376,15 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
                             return;
                         }
 
-                        string validFile = string.Empty;
                         // The counter goes up while a file with the base name and the current
                         // suffix already exists.
-                        validFile = "_" + fileCounter.ToString("D3");
+                        string validFile = "_" + fileCounter.ToString("D3");
                         while (File.Exists(path + Path.DirectorySeparatorChar + file + validFile + ".csv"))
                         {
                             fileCounter++;
                             validFile = "_" + fileCounter.ToString("D3");
                         }
 
-                        if (string.IsNullOrEmpty(validFile))
-                        {
-                            fileCounter = 1;
-                            validFile = "_" + fileCounter.ToString("D3");
-                        }
-
-                        validFile = "_" + fileCounter.ToString("D3");
                         OutputFile = path + Path.DirectorySeparatorChar + file + validFile + ".csv";
 
                         // Creates the numbered file now so that the File.Exists check in
