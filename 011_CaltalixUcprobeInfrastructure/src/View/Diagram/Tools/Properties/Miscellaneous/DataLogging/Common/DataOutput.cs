@@ -303,10 +303,10 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
                 {
                     if (!string.IsNullOrEmpty(WorkspacePath))
                     {
-                        var workaspaceFileInfo = new FileInfo(WorkspacePath);
-                        if (Directory.Exists(workaspaceFileInfo.DirectoryName))
+                        var workspaceFileInfo = new FileInfo(WorkspacePath);
+                        if (Directory.Exists(workspaceFileInfo.DirectoryName))
                         {
-                            OutputFile = Path.Combine(workaspaceFileInfo.DirectoryName, fileInfo.Name);
+                            OutputFile = Path.Combine(workspaceFileInfo.DirectoryName, fileInfo.Name);
                             File.Create(OutputFile).Close();
                         }
                         else
