@@ -16,11 +16,11 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
     {
         #region Constructors
 
-        public DataLogger(DataOutput.WriteValueToOuputFileCommand toOuputFileCommand)
+        public DataLogger(DataOutput.WriteValueToOuputFileCommand toOutputFileCommand)
         {
             // The command is handed to the Trigger so it can write sampled values into the output
             // file chosen when logging starts.
-            Trigger = new Trigger(toOuputFileCommand);
+            Trigger = new Trigger(toOutputFileCommand);
         }
 
         #endregion

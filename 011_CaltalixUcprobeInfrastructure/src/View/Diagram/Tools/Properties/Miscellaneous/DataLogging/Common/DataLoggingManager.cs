@@ -301,7 +301,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
 
         /// <summary>
         /// Order matters: DataOutput must exist before DataLogger, which binds to
-        /// Output.WriteValueToOuput. ClearSymbols runs first so the node drops symbols tied to the
+        /// Output.WriteValueToOutput. ClearSymbols runs first so the node drops symbols tied to the
         /// old trigger.
         /// </summary>
         private void InitProperties(string workspacePath)
@@ -309,7 +309,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
             ContainedNode.ClearSymbols();
             LogRepeat = new LogRepeatBehavior();                
             Output = new DataOutput(workspacePath);
-            DataLogger = new DataLogger(Output.WriteValueToOuput);
+            DataLogger = new DataLogger(Output.WriteValueToOutput);
         }
         #endregion
 

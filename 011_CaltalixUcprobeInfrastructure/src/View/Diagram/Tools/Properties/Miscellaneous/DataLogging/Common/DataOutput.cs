@@ -74,7 +74,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
             ReuseSameFile = false;
             // Samples go through this delegate; by default it only appends to the in-memory
             // buffer, and nothing reaches disk until Pause or Stop.
-            WriteValueToOuput = WriteValueToBuffer;
+            WriteValueToOutput = WriteValueToBuffer;
             Samples = 0;
             Bytes = 0;
             SymbolsConfigured = 0;
@@ -93,7 +93,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
 
         #region **** Properties
 
-        public WriteValueToOuputFileCommand WriteValueToOuput { get; set; }
+        public WriteValueToOuputFileCommand WriteValueToOutput { get; set; }
 
         public string OutputFile
         {
