@@ -157,7 +157,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.CustomControls.SymbolSettings
                 Dimension_Collection.Clear();
                 for (var i = 0; i < Symbol.ArrayDimensions.Count; i++)
                 {
-                    var dimensionLenght = Symbol.ArrayDimensions[i];
+                    var dimensionLength = Symbol.ArrayDimensions[i];
                     var currentSelectedIx = 0;
                     if (Symbol.ArraySelectedIndexes != null)
                     {
@@ -171,7 +171,7 @@ namespace Caltalix.Ucprobe.Infrastructure.View.CustomControls.SymbolSettings
                     var newDimension = new Array_Dimension
                                        {
                                            Index = i,
-                                           Dimension_Length = dimensionLenght,
+                                           Dimension_Length = dimensionLength,
                                            SelectedIx = currentSelectedIx,
                                            ArrayDimensionsCount = Symbol.ArrayDimensions.Count
                                        };
