@@ -69,6 +69,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private bool AwarenessLinkedListPointer_Configured = false;
 
         private bool is_Running = false;
+        private bool hptWaitingAvailable;
         #endregion
 
         #region constructors
@@ -413,7 +414,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         _genericLinkedList.AddSymbol(symbol, NamePtr_SymbolName);
                     }
                     symbol = AwarenessModel.GetSymbolInformation("OSDbg_Mutex.DbgNamePtr", true, false);
-                    if ((symbol != null) && symbol.IsValid)
+                    hptWaitingAvailable = (symbol != null) && symbol.IsValid;
+                    if (hptWaitingAvailable)
                     {
                         _genericLinkedList.AddSymbol(symbol, HPTWaiting_SymbolName);
                     }
@@ -518,6 +520,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         {
             _genericLinkedList.CurrentStructureElement = structure;
             IEnumerable<LinkedListSymbolUpdatedValue> updatedValues = _genericLinkedList.GetStructureValues();
+            var nameRequested = false;
             foreach (LinkedListSymbolUpdatedValue value in updatedValues)
             {
                 ControlUpdate update = new ControlUpdate(){Symbol = value.OriginalSymbol, 
@@ -534,6 +537,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 {
                     // The name field holds a pointer, so a second read is needed to fetch the
                     // string it points to.
+                    nameRequested = true;
                     AskForName(update, deviceId, processorId);
                 }
                 else if (value.Name.Equals(HPTWaiting_SymbolName))
@@ -544,6 +548,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 {
                     SetUpdateForStructureMembers(update, deviceId, processorId);
                 }
+            }
+
+            if (!hptWaitingAvailable && !nameRequested)
+            {
+                currentRowIx++;
+                AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, deviceId, processorId);
             }
         }
 
@@ -604,11 +614,16 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         currentRow.NameSize = StringLenghtDefaultNumBytes;
                         currentRow.NameType = update.Symbol.DataType;
                         currentRow.Name = update.Value;
+                        if (!hptWaitingAvailable)
+                        {
+                            currentRowIx++;
+                            AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, deviceId, processorId);
+                        }
                         break;
                     // The debug name is the last reply expected for an element. Receiving it moves
                     // to the next row and requests the element at the address taken from
-                    // DbgNextPtr. If the DbgNamePtr member was not found in the symbols, this
-                    // never fires and the walk stops after the first element.
+                    // DbgNextPtr. If the DbgNamePtr member was not found in the symbols, the name
+                    // reply, or the element itself when it has no name, moves the walk on instead.
                     case ResolvedDbgName_SymbolName:
                         currentRow.HPTWaitingSize = StringLenghtDefaultNumBytes;
                         currentRow.HPTWaitingType = update.Symbol.DataType;
