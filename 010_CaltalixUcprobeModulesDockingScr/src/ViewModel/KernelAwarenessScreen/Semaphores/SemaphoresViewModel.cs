@@ -168,6 +168,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private bool New_OS_Code { get; set; }
 
         bool is_Running;
+        bool hptWaitingAvailable;
 
         #endregion
 
@@ -527,7 +528,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     }
 
                     symbol = AwarenessModel.GetSymbolInformation("OSDbg_Sem.DbgNamePtr", true);
-                    if (symbol != null && symbol.IsValid)
+                    hptWaitingAvailable = symbol != null && symbol.IsValid;
+                    if (hptWaitingAvailable)
                     {
                         _genericLinkedList.AddSymbol(symbol, HPTWaiting_SymbolName);
                     }
@@ -643,6 +645,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
             _genericLinkedList.CurrentStructureElement = structure;
             var originalSymbolValues = _genericLinkedList.GetStructureValues();
 
+            var nameRequested = false;
             foreach (LinkedListSymbolUpdatedValue symbol in originalSymbolValues)
             {
                 // update value
@@ -663,6 +666,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 {
                     // The name and the waiting-task name are pointers on the target, so the
                     // strings are fetched with separate reads.
+                    nameRequested = true;
                     AskForName(update, deviceId, processorId);
                 }
                 else if (symbol.Name.Equals(HPTWaiting_SymbolName))
@@ -674,6 +678,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     // time to update the symbols in specific structure position
                     SetUpdateForStructureMembers(update, deviceId, processorId);
                 }
+            }
+
+            if (!hptWaitingAvailable && !nameRequested)
+            {
+                currentRowIx++;
+                AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, deviceId, processorId);
             }
         }
 
@@ -732,6 +742,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         currentRow.NameSize = StringLenghtDefaultNumBytes;
                         currentRow.NameType = update.Symbol.DataType;
                         currentRow.Name = update.Value;
+                        if (!hptWaitingAvailable)
+                        {
+                            currentRowIx++;
+                            AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, deviceId, processorId);
+                        }
                         break;
                     case ResolvedDbgName_SymbolName:
                         currentRow.HPTWaitingSize = StringLenghtDefaultNumBytes;
