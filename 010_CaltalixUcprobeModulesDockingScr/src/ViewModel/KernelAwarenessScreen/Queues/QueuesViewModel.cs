@@ -58,6 +58,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         bool AwarenessStructureSize_SymbolName_Configured;
         bool AwarenessLinkedListPointer_Configured;
         bool is_Running;
+        bool hptWaitingAvailable;
 
     #endregion
         #region Ctor
@@ -373,7 +374,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     }
 
                     symbol = AwarenessModel.GetSymbolInformation(AwarenessGenericStructure_SymbolName + "." + HPTWaiting_SymbolName);
-                    if ((symbol != null) && symbol.IsValid)
+                    hptWaitingAvailable = (symbol != null) && symbol.IsValid;
+                    if (hptWaitingAvailable)
                     {
                         _genericLinkedList.AddSymbol(symbol, HPTWaiting_SymbolName);
                     }
@@ -466,6 +468,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         {
             _genericLinkedList.CurrentStructureElement = structure;
             var structMembersUpdates = _genericLinkedList.GetStructureValues();
+            var nameRequested = false;
             foreach (var member in structMembersUpdates)
             {
                 var linkedListMemberUpdate = new ControlUpdate
@@ -484,6 +487,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 }
                 else if (member.Name.Equals(NamePtr_SymbolName))
                 {
+                    nameRequested = true;
                     AskForName(linkedListMemberUpdate, deviceId, processorId);
                 }
                 else if (member.Name.Equals(HPTWaiting_SymbolName))
@@ -494,6 +498,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 {
                     SetUpdateForStructureMembers(linkedListMemberUpdate, deviceId, processorId);
                 }
+            }
+
+            if (!hptWaitingAvailable && !nameRequested)
+            {
+                currentRowIx++;
+                AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, deviceId, processorId);
             }
         }
 
@@ -554,6 +564,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         currentRow.NameSize = StringLengthDefaultNumBytes;
                         currentRow.NameType = update.Symbol.DataType;
                         currentRow.Name = update.Value;
+                        if (!hptWaitingAvailable)
+                        {
+                            currentRowIx++;
+                            AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, deviceId, processorId);
+                        }
                         break;
                     case ResolvedDbgName_SymbolName:
                         currentRow.HPTWaitingSize = StringLengthDefaultNumBytes;
