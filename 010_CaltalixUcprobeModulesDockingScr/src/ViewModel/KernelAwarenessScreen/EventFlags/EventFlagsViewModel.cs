@@ -115,6 +115,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         /// Is the model running updates?
         /// </summary>
         private bool is_Running;
+        private bool hptWaitingAvailable;
 
         #endregion
 
@@ -591,7 +592,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
 
                     //HPTWaiting
                     ProbeSymbol originalHPTWating_Symbol = AwarenessModel.GetSymbolInformation("OSDbg_FlagGrp.DbgNamePtr", true,false);
-                    if ((originalHPTWating_Symbol != null) && (originalHPTWating_Symbol.IsValid))
+                    hptWaitingAvailable = (originalHPTWating_Symbol != null) && (originalHPTWating_Symbol.IsValid);
+                    if (hptWaitingAvailable)
                     {
                         _genericLinkedList.AddSymbol(originalHPTWating_Symbol, HPTWaiting_SymbolName);
                     }
@@ -737,6 +739,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
             //update structure with new element
             _genericLinkedList.CurrentStructureElement = structure;
 
+            var nameRequested = false;
             //Updates contain symbol original name 
             foreach (var symbolUpdatedValue in _genericLinkedList.GetStructureValues())
             {
@@ -763,6 +766,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 else
                     if (symbolUpdatedValue.Name.Equals(NamePtr_SymbolName))
                     {
+                        nameRequested = true;
                         AskForName(originalUpdate, deviceId, processorId);
                     }
                     else
@@ -775,6 +779,12 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                             //check for all members of linked list, we dont need updates for next pointer element
                             SetUpdateForStructureMembers(originalUpdate, deviceId, processorId);
                         }
+            }
+
+            if (!hptWaitingAvailable && !nameRequested)
+            {
+                currentRowIx++;
+                AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, deviceId, processorId);
             }
         }
 
@@ -854,6 +864,11 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         currentRow.NameSize = StringLenghtDefaultNumBytes;
                         currentRow.NameType = update.Symbol.DataType;
                         currentRow.Name = update.Value;
+                        if (!hptWaitingAvailable)
+                        {
+                            currentRowIx++;
+                            AskForNextTCBTask(_genericLinkedList.CurrentElementMemoryAddress, deviceId, processorId);
+                        }
                         break;
                     case ResolvedDbgName_SymbolName:
                         currentRow.HPTWaitingSize = StringLenghtDefaultNumBytes;
