@@ -38,7 +38,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
 
         private const int StringLengthDefaultNumChars = 32;
 
-        private const int StringLenghtDefaultNumBytes = 4;
+        private const int StringLengthDefaultNumBytes = 4;
 
         private const string NextTCBRequestIdentifier = "NEXT_MemSeg";
 
@@ -426,7 +426,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.View.KernelAwarenessScreen.Co
                     case ResolvedName_SymbolName:
                         if (this._namePtr_Added)
                         {
-                            this.currentItem.MemSeg_Name = CommonTools.ByteToString(update.Value, StringLenghtDefaultNumBytes);
+                            this.currentItem.MemSeg_Name = CommonTools.ByteToString(update.Value, StringLengthDefaultNumBytes);
                             // The row index advances before the next request so the reply lands in
                             // the next row.
                             this.currentRowIx++;

@@ -45,7 +45,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private const string ResolvedName_SymbolName = "ResolvedName";
         private const string ResolvedDbgName_SymbolName = "ResolvedDbgName";
         private const int StringLengthDefaultNumChars = 32;
-        private const int StringLenghtDefaultNumBytes = 4;
+        private const int StringLengthDefaultNumBytes = 4;
         #region Generic Structure Related Members
 
         private const string NextTCBRequestIdentifier = "NEXT_FLAG";
@@ -861,7 +861,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 {
                     case ResolvedName_SymbolName:
                         //Name does not come with te property we must manually set it 
-                        currentRow.NameSize = StringLenghtDefaultNumBytes;
+                        currentRow.NameSize = StringLengthDefaultNumBytes;
                         currentRow.NameType = update.Symbol.DataType;
                         currentRow.Name = update.Value;
                         if (!hptWaitingAvailable)
@@ -871,7 +871,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         }
                         break;
                     case ResolvedDbgName_SymbolName:
-                        currentRow.HPTWaitingSize = StringLenghtDefaultNumBytes;
+                        currentRow.HPTWaitingSize = StringLengthDefaultNumBytes;
                         currentRow.HPTWaitingType = update.Symbol.DataType;
                         currentRow.HPTWaiting = update.Value;
 

@@ -49,7 +49,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private const string AwarenessGenericStructure_SymbolName = "OSDbg_Mem";
         private const string ResolvedName_SymbolName = "ResolvedName";
         private const int StringLengthDefaultNumChars = 32;
-        private const int StringLenghtDefaultNumBytes = 4;
+        private const int StringLengthDefaultNumBytes = 4;
         private const string NextTCBRequestIdentifier = "NEXT_MEM";
         private const string NamePtr_SymbolName = "NamePtr";
         private const string BlkSize_SymbolName = "BlkSize";
@@ -553,7 +553,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         {
                             // The name is stored as raw bytes with its data type, and the row
                             // formats it for display.
-                            currentRow.NameSize = StringLenghtDefaultNumBytes;
+                            currentRow.NameSize = StringLengthDefaultNumBytes;
                             currentRow.NameType = update.Symbol.DataType;
                             currentRow.Name = update.Value;
                             // Advancing here, not on the next-pointer member, makes the resolved

@@ -41,7 +41,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private const string ResolvedName_SymbolName = "ResolvedName";
         private const string ResolvedDbgName_SymbolName = "ResolvedDbgName";
         private const int StringLengthDefaultNumChars = 32;
-        private const int StringLenghtDefaultNumBytes = 4;
+        private const int StringLengthDefaultNumBytes = 4;
         private const string NextTCBRequestIdentifier = "NEXT_MUTEX";
 
         //These are the members of the generic linked list
@@ -609,9 +609,9 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 switch (update.Symbol.Name)
                 {
                     case ResolvedName_SymbolName:
-                        // The stored size is StringLenghtDefaultNumBytes, not the number of bytes
+                        // The stored size is StringLengthDefaultNumBytes, not the number of bytes
                         // read.
-                        currentRow.NameSize = StringLenghtDefaultNumBytes;
+                        currentRow.NameSize = StringLengthDefaultNumBytes;
                         currentRow.NameType = update.Symbol.DataType;
                         currentRow.Name = update.Value;
                         if (!hptWaitingAvailable)
@@ -625,7 +625,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     // DbgNextPtr. If the DbgNamePtr member was not found in the symbols, the name
                     // reply, or the element itself when it has no name, moves the walk on instead.
                     case ResolvedDbgName_SymbolName:
-                        currentRow.HPTWaitingSize = StringLenghtDefaultNumBytes;
+                        currentRow.HPTWaitingSize = StringLengthDefaultNumBytes;
                         currentRow.HPTWaitingType = update.Symbol.DataType;
                         currentRow.HPTWaiting = update.Value;
                         currentRowIx++;

@@ -60,7 +60,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private const string ResolvedDbgName_SymbolName = "ResolvedDbgName";
 
         private const int StringLengthDefaultNumChars = 32;
-        private const int StringLenghtDefaultNumBytes = 4;
+        private const int StringLengthDefaultNumBytes = 4;
         private const string NextTCBRequestIdentifier = "NEXT_SEM";
         private const string NamePtr_SymbolName = "NamePtr";
         private const string Counter_SymbolName = "Ctr";
@@ -739,7 +739,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 switch (update.Symbol.Name)
                 {
                     case ResolvedName_SymbolName:
-                        currentRow.NameSize = StringLenghtDefaultNumBytes;
+                        currentRow.NameSize = StringLengthDefaultNumBytes;
                         currentRow.NameType = update.Symbol.DataType;
                         currentRow.Name = update.Value;
                         if (!hptWaitingAvailable)
@@ -749,7 +749,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         }
                         break;
                     case ResolvedDbgName_SymbolName:
-                        currentRow.HPTWaitingSize = StringLenghtDefaultNumBytes;
+                        currentRow.HPTWaitingSize = StringLengthDefaultNumBytes;
                         currentRow.HPTWaitingType = update.Symbol.DataType;
                         currentRow.HPTWaiting = update.Value;
                         // The resolved waiting-task name is the last reply handled for an element,

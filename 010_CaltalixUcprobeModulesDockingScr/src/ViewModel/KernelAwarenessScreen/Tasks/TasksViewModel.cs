@@ -95,7 +95,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         #region Private members
 
         private const int StringLengthDefaultNumChars = 32;
-        private const int StringLenghtDefaultNumBytes = 4;
+        private const int StringLengthDefaultNumBytes = 4;
         private const float DefaultCpuClockFreqInMhz = 1;
         private const int MhzUnitConverter = 1000000;
         private const string MemoryAddressZero = "N/A";
@@ -842,7 +842,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                 switch (update.Symbol.Name)
                 {
                     case ResolvedName_SymbolName:
-                        currentRow.NameSize = StringLenghtDefaultNumBytes;
+                        currentRow.NameSize = StringLengthDefaultNumBytes;
                         currentRow.NameType = update.Symbol.DataType;
                         currentRow.Name = update.Value;
                         if (!dbgNamePtrAvailable)
@@ -852,7 +852,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                         }
                         break;
                     case ResolvedDbgName_SymbolName:
-                        currentRow.PendingOnSize = StringLenghtDefaultNumBytes;
+                        currentRow.PendingOnSize = StringLengthDefaultNumBytes;
                         currentRow.PendingOnType = update.Symbol.DataType;
                         currentRow.PendingOn = update.Value;
                         // The debug-name reply is the last value expected for a TCB. It moves to

@@ -41,7 +41,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
         private const string AwarenessGenericStructure_SymbolName = "OSDbg_Tmr";
         private const string ResolvedName_SymbolName = "ResolvedName";
         private const int StringLengthDefaultNumChars = 32;
-        private const int StringLenghtDefaultNumBytes = 4;
+        private const int StringLengthDefaultNumBytes = 4;
         private const string NextTCBRequestIdentifier = "NEXT_TMR";
         private const int MhzUnitConverter = 1000000;
         private const int DefaultCpuFrequency = 1;
@@ -741,7 +741,7 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.KernelAwarenessScre
                     // row and requests the next node. If the name read never arrives, the walk for
                     // this pass stops.
                     case ResolvedName_SymbolName:
-                        currentRow.NameSize = StringLenghtDefaultNumBytes;
+                        currentRow.NameSize = StringLengthDefaultNumBytes;
                         currentRow.NameType = update.Symbol.DataType;
                         currentRow.Name = update.Value;
                         currentRowIx++;
