@@ -501,6 +501,12 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.TCP_IP
                     // in address order, so the assembled buffer matches the symbol's memory
                     // layout.
                     CheckForPendingBytesInSplittedSymbols(originalSymbol, spaceAvailable, spaceRequested, originalSymbolPacketResult, spaceRequestsUsed);
+                    // A dropped chunk fails the read, so no value shorter than the symbol is passed on.
+                    if (originalSymbolPacketResult.Count != (int)spaceRequested)
+                    {
+                        symbolUpdate = null;
+                        return false;
+                    }
 
                     symbolUpdate = Common.Common.CreateSymbolUpdate(originalSymbol, originalSymbolPacketResult.ToArray(), 0);
                     _timeOutOcurred = 0;
