@@ -405,8 +405,8 @@ namespace Caltalix.Ucprobe.Common.SymbolFileParser.Model.File.SFR
                             byte? bitEnd;
                             HelpMethods.MaskToBitRange(bitMask, out bitStart, out bitEnd);
                             // GetRange returns the lowest bit as "start" and the highest as "end",
-                            // so they are crossed here to fit this class's start/end meaning. This
-                            // keeps the result consistent with the bitRange branch above.
+                            // so they are crossed here to fit this class's start/end meaning: start
+                            // is the high bit, as in the SVD parser and the masked write.
                             sField.Mask_End_Bit = bitStart.Value;
                             sField.Mask_Start_Bit = bitEnd.Value;
 
