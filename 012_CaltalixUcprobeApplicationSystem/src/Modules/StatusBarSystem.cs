@@ -5,7 +5,6 @@ using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Infrastructure.Model.RequestDispatcher.Commands.StatusBar;
 using static Caltalix.Ucprobe.Common.Settings.AppSettings;
 using Caltalix.Ucprobe.Modules.Statusbar.Model;
-using System.Threading.Tasks;
 
 namespace Caltalix.Ucprobe.ApplicationSystem.Modules
 {
