@@ -247,9 +247,10 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                                             Excel.Worksheet      activeSheet,
                                             Excel.Workbook       activeWorkbook)
         {
-            // Interactive is re-enabled only if every entry parses.
+            // Interactive is re-enabled whenever the method exits, also on a cancel or a bad entry.
             ExcelWrapper.ExcelApplication.Interactive = false; // Disable Excel Application. This will make the worker faster.
-
+            try
+            {
             // Elements are written in the order listed, one column each, duplicates included. So
             // "4,2,4" fills three adjacent columns with elements 4, 2 and 4.
             string[] rangeMembers = elements.Split(',');
@@ -262,14 +263,12 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                 if (worker.CancellationPending)
                 {
                     doWorkEventArgs.Cancel = true;
-                    ExcelWrapper.ExcelApplication.Interactive = true;
                     return;
                 }
 
                 // int.Parse uses the current culture and throws on an empty or non-numeric entry.
-                // For example, "1,,3" or a trailing comma fails partway through. That leaves
-                // Interactive false and some elements already written. Spaces around the numbers
-                // are accepted.
+                // For example, "1,,3" or a trailing comma fails partway through, with some
+                // elements already written. Spaces around the numbers are accepted.
                 int i = int.Parse(rangeMember);
 
                 int arrayRow    = startRow;
@@ -294,8 +293,11 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
 
             // The array symbol is added once, after all the listed elements have been placed.
             AddedSymbols.Add(symbol);
-
-            ExcelWrapper.ExcelApplication.Interactive = true;
+            }
+            finally
+            {
+                ExcelWrapper.ExcelApplication.Interactive = true;
+            }
         }
     }
 }
