@@ -954,8 +954,8 @@ namespace Caltalix.Ucprobe.Common.Settings.Target.JLink
         }
 
         /// <summary>
-        /// The value has to be one of SupportedSpeeds, since it is looked up by exact match in that
-        /// list.
+        /// The value is looked up by exact match in SupportedSpeeds; a value not in that list
+        /// selects the first entry.
         /// </summary>
         public void SetSpeed(int value)
         {
