@@ -240,7 +240,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.Model.Common
         private void btnApply_Click(object sender, RoutedEventArgs e)
         {
             // Empty or non-numeric text in the From or To box stops a range placement here, before
-            // the overlay is shown; the boxes are seeded in InitRangePropeties so that they start
+            // the overlay is shown; the boxes are seeded in InitRangeProperties so that they start
             // valid. The other placements do not use the boxes.
             int rangeMin;
             int rangeMax;
@@ -433,7 +433,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.Model.Common
             // caption ends with the cell address.
             InitActiveCellAddress();
             // Needs SymbolArraySize, so it must come after InitSymbolInformation.
-            InitRangePropeties();
+            InitRangeProperties();
             InitWorker();
             InitConcatenateSection();
         }
@@ -500,7 +500,7 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.Model.Common
             rbtnConcatenate.Content += ActiveCellAddress;
         }
 
-        private void InitRangePropeties()
+        private void InitRangeProperties()
         {
             // The highest valid index; for a 10-element array the From/To bounds are 0..9. For a
             // length of 0 this is -1, which makes MaxValue smaller than MinValue.
