@@ -124,11 +124,11 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
                     if ((offset + symbolSize) <= update.Value.Length)
                     {
                         // Copies only the member's bytes so the formatter sees that member alone.
-                        byte[] news = new byte[symbolSize];
+                        byte[] memberBytes = new byte[symbolSize];
 
-                        Array.Copy(update.Value, offset, news, 0, symbolSize);
+                        Array.Copy(update.Value, offset, memberBytes, 0, symbolSize);
 
-                        object newvalue = GetUpdatedFormattedValue(news, spreadsheetCell);
+                        object newvalue = GetUpdatedFormattedValue(memberBytes, spreadsheetCell);
 
                         if (range.Value == null)
                         {
