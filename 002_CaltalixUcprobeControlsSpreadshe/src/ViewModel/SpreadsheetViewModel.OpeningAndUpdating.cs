@@ -248,13 +248,13 @@ namespace Caltalix.Ucprobe.Controls.Spreadsheet.ViewModel
 
                 if (separatorIndex > 0)
                 {
-                    string lib = name.Substring(0, separatorIndex);
-                    string variable = name.Substring(separatorIndex + 1);
+                    string arrayName = name.Substring(0, separatorIndex);
+                    string indexText = name.Substring(separatorIndex + 1);
                     int arrayElementIndex;
 
-                    if (string.IsNullOrEmpty(lib) == false && int.TryParse(variable, out arrayElementIndex) == true)
+                    if (string.IsNullOrEmpty(arrayName) == false && int.TryParse(indexText, out arrayElementIndex) == true)
                     {
-                        result = model.GetSymbolInformationCommand(lib, false, false);
+                        result = model.GetSymbolInformationCommand(arrayName, false, false);
                         if (result != null)
                         {
                             // The looked-up symbol is cloned before being marked as an element so
