@@ -293,7 +293,9 @@ namespace Telerik.Windows.Controls.DragDrop
             if (destination != null)
             {
                 // The source sees the completion first (the toolbox turns its payload into the
-                // "Type,IsDrawing" text there), then the destination gets the drop.
+                // "Type,IsDrawing" text there), then the destination gets the drop. The system drag
+                // loop leaves Mouse.GetPosition stale, so the mouse is synchronised for the handlers.
+                Mouse.Synchronize();
                 options.Destination = destination;
                 options.RelativeDragPoint = point;
                 options.Status = DragStatus.DragComplete;
