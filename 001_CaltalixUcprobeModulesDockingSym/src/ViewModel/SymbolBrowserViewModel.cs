@@ -714,6 +714,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.ViewModel
                             updatedSymbols.Add(returnedSym);
                         }
                     }
+                    else
+                    {
+                        updatedSymbols.Add(symbol);
+                    }
                 }
 
                 Set_UpdatedSymbols(updatedSymbols);
@@ -721,9 +725,10 @@ namespace Caltalix.Ucprobe.Modules.Docking.SymbolBrowser.ViewModel
         }
 
         /// <summary>
-        /// When at least one symbol was updated, the custom list is replaced by the updated symbols
-        /// alone. Entries from other files, and entries whose lookup returned null, are not carried
-        /// over. If nothing was updated, the list is left unchanged.
+        /// When at least one symbol is kept, the custom list is replaced by the kept symbols:
+        /// entries from other files as they were, and the changed file's entries looked up again.
+        /// Entries whose lookup returned null are not carried over. If nothing was kept, the list
+        /// is left unchanged.
         /// </summary>
         private void Set_UpdatedSymbols(List<ProbeSymbol> updatedSymbols)
         {
