@@ -185,9 +185,8 @@ namespace Caltalix.Ucprobe.Common.Settings.Target {
         /// Refresh the wrapper and the list of connected debuggers after USB connect and disconnect
         /// </summary>
         public void Refresh() {
-            // Clearing the selection first makes the next read of ConnectedDebuggers take the
-            // first probe in the refreshed list instead of matching the old one.
-            SelectedDebugger = null;
+            // The next read of ConnectedDebuggers matches the selected probe in the refreshed list,
+            // keeping its choices, and takes the first probe only when it is gone.
             OnPropertyChanged("ConnectedDebuggers");
             OnPropertyChanged("SelectedDebugger");
 
