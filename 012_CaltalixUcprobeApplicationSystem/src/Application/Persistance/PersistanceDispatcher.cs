@@ -158,8 +158,7 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
                 WorkspaceNode = xdoc.Element("workspace"); 
                 
                 // Docking events are switched off while many screens are created and re-enabled at
-                // the end. Only the path that completes without an exception reaches the re-enable
-                // call.
+                // the end, or in the catch below when a step throws.
                 ApplicationSystem.ShellViewModel.DisableDockingRelatedEvents(); 
                 ApplicationSystem.SetBusyIndicator("Loading Workspace", true, 0.0);
                 // The list was created just above, so it is already empty here. It fills during
@@ -195,12 +194,16 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
             }
             catch (Exception ex)
             {
-                // Outside the debugger the exception goes no further, so a partial load leaves
-                // whatever screens and nodes were already created.
+                // A partial load leaves whatever screens and nodes were already created. The busy
+                // indicator and docking events are given back, and outside the debugger the user
+                // is told that the load failed.
+                ApplicationSystem.SetBusyIndicator(string.Empty, false, 100.0);
+                ApplicationSystem.ShellViewModel.EnableDockingRelatedEvents();
                 if (Debugger.IsAttached)
                 {
                     throw (ex);
                 }
+                MessageBox.Show(ex.Message, "Open Workspace", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
