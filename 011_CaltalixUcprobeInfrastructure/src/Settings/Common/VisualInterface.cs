@@ -7,6 +7,7 @@ using Caltalix.Ucprobe.Infrastructure.Resources;
 using Caltalix.Ucprobe.Common.Settings.Target.JLink;
 using static Caltalix.Ucprobe.Infrastructure.Model.Definitions;
 using Caltalix.Ucprobe.Common.Settings.Target.uVision;
+using Caltalix.Ucprobe.Common.Settings.Target.AnalogDevices;
 
 namespace Caltalix.Ucprobe.Infrastructure.Settings.Common
 {
@@ -166,9 +167,8 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Common
         /// </summary>
         private void SetSettings()
         {
-            // HEWTargetServer explicitly gets no settings. Analog_Devices and any unlisted type
-            // fall through to the default case, so Settings also stays null for them. Callers must
-            // handle a null Settings.
+            // HEWTargetServer explicitly gets no settings. Any unlisted type falls through to the
+            // default case, so Settings also stays null for it. Callers must handle a null Settings.
             switch (InterfaceType)
             {
                 case Model.Definitions.InterfaceType.HEWTargetServer:
@@ -209,6 +209,10 @@ namespace Caltalix.Ucprobe.Infrastructure.Settings.Common
 
                 case Model.Definitions.InterfaceType.uVision:
                     Settings = new uVision_Settings();
+                    break;
+
+                case Model.Definitions.InterfaceType.Analog_Devices:
+                    Settings = new AnalogDevices_Settings();
                     break;
 
                 default:
