@@ -80,11 +80,13 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls
 
             set
             {
-                // Each assignment widens the node's UnitWidth by 0.1, even when the value has not
-                // changed. Update_Values assigns it on every successful parse, so every close adds
-                // 0.2 in total, counting LeadingZeroes.
-                Properties.DecimalPlaces = value; //expand UnitWidth
-                DiagramNode.UnitWidth += 0.1f;
+                // A changed value widens the node's UnitWidth by 0.1. Update_Values assigns it on
+                // every close, so an unchanged value must leave the width as it is.
+                if (Properties.DecimalPlaces != value)
+                {
+                    Properties.DecimalPlaces = value; //expand UnitWidth
+                    DiagramNode.UnitWidth += 0.1f;
+                }
             }
         }
 
@@ -97,9 +99,12 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Controls
 
             set
             {
-                // Same widening as DecimalPlaces: plus 0.1 on every assignment.
-                Properties.LeadingZeroes = value; //expand UnitWidth
-                DiagramNode.UnitWidth += 0.1f;
+                // Same widening as DecimalPlaces: plus 0.1 on every change.
+                if (Properties.LeadingZeroes != value)
+                {
+                    Properties.LeadingZeroes = value; //expand UnitWidth
+                    DiagramNode.UnitWidth += 0.1f;
+                }
             }
         }
 
