@@ -108,10 +108,10 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
                         InitializeSymbols(e.FullPath);
                     }));
                 }
+                // Only reached for the configuration file itself, so a skipped event or a write to
+                // another file in the directory does not restart the five-second window.
+                dateFileChanged = DateTime.Now;
             }
-            // Only reached when no early return happened, so a skipped or mismatched event does
-            // not restart the five-second window.
-            dateFileChanged = DateTime.Now;
         }
 
         #endregion
