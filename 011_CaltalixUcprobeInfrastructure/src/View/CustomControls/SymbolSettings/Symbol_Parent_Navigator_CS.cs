@@ -85,9 +85,8 @@ namespace Caltalix.Ucprobe.Infrastructure.View.CustomControls.SymbolSettings
         {
             if (this.Symbol != null)
             {
-                // This list is the symbol's own instance, so Reverse and Add change
-                // Symbol.ParentCollection as well. Setting the same symbol again reverses it again
-                // and adds another clone.
+                // Symbol.ParentCollection builds a new list of clones on every read, so Reverse and
+                // Add change only this navigator's copy, never the symbol's parent chain.
                 this.ParentCollection = this.Symbol.ParentCollection;
                 // After reversing, the order runs from the outermost parent to the nearest one,
                 // and the clone of the symbol is added last. For example, a parent chain of b then
