@@ -21,8 +21,9 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs
         [CLSCompliant(false)]
         public XYGraphProperties(IGraphUIBehavior properties, IScaleProperties scaleProperties)
         {
-            // Init assigns DataContext before Properties and ScaleProperties are set, so bindings
-            // first read through null references; keep this order in mind when editing.
+            // Init assigns DataContext before Properties and ScaleProperties are set. The bindings
+            // found a null DataContext in InitializeComponent and were deferred to the dispatcher,
+            // so they first read after both are set; keep this order in mind when editing.
             this.InitializeComponent();
             this.Init();
             this.Properties = properties;
