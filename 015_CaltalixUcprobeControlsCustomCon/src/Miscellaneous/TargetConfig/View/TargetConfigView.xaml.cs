@@ -269,7 +269,9 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
         }
         private void Abort_Execution()
         {
-            // A paused sequence is released first so it can run on and see the abort flag.
+            // The abort flag is set before a paused sequence is released, so it sees the flag at
+            // its next step.
+            (ViewModelReference as TargetConfigViewModel).abortProgram = true;
             if ((ViewModelReference as TargetConfigViewModel).isInPause)
             {
                 try
@@ -281,7 +283,6 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
                 {
                 }
             }
-            (ViewModelReference as TargetConfigViewModel).abortProgram = true;
         }
     }
 }
