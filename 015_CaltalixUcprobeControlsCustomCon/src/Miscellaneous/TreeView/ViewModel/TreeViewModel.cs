@@ -299,36 +299,27 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TreeView.ViewMo
         }
 
         /// <summary>
-        /// Members are added recursively. Nested structures are rebased first, and arrays are
+        /// Members are added recursively, each placed on its structure's address, and arrays are
         /// expanded into one child per element.
         /// </summary>
         private void AddStructureMembers(uint baseMemoryAddress, ProbeSymbol symbol, ObservableCollection<TreeSymbol> subSymbols)
         {
             if (symbol.StructureMembers != null)
             {
-                foreach (var item in symbol.StructureMembers)
+                foreach (var structureMember in symbol.StructureMembers)
                 {
+                    // Each member is a clone placed at this symbol's address plus its offset in
+                    // the structure, so the shared symbols are not changed and every element of
+                    // an array of structures gets its own addresses.
+                    var item = structureMember.Clone() as ProbeSymbol;
+                    item.MemoryAddress = symbol.MemoryAddress + item.Structure_Member_Offset;
                     var child = new TreeSymbol(item, baseMemoryAddress, this);
 
                     // An array member of a structure is expanded, while a nested structure
-                    // recurses with the same baseMemoryAddress.
+                    // recurses with the same baseMemoryAddress and its members are placed on its
+                    // own address.
                     if (item.IsStruct && !item.IsArray)
                     {
-                        if (item.StructureMembers != null)
-                        {
-                            foreach (var member in item.StructureMembers)
-                            {
-                                // This rebases the nested structure's members from
-                                // baseMemoryAddress onto this symbol's address. For example, a
-                                // base of 0x1000, a member at 0x1010 and a symbol at 0x1040 give
-                                // 0x1050. The member objects are changed in place, so every tree
-                                // built from them sees the new address.
-                                var offset = member.MemoryAddress - baseMemoryAddress;
-                                var newAddress = symbol.MemoryAddress + offset;
-                                member.MemoryAddress = newAddress;
-                            }
-                        }
-
                         AddStructureMembers(baseMemoryAddress, item, child.SubSymbols);
                     }
                     else if (!item.IsStruct && item.IsArray)
