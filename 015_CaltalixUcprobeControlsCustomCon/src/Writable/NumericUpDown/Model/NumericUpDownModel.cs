@@ -106,22 +106,6 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.NumericUpDown.Model
                             }
                         }
 
-                        // Value is restored before MinimumValue and MaximumValue, so it is checked
-                        // against the bounds still in place. Example: saved Value 50 with Max 100,
-                        // loaded while Max is still the default 10, is dropped and keeps its old
-                        // value.
-                        if (projectValuesXml_Value != null)
-                        {
-                            String projectValuesXml_ValueItem = projectValuesXml_Value.Value;
-                            Double projectValuesXml_ValueItemConverted;
-                            // Numbers are read with the invariant culture; they must match how
-                            // XElement wrote them, which also uses the invariant form.
-                            if (!String.IsNullOrEmpty(projectValuesXml_ValueItem) && Double.TryParse(projectValuesXml_ValueItem, NumberStyles.Float, CultureInfo.InvariantCulture, out projectValuesXml_ValueItemConverted))
-                            {
-                                viewModel.Value = projectValuesXml_ValueItemConverted;
-                            }
-                        }
-
                         if (projectValuesXml_MinimumValue != null)
                         {
                             String projectValuesXml_MinimumValueItem = projectValuesXml_MinimumValue.Value;
@@ -139,6 +123,21 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.NumericUpDown.Model
                             if (!String.IsNullOrEmpty(projectValuesXml_MaximumValueItem) && Double.TryParse(projectValuesXml_MaximumValueItem, NumberStyles.Float, CultureInfo.InvariantCulture, out projectValuesXml_MaximumValueItemConverted))
                             {
                                 viewModel.MaximumValue = projectValuesXml_MaximumValueItemConverted;
+                            }
+                        }
+
+                        // Value is restored after MinimumValue and MaximumValue, so it is checked
+                        // against the saved bounds. Example: saved Value 50 with Max 100 is kept,
+                        // though the default Max is 10.
+                        if (projectValuesXml_Value != null)
+                        {
+                            String projectValuesXml_ValueItem = projectValuesXml_Value.Value;
+                            Double projectValuesXml_ValueItemConverted;
+                            // Numbers are read with the invariant culture; they must match how
+                            // XElement wrote them, which also uses the invariant form.
+                            if (!String.IsNullOrEmpty(projectValuesXml_ValueItem) && Double.TryParse(projectValuesXml_ValueItem, NumberStyles.Float, CultureInfo.InvariantCulture, out projectValuesXml_ValueItemConverted))
+                            {
+                                viewModel.Value = projectValuesXml_ValueItemConverted;
                             }
                         }
 
