@@ -215,17 +215,17 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.Slider.Model
 
                         try
                         {
-                            string val = definitions.Attribute("TickFrequency").Value;
-                            viewModel.TickFrequency = Double.Parse(val, CultureInfo.InvariantCulture);
+                            string val = definitions.Attribute("StepValue").Value;
+                            // StepValue also sets TickFrequency, so it is read before the saved
+                            // TickFrequency, which then wins.
+                            viewModel.StepValue = Double.Parse(val, CultureInfo.InvariantCulture);
                         }
                         catch { }
 
                         try
                         {
-                            string val = definitions.Attribute("StepValue").Value;
-                            // StepValue also sets TickFrequency, so this saved value wins over the
-                            // TickFrequency read just before it.
-                            viewModel.StepValue = Double.Parse(val, CultureInfo.InvariantCulture);
+                            string val = definitions.Attribute("TickFrequency").Value;
+                            viewModel.TickFrequency = Double.Parse(val, CultureInfo.InvariantCulture);
                         }
                         catch { }
                     }
