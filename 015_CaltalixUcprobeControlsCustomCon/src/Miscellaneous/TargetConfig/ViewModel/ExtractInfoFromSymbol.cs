@@ -78,13 +78,17 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Miscellaneous.TargetConfig.Vi
                     // at least one parsing will be performed
                     hasIndexOfStructureMember = true;
 
-                    // Takes the leading name up to the first '[' and its first index, e.g.
-                    // "arr[3][1]" gives "arr" and 3; a path without a digit index fails the match,
-                    // and the failed lookup or parse lands in the catch.
-                    var match = Regex.Match(symbol, @"(?x) ^ ([^\[]+) \[ (\d+) \]");
+                    // Takes the leading name up to the first '[', its first index and the indexes
+                    // right after it, e.g. "arr[3][1]" gives "arr", 3 and "[1]"; a path without a
+                    // digit index fails the match, and the failed lookup or parse lands in the catch.
+                    var match = Regex.Match(symbol, @"(?x) ^ ([^\[]+) \[ (\d+) \] ((?:\[\d+\])*)");
                     var dataTypeSymbol = diagramNode.GetSymbolInformationCommand(match.Groups[1].Value, false, false);
+                    // An index steps over whole rows of the dimensions after it, e.g. the 3 in
+                    // "arr[3][1]" of arr[4][5] steps over 3 * 5 elements.
+                    var laterDimensions = Regex.Matches(match.Groups[3].Value, @"\[").Count;
+                    var elementsPerIndex = dataTypeSymbol.ArrayDimensions == null ? 1 : dataTypeSymbol.ArrayDimensions.Skip(dataTypeSymbol.ArrayDimensions.Count - laterDimensions).Aggregate(1, (product, dimension) => product * dimension);
                     // Compute the new address given the index and size in bytes of the parent
-                    addressSymbolWithoutIndexOrNested += dataTypeSymbol.SizeInBytes * int.Parse(match.Groups[2].Value);
+                    addressSymbolWithoutIndexOrNested += dataTypeSymbol.SizeInBytes * elementsPerIndex * int.Parse(match.Groups[2].Value);
                     // the last index is removed
                     // in the next loop, we remove the most inner structure
                     int counter = 0;
