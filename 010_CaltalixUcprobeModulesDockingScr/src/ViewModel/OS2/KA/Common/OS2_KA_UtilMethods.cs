@@ -446,15 +446,16 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
                 if (memoryAddressToAnEvent != 0x0)
                 {
                     ///
-                    /// Modify this symbol memory address to look for 'a' specific event...
+                    /// Modify a copy of this symbol's memory address to look for 'a' specific queue...
                     /// 
-                    _awareness_Queues_Table_Symbol.MemoryAddress = memoryAddressToAnEvent;
+                    ProbeSymbol assignedSymbol = (ProbeSymbol)_awareness_Queues_Table_Symbol.Clone();
+                    assignedSymbol.MemoryAddress = memoryAddressToAnEvent;
 
 
                     ///
                     /// Send symbols to target with a variation on path to distinguish where the answer is coming from...
                     /// 
-                    this.SendSymbolsToDataSupervisor(_awareness_Queues_Table_Symbol, 1, TargetTaskType.TaskType.ReadWithCounter, index);
+                    this.SendSymbolsToDataSupervisor(assignedSymbol, 1, TargetTaskType.TaskType.ReadWithCounter, index);
                 }
             }
         }
