@@ -782,6 +782,8 @@ namespace Caltalix.Ucprobe.Modules.Docking.Screens.ViewModel.OS2.KA.Common
             // tells an event name apart from a task name that has six tokens.
             symbolForMemory.Path                        = string.Concat(symbol.Path, "-", index, "-", Resolved_String);
             symbolForMemory.Processor_Id                = symbol.Processor_Id;
+            symbolForMemory.Device_Id                   = symbol.Device_Id;
+            symbolForMemory.SelectedInterface           = symbol.SelectedInterface;
             
             ///
             /// Send the symbol to target...
