@@ -1034,14 +1034,11 @@ namespace Caltalix.Ucprobe.ApplicationSystem.Application.Persistance
                         {
                             newScreenId = ApplicationSystem.SelectedScreenId;
                         }
-                        else
+                        else if (!screens.TryGetValue(screenId, out newScreenId))
                         {
-                            // Throws KeyNotFoundException when the node's screen was not created,
-                            // for example a NONE or old spreadsheet screen. The catch below then
-                            // ends the whole call with null, and no nodes reach
-                            // AddNodes_ToWorkspace.
-                            newScreenId = screens[screenId];
-
+                            // A node whose screen was not created, for example a NONE or old
+                            // spreadsheet screen, is skipped, as its connectors are.
+                            continue;
                         }
 
                         bool isDrawingShape;
