@@ -726,8 +726,8 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
                             TX_Count++;                           
 
                             var rawData = SendAndReceiveData(readPacket, (Int32)minPacketSize2Receiver);
-                            // A short chunk reply is skipped without error, so the joined data can
-                            // come out shorter than the symbol.
+                            // A short chunk reply is skipped here; the size check below then fails
+                            // the read.
                             if (rawData.Length == minPacketSize2Receiver)
                             {
                                 NumBytesReceived += rawData.Length;
@@ -742,6 +742,12 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
                     // The remainder is read from an offset based on the number of chunks that
                     // succeeded, so a skipped chunk moves the remainder's address.
                     CheckForPendingBytesInSplittedSymbols(originalSymbol, spaceAvailable, spaceRequested, originalSymbolPacketResult, numSpittedSymbolsSent);
+                    // A dropped chunk fails the read, so no value shorter than the symbol is passed on.
+                    if (originalSymbolPacketResult.Count != (Int32)spaceRequested)
+                    {
+                        symbolUpdate = null;
+                        return false;
+                    }
 
                     var update = Common.Common.CreateSymbolUpdate(originalSymbol, originalSymbolPacketResult.ToArray(), 0);
                     symbolUpdate = update;
@@ -1203,9 +1209,7 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
         }
 
         /// <summary>
-        /// Closes and reopens the port after a timeout. The reopened port uses the stored port name
-        /// and baud rate, but with DTR and RTS forced on, no handshake, and default data bits, stop
-        /// bits and parity, not the configured values.
+        /// Closes and reopens the port after a timeout, with the configured line settings.
         /// </summary>
         private void OnTimedOutOccured(Exception probeCommunication)
         {
@@ -1228,13 +1232,17 @@ namespace Caltalix.Ucprobe.Communication.PhysicalTarget.ProbeProtocol.RS232
                     _serialPort.ErrorReceived -= SerialPort_OnErrorReceived;
                     _serialPort.ErrorReceived += SerialPort_OnErrorReceived;
 
-                    _serialPort.DtrEnable = true;
-                    _serialPort.RtsEnable = true;
+                    _serialPort.DataBits = CurrentDataBits;
+                    _serialPort.StopBits = CurrentStopBits;
+                    _serialPort.Parity = CurrentParity;
+
+                    _serialPort.DtrEnable = IsDtrEnabled;
+                    _serialPort.RtsEnable = IsRtsEnabled;
 
                     _serialPort.ReadTimeout = ConnectionTimedOutInterval;
                     _serialPort.WriteTimeout = ConnectionTimedOutInterval;
 
-                    _serialPort.Handshake = Handshake.None;
+                    _serialPort.Handshake = CurrentHandShake;
                     _serialPort.Open();
 
                     // The watcher must be attached to the new port, or SendAndReceiveData would
