@@ -169,10 +169,15 @@ namespace Caltalix.Ucprobe.Controls.CustomControls.Writable.TerminalWindow.Model
         /// <summary>
         /// Sends a plain HTTP/1.1 GET on port 80 and returns the body. It returns null when no host
         /// can be found or the connection fails, and throws when the response has no
-        /// Content-Length, is larger than 1 MB, or ends early.
+        /// Content-Length, is larger than 1 MB, or ends early. An https URL needs TLS, so WebClient
+        /// fetches it instead and throws on any failure.
         /// </summary>
         public byte[] DownloadFile(string url)
         {
+            if (url.StartsWith("https:", StringComparison.OrdinalIgnoreCase))
+            {
+                using (var webClient = new System.Net.WebClient()) return webClient.DownloadData(url);
+            }
             // The host is the text after "//" up to the first "/", "?" or "\".
             string host = Regex.Match(url, @"//([^/\?\\]+)").Groups[1].Value;
             if (string.IsNullOrEmpty(host)) return null;
