@@ -21,13 +21,12 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs
         [CLSCompliant(false)]
         public XYGraphProperties(IGraphUIBehavior properties, IScaleProperties scaleProperties)
         {
-            // Init assigns DataContext before Properties and ScaleProperties are set. The bindings
-            // found a null DataContext in InitializeComponent and were deferred to the dispatcher,
-            // so they first read after both are set; keep this order in mind when editing.
+            // Properties and ScaleProperties are assigned before Init sets the DataContext,
+            // because the bindings read through them at once.
             this.InitializeComponent();
-            this.Init();
             this.Properties = properties;
             this.ScaleProperties = scaleProperties;
+            this.Init();
         }
 
         /// <summary>

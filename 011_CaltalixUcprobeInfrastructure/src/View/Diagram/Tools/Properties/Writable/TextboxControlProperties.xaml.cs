@@ -17,15 +17,15 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Writable
         #region Constructor
 
         /// <summary>
-        /// Init sets the DataContext before Properties is assigned; the bindings must not read
-        /// values before the assignment, or they would dereference a null Properties.
+        /// Properties is assigned before Init sets the DataContext, because the bindings read
+        /// through it at once.
         /// </summary>
         public TextboxControlProperties(ITextboxControlProperties properties)
         {
             InitializeComponent();
 
-            this.Init();
             this.Properties = properties;
+            this.Init();
             SetFontsPickerProperties();
 
         }

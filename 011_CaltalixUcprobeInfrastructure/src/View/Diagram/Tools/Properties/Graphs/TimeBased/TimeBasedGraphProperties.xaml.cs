@@ -34,12 +34,11 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Graphs.T
 			// InitializeComponent must run before Init so the XAML-named controls exist when the
 			// DataContext is set.
 			this.InitializeComponent();
-            this.Init();
-            // Properties and ScaleProperties are assigned after the DataContext is set, so
-            // bindings that read them early would hit nulls. No PropertyChanged is raised for them
-            // afterwards.
+            // Properties and ScaleProperties are assigned before Init sets the DataContext,
+            // because the bindings read through them at once.
             this.Properties = properties;    
             this.ScaleProperties = scaleProperties;
+            this.Init();
             // Maps the stored sample count onto the selector value. Setting CurrentPointsCount
             // also writes MaxNumSamples back and reloads the chart. Any count outside the six
             // listed values is therefore replaced: 750 becomes P100, so 100 is stored.

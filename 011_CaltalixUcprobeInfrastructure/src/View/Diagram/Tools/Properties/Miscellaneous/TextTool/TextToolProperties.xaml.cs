@@ -16,11 +16,10 @@ namespace Caltalix.Ucprobe.Infrastructure.View.Diagram.Tools.Properties.Miscella
         public TextToolProperties(ITextToolProperties properties)
         {
             this.InitializeComponent();
-            // DataContext is set here while Properties is still null. Bindings that read through
-            // it before the assignment on the next line get null-reference failures, which WPF
-            // handles as binding errors rather than exceptions.
-            this.Init();
+            // Properties is assigned before Init sets the DataContext, because the bindings read
+            // through it at once.
             this.Properties = properties;
+            this.Init();
             // Selecting the stored family fires the selection-changed handler, which writes it
             // back to Properties.
             this.SetFontsPickerProperties();
